@@ -1,0 +1,31 @@
+using System.ComponentModel;
+using IXRARIX.Core.Utility.Reflection;
+using IXRARIX.Core.Units;
+
+namespace IXRARIX.Data.Shapes {
+  
+  /// <summary>
+  /// Hot-rolled angle pair with fillets on each leg.
+  /// </summary>
+  public interface IRolledDoubleAngle : IDoubleAngle {
+    #region Properties: Section Dimensions
+
+    /// <summary>
+    /// Fillet radii may be zero, meaning a sharp corner.
+    /// </summary>
+    [Category( "Dimensions" )]
+    [Units( ETUnit.LENGTH_SMALL_UNIT, ETUnitRange.NOT_NEGATIVE_VALUE )]
+    [DisplayName( "Center Fillet, r1" )]
+    [Description( "Radius of the fillet at the intersection of the legs, length units." )]
+    double CenterFillet { get; }
+
+    [Category( "Dimensions" )]
+    [Units( ETUnit.LENGTH_SMALL_UNIT, ETUnitRange.NOT_NEGATIVE_VALUE )]
+    [DisplayName( "Edge Fillet, r2" )]
+    [Description( "Radius of the fillets at the ends of the legs, length units. " )]
+    double EdgeFillet { get; }
+
+    #endregion
+  }
+
+}

@@ -1,0 +1,13 @@
+using IXRARIX.Core.Utility;
+using IXRARIX.Core.Geometry;
+using IXRARIX.Core.Interfaces;
+using IXRARIX.Core.Utility.Reflection;
+using IXRARIX.Core.Serialization;
+
+namespace IXRARIX.Data.Shapes
+{
+    /// <summary>
+    /// Where a section comes from.
+    /// </summary>
+    public enum ShapeSource { StandardParametric, DatabaseShape, RigidLink, CustomBlob }
+}

@@ -1,0 +1,19 @@
+using IXRARIX.Data;
+
+namespace IXRARIX.VisualPlate.Data.Results {
+
+   /// <summary>
+   /// Results carry no editable input, so validation never reports an error.
+   /// </summary>
+   public abstract class Result : BaseData {
+
+      public Result(string name) : base(name) {
+      }
+
+      public override string IsValid() => null;
+
+      public abstract BaseData DataObject { get; }
+
+   }
+
+}
