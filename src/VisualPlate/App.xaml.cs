@@ -1,4 +1,3 @@
-using IXRARIX.Core.Interface;
 using IXRARIX.Core.Licensing;
 using IXRARIX.Core.Utility;
 using IXRARIX.Data.Management;

@@ -1,0 +1,17 @@
+namespace IXRARIX.Core.Licensing
+{
+    public enum LicenseType { None, Commercial }
+
+    /// <summary>
+    /// Who the program is licensed to, as the licensing service found it at start; shown in the
+    /// project settings and in plot titles. Empty while no licence has been granted.
+    /// </summary>
+    public static class LicenseeInformation
+    {
+        public static string Engineer { get; set; } = "";
+        public static string Company { get; set; } = "";
+        public static LicenseType License { get; set; } = LicenseType.None;
+
+        public static string LicenseText(LicenseType license) => license == LicenseType.None ? "Unlicensed" : license.ToString();
+    }
+}
