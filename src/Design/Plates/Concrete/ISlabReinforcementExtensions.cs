@@ -33,8 +33,9 @@ namespace IXRARIX.Design.Plates.Concrete
                             : TwoMatReinforcement.Default
                                         .WithTopMat(oneMat.Mat)
                                         .WithBottomMat(oneMat.Mat.WithYOnTop())
+                                        .WithTopCover(0.5)
                                         .WithBottomCover(0.5)
-                                        .WithBottomCover(0.5));
+                                        .WithFy(oneMat.Fy));
         /// <summary>
         /// Outputs the reinforcing mats
         /// </summary>

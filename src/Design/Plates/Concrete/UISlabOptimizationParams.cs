@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using IXRARIX.Core.Utility;
+using Reflection = IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data;
 using System.ComponentModel;
 using IXRARIX.Design.Members.Concrete;
