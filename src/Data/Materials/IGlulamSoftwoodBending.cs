@@ -3,7 +3,6 @@ using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Units;
 using System.ComponentModel;
-using Newtonsoft.Json.Linq;
 
 namespace IXRARIX.Data.Materials
 {

@@ -1,7 +1,6 @@
 using IXRARIX.Core.Utility;
 using System.ComponentModel;
 using IXRARIX.Core.Engineering;
-using Newtonsoft.Json.Linq;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Units;
 

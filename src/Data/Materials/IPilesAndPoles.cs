@@ -1,4 +1,3 @@
-using Newtonsoft.Json.Linq;
 using IXRARIX.Core.Engineering;
 using IXRARIX.Core.Utility;
 

@@ -1,7 +1,6 @@
 using IXRARIX.Core.Engineering;
 using System.ComponentModel;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Analysis;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Units;
 

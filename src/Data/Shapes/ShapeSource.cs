@@ -1,8 +1,6 @@
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.Core.Serialization;
 
 namespace IXRARIX.Data.Shapes
 {

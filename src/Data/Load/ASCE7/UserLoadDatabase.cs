@@ -1,6 +1,5 @@
 using IXRARIX.Core.Licensing;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Utility.Xml;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;

@@ -259,3 +259,17 @@ namespace IXRARIX.Data.Load.ASCE7.Wind
     }
   }
 }
+
+namespace IXRARIX.Data.Load.ASCE7.Wind
+{
+  /// <summary>
+  /// Base class of the gust-factor inputs (rigid and flexible buildings).
+  /// </summary>
+  public abstract class BaseGust
+  {
+    /// <summary>
+    /// Null when the input is valid, else the reason it is not.
+    /// </summary>
+    public abstract string IsValid();
+  }
+}
