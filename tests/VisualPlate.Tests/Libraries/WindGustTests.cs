@@ -1,0 +1,124 @@
+using System.IO;
+using System.Linq;
+using IXRARIX.Data;
+using IXRARIX.Data.Load.ASCE7;
+using IXRARIX.Data.Load.ASCE7.Wind;
+using IXRARIX.Data.Load.Building_Codes.ASCE7;
+using Xunit;
+
+namespace VisualPlate.Tests.Libraries
+{
+    [Collection("Library statics")]
+    public class WindGustTests
+    {
+        private static byte[] Save(IXRARIX.Core.Interfaces.IReadWrite builder)
+        {
+            var memory = new MemoryStream();
+            using (var writer = new BinaryWriter(memory))
+                builder.Write(writer);
+            return memory.ToArray();
+        }
+
+        private static void Load(IXRARIX.Core.Interfaces.IReadWrite builder, byte[] data)
+        {
+            using (var reader = new BinaryReader(new MemoryStream(data)))
+                builder.Read(reader);
+        }
+
+        [Fact]
+        public void GustInputsValidateCompareAndRoundTripThroughTheirBuilders()
+        {
+            Assert.Null(GustFlexible.Default.IsValid());
+            Assert.Equal("Flexible buildings should have a natural frequency less than 1.0 Hz.", new GustFlexible(1.0, 0.02).IsValid());
+            Assert.Equal("The damping ratio must be positive.", new GustFlexible(0.5, 0.0).IsValid());
+            Assert.Null(new GustFlexible(0.5, 1.0).IsValid());
+            Assert.True(new GustFlexible(0.5, 0.02) == new GustFlexible(0.5, 0.02 + 1e-12));
+            Assert.True(new GustFlexible(0.5, 0.02) != new GustFlexible(0.5, 0.03));
+
+            var flexible = new GustFlexible(0.7, 0.05).ToBuilder();
+            var readFlexible = GustFlexible.Default.ToBuilder();
+            Load(readFlexible, Save(flexible));
+            Assert.True(readFlexible.ToImmutable() == new GustFlexible(0.7, 0.05));
+
+            var rigid = new GustRigid(false).ToBuilder();
+            var readRigid = GustRigid.Default.ToBuilder();
+            Load(readRigid, Save(rigid));
+            Assert.True(readRigid.ToImmutable() == new GustRigid(false));
+            Assert.True(GustRigid.Default != new GustRigid(false));
+        }
+
+        [Fact]
+        public void LargeVolumeParametersValidateAndTheirBuilderShowsTheFieldsOfTheOption()
+        {
+            Assert.Null(LargeVolumeParameters.Default.IsValid());
+            Assert.Equal("Volume must be greater than area of openings.", new LargeVolumeParameters(FactorInfo.Calculate, 100.0, 100.0).IsValid());
+            Assert.Equal("Aog cannot be negative", new LargeVolumeParameters(FactorInfo.Calculate, -1.0, 100.0).IsValid());
+            Assert.Equal("Ri must be greater than zero.", new LargeVolumeParameters(FactorInfo.Override(0.0), null, 100.0).IsValid());
+
+            var builder = new LargeVolumeParameters(FactorInfo.Calculate, null, 1000.0).ToBuilder();
+            Assert.True(builder.AogFromEnclosure);
+            Assert.Equal(144.0, builder.Aog);
+            Assert.True(builder.Visible(nameof(builder.Vi), null));
+            Assert.False(builder.Visible(nameof(builder.Aog), null));
+            Assert.False(builder.Visible(nameof(builder.RiValue), null));
+
+            // The grid picks the option by its display name and types Ri in.
+            var rows = builder.BrowsableProperties().ToDictionary(p => p.ID);
+            Assert.Equal(new[] { "Ignore", "Calculate", "Override" }, rows[nameof(builder.RiOption)].DropDownOptions.Keys);
+            rows[nameof(builder.RiOption)].SetValue("Override");
+            rows[nameof(builder.RiValue)].SetValue("0.8");
+            Assert.True(rows[nameof(builder.RiValue)].IsVisible);
+            Assert.Equal("Large Volume Information", rows[nameof(builder.Vi)].Category);
+            Assert.True(builder.ToImmutable().Option == FactorInfo.Override(0.8));
+            Assert.Null(builder.ToImmutable().Aog);
+
+            var read = LargeVolumeParameters.Default.ToBuilder();
+            Load(read, Save(builder));
+            Assert.True(read.ToImmutable() == builder.ToImmutable());
+        }
+
+        [Fact]
+        public void ReadingRefusesARecordWhoseStampsDoNotMatch()
+        {
+            byte[] data = Save(new GustFlexible(0.7, 0.05).ToBuilder());
+            data[data.Length - 1] ^= 0x01;
+            Assert.Throws<IOException>(() => Load(GustFlexible.Default.ToBuilder(), data));
+
+            byte[] newer = Save(new GustRigid(true).ToBuilder());
+            System.BitConverter.GetBytes(20990101).CopyTo(newer, 0);
+            Assert.Throws<IOException>(() => Load(GustRigid.Default.ToBuilder(), newer));
+        }
+
+        private sealed class RigidResult : GustRigidResult
+        {
+            public RigidResult(CodeValue g, double? c) : base(g, c, null, null, null, null)
+            {
+            }
+        }
+
+        [Fact]
+        public void GustResultsShowGAndOnlyTheTermsThatHaveValues()
+        {
+            UIObject rigid = new RigidResult(new CodeValue(0.85, "26.11.1"), null);
+            Assert.Equal("0.85 (26.11.1)", rigid.DisplayValue("GDisplay", true));
+            Assert.False(rigid.Visible("c", null));
+            Assert.DoesNotContain(rigid.BrowsableProperties(), p => p.ID == "G");
+
+            // V is stored in inches per second and shown in feet per second.
+            var flexible = new GustFlexibleResult(new CodeValue(0.91, null), 0.2, 600.0, 0.25, 5000.0, 0.9, 4.1, 1200.0, 0.1, 0.5, 0.4, 0.2, 0.3);
+            Assert.True(flexible.Visible("c", null));
+            Assert.Equal("Gust Factor (Flexible)", flexible.Category("R"));
+            Assert.Equal("100 ft/sec", flexible.DisplayValue("VbarZbar", true));
+            Assert.Equal("50", flexible.DisplayValue("zBar", false));
+            try
+            {
+                IXRARIX.Core.Units.Unit.System = IXRARIX.Core.Units.ETUnitSystem.METRIC;
+                Assert.Equal("30.48 m/sec", flexible.DisplayValue("VbarZbar", true));
+            }
+            finally
+            {
+                IXRARIX.Core.Units.Unit.System = IXRARIX.Core.Units.ETUnitSystem.US;
+            }
+        }
+    }
+}
