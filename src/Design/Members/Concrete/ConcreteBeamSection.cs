@@ -13,4 +13,12 @@ namespace IXRARIX.Design.Members.Concrete
     public enum BeamRegion { Left, Center, Right }
 
     public enum BeamBarLocation { TopContinuous, TopLeft, TopRight, BottomContinuous, BottomCenter, Side }
+
+    /// <summary>
+    /// A beam section with its bars, as the beam checks of IConcreteSpec read it. Only the
+    /// specification interface names it; no beam check is implemented in this library.
+    /// </summary>
+    public sealed class ConcreteBeamSection
+    {
+    }
 }
