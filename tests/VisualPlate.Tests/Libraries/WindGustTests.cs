@@ -36,6 +36,9 @@ namespace VisualPlate.Tests.Libraries
             Assert.True(new GustFlexible(0.5, 0.02) != new GustFlexible(0.5, 0.03));
 
             var flexible = new GustFlexible(0.7, 0.05).ToBuilder();
+            var beta = flexible.BrowsableProperties().Single(p => p.ID == nameof(flexible.Beta));
+            beta.Parse("1.5", out string error);
+            Assert.Equal("The value must be between 0 and 1.", error);
             var readFlexible = GustFlexible.Default.ToBuilder();
             Load(readFlexible, Save(flexible));
             Assert.True(readFlexible.ToImmutable() == new GustFlexible(0.7, 0.05));
