@@ -1,9 +1,7 @@
-using IXRARIX.Core.Serialization;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Units;
 using IXRARIX.Data.Shapes;
-using IXRARIX.Core.Engineering;
 
 namespace IXRARIX.Design.Members.Wood
 {
