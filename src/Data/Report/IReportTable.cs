@@ -3,17 +3,13 @@ using System.Collections.Generic;
 using System.Data;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Engineering;
-using IXRARIX.Data.Results;
 using IXRARIX.Data.Load;
 using IXRARIX.Data.Shapes;
-using IXRARIX.Core.Database;
 using IXRARIX.Data.Annotations;
 using System.Collections;
 using IXRARIX.Data.Report.ReportMapping;
 using IXRARIX.Data.Materials;
 using IXRARIX.Core.Units;
-using IXRARIX.Data.Models;
-using IXRARIX.Data.Project;
 using System.ComponentModel;
 
 namespace IXRARIX.Data.Report

@@ -1,15 +1,11 @@
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Engineering;
-using IXRARIX.Data.Results;
 using IXRARIX.Data.Load;
 using IXRARIX.Data.Shapes;
-using IXRARIX.Core.Database;
 using IXRARIX.Data.Annotations;
 using IXRARIX.Data.Report.ReportMapping;
 using IXRARIX.Data.Materials;
 using IXRARIX.Core.Units;
-using IXRARIX.Data.Models;
-using IXRARIX.Data.Project;
 
 namespace IXRARIX.Data.Report.ReportMapping
 {
