@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using System.Linq;
+using IXRARIX.Core.Interfaces;
+
+namespace IXRARIX.Core.Engineering.Results
+{
+    /// <summary>
+    /// The results of a member analysed as consecutive segments, read as one member: the
+    /// locations of the segments in order, with offsets measured from the start of the first.
+    /// </summary>
+    public sealed class CombinedMemberResult : IMemberResult
+    {
+        private readonly IMemberResult[] mSegments;
+        private readonly List<(int Segment, int Location, double Offset)> mLocations;
+
+        public CombinedMemberResult(IEnumerable<IMemberResult> segments, ILine3D member, string name)
+        {
+            mSegments = segments.ToArray();
+            MemberName = name;
+            UndisplacedLocation = member;
+            mLocations = new List<(int, int, double)>();
+            double start = 0.0;
+            for (int s = 0; s < mSegments.Length; s++)
+            {
+                for (int i = 0; i < mSegments[s].Locations; i++)
+                {
+                    mLocations.Add((s, i, start + mSegments[s].Offset(i)));
+                }
+                start += mSegments[s].Length;
+            }
+        }
+
+        public string MemberName { get; }
+        public ILine3D UndisplacedLocation { get; }
+        public double Length => UndisplacedLocation.Length;
+        public int Locations => mLocations.Count;
+
+        public double Offset(int location) => mLocations[location].Offset;
+
+        public double this[MemberForce type, int location] => Segment(location)[type, mLocations[location].Location];
+        public double this[MemberStress type, int location] => Segment(location)[type, mLocations[location].Location];
+        public double this[MemberDisplacement type, int location] => Segment(location)[type, mLocations[location].Location];
+
+        public IWhen When(MemberForce type, int location) => Segment(location).When(type, mLocations[location].Location);
+        public IWhen When(MemberStress type, int location) => Segment(location).When(type, mLocations[location].Location);
+        public IWhen When(MemberDisplacement type, int location) => Segment(location).When(type, mLocations[location].Location);
+
+        private IMemberResult Segment(int location) => mSegments[mLocations[location].Segment];
+    }
+}
