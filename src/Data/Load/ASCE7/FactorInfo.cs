@@ -61,7 +61,7 @@ namespace IXRARIX.Data.Load.ASCE7
     /// <summary>
     /// Shared helpers of the ASCE 7 data.
     /// </summary>
-    public static class Utilities
+    public static partial class Utilities
     {
         public static IReadOnlyList<UseOption> UseOptions { get; } = Array.AsReadOnly((UseOption[])Enum.GetValues(typeof(UseOption)));
 
