@@ -1,5 +1,4 @@
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Core.Serialization;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Geometry;
 
