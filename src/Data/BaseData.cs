@@ -12,8 +12,8 @@ namespace IXRARIX.Data
     /// The base of every project object: its name, its project ID, its selection, the notices it
     /// sends to the objects that observe it, and its binary record.
     /// An object gets an ID when a collection of the project takes it (0 until then). From then on
-    /// it is write-protected: a setter calls CheckID, which refuses the change unless the project
-    /// itself suspends the check (PrivateProjectSuppressIDCheck). The program edits a project
+    /// it is write-protected: a setter calls CheckID, which reports a change the project did not
+    /// allow by suspending the check (PrivateProjectSuppressIDCheck). The program edits a project
     /// object through a copy (the template) that the project assigns back
     /// (PrivateProjectAssignment).
     /// </summary>
@@ -125,8 +125,8 @@ namespace IXRARIX.Data
 
         protected void CheckID()
         {
-            if (mID != 0 && !mSuppressIDCheck)
-                throw new IXRARIXException(string.Format("{0} {1} belongs to the project and is changed only through it.", GetType().Name, mName));
+            Debugging.AssertCondition(mID == 0 || mSuppressIDCheck,
+                string.Format("{0} {1} belongs to the project and is changed only through it.", GetType().Name, mName));
         }
 
         public void PrivateProjectSuppressIDCheck(bool suppress)

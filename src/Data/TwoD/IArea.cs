@@ -11,6 +11,7 @@ namespace IXRARIX.Data.TwoD
     public interface IArea
     {
         bool IsSelected { get; }
+        bool IsHole { get; }
         IPolygon3D OutsideBoundary { get; }
 
         void PrivateProjectModifyBoundary(IReadOnlyList<IVertex> list);

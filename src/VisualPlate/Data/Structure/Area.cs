@@ -379,9 +379,13 @@ namespace IXRARIX.VisualPlate.Data.Structure
             SetBoundary(center, vertices);
         }
 
+        /// <summary>
+        /// A merged outline: the area becomes user-drawn.
+        /// </summary>
         void IArea.PrivateProjectModifyBoundary(IReadOnlyList<IVertex> list)
         {
-            SetBoundary(mCenter, list.Cast<Vertex>());
+            mType = AreaType.Polygon;
+            SetBoundary(null, list.Cast<Vertex>());
         }
 
         /// <summary>

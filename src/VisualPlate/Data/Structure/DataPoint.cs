@@ -57,6 +57,12 @@ namespace IXRARIX.VisualPlate.Data.Structure
 
         protected abstract DataPoint Clone();
 
+        protected DataPoint()
+            : base("point")
+        {
+            mLocation = new Point3D();
+        }
+
         protected DataPoint(string name, IPoint3D node)
             : base(name)
         {

@@ -25,6 +25,10 @@ namespace IXRARIX.VisualPlate.Data.Structure
 
 		#region Constructors
 
+		public LoadPoint()
+		{
+		}
+
 		public LoadPoint(string name, IPoint3D node)
 			: base(name, node)
 		{
