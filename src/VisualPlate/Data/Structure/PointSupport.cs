@@ -7,13 +7,10 @@ using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Engineering;
-using IXRARIX.Core.Graphics;
-
-using IXRARIX.VisualPlate.Data.MeshGeneration;
 
 namespace IXRARIX.VisualPlate.Data.Structure
 {
-    public class PointSupport : DataPoint
+    public class PointSupport : DataPoint, ISupport
     {
         /// <summary>
         /// 87000 is also the stiffness K reports for any Fixed support.
@@ -30,7 +27,14 @@ namespace IXRARIX.VisualPlate.Data.Structure
         private static Support mLastFz = Fixed, mLastRx = Fixed, mLastRy = Fixed;
 
         private Support mFz, mRx, mRy;
- 
+
+        public PointSupport()
+        {
+            mFz = mLastFz;
+            mRx = mLastRx;
+            mRy = mLastRy;
+        }
+
         public PointSupport(string name, IPoint3D node)
             : base(name, node)
         {
@@ -95,6 +99,21 @@ namespace IXRARIX.VisualPlate.Data.Structure
                 mLastRy = value;
             }
         }
+
+        /// <summary>
+        /// The degrees of freedom that are not free (a spring restrains too).
+        /// </summary>
+        public GlobalDOF Fixity
+        {
+            get
+            {
+                return (mFz.Type != PointSupportType.Free ? GlobalDOF.DZ : GlobalDOF.None)
+                    | (mRx.Type != PointSupportType.Free ? GlobalDOF.RX : GlobalDOF.None)
+                    | (mRy.Type != PointSupportType.Free ? GlobalDOF.RY : GlobalDOF.None);
+            }
+        }
+
+        GlobalDOF? ISupport.Fixity => Fixity;
 
         public class Support
         {
