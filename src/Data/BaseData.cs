@@ -141,11 +141,13 @@ namespace IXRARIX.Data
         public void PrivateProjectSetID(int id)
         {
             mID = id;
-            if (id > sLastID)
-                sLastID = id;
+            int last;
+            while (id > (last = sLastID) && System.Threading.Interlocked.CompareExchange(ref sLastID, id, last) != last)
+            {
+            }
         }
 
-        internal static int NextID() => ++sLastID;
+        internal static int NextID() => System.Threading.Interlocked.Increment(ref sLastID);
 
         /// <summary>
         /// Not for base code: the project copies an edited template into its object. The ID stays.

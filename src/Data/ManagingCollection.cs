@@ -6,10 +6,16 @@ using System.Linq;
 namespace IXRARIX.Data
 {
     /// <summary>
-    /// What a program reads of its collections without knowing their type: the naming.
+    /// What a program reads of its collections without knowing their type: the naming and the
+    /// validity.
     /// </summary>
     public interface IManagingCollection
     {
+        /// <summary>
+        /// The first fault of the collection as a whole, or null.
+        /// </summary>
+        string IsValid();
+
         /// <summary>
         /// The prefix of the names NextName gives; the collection's default until set.
         /// </summary>
@@ -73,9 +79,6 @@ namespace IXRARIX.Data
             return null;
         }
 
-        /// <summary>
-        /// The first fault of the collection as a whole, or null.
-        /// </summary>
         public string IsValid()
         {
             for (int i = 0; i < Count; i++)

@@ -3,12 +3,11 @@ using System;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Mesher;
-using IXRARIX.Core.MultiThreading;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Data;
 using IXRARIX.Data.Load;
-using IXRARIX.VisualPlate.Data.Structure.ModelBoundary;
+using static IXRARIX.VisualPlate.Data.Structure.ModelBoundary;
 
 namespace IXRARIX.VisualPlate.Data
 {
@@ -109,11 +108,16 @@ namespace IXRARIX.VisualPlate.Data
 				this.mMeshType = (MeshDensityType)stream.ReadInt16();
 			}
 
+			// The coordinate system, the concrete E factor and the overlap rule were added in
+			// 20220304; older files keep the defaults.
 			this.mCoordinateSystem = DefaultCoordinateSystem.Cartesian;
-			this.mCoordinateSystem = (DefaultCoordinateSystem)stream.ReadInt16();
+			if (version >= 20220304)
+			{
+				this.mCoordinateSystem = (DefaultCoordinateSystem)stream.ReadInt16();
 
-			this.mConcreteEFactor = stream.ReadDouble();
-			this.mOverlapThicknessType = (OverlapThickness)stream.ReadInt16();
+				this.mConcreteEFactor = stream.ReadDouble();
+				this.mOverlapThicknessType = (OverlapThickness)stream.ReadInt16();
+			}
 
 			// Files older than 20170816 hold no mesher options and get the defaults; newer files
 			// read them from the stream.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
+using IXRARIX.Data;
 using IXRARIX.Data.Materials;
 using IXRARIX.Data.Shapes;
 using IXRARIX.Core.Utility;
@@ -641,9 +642,8 @@ namespace IXRARIX.VisualPlate.Data.Structure
         {
             base.CreateVisual();
 
-            // GraphicsFactory must be assigned before any visual is created. It is called without
-            // a null check.
-            GraphicsFactory(this);
+            // Without graphics (GraphicsFactory not assigned) no visual is made.
+            GraphicsFactory?.Invoke(this);
         }
         #endregion
         public override void PrivateProjectDelete()

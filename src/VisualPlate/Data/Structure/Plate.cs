@@ -43,6 +43,11 @@ namespace IXRARIX.VisualPlate.Data.Structure
 
         public IPoint3D Centroid => new Polygon3D(mNodes).Centroid;
 
+        /// <summary>
+        /// The plan area of the element.
+        /// </summary>
+        public double Area => new Polygon3D(mNodes).PlanArea();
+
         public double Thickness => mThickness;
 
         public bool MembraneOnly => mMembraneOnly;

@@ -1,18 +1,15 @@
-using Ab3d.Common;
 using IXRARIX.Core.Engineering;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Data;
 using IXRARIX.Data.Management;
 using IXRARIX.Data.UI;
-using IXRARIX.Log;
 using IXRARIX.Core.Engineering.MemberMesh;
 using IXRARIX.VisualPlate.Data.Meshing;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using IXRARIX.Core.Utility;
-using System.Windows.Media.Media3D;
 using Point3D = IXRARIX.Core.Geometry.Point3D;
 using Vector3D = IXRARIX.Core.Geometry.Vector3D;
 
@@ -35,7 +32,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                 // Builds a new list on each read, so callers may change the result without
                 // touching the model, but each access costs a full copy.
                 List<StructureObject> list = new List<StructureObject>();
-                list.AddRange(mAllCollections.SelectMany(c => c));
+                list.AddRange(mAllCollections.SelectMany(c => c.SelectableChildren));
                 if (mMesh != null)
                 {
                     list.AddRange(mMesh.DataNodes);
@@ -49,17 +46,17 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
         public void RenameModel(RenameData renamer, Change change)
         {
             // Rename BaseData containing system data
-            string errorMsg = RenameCollection(Vertices, v => v, "Vertices", renamer, change);
+            string errorMsg = RenameObject(Vertices, v => v, renamer, change, "Vertices");
             // Vertices are renamed first; if that fails no other collection is renamed. Later
             // collections are tried only while each earlier one returns null, so the first error
             // stops the chain.
             if (errorMsg == null)
             {
-                errorMsg = RenameCollection(LineStiffeners, m => m.StartPoint, "Line Stiffeners", renamer, change)
-                    ?? RenameCollection(LineSupports, m => m.StartPoint, "Line Supports", renamer, change)
-                    ?? RenameCollection(PointSupports, p => p, "Point Supports", renamer, change)
-                    ?? RenameCollection(LoadPoints, p => p, "Load Points", renamer, change)
-                    ?? RenameCollection(Areas, a => a.Centroid, "Plates", renamer, change);
+                errorMsg = RenameObject(LineStiffeners, m => m.StartPoint, renamer, change, "Line Stiffeners")
+                    ?? RenameObject(LineSupports, m => m.StartPoint, renamer, change, "Line Supports")
+                    ?? RenameObject(PointSupports, p => p, renamer, change, "Point Supports")
+                    ?? RenameObject(LoadPoints, p => p, renamer, change, "Load Points")
+                    ?? RenameObject(Areas, a => a.Centroid, renamer, change, "Plates");
             }
             // A null here means every collection was renamed without error.
             change.ErrorMsg = errorMsg;
@@ -282,24 +279,17 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                 change.ErrorMsg = "Can only rotate about Z axis";
                 return;
             }
-            // The group applies its children in order: move the pivot to the origin (t2), rotate,
-            // then move back (t1). Changing the order rotates about the origin instead.
-            TranslateTransform3D t1 = new TranslateTransform3D(aboutPoint.X, aboutPoint.Y, aboutPoint.Z);
-            TranslateTransform3D t2 = new TranslateTransform3D(-aboutPoint.X, -aboutPoint.Y, -aboutPoint.Z);
-            // The angle comes in radians and the WPF rotation takes degrees, e.g. pi/2 gives 90.
-            AxisAngleRotation3D rotation = new AxisAngleRotation3D(new System.Windows.Media.Media3D.Vector3D(axis.X, axis.Y, axis.Z), angle * 180 / Math.PI);
-            Transform3DGroup tg = new Transform3DGroup();
-            tg.Children.Add(t2);
-            tg.Children.Add(new RotateTransform3D(rotation));
-            tg.Children.Add(t1);
+            // Turns a plan point about aboutPoint by angle (radians, anticlockwise).
+            double cos = Math.Cos(angle), sin = Math.Sin(angle);
+            Point3D Turn(IPoint3D p) => new Point3D(aboutPoint.X + (p.X - aboutPoint.X) * cos - (p.Y - aboutPoint.Y) * sin,
+                aboutPoint.Y + (p.X - aboutPoint.X) * sin + (p.Y - aboutPoint.Y) * cos);
 
             GetMoveablePoints(onlySelection, out List<Node> pointLocations, out List<Vertex> vertices, 
                 out List<LoadPoint> loadPoints, out List<PointSupport> pointSupports);
             foreach (var point in pointLocations)
             {
-                // Z is forced to 0, so only plan (X,Y) positions are rotated.
-                var pt = new System.Windows.Media.Media3D.Point3D(point.X, point.Y, 0);
-                pt = tg.Transform(pt);
+                // Only plan (X,Y) positions are rotated.
+                var pt = Turn(point);
                 point.PrivateProjectSuppressIDCheck(true);
                 point.X = pt.X;
                 point.Y = pt.Y;
@@ -308,8 +298,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             }
             foreach (var point in loadPoints)
             {
-                var pt = new System.Windows.Media.Media3D.Point3D(point.X, point.Y, 0);
-                pt = tg.Transform(pt);
+                var pt = Turn(point);
                 point.PrivateProjectSuppressIDCheck(true);
                 point.X = pt.X;
                 point.Y = pt.Y;
@@ -318,8 +307,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             }
             foreach (var point in pointSupports)
             {
-                var pt = new System.Windows.Media.Media3D.Point3D(point.X, point.Y, 0);
-                pt = tg.Transform(pt);
+                var pt = Turn(point);
                 point.PrivateProjectSuppressIDCheck(true);
                 point.X = pt.X;
                 point.Y = pt.Y;
@@ -332,7 +320,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             {
                 foreach (var vertex in vertices)
                 {
-                    if (area.Type != Core.Engineering.Model.PlateGeometryTypes.Type0 && area.UsesVertex(vertex))
+                    if (area.Type != Area.AreaType.Polygon && area.UsesVertex(vertex))
                     {
                         var areaModified = new Area(area);
                         var pair = new ModificationPair<Area>(area, areaModified);
@@ -361,8 +349,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             }
             foreach (var vertex in vertices)
             {
-                var pt = new System.Windows.Media.Media3D.Point3D(vertex.X, vertex.Y, 0);
-                pt = tg.Transform(pt);
+                var pt = Turn(vertex);
                 vertex.PrivateProjectSuppressIDCheck(true);
                 vertex.X = pt.X;
                 vertex.Y = pt.Y;
@@ -618,9 +605,9 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                         }
                     }
                 }
-                // Any area that is not Type0 counts as support in itself, so all support checks
+                // Any area the ground supports counts as support in itself, so all support checks
                 // are skipped.
-                bool mixedSupport = mAreaModel.Areas.Any(a => a.Type != Core.Engineering.Model.PlateGeometryTypes.Type0);
+                bool mixedSupport = mAreaModel.Areas.Any(a => a.Support != Area.AreaSupport.None);
                 if (!LineSupports.Concat<ISupport>(PointSupports).Any() && !mixedSupport)
                 {
                     msg.Add("No Supports");

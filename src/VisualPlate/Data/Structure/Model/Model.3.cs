@@ -7,7 +7,6 @@ using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 
-using IXRARIX.VisualPlate.Data.Criteria.Enumerations;
 using IXRARIX.VisualPlate.Data.Meshing;
 
 namespace IXRARIX.VisualPlate.Data.Structure.Model
@@ -142,7 +141,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                 }
                 // Areas that are not polygons also carry a centre vertex, and it has to move with
                 // them. It may be null.
-                if (area.Type != AreaType.Polygon && area.Center != null && !vertices.Contains(area.Center))
+                if (area.Type != Area.AreaType.Polygon && area.Center != null && !vertices.Contains(area.Center))
                 {
                     vertices.Add(area.Center);
                 }
@@ -667,7 +666,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             {
                 Area area = o as Area;
 
-                if (area.Type == AreaType.Polygon)
+                if (area.Type == Area.AreaType.Polygon)
                 {
                     List<IPoint3D> vertices2 = new List<IPoint3D>();
                     foreach (Vertex vertex in area.Vertices)

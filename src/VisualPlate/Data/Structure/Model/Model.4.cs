@@ -1,16 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows;
 
 using IXRARIX.Core.Geometry;
-using IXRARIX.Core.Infrastructure.Persistence;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Licensing;
-using IXRARIX.Core.UI;
 using IXRARIX.Core.Utility;
-using IXRARIX.VisualPlate.Data.Utility;
-using IXRARIX.VisualPlate.Data.Interfaces;
 
 namespace IXRARIX.VisualPlate.Data.Structure.Model
 {
@@ -641,10 +636,9 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 		{
 			if (!string.IsNullOrEmpty(error) && mShowImportMessages)
 			{
-				if (MessageBox.Show(
+				if (!MessageBoxLink.AskYesOrNo(
 					"Import error: " + error +
-					"\r\n  Continue anyway (further messages will be suppressed)?", Product.Information.Name,
-					MessageBoxButton.YesNo, MessageBoxImage.Warning) == MessageBoxResult.No)
+					"\r\n  Continue anyway (further messages will be suppressed)?", Product.Information.Name))
 				{
 					return true;
 				}

@@ -4,34 +4,18 @@ using System.Drawing;
 using System.Linq;
 using System.IO;
 
-using ECS = IXRARIX.Core.Structure.ExtendedClipperSupport;
-using ETBoundary = IXRARIX.Core.Structure.ExtendedThickBoundary;
 using IXRARIX.Core;
-using IXRARIX.Core.Database.Spreadsheet;
 using IXRARIX.Core.Engineering;
-using IXRARIX.Core.Enums;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Mesher;
-using IXRARIX.Core.Structure;
 using IXRARIX.Core.Utility;
-using IXRARIX.VisualPlate.Data.Geometry;
 
-using IXRARIX.Core.Utility.ExceptionSupport;
 
-using IXRARIX.Core.Utility.XMLSupport;
 using IXRARIX.Data;
-using IXRARIX.Data.BridgeDeck;
-using IXRARIX.Data.Loads;
-using IXRARIX.Data.Loads.LoadGenerator;
-using IXRARIX.Data.GridLines;
 using IXRARIX.Data.Management;
 using IXRARIX.Data.Materials;
-using IXRARIX.Data.Members;
 using IXRARIX.Data.Preferences;
-using IXRARIX.Data.PrimitiveSections;
-using IXRARIX.VisualPlate.Data.Reporting;
-using IXRARIX.VisualPlate.Data.UnitTestSupport;
 
 using IXRARIX.VisualPlate.Data.Structure.Model;
 
@@ -157,7 +141,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             InternalAddArea( area, template.Mesh.Thickness, change );
          }
 
-         public Area AddArea( IEnumerable<IPoint3D> areaPoints, string areaName, double minThickness, Change change )
+         public Area AddArea( IEnumerable<IPoint3D> areaPoints, string areaName = null, double minThickness = 0.0, Change change = null )
          {
             List<Vertex> vtxList = FindOrCreateVertices( areaPoints, change );
             // A null or empty name is replaced with the next generated area name.
@@ -186,7 +170,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                      int hitCount = 0;
                      foreach( Area otherArea in mAreas )
                      {
-                        if( otherArea.HitTest( pt ) != HoleHitPosition.NoHit )
+                        if( otherArea.HitTest( pt ) != ETAreaHit.NO_HIT )
                            hitCount++;
                      }
 
@@ -600,7 +584,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
       public ReadReference BuildReadReference()
       {
          ReadReference project = new ReadReference();
-         AllSelectableObjects.ToList().ForEach( x => project.additionalItems.Add( x, x.UniqueID ) );
+         AllSelectableObjects.ToList().ForEach( x => project.SetObject( x ) );
          return project;
       }
 
@@ -730,7 +714,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 
       private bool HasPointSupportFor( GlobalDOF dof )
       {
-         return PointSupports.Any(x => x.AppliedTo.HasFlag(dof));
+         return PointSupports.Any(x => x.Fixity.HasFlag(dof));
       }
 
       public IEnumerable<Member> AllMembers
@@ -746,9 +730,8 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
          // The midpoint gets Z from the constructor default rather than from the two vertices;
          // with v1 at (0,0) and v2 at (4,2) it is (2,1).
          Point3D pt = new Core.Geometry.Point3D((v1.X + v2.X) / 2, (v1.Y + v2.Y) / 2);
-         // Selects areas whose outside-boundary centre coincides with the midpoint within the
-         // default tolerance; this is taken before the vertex is added.
-         IEnumerable<Area> areas = Areas.Where(x => SmallMath.AreClose(pt.X, x.OutsideBoundary.Center.X, Core.SmallMath.DefaultAbsTolerance) && SmallMath.AreClose(pt.Y, x.OutsideBoundary.Center.Y, Core.SmallMath.DefaultAbsTolerance));
+         // Selects the areas that have both vertices; this is taken before the vertex is added.
+         IEnumerable<Area> areas = Areas.Where(x => x.UsesVertex(v1) && x.UsesVertex(v2)).ToList();
 
          mAreaModel.AddVertex(pt.X, pt.Y, pt.Z, change);
          if (change.ErrorMsg != null)
@@ -784,7 +767,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                   }
                }
             }
-            newArea.ModifyOutsideBoundary(newVertices, (area.Type == Core.Planar.Mesh2DType.Shell));
+            newArea.ModifyOutsideBoundary(newVertices, (area.Type != Area.AreaType.Polygon));
 
             mAreaModel.ModifyArea(area, newArea, change);
 

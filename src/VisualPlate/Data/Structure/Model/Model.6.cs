@@ -10,7 +10,6 @@ using IXRARIX.Data.Management;
 using IXRARIX.Data.Materials;
 using IXRARIX.Data.Shapes;
 using IXRARIX.Data.TwoD;
-using IXRARIX.VisualPlate.Data.Analysis;
 
 namespace IXRARIX.VisualPlate.Data.Structure.Model
 {
@@ -25,12 +24,15 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             /// Merges overlapping areas through Merger. Any vertex it needs is found within the
             /// nodal tolerance or created, and each hole it reports is added as a new area with
             /// IsHole set. The hole callback passes the change it is given, not the outer one.
+            /// The overall boundary is rebuilt once the holes are holes.
             /// </summary>
             public void MergeAreas(Change change)
             {
                 Merger.Merge(mVertices, mAreas, mCriteria.NodalTolerance,
                              (pt, c) => FindOrCreateVertex(pt, c as Change),
                              (hole, c) => AddArea(hole.CornerPoints, change: c as Change).Map(h => h.IsHole = true), change);
+                ResetBoundary();
+                change.Modify(mOverallBoundary);
             }
 
 

@@ -2,14 +2,11 @@ using System.Collections.Generic;
 using System.Collections.Immutable;
 
 using IXRARIX.Data;
-using IXRARIX.Core.Data;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Core.String;
 using IXRARIX.Core.Geometry;
 
 using IXRARIX.VisualPlate.Data.Meshing;
-using IXRARIX.VisualPlate.Optimization;
 
 
 namespace IXRARIX.VisualPlate.Data.Structure.Model

@@ -1,7 +1,6 @@
 namespace IXRARIX.VisualPlate.Data.Structure.Model
 {
     using IXRARIX.Core.Engineering.MemberMesh;
-    using IXRARIX.Core.Exceptions;
     using IXRARIX.Core.Geometry;
     using IXRARIX.Core.Interfaces;
     using IXRARIX.Core.Utility;
@@ -1061,9 +1060,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
         /// <returns>An IEnumerable of all <see cref="Area"/>s at the given position</returns>
         public IEnumerable<Area> BoundariesAt(double x, double y)
         {
-            // Matches areas that have a boundary vertex exactly at (x, y) by the equality test
-            // used. It does not test whether the point lies inside an area.
-            return Areas.Where(a => a.Boundary.Vertices.Any(v => v.X.IsEqualTo(x) && v.Y.IsEqualTo(y)));
+            return Areas.Where(a => a.HitTest(new Point3D(x, y)) == Core.Mesher.ETAreaHit.AREA_HIT);
         }
 
         /// <summary>

@@ -1,0 +1,62 @@
+using System;
+using System.Linq;
+using IXRARIX.Core.Geometry;
+using IXRARIX.Core.Interfaces;
+using IXRARIX.VisualPlate.Data;
+using IXRARIX.VisualPlate.Data.Structure;
+using Xunit;
+using ModelType = IXRARIX.VisualPlate.Data.Structure.Model.Model;
+
+namespace VisualPlate.Tests.Model
+{
+    /// <summary>
+    /// The model tests share the naming preferences (statics), so they run one after another.
+    /// </summary>
+    [CollectionDefinition("Model")]
+    public class ModelCollection
+    {
+    }
+
+    internal static class ModelFixture
+    {
+        public static ModelType NewModel(Criteria criteria = null) => new ModelType(criteria ?? new Criteria());
+
+        /// <summary>
+        /// Makes one edit as the controller does: in a change of its own.
+        /// </summary>
+        public static Change Edit(Action<Change> edit)
+        {
+            var change = new Change(ChangeType.Data);
+            edit(change);
+            return change;
+        }
+
+        /// <summary>
+        /// An edit that must succeed.
+        /// </summary>
+        public static Change Ok(Action<Change> edit)
+        {
+            var change = Edit(edit);
+            Assert.Null(change.ErrorMsg);
+            return change;
+        }
+
+        public static IPoint3D P(double x, double y) => new Point3D(x, y);
+
+        public static IPoint3D[] Square(double x0, double y0, double size) =>
+            new[] { P(x0, y0), P(x0 + size, y0), P(x0 + size, y0 + size), P(x0, y0 + size) };
+
+        /// <summary>
+        /// A 20 x 10 slab with its lower left corner at the origin.
+        /// </summary>
+        public static ModelType Slab()
+        {
+            var model = NewModel();
+            Ok(c => model.AddRectangleBoundary(P(10, 5), 20, 10, 8, c));
+            return model;
+        }
+
+        public static string Corners(IPolygon3D polygon) =>
+            string.Join(" ", polygon.CornerPoints.Select(p => $"({Math.Round(p.X, 6)},{Math.Round(p.Y, 6)})").OrderBy(s => s));
+    }
+}
