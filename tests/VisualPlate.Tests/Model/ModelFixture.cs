@@ -19,7 +19,15 @@ namespace VisualPlate.Tests.Model
 
     internal static class ModelFixture
     {
-        public static ModelType NewModel(Criteria criteria = null) => new ModelType(criteria ?? new Criteria());
+        /// <summary>
+        /// A new support takes the last support settings given to any support: they start fixed.
+        /// </summary>
+        public static ModelType NewModel(Criteria criteria = null)
+        {
+            var fix = new PointSupport.Support(PointSupportType.Fixed, 0);
+            new PointSupport { DZ = fix, RX = fix, RY = fix };
+            return new ModelType(criteria ?? new Criteria());
+        }
 
         /// <summary>
         /// Makes one edit as the controller does: in a change of its own.

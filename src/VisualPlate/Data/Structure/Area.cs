@@ -92,7 +92,7 @@ namespace IXRARIX.VisualPlate.Data.Structure
             : base(name)
         {
             Copy(template);
-            bool keepsShape = template.mCenter != null && vertices.Count > 2
+            bool keepsShape = template.mType != AreaType.Polygon && template.mCenter != null && vertices.Count > 2
                 && new Polygon3D(vertices).Centroid.IsClose(template.mCenter, cHitTolerance);
             if (!keepsShape)
                 mType = AreaType.Polygon;
@@ -189,8 +189,8 @@ namespace IXRARIX.VisualPlate.Data.Structure
         }
 
         /// <summary>
-        /// The angle of a rectangle's width side, or of a polygon's first corner from the center,
-        /// in radians.
+        /// The angle of a rectangle's width side, or of the first vertex of a circle or polygon from
+        /// the center, in radians.
         /// </summary>
         public double Theta
         {
@@ -333,11 +333,9 @@ namespace IXRARIX.VisualPlate.Data.Structure
                         mTheta = Math.Atan2(v1.Y - v0.Y, v1.X - v0.X);
                         break;
                     case AreaType.Circle:
-                        mRadius = mCenter.DistanceTo(v0);
-                        break;
                     case AreaType.EqualSidedPolygon:
                         mRadius = mCenter.DistanceTo(v0);
-                        mSideCount = mVertices.Count;
+                        mSideCount = mType == AreaType.Circle ? 0 : mVertices.Count;
                         mTheta = Math.Atan2(v0.Y - mCenter.Y, v0.X - mCenter.X);
                         break;
                 }

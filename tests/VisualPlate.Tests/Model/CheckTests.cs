@@ -1,0 +1,94 @@
+using System.Linq;
+using IXRARIX.Core.Mesher;
+using IXRARIX.VisualPlate.Data;
+using IXRARIX.VisualPlate.Data.Structure;
+using Xunit;
+using static VisualPlate.Tests.Model.ModelFixture;
+
+namespace VisualPlate.Tests.Model
+{
+    /// <summary>
+    /// What the model reports before an analysis (Problems, Warnings, the stability rules) and its
+    /// boundary: mesh regions and the thickness where areas overlap.
+    /// </summary>
+    [Collection("Model")]
+    public class CheckTests
+    {
+        [Fact]
+        public void ProblemsNameWhatKeepsTheModelFromStanding()
+        {
+            var model = Slab();
+            Assert.Equal(new[] { "No Supports" }, model.Problems());
+
+            // Pinned columns hold the plate only when they do not stand on one line.
+            var free = new PointSupport.Support(PointSupportType.Free, 0);
+            var pinned = new PointSupport { RX = free, RY = free };
+            Ok(c => model.AddLoadPoint(P(30, 5), c));
+            Ok(c => model.AddPointSupport(P(2, 2), c, pinned));
+            Ok(c => model.AddPointSupport(P(18, 8), c, pinned));
+            var problems = model.Problems().ToList();
+            Assert.Contains("Load point LP1 does not lie on the plate model.", problems);
+            Assert.Contains("Inadequate Supports", problems);
+
+            Ok(c => model.AddPointSupport(P(2, 8), c, pinned));
+            Assert.Equal(new[] { "Load point LP1 does not lie on the plate model." }, model.Problems());
+
+            // A wall carries on its own.
+            var walled = Slab();
+            Ok(c => walled.AddLineSupport(P(0, 0), P(0, 10), null, c));
+            Assert.Empty(walled.Problems());
+
+            // A beam may cross another one, but not run along a wall.
+            Ok(c => walled.AddLineStiffener(P(5, 0), P(5, 10), null, c));
+            Ok(c => walled.AddLineStiffener(P(0, 5), P(10, 5), null, c));
+            Assert.Empty(walled.Problems());
+            Ok(c => walled.AddLineStiffener(P(0, 2), P(0, 8), null, c));
+            Assert.Contains(walled.Problems(), p => p.StartsWith("Line support") && p.Contains("crosses beam"));
+        }
+
+        [Fact]
+        public void WarnsOfOverlapsAndOfAPlateThickerThanWide()
+        {
+            var model = NewModel();
+            Ok(c => model.AddArea(Square(0, 0, 20), 8, c));
+            Assert.Empty(model.Warnings(ModelBoundary.OverlapThickness.UseSum));
+            Ok(c => model.AddArea(Square(10, 10, 20), 8, c));
+            Assert.Contains(model.Warnings(ModelBoundary.OverlapThickness.UseLargest), w => w.Contains("the largest of all overlapping"));
+
+            var thick = NewModel();
+            Ok(c => thick.AddArea(Square(0, 0, 10), 30, c));
+            Assert.Contains("The plate is very thick. Analysis results may not be accurate.", thick.Warnings(ModelBoundary.OverlapThickness.UseSum));
+        }
+
+        [Fact]
+        public void TheBoundaryKeepsARegionPerThicknessAndAppliesTheOverlapRule()
+        {
+            var criteria = new Criteria();
+            var model = NewModel(criteria);
+            Ok(c => model.AddArea(Square(0, 0, 10), 12, c));
+            Ok(c => model.AddArea(Square(5, 0, 10), 20, c));
+            Assert.Equal(2, model.Boundary.MeshAreas.Count());
+            Assert.Equal(150.0, model.Boundary.NetArea, 6);
+            Assert.Equal(15.0, model.Boundary.OutsideWidth, 6);
+            Assert.Equal((12.0, 20.0), (model.Boundary.MinimumThickness, model.Boundary.MaximumThickness));
+            Assert.Equal(ETAreaHit.AREA_HIT, model.Boundary.HitTest(P(7, 5)));
+            Assert.Equal(2, model.Boundary.OverlapPairs(model.Areas).Count());
+
+            Assert.Equal(32.0, model.PlateThicknessAt(P(7, 5)));
+            criteria.OverlapThicknessType = ModelBoundary.OverlapThickness.UseLargest;
+            Assert.Equal(20.0, model.PlateThicknessAt(P(7, 5)));
+            criteria.OverlapThicknessType = ModelBoundary.OverlapThickness.UseSmallest;
+            Assert.Equal(12.0, model.PlateThicknessAt(P(7, 5)));
+            Assert.Equal(20.0, model.PlateThicknessAt(P(12, 5)));
+            Assert.Equal(0.0, model.PlateThicknessAt(P(20, 5)));
+
+            Assert.True(model.HasABoundaryAt(P(15, 10)));
+            Assert.False(model.HasABoundaryAt(P(15, 10), false));
+            Assert.Equal(ETVertexLocation.Corner, model.PerimeterLocationStatus(P(15, 10), new[] { P(14, 9), P(16, 9), P(16, 11), P(14, 11) }.ToList()));
+
+            // Two areas apart make no single outline.
+            Ok(c => model.AddArea(Square(40, 0, 10), 12, c));
+            Assert.Contains(model.Problems(), p => p.StartsWith("Can not define an outside boundary"));
+        }
+    }
+}
