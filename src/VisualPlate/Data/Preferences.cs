@@ -1,14 +1,11 @@
 using System;
 
 using IXRARIX.Core.Mesher;
-using IXRARIX.Core.Multithreading;
 using IXRARIX.Core.Units;
 using IXRARIX.Data;
 using IXRARIX.Data.Annotations;
-using IXRARIX.Data.Grids;
 using IXRARIX.Data.Preferences;
 using IXRARIX.Data.Report;
-using IXRARIX.Data.Tasks;
 using IXRARIX.VisualPlate.Data.Structure.Model;
 
 namespace IXRARIX.VisualPlate.Data

@@ -76,6 +76,11 @@ namespace IXRARIX.VisualPlate.Data.Structure
 
         IMutablePoint2D IMutablePoint2D.Clone() => new Node(this);
 
+        /// <summary>
+        /// The analysis node here, without support.
+        /// </summary>
+        internal FEA.Model.Node ToFEA() => new FEA.Model.Node(Name, this, false);
+
         public override string IsValid()
         {
             return this.IsUndefined() ? "Node " + Name + " has an undefined location." : null;

@@ -12,7 +12,7 @@ namespace IXRARIX.VisualPlate.Data.Structure
     /// A plate element of three or four nodes with its thickness and material; it observes its
     /// nodes.
     /// </summary>
-    public class Plate : StructureObject
+    public class Plate : StructureObject, Core.Engineering.Plate.IPlate
     {
         private List<Node> mNodes = new List<Node>();
         private double mThickness;
@@ -60,6 +60,16 @@ namespace IXRARIX.VisualPlate.Data.Structure
         public bool HasBearingPressure => mNeedsBearing;
 
         public bool IncludesElementAtNode(Node node) => mNodes.Contains(node);
+
+        /// <summary>
+        /// The analysis plate on nodes (the analysis nodes of this plate's nodes, in order); eFactor
+        /// scales E of a concrete plate.
+        /// </summary>
+        internal FEA.Model.Plate ToFEA(IReadOnlyList<FEA.Model.Node> nodes, double eFactor)
+        {
+            double e = mMaterial.E * (mMaterial.IsConcrete() ? eFactor : 1.0);
+            return new FEA.Model.Plate(Name, nodes, mThickness, new FEA.Model.Material(mMaterial.ShortName, e, mMaterial.Nu, mMaterial.Alpha, mMaterial.Gamma), mMembraneOnly);
+        }
 
         private void SetNodes(IEnumerable<Node> nodes)
         {
