@@ -7,9 +7,14 @@ namespace IXRARIX.Data.UI
     /// The column lines of a project and the one the user selected. Lines in the X direction are
     /// named by letters, lines in the Y direction by numbers.
     /// </summary>
-    public class ColumnLines
+    public class ColumnLines : BaseData
     {
         private readonly List<ColumnLineXY> mGridLines = new List<ColumnLineXY>();
+
+        //--------------------------------------------------------------------------
+        public ColumnLines() : base("Column Lines")
+        {
+        }
 
         //--------------------------------------------------------------------------
         /// <summary>

@@ -11,7 +11,7 @@ namespace IXRARIX.UI.Utilities
             Name = name;
         }
 
-        public T Case { get; }
+        public T Case { get; set; }
         public string Name { get; }
 
         public override string ToString() => Name;
