@@ -5,6 +5,8 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Media3D;
 using System.Windows.Threading;
+using IXRARIX.Core.Engineering;
+using IXRARIX.Core.Units;
 using IXRARIX.Data;
 using IXRARIX.UI.Filters;
 using DrawingQualityType = IXRARIX.UI.Graphics.GraphicObjectLayer.DrawingQualityType;
@@ -415,6 +417,46 @@ namespace IXRARIX.UI.Graphics
             else
                 buf2 = buf2.Length == 0 ? text : buf2 + ", " + text;
             ++count;
+        }
+
+        /// <summary>
+        /// The global axis of a degree of freedom, turned back for a negative value.
+        /// </summary>
+        protected static Vector3D GetVector(GlobalDOF dof, double value)
+        {
+            Vector3D axis = dof == GlobalDOF.DX || dof == GlobalDOF.RX ? new Vector3D(1, 0, 0)
+                : dof == GlobalDOF.DY || dof == GlobalDOF.RY ? new Vector3D(0, 1, 0)
+                : new Vector3D(0, 0, 1);
+            return value < 0 ? -axis : axis;
+        }
+
+        /// <summary>
+        /// The label of a force arrow, "name = value": at the arrow's tail, arrowPixelLength pixels
+        /// along the direction from the location, or at its head (the location) when atHead.
+        /// </summary>
+        protected GraphicText GetArrowText(Vector3D direction, Point3D location, double arrowPixelLength, double value, string name, ETUnit unit, bool atHead)
+        {
+            direction.Normalize();
+            return new GraphicText
+            {
+                Paragraph = new[] { name + " = " + Unit.show(unit, value, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.SHOW_UNIT) },
+                Vector = new IXRARIX.Core.Geometry.Vector3D(direction.X, direction.Y, direction.Z),
+                Location3D = atHead ? location : location + direction * arrowPixelLength * BaseGraphics.PixelSize,
+                LineSpacing = BaseGraphics.SingleCharacterHeight * BaseGraphics.PixelSize,
+            };
+        }
+
+        /// <summary>
+        /// The label of a moment's arc arrow about the degree of freedom's axis, "name = value",
+        /// beside the arc.
+        /// </summary>
+        protected GraphicText GetArcText(GlobalDOF dof, Point3D location, double arrowPixelLength, double value, string name, ETUnit unit)
+        {
+            Vector3D axis = GetVector(dof, 1.0), side = Vector3D.CrossProduct(axis, new Vector3D(0, 0, 1));
+            if (side.Length < 1e-9)
+                side = new Vector3D(1, 0, 0);
+            side.Normalize();
+            return GetArrowText(side, location, arrowPixelLength, value, name, unit, false);
         }
 
         //--------------------------------------------------------------------------

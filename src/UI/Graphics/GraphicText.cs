@@ -14,7 +14,10 @@ namespace IXRARIX.UI.Graphics
     {
         public string[] Paragraph { get; set; }
         public IVector3D Vector { get; set; }
-        public Point3D Location3D { get; set; }
+        /// <summary>
+        /// A field, so that a caller can move the label in place (Location3D.Z += ...).
+        /// </summary>
+        public Point3D Location3D;
         public double LineSpacing { get; set; }
 
         public bool HasText => Paragraph != null && Paragraph.Any(p => !string.IsNullOrEmpty(p));
