@@ -23,7 +23,7 @@ namespace IXRARIX.FEA.Model
     /// </summary>
     public class MemberShape
     {
-        public MemberShape(double area, double iz, double iy, double j, double cw, double s2Plus, double s2Minus,
+        public MemberShape(double area, double iz, double iy, double j, double? cw, double s2Plus, double s2Minus,
             double s1Minus, double s1Plus, double shearArea2, double shearArea1, string name)
         {
             Area = area;
