@@ -251,7 +251,7 @@ namespace IXRARIX.VisualPlate.Data.Structure
 				Iz(e1),
 				Iy(e2),
 				mShape.J.Value,
-				mShape.Cw ?? 0.0,
+				mShape.Cw,
 				mShape.S2Plus,
 				mShape.S2Minus,
 				mShape.S1Minus,
