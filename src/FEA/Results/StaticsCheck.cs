@@ -22,9 +22,9 @@ namespace IXRARIX.FEA.Results
             mReaction = reaction;
         }
 
-        public double Applied(GlobalDOF dof) => mApplied[(int)dof];
+        public double Applied(GlobalDOF dof) => mApplied[dof.Index()];
 
-        public double Reaction(GlobalDOF dof) => mReaction[(int)dof];
+        public double Reaction(GlobalDOF dof) => mReaction[dof.Index()];
 
         public double Balance(GlobalDOF dof) => Applied(dof) + Reaction(dof);
 

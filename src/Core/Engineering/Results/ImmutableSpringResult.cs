@@ -17,6 +17,6 @@ namespace IXRARIX.Core.Engineering.Results
 
         public double LocalForce { get; }
 
-        public double Displacement(GlobalDOF dof) => mDisplacements[(int)dof];
+        public double Displacement(GlobalDOF dof) => mDisplacements[dof.Index()];
     }
 }
