@@ -121,7 +121,7 @@ namespace IXRARIX.FEA.Engine
 
                 foreach (var load in loadCase.NodalLoads)
                 {
-                    var v = Unit((int)load.Direction % 3, load.Magnitude);
+                    var v = Unit(load.Direction.Index() % 3, load.Magnitude);
                     bool moment = DegreesOfFreedom.IsRotation(load.Direction);
                     Add(load.Node, moment ? null : v, moment ? v : null, load.Node.Support == SupportDOFs.Fixed && !used.Contains(load.Node));
                 }
@@ -129,7 +129,7 @@ namespace IXRARIX.FEA.Engine
                 {
                     AnalysisPlate.CalculateTributaryAreas(load.Plate.Nodes, out double[] tributary, load.Plate.ProductID);
                     for (int i = 0; i < tributary.Length; i++)
-                        Add(load.Plate.Nodes[i], Unit((int)load.Direction, tributary[i] * load.CornerPressures[i]), null, false);
+                        Add(load.Plate.Nodes[i], Unit(load.Direction.Index(), tributary[i] * load.CornerPressures[i]), null, false);
                 }
                 foreach (var load in loadCase.MemberLoads)
                 {
@@ -176,7 +176,7 @@ namespace IXRARIX.FEA.Engine
             var axes = new double[3, 3];
             Member.MemberTransformationMatrix(member.Node1, member.Node2, member.Theta, axes);
             var e = new[] { axes[0, 0], axes[0, 1], axes[0, 2] };
-            int a = (int)load.Direction % 3;
+            int a = load.Direction.Index() % 3;
             var v = load.IsLocal ? new[] { axes[a, 0], axes[a, 1], axes[a, 2] } : Unit(a, 1.0);
             bool moment = DegreesOfFreedom.IsRotation(load.Direction);
             IPoint3D At(double s) => new Point3D(member.Node1.X + s * e[0], member.Node1.Y + s * e[1], member.Node1.Z + s * e[2]);
