@@ -5,7 +5,7 @@ namespace IXRARIX.VisualPlate.Data
     /// <summary>
     /// A VisualPlate project, as one project file (VP.FileExtension) holds it.
     /// </summary>
-    public class Project
+    public partial class Project
     {
         private const string cFileStamp = "VisualPlate project";
         private const int cFileVersion = 1;

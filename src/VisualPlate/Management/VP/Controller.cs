@@ -7,7 +7,7 @@ namespace IXRARIX.VisualPlate.Management
     /// VisualPlate's controller (VP.Controller): the framework's controller on VisualPlate's
     /// project and change.
     /// </summary>
-    public class Controller : IXRARIX.Data.Management.Controller<Project, Change>
+    public partial class Controller : IXRARIX.Data.Management.Controller<Project, Change>
     {
         protected override Project ReadProject(BinaryReader reader) => Data.Project.Read(reader);
 
