@@ -29,6 +29,11 @@ namespace IXRARIX.Core.Utility
             }
         }
 
+        public double ProgressFraction
+        {
+            set => ReportProgress(Message, value);
+        }
+
         /// <summary>
         /// Shows a cycling indicator instead of a fraction.
         /// </summary>
@@ -72,16 +77,11 @@ namespace IXRARIX.Core.Utility
     }
 
     /// <summary>
-    /// A task progress that also sets its fraction directly and keeps a log, one line a message.
+    /// A task progress that also keeps a log, one line a message.
     /// </summary>
     public class EventTaskProgress : TaskProgress
     {
         private readonly System.Collections.Generic.List<string> mLog = new System.Collections.Generic.List<string>();
-
-        public double ProgressFraction
-        {
-            set => ReportProgress(Message, value);
-        }
 
         public string LogMessage
         {
