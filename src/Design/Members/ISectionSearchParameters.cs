@@ -1,4 +1,3 @@
-using IXRARIX.Core.Serialization;
 using IXRARIX.Core.Utility;
 using System.Collections.Generic;
 using System.Threading;

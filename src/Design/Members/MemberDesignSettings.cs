@@ -1,4 +1,3 @@
-using IXRARIX.Core.Serialization;
 using IXRARIX.Core.Engineering;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;

@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using IXRARIX.Data;
 using IXRARIX.Data.Load;
-using IXRARIX.Review.Model;
-using IXRARIX.Review.Model.Controllers;
-using IXRARIX.Review.Model.TabularMembers;
-using IXRARIX.Review.Model.TabularStrength;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 
