@@ -6,7 +6,6 @@ using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data;
-using IXRARIX.Data.UserData;
 
 namespace IXRARIX.Design.Members.CFS
 {

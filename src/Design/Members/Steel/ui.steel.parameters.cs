@@ -796,7 +796,7 @@ namespace IXRARIX.Design.Members.Steel
                     || SteelCodes.IsAISC2022(this.mOriginal.CodeType);
             if (propertyName == nameof(MaterialRy))
                 return SteelCodes.IsAISC2016(this.mOriginal.CodeType)
-                    || (SteelCodes.IsAISC2022(this.mOriginal.CodeType) && mOriginal.SeismicDuctileType != SeismicDuctility2010.Ordinary);
+                    || (SteelCodes.IsAISC2022(this.mOriginal.CodeType) && mOriginal.SeismicDuctileType != SeismicDuctility2010.Not);
             if (propertyName == nameof(CheckConstrainedFTB))
                 return SteelCodes.IsAISC2016(this.mOriginal.CodeType) || SteelCodes.IsAISC2022(this.mOriginal.CodeType);
 
