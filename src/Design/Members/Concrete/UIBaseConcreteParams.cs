@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data;
-using IXRARIX.Data.Readers;
 using System.Collections.Immutable;
 
 namespace IXRARIX.Design.Members.Concrete

@@ -1,4 +1,3 @@
-using IXRARIX.Core.DataStructures;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Engineering;
 using IXRARIX.Core.Units;

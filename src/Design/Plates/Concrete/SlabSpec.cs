@@ -1,7 +1,6 @@
 using System;
 
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.DataStructures;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Data.Materials;
 using IXRARIX.Core.Units;

@@ -53,5 +53,110 @@ namespace VisualPlate.Tests.Design.Concrete
             Assert.Equal(RebarSize.REBAR_15M, one.EnumConverter(nameof(one.MaxDesignBarSize))["15M"]);
             Assert.Equal("#8", two.DisplayValue(nameof(two.MaxDesignBarSize), false));
         }
+    
+
+        private static UISlabParameters Slab(ConcreteSlabParameterBuilder parameters = null) =>
+            new UISlabParameters(parameters ?? new ConcreteSlabParameterBuilder(), 8.0);
+
+        [Fact]
+        public void SlabEditsKeepOnlyTheLastChangeUntilCommitted()
+        {
+            var ui = Slab();
+            int invalidated = 0;
+            ui.CategoriesInvalid = () => invalidated++;
+
+            ui.CodeType = ConcreteCodes.Specification.ACI318_19;
+            Assert.Null(ui.Template);
+            ui.CustomXRhoMin = 0.0025;
+            ui.HighSeismic = true;
+            Assert.True(ui.Template.HighSeismic);
+            Assert.Equal(0.0018, ui.Template.XdirectionRhoMin);
+            Assert.False(ui.HighSeismic);
+
+            ui.CodeType = ConcreteCodes.Specification.ACI350_06;
+            Assert.Equal(1, invalidated);
+            Assert.Equal("ACI 350-06 10.5 Min Steel", Slab(ui.Template).DisplayName(nameof(ui.CheckFlexuralAsMin)));
+
+            ui.ClearTemplate(ui.Template);
+            Assert.True(ui.Visible(nameof(ui.EnviroParameters), "Misc"));
+            ui.EnviroParameters.Exposure = EnvironmentalExposure.Severe;
+            Assert.Equal(EnvironmentalExposure.Severe, ui.Template.EnviroParameters.Exposure);
+            Assert.Equal(EnvironmentalExposure.Normal, ui.Original.EnviroParameters.Exposure);
+        }
+
+        [Fact]
+        public void SlabCoversFyAndOrientationEditTheReinforcement()
+        {
+            var ui = Slab();
+            Assert.Equal(1.0, ui.TopCover);
+            ui.TopCover = 1.5;
+            Assert.Equal(1.5, ((TwoMatReinforcement)ui.Template.Reinforcement).TopCover);
+            ui.SteelFy = 75.0;
+            Assert.Equal(75.0, ui.Template.Reinforcement.Fy);
+            Assert.Equal(1.0, ((TwoMatReinforcement)ui.Template.Reinforcement).TopCover);
+            ui.AreBottomMatXBarsTopLayer = true;
+            Assert.True(((TwoMatReinforcement)ui.Template.Reinforcement).Bottom.IsXOnTop);
+            Assert.False(ui.IsPropertyReadOnly(nameof(ui.TopCover)));
+
+            // a single mat: the top cover is what the 8 in slab leaves above the mat
+            ui.BarConfiguration = "Single Mat";
+            Assert.IsType<SingleMatReinforcement>(ui.Template.Reinforcement);
+            ui.ClearTemplate(ui.Template);
+            Assert.Equal(8.0 - 1.0 - 0.5 - 0.5, ui.TopCover);
+            Assert.True(ui.IsPropertyReadOnly(nameof(ui.TopCover)));
+            Assert.True(ui.Visible(nameof(ui.AreSingleMatXBarsTopLayer), "Reinforcement (Single Mat)"));
+            Assert.False(ui.Visible(nameof(ui.AreTopMatXBarsTopLayer), "Reinforcement (Top Mat)"));
+            ui.BottomCover = 2.0;
+            Assert.Equal(2.0, ui.Template.Reinforcement.GetBottomCover(8.0));
+            // the single mat is the former bottom mat, y-bars on top
+            ui.AreSingleMatXBarsTopLayer = true;
+            Assert.True(((SingleMatReinforcement)ui.Template.Reinforcement).Mat.IsXOnTop);
+        }
+
+        [Fact]
+        public void SlabBarEditorChangesReachTheTemplate()
+        {
+            var ui = Slab();
+            Assert.False(ui.Bars.Visible(nameof(ui.Bars.SingleXSize), "Reinforcement (Single Mat)"));
+            Assert.Equal("x-bar Size", ui.Bars.DisplayName(nameof(ui.Bars.TopXSize)));
+            Assert.Equal("Reinforcement (Bottom Mat)", ui.Bars.Category(nameof(ui.Bars.BottomYSpacing)));
+
+            ui.Bars.TopXSize = RebarSize.REBAR_4;
+            Assert.Null(ui.Template);
+            ui.Bars.TopXSize = RebarSize.REBAR_6;
+            ui.Bars.BottomYSpacing = 9.0;
+            var reinf = (TwoMatReinforcement)ui.Template.Reinforcement;
+            Assert.Equal(RebarSize.REBAR_6, reinf.Top.XBars.Size);
+            Assert.Equal(9.0, reinf.Bottom.YBars.Spacing);
+            Assert.False(reinf.Bottom.IsXOnTop);
+
+            ui.ClearTemplate(ui.Original);
+            Assert.Equal(RebarSize.REBAR_4, ui.Bars.TopXSize);
+            Assert.Null(ui.Template);
+
+            ui.UseMetricBars = true;
+            Assert.Equal(RebarSize.REBAR_10M, ((TwoMatReinforcement)ui.Template.Reinforcement).Top.XBars.Size);
+            ui.ClearTemplate(ui.Template);
+            Assert.Same(Rebar.MetricSizeMap, ui.Bars.EnumConverter(nameof(ui.Bars.TopXSize)));
+        }
+
+        [Fact]
+        public void SlabBarDirectionIsAnAxisOrACustomVector()
+        {
+            var ui = Slab();
+            Assert.Equal(UISlabParameters.ETRebarXDirection.GLOBAL_X, ui.RebarXDirection);
+            Assert.False(ui.Visible(nameof(ui.CustomXVector), "Reinforcement (General)"));
+            ui.RebarXDirection = UISlabParameters.ETRebarXDirection.GLOBAL_Y;
+            Assert.Equal(1.0, ui.Template.RebarXVector.Y);
+
+            ui.RebarXDirection = UISlabParameters.ETRebarXDirection.CUSTOM;
+            Assert.Null(ui.Template);
+            Assert.True(ui.Visible(nameof(ui.CustomXVector), "Reinforcement (General)"));
+            ui.DeltaY = 1.0;
+            Assert.Equal((1.0, 1.0, 0.0), (ui.Template.RebarXVector.X, ui.Template.RebarXVector.Y, ui.Template.RebarXVector.Z));
+            ui.ClearTemplate(ui.Template);
+            Assert.Equal("(1, 1, 0)", ui.CustomXVector);
+            Assert.Equal(UISlabParameters.ETRebarXDirection.CUSTOM, Slab(ui.Original).RebarXDirection);
+        }
     }
 }

@@ -101,9 +101,9 @@ namespace IXRARIX.Design.Members.Concrete.Column
 
             double shapeDimension = majorAxisDirection ? shape.Width : shape.Depth;
             // For circular patterns, the total area is shared equally over the override count, or
-            // over 1 when no override is given.
+            // over the bar count when no override is given.
             double barArea = !shape.Reinforcement.IsRectanglePattern()
-                ? shape.Reinforcement.LongitudinalAs() / (circleCountOverride ?? 1)
+                ? shape.Reinforcement.LongitudinalAs() / (circleCountOverride ?? shape.Reinforcement.TotalBarCount)
                 : Rebar.RebarArea(shape.Reinforcement.BarSize);
 
             // Counts bars whose coordinate lies below (0.5 - ratio) times the dimension. Example:

@@ -12,7 +12,7 @@ namespace IXRARIX.Design.Members.Concrete.Column
         public InteractionCheckResult(CheckType type, CheckPoint point, CheckUnity unity, InteractionDemand demand) : base(type, point, unity)
         {
             // The demand must be present; it is checked before being stored.
-            demand.AssertObject("demand sent to InteractionCheckResult");
+            Debugging.AssertObject(demand, "demand sent to InteractionCheckResult");
             this.demand = demand;
         }
     }
