@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 using IXRARIX.Data.Shapes;
 using IXRARIX.Design.Results;
+using Detail = IXRARIX.Design.Results.CheckUnity.Detail;
 
 namespace IXRARIX.Design.Members.Wood
 {

@@ -5,7 +5,6 @@ using System.Collections.Immutable;
 using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
-using System.Windows;
 using IXRARIX.Data;
 using IXRARIX.Core;
 using IXRARIX.Core.Utility;

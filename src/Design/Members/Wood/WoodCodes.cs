@@ -27,7 +27,5 @@ namespace IXRARIX.Design.Members.Wood
             string[] parts = s.ToString().Split('_');
             return $"NDS {parts[0].Substring(3)} ({parts[1]})";
         }
-
-        public static bool IsLRFD(Specification s) => s.ToString().EndsWith("_LRFD", StringComparison.Ordinal);
     }
 }
