@@ -24,7 +24,7 @@ namespace IXRARIX.Data.Management
         /// <summary>
         /// The open project, null while none is open.
         /// </summary>
-        public TProject Project { get; private set; }
+        public TProject Project { get; protected set; }
 
         //--------------------------------------------------------------------------
         /// <summary>
@@ -40,6 +40,11 @@ namespace IXRARIX.Data.Management
 
         //--------------------------------------------------------------------------
         public void SetUI(IControllerUI<TChange> ui) => mUI = ui;
+
+        /// <summary>
+        /// The UI that the controller reports to.
+        /// </summary>
+        protected IControllerUI<TChange> UI => mUI;
 
         //--------------------------------------------------------------------------
         /// <summary>

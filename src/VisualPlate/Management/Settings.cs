@@ -1,6 +1,5 @@
 using IXRARIX.Data.Preferences;
 using IXRARIX.Data.Report;
-using IXRARIX.VisualPlate.UI.Frames;
 using System.Windows;
 using System.Windows.Controls.Ribbon;
 
@@ -27,6 +26,7 @@ namespace IXRARIX.VisualPlate.Management
 
             var generalCat = AddCategory("General");
             generalCat.AddPreference(LastOpenProjectPath, null);
+            generalCat.AddPreference(HistoryFiles.RecentFiles, null);
         }
 
         static Settings()

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using IXRARIX.VisualPlate.Data;
 
@@ -5,12 +8,222 @@ namespace IXRARIX.VisualPlate.Management
 {
     /// <summary>
     /// VisualPlate's controller (VP.Controller): the framework's controller on VisualPlate's
-    /// project and change.
+    /// project and change. It opens, creates and saves the project, and makes every edit of it as
+    /// one change that it sends to its UI.
     /// </summary>
     public partial class Controller : IXRARIX.Data.Management.Controller<Project, Change>
     {
+        /// <summary>
+        /// What the controller asks the user about project files; the main window answers.
+        /// </summary>
+        public interface IFileUI
+        {
+            /// <summary>
+            /// The project file to open, or to save to; null when the user cancels.
+            /// </summary>
+            string ChooseProjectFile(bool save, string suggestedPath);
+
+            /// <summary>
+            /// Whether to save the modified project before it closes; null cancels the closing.
+            /// </summary>
+            bool? AskToSave(string projectTitle);
+        }
+
+        private string mProjectPath;
+        private bool mIsExample;
+        private Settings mSettings;
+
+        //--------------------------------------------------------------------------
         protected override Project ReadProject(BinaryReader reader) => Data.Project.Read(reader);
 
         protected override Change ProjectChange => new Change(ChangeType.Project);
+
+        private IFileUI FileUI => UI as IFileUI;
+
+        //--------------------------------------------------------------------------
+        public bool IsProjectOpen => Project != null;
+
+        /// <summary>
+        /// The file that the project is saved to; null until it is saved (a new project, or an
+        /// example, which stays as it ships).
+        /// </summary>
+        public string ProjectPath => mIsExample ? null : mProjectPath;
+
+        /// <summary>
+        /// The project has changes that are not saved.
+        /// </summary>
+        public bool IsModified { get; private set; }
+
+        //--------------------------------------------------------------------------
+        /// <summary>
+        /// The settings kept between runs (recent projects, the last folder, the report layout):
+        /// read when first needed, written at the end of the program (SaveSettings).
+        /// </summary>
+        private void LoadSettings()
+        {
+            if (mSettings != null)
+                return;
+            mSettings = new Settings(ProductName, MajorVersion.ToString(CultureInfo.InvariantCulture));
+            mSettings.Load();
+        }
+
+        public void SaveSettings()
+        {
+            LoadSettings();
+            mSettings.Save();
+        }
+
+        public IEnumerable<string> RecentFiles
+        {
+            get
+            {
+                LoadSettings();
+                return HistoryFiles.Items;
+            }
+        }
+
+        private string LastFolder
+        {
+            get
+            {
+                LoadSettings();
+                return Settings.LastOpenProjectPath.Text;
+            }
+        }
+
+        private void Remember(string path)
+        {
+            LoadSettings();
+            HistoryFiles.Add(path);
+            Settings.LastOpenProjectPath.Text = Path.GetDirectoryName(path);
+        }
+
+        //--------------------------------------------------------------------------
+        /// <summary>
+        /// Whether the open project may close: a modified one is first saved if the user wants.
+        /// False when the user cancels or the saving fails.
+        /// </summary>
+        public bool CanCloseProject()
+        {
+            if (!IsModified || FileUI == null)
+                return true;
+            bool? save = FileUI.AskToSave(SmartProjectTitle);
+            return save.HasValue && (!save.Value || SaveProject());
+        }
+
+        //--------------------------------------------------------------------------
+        public void NewProject()
+        {
+            if (!CanCloseProject())
+                return;
+            Project = new Project();
+            (mProjectPath, mIsExample, IsModified) = (null, false, false);
+            UI.OnChange(ProjectChange);
+        }
+
+        //--------------------------------------------------------------------------
+        /// <summary>
+        /// Opens the project file at path, which the user chooses when it is null. An example is
+        /// opened as a project not yet saved, so that saving asks for a file of its own. A file
+        /// that cannot be opened is reported and the open project stays.
+        /// </summary>
+        public bool OpenProject(string path, bool exampleFile = false)
+        {
+            if (!CanCloseProject())
+                return false;
+            path ??= FileUI?.ChooseProjectFile(false, mProjectPath ?? LastFolder);
+            if (path == null)
+                return false;
+
+            // The UI reads the project's file and state when it is told that another project is
+            // open, so they are set first and put back when the file cannot be opened.
+            var previous = (mProjectPath, mIsExample, IsModified);
+            (mProjectPath, mIsExample, IsModified) = (Path.GetFullPath(path), exampleFile, false);
+            if (!base.OpenProject(path))
+            {
+                (mProjectPath, mIsExample, IsModified) = previous;
+                return false;
+            }
+            if (!exampleFile)
+                Remember(mProjectPath);
+            return true;
+        }
+
+        //--------------------------------------------------------------------------
+        public bool SaveProject() => ProjectPath == null ? SaveAs(null) : WriteProject(ProjectPath);
+
+        /// <summary>
+        /// Saves the project to path, which the user chooses when it is null.
+        /// </summary>
+        public bool SaveAs(string path)
+        {
+            if (!IsProjectOpen)
+                return false;
+            path ??= FileUI?.ChooseProjectFile(true, ProjectPath ?? Path.Combine(LastFolder, SmartProjectTitle + VP.FileExtension));
+            return path != null && WriteProject(Path.GetFullPath(path));
+        }
+
+        /// <summary>
+        /// The whole file is made before the old one is replaced, so a failure leaves it whole.
+        /// </summary>
+        private bool WriteProject(string path)
+        {
+            try
+            {
+                File.WriteAllBytes(path, ProjectBytes());
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                UI.ShowError(string.Format("The project could not be saved to {0}: {1}", path, ex.Message));
+                return false;
+            }
+            (mProjectPath, mIsExample, IsModified) = (path, false, false);
+            Remember(path);
+            return true;
+        }
+
+        private byte[] ProjectBytes()
+        {
+            MemoryStream stream = new MemoryStream();
+            using (BinaryWriter writer = new BinaryWriter(stream))
+            {
+                Project.Write(writer);
+            }
+            return stream.ToArray();
+        }
+
+        //--------------------------------------------------------------------------
+        /// <summary>
+        /// Makes one edit of the open project in change, where the edit records what it touched:
+        /// the change goes to the UI and the project is modified. An edit that the project refuses
+        /// (change.ErrorMsg) is taken back with whatever it had done, and reported. False when the
+        /// edit is refused or no project is open.
+        /// </summary>
+        private bool Edit(Change change, Action<Change> edit)
+        {
+            if (!IsProjectOpen)
+                return false;
+            byte[] before = ProjectBytes();
+            edit(change);
+            if (change.ErrorMsg == null)
+            {
+                IsModified = true;
+                UI.OnChange(change);
+                return true;
+            }
+            if (!ProjectBytes().AsSpan().SequenceEqual(before))
+            {
+                using (BinaryReader reader = new BinaryReader(new MemoryStream(before)))
+                {
+                    Project.Restore(reader);
+                }
+                // The project's objects were read anew, so every view takes them again.
+                UI.OnChange(new Change(ChangeType.Everything));
+            }
+            UI.ShowError(change.ErrorMsg);
+            return false;
+        }
+
+        private bool Edit(ChangeType type, Action<Change> edit) => Edit(new Change(type), edit);
     }
 }

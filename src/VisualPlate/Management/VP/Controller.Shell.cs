@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using System.IO;
+using IXRARIX.Core.Geometry;
+using IXRARIX.Data;
+using IXRARIX.Data.Management;
+using IXRARIX.VisualPlate.Data;
+
+namespace IXRARIX.VisualPlate.Management
+{
+    /// <summary>
+    /// What the shell asks of the controller: the start screen's boundaries, the selection, the
+    /// project settings and the project's title.
+    /// </summary>
+    public partial class Controller
+    {
+        /// <summary>
+        /// The selection of the model's objects; a selection changes the view, not the project.
+        /// </summary>
+        private sealed class ModelSelection : Selection<Change>
+        {
+            protected override Change BuildSelectionChange() => new Change(ChangeType.Selection);
+
+            protected override bool IsGraphicsVisible(BaseData item) => item.HasVisual;
+
+            protected override void Modify(Change change, BaseData item) => change.Modify(item);
+
+            protected override string PrefixName(BaseData item) => item.Name;
+        }
+
+        private readonly ModelSelection mSelection = new ModelSelection();
+
+        //--------------------------------------------------------------------------
+        /// <summary>
+        /// The project's title: the one its criteria give, else its file's name.
+        /// </summary>
+        public string SmartProjectTitle
+        {
+            get
+            {
+                if (IsProjectOpen && !string.IsNullOrWhiteSpace(Project.Criteria.ProjectTitle))
+                    return Project.Criteria.ProjectTitle;
+                return mProjectPath != null ? Path.GetFileNameWithoutExtension(mProjectPath) : "Untitled";
+            }
+        }
+
+        /// <summary>
+        /// A setting kept with the project changed outside an edit (the snap grid): the project is
+        /// modified.
+        /// </summary>
+        public void SetModificationWarning() => IsModified = true;
+
+        //--------------------------------------------------------------------------
+        // The boundaries of the start screen keep the default thickness of a new area.
+
+        public bool AddRectangleBoundary(Point3D center, double width, double height) =>
+            Edit(ChangeType.Data, c => Project.Model.AddRectangleBoundary(center, width, height, 0.0, c));
+
+        public bool AddCircleBoundary(Point3D center, double radius) =>
+            Edit(ChangeType.Data, c => Project.Model.AddCircleBoundary(center, radius, 0.0, c));
+
+        public bool AddEqualSidePolygon(Point3D center, double radius, int sides, double angle) =>
+            Edit(ChangeType.Data, c => Project.Model.AddEqualSidePolygonBoundary(center, radius, sides, angle, 0.0, c));
+
+        //--------------------------------------------------------------------------
+        /// <summary>
+        /// Gives the project's criteria (original) the values of template, which must be valid.
+        /// </summary>
+        public bool ModifyCriteria(Criteria original, Criteria template)
+        {
+            CriteriaChange change = new CriteriaChange();
+            return Edit(change, c =>
+            {
+                c.ErrorMsg = template.IsValid();
+                if (c.ErrorMsg != null)
+                    return;
+                change.Compare(original, template);
+                original.PrivateProjectAssignment(template);
+                c.Modify(original);
+            });
+        }
+
+        //--------------------------------------------------------------------------
+        /// <summary>
+        /// Makes items the whole selection.
+        /// </summary>
+        public void ChangeSelection(IEnumerable<BaseData> items)
+        {
+            if (IsProjectOpen)
+                UI.OnChange(mSelection.Replace(Project.AllSelectableModelObjects, items));
+        }
+
+        public void ChangeSelection(BaseData item) => ChangeSelection(new[] { item });
+    }
+}

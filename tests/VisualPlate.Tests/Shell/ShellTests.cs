@@ -1,0 +1,197 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using IXRARIX.Core.Geometry;
+using IXRARIX.Core.Mesher;
+using IXRARIX.Data.Management;
+using IXRARIX.Data.Preferences;
+using IXRARIX.VisualPlate.Data;
+using IXRARIX.VisualPlate.Management;
+using Xunit;
+using static VisualPlate.Tests.Model.ModelFixture;
+
+namespace VisualPlate.Tests.Shell
+{
+    /// <summary>
+    /// The controller as the main window and its controls call it: new projects, saving and
+    /// opening, edits and the project settings.
+    /// </summary>
+    [Collection("Model")]
+    public class ShellTests : IDisposable
+    {
+        /// <summary>
+        /// The main window's side of the controller: what it is told, and the user's answers.
+        /// </summary>
+        internal sealed class RecordingUI : IControllerUI<Change>, Controller.IFileUI
+        {
+            public readonly List<Change> Changes = new List<Change>();
+            public readonly List<string> Errors = new List<string>();
+            public string ChosenFile;
+            public bool? SaveAnswer;
+            public void OnChange(Change change) => Changes.Add(change);
+            public void ShowError(string message) => Errors.Add(message);
+            public string ChooseProjectFile(bool save, string suggestedPath) => ChosenFile;
+            public bool? AskToSave(string projectTitle) => SaveAnswer;
+        }
+
+        private readonly string mFolder = Directory.CreateTempSubdirectory("vp-shell-").FullName;
+        private readonly RecordingUI mUI = new RecordingUI();
+        private readonly Controller mController = new Controller();
+
+        public ShellTests()
+        {
+            UserPreferences.RootDirectory = mFolder;
+            mController.SetUI(mUI);
+        }
+
+        public void Dispose() => Directory.Delete(mFolder, true);
+
+        private string File(string name) => Path.Combine(mFolder, name + VP.FileExtension);
+
+        /// <summary>
+        /// What a project is, as text.
+        /// </summary>
+        internal static string Describe(Project project) => string.Join("\n",
+            project.Areas.Select(a => $"{a.Name} {a.Type} {a.IsHole} {a.Mesh.Thickness} {Corners(a.OutsideBoundary)}")
+            .Concat(project.Vertices.Select(v => $"{v.Name} {Math.Round(v.X, 9)} {Math.Round(v.Y, 9)}"))
+            .Append($"{project.Criteria.ProjectTitle} {project.Criteria.SDS} {project.Criteria.MeshType} {project.Model.Material.ShortName}"));
+
+        [Theory]
+        [InlineData("rectangle")]
+        [InlineData("circle")]
+        [InlineData("polygon")]
+        public void ANewProjectWithABoundarySavesAndOpensAgainAsItWas(string kind)
+        {
+            mController.NewProject();
+            Assert.True(kind switch
+            {
+                "rectangle" => mController.AddRectangleBoundary(new Point3D(0, 0, 0), 60, 60),
+                "circle" => mController.AddCircleBoundary(new Point3D(0, 0, 0), 60),
+                _ => mController.AddEqualSidePolygon(new Point3D(0, 0, 0), 30, 5, 18 * Math.PI / 180),
+            });
+            var criteria = new Criteria(mController.Project.Criteria) { ProjectTitle = "Deck", SDS = 0.4 };
+            Assert.True(mController.ModifyCriteria(mController.Project.Criteria, criteria));
+            string expected = Describe(mController.Project);
+
+            // A project not saved yet is saved where the user chooses.
+            mUI.ChosenFile = File(kind);
+            Assert.True(mController.SaveProject());
+            Assert.False(mController.IsModified);
+
+            var other = new Controller();
+            other.SetUI(mUI);
+            Assert.True(other.OpenProject(File(kind)));
+            Assert.Equal(expected, Describe(other.Project));
+            Assert.Equal(File(kind), other.ProjectPath);
+            Assert.Equal("Deck", other.SmartProjectTitle);
+            Assert.Empty(mUI.Errors);
+        }
+
+        [Fact]
+        public void OpensARecentProjectAndReportsAMissingOne()
+        {
+            mController.NewProject();
+            mController.AddCircleBoundary(new Point3D(0, 0, 0), 10);
+            Assert.True(mController.SaveAs(File("first")));
+            Assert.True(mController.SaveAs(File("second")));
+            Assert.Equal(new[] { File("second"), File("first") }, mController.RecentFiles.Take(2));
+
+            mController.NewProject();
+            Assert.True(mController.OpenProject(mController.RecentFiles.ElementAt(1)));
+            Assert.Single(mController.Project.Areas);
+            Assert.Equal("first", mController.SmartProjectTitle);
+            Assert.Equal(File("first"), mController.RecentFiles.First());
+
+            Project open = mController.Project;
+            Assert.False(mController.OpenProject(File("missing")));
+            Assert.Contains(File("missing"), Assert.Single(mUI.Errors));
+            Assert.Same(open, mController.Project);
+            Assert.Equal(File("first"), mController.ProjectPath);
+        }
+
+        [Fact]
+        public void AModifiedProjectIsSavedOrKeptAsTheUserAnswers()
+        {
+            mController.NewProject();
+            mController.AddRectangleBoundary(new Point3D(0, 0, 0), 20, 20);
+            Project open = mController.Project;
+
+            mUI.SaveAnswer = null;
+            mController.NewProject();
+            Assert.Same(open, mController.Project);
+
+            mUI.SaveAnswer = true;
+            mUI.ChosenFile = File("kept");
+            mController.NewProject();
+            Assert.NotSame(open, mController.Project);
+            Assert.True(System.IO.File.Exists(File("kept")));
+            Assert.Empty(mController.Project.Areas);
+        }
+
+        [Fact]
+        public void AnEditIsOneChangeSentToTheUI()
+        {
+            mController.NewProject();
+            mUI.Changes.Clear();
+            Assert.False(mController.IsModified);
+
+            Assert.True(mController.AddRectangleBoundary(new Point3D(0, 0, 0), 60, 60));
+
+            Change change = Assert.Single(mUI.Changes);
+            Assert.Equal(ChangeType.Data, change.Type);
+            Assert.Same(mController.Project.Areas.Single(), change.Added.OfType<IXRARIX.VisualPlate.Data.Structure.Area>().Single());
+            Assert.True(mController.IsModified);
+
+            // Selecting changes the view, not the project.
+            mUI.Changes.Clear();
+            mController.ChangeSelection(mController.Project.Areas[0]);
+            Assert.Equal(ChangeType.Selection, Assert.Single(mUI.Changes).Type);
+            Assert.True(mController.Project.Areas[0].IsSelected);
+        }
+
+        [Fact]
+        public void ARefusedEditLeavesTheProjectAsItWas()
+        {
+            mController.NewProject();
+            mController.AddRectangleBoundary(new Point3D(0, 0, 0), 60, 60);
+            string before = Describe(mController.Project);
+            mUI.Changes.Clear();
+
+            // The polygon's corners fall within the point tolerance of each other: the model
+            // makes a vertex before it finds the area invalid.
+            Assert.False(mController.AddEqualSidePolygon(new Point3D(100, 100, 0), 0.01, 5, 0));
+
+            Assert.Equal(before, Describe(mController.Project));
+            Assert.Contains("three corners", Assert.Single(mUI.Errors));
+            Assert.Equal(ChangeType.Everything, Assert.Single(mUI.Changes).Type);
+
+            // A refusal that touched nothing sends no change.
+            mUI.Changes.Clear();
+            Assert.False(mController.AddCircleBoundary(new Point3D(0, 0, 0), 0));
+            Assert.Empty(mUI.Changes);
+            Assert.Equal(before, Describe(mController.Project));
+        }
+
+        [Fact]
+        public void TheProjectSettingsChangeTheCriteriaAndMarkTheProjectModified()
+        {
+            mController.NewProject();
+            Criteria wrapped = mController.Project.Criteria;
+
+            // As UIProjectSettings sets one field: a copy of its criteria, changed, then modified.
+            var template = new Criteria(wrapped) { MeshType = MeshDensityType.Fine };
+            Assert.True(mController.ModifyCriteria(wrapped, template));
+            Assert.Same(wrapped, mController.Project.Criteria);
+            Assert.Equal(MeshDensityType.Fine, mController.Project.Criteria.MeshType);
+            Assert.True(mController.IsModified);
+            var change = Assert.IsType<CriteriaChange>(Assert.Single(mUI.Changes.Skip(1)));
+            Assert.True(change.MeshChanged);
+
+            template = new Criteria(wrapped) { SDS = 0 };
+            Assert.False(mController.ModifyCriteria(wrapped, template));
+            Assert.Equal(0.15, mController.Project.Criteria.SDS);
+            Assert.Equal("SDS must be positive", mUI.Errors.Single());
+        }
+    }
+}
