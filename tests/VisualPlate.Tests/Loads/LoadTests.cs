@@ -5,6 +5,7 @@ using IXRARIX.Data.Load;
 using IXRARIX.VisualPlate.Data.Loads;
 using IXRARIX.VisualPlate.Data.Structure;
 using Xunit;
+using static VisualPlate.Tests.Loads.ControllerLoadTests;
 using static VisualPlate.Tests.Model.ModelFixture;
 using ModelType = IXRARIX.VisualPlate.Data.Structure.Model.Model;
 
@@ -185,8 +186,5 @@ namespace VisualPlate.Tests.Loads
             var pieces = new MemberLoad(beam, -2, 0, 0).ToFEA("L", segments, 1.2).ToList();
             Assert.Equal(new[] { (-2.4, 2.5), (-2.4, 7.5) }, pieces.Select(l => (l.StartMagnitude, l.EndOffset - l.StartOffset)));
         }
-
-        private static System.Collections.Generic.KeyValuePair<ServiceCase, double> Pair(ServiceCase sc, double factor) =>
-            new System.Collections.Generic.KeyValuePair<ServiceCase, double>(sc, factor);
     }
 }

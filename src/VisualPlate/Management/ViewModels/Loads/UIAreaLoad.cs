@@ -5,7 +5,6 @@ using System.Windows;
 using System.Collections.Generic;
 
 using IXRARIX.Data;
-using IXRARIX.Core.Windows.PropertyDescriptorEx;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core;
 using IXRARIX.Core.Geometry;

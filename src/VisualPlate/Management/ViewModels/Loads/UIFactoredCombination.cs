@@ -8,8 +8,8 @@ using IXRARIX.VisualPlate.Data.Loads;
 namespace IXRARIX.VisualPlate.Management.ViewModels.Loads
 {
     /// <summary>
-    /// Property-grid wrapper for a FactoredCombination. Unlike UIAreaLoad, setters write straight
-    /// to the wrapped combination.
+    /// Property-grid wrapper for a FactoredCombination. Unlike UIAreaLoad, each setter commits
+    /// its edit at once, as an edited copy of the wrapped combination, through the controller.
     /// </summary>
     public class UIFactoredCombination : UIObject
     {
@@ -35,7 +35,7 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Loads
                 // and the old name stays.
                 var etch = value.TrimStart(' ');
                 if (etch.Length > 0)
-                    mWrappedCombination.Name = etch;
+                    Commit(t => t.Name = etch);
                 // Raised even when the name is rejected, so the grid reloads and shows the kept
                 // name again.
                 OnPropertyChanged("EquationName");
@@ -63,7 +63,7 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Loads
             get { return mWrappedCombination.CombinationType; }
             set
             {
-                mWrappedCombination.CombinationType = value;
+                Commit(t => t.CombinationType = value);
                 OnPropertyChanged("DesignCategoryType");
             }
         }
@@ -79,7 +79,7 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Loads
             set
             {
                 // Raises no property change, unlike the other setters.
-                mWrappedCombination.IsSeismicOS = value;
+                Commit(t => t.IsSeismicOS = value);
             }
         }
 
@@ -113,7 +113,7 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Loads
                 // Notification fires only on a real change.
                 if (mWrappedCombination.IncludeInAnalysis != value)
                 {
-                    mWrappedCombination.IncludeInAnalysis = value;
+                    Commit(t => t.IncludeInAnalysis = value);
                     OnPropertyChanged("Include");
                 }
             }
@@ -149,6 +149,13 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Loads
                 }
                 return mCombinationTypeDropDownOptions;
             }
+        }
+
+        private void Commit(System.Action<IXRARIX.VisualPlate.Data.Loads.FactoredCombination> edit)
+        {
+            var template = new IXRARIX.VisualPlate.Data.Loads.FactoredCombination(mWrappedCombination);
+            edit(template);
+            IXRARIX.VisualPlate.Management.VP.Controller.ModifyFactoredCombination(mWrappedCombination, template);
         }
 
         public override bool Visible(string propertyName, string categoryName)

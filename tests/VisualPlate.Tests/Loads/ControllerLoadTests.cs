@@ -1,0 +1,152 @@
+using System.IO;
+using System.Linq;
+using IXRARIX.Core.Geometry;
+using IXRARIX.Data;
+using IXRARIX.Data.Load;
+using IXRARIX.VisualPlate.Data;
+using IXRARIX.VisualPlate.Data.Loads;
+using IXRARIX.VisualPlate.Management;
+using IXRARIX.VisualPlate.Management.ViewModels.Loads;
+using Xunit;
+using static VisualPlate.Tests.Model.ModelFixture;
+using RecordingUI = VisualPlate.Tests.Shell.ShellTests.RecordingUI;
+
+namespace VisualPlate.Tests.Loads
+{
+    /// <summary>
+    /// The loads of a project as the controller and the load view models edit them, and as the
+    /// project file keeps them.
+    /// </summary>
+    [Collection("Model")]
+    public class ControllerLoadTests
+    {
+        private readonly RecordingUI mUI = new RecordingUI();
+        private readonly Controller mController = new Controller();
+
+        public ControllerLoadTests() => Start(mController, mUI);
+
+        /// <summary>
+        /// A new project in controller: a 20 x 10 slab with a beam and a load point, dead and live
+        /// cases and a combination.
+        /// </summary>
+        internal static void Start(Controller controller, RecordingUI ui)
+        {
+            controller.SetUI(ui);
+            controller.NewProject();
+            Assert.True(controller.AddRectangleBoundary(new Point3D(10, 5), 20, 10));
+            var model = controller.Project.Model;
+            Ok(c => model.AddLineStiffener(P(0, 5), P(10, 5), null, c));
+            Ok(c => model.AddLoadPoint(P(15, 5), c));
+            Assert.True(controller.AddServiceCase("Dead", LoadSource.Dead_Loads));
+            Assert.True(controller.AddServiceCase("Live", LoadSource.Live_Loads));
+            var (dead, live) = (controller.Project.ServiceCases[0], controller.Project.ServiceCases[1]);
+            Assert.True(controller.AddFactoredCombination(new FactoredCombination("1.2D+1.6L", CombinationType.Strength, new[] { Pair(dead, 1.2), Pair(live, 1.6) })));
+        }
+
+        private Project Project => mController.Project;
+
+        internal static System.Collections.Generic.KeyValuePair<ServiceCase, double> Pair(ServiceCase sc, double factor) =>
+            new System.Collections.Generic.KeyValuePair<ServiceCase, double>(sc, factor);
+
+        private static string Describe(Project project) => string.Join("\n",
+            project.ServiceCases.Select(sc => $"{sc.ID} {sc.Name} {sc.LoadSource} {sc.SelfWeightType} {sc.IncludeInAnalysis} {sc.LoadCount}")
+            .Concat(project.Loads.Select(l => $"{l.ID} {l.Parent.Name} {l.Name} " + (l is AreaLoad a
+                ? $"{a.Type} {a.Area?.Name} {a.PressureLoadType} {a.StartPressure} {a.EndPressure} {a.Mx} {a.My} {a.Center.X} {a.Center.Y} {a.Radius} {a.Width} {a.Height} {a.Thickness} {a.CalculateResultant():0.######}"
+                : l is PointLoad p ? $"{p.Element.Name} {p.Fz} {p.Mx} {p.My}" : $"{((MemberLoad)l).Member.Name} {((MemberLoad)l).Fz}")))
+            .Concat(project.FactoredCombinations.Select(fc => $"{fc.ID} {fc.Name} {fc.CombinationType} {fc.IncludeInAnalysis} {fc.IsSeismicOS} {fc.EffectiveEquation}")));
+
+        [Fact]
+        public void LoadsAndCombinationsSaveAndLoadWithTheProject()
+        {
+            var live = Project.ServiceCases[1];
+            mController.ChangeSelection(new BaseData[] { Project.Areas[0], Project.LineStiffeners[0], Project.LoadPoints[0] });
+            Assert.True(mController.AddLoadsOnSelection(live, -0.5));
+            Assert.Equal(3, live.LoadCount);
+            Assert.True(mController.AddLoad(Project.ServiceCases[0], new AreaLoad(AreaLoad.AreaLoadType.Circle)
+                { Center = new Point3D(5, 5), Radius = 2, PressureLoadType = AreaLoad.PressureType.LinearY, StartPressure = -1, EndPressure = -2, Mx = 1, My = -2 }));
+            string expected = Describe(Project);
+
+            var stream = new MemoryStream();
+            Project.Write(new BinaryWriter(stream));
+            stream.Position = 0;
+            var read = Project.Read(new BinaryReader(stream));
+            Assert.Equal(expected, Describe(read));
+            // The loads read follow their objects, and place their area loads on the model read.
+            Assert.Equal(new BaseData[] { read.LoadPoints[0], read.ServiceCases[1].NodeLoads.Single() }, Edit(c => c.Remove(read.LoadPoints[0])).Removed);
+        }
+
+        [Fact]
+        public void TheAreaLoadViewModelsTemplateIsCommittedAsOneChange()
+        {
+            Assert.True(mController.AddLoad(Project.ServiceCases[0], new AreaLoad(Project.Areas[0]) { StartPressure = -0.1, EndPressure = -0.1 }));
+            var load = Project.LoadManager.AreaLoads(Project.ServiceCases[0]).Single();
+            var ui = new UIAreaLoad(load);
+            ui.InspectorW = -0.1;
+            Assert.Null(ui.Template);
+            ui.InspectorW = -0.3;
+            mUI.Changes.Clear();
+            Assert.True(mController.ModifyLoads(new ModificationSet<AreaLoad> { ModificationPair.Create(ui.WrappedLoad, ui.Template) }));
+            Assert.Equal((-0.3, -0.3), (load.StartPressure, load.EndPressure));
+            Assert.Equal(-60.0, ui.LoadResultant, 9);
+            Assert.Same(load, Assert.Single(mUI.Changes).Modified.Single());
+        }
+
+        [Fact]
+        public void TheControllerRefusesALoadOnAMissingObjectAndDeletesLoads()
+        {
+            var dead = Project.ServiceCases[0];
+            var elsewhere = Slab();
+            Ok(c => elsewhere.AddLoadPoint(P(1, 1), c));
+            mUI.Changes.Clear();
+            Assert.False(mController.AddLoad(dead, new PointLoad(elsewhere.LoadPoints[0], -1, 0, 0)));
+            Assert.Contains("is not in the project.", mUI.Errors.Last());
+            Assert.Empty(mUI.Changes);
+            Assert.False(mController.AddLoadsOnSelection(dead, -1));
+
+            Assert.True(mController.AddLoad(dead, new MemberLoad(Project.LineStiffeners[0], -1, 0, 0)));
+            Assert.True(mController.DeleteLoads(new BaseData[] { dead, Project.FactoredCombinations[0] }));
+            Assert.Equal(new[] { "Live" }, Project.ServiceCases.Select(sc => sc.Name));
+            Assert.Empty(Project.FactoredCombinations);
+            Assert.Empty(Project.Loads);
+        }
+    }
+
+    [CollectionDefinition("VP.Controller", DisableParallelization = true)]
+    public class ProgramControllerCollection
+    {
+    }
+
+    /// <summary>
+    /// The view models edit through the program's controller (VP.Controller), which no other test
+    /// may use at the same time.
+    /// </summary>
+    [Collection("VP.Controller")]
+    public class ViewModelLoadTests
+    {
+        private readonly RecordingUI mUI = new RecordingUI();
+        private readonly Controller mController = VP.Controller;
+
+        public ViewModelLoadTests() => ControllerLoadTests.Start(mController, mUI);
+
+        private Project Project => mController.Project;
+
+        [Fact]
+        public void TheCombinationViewModelCommitsEachEditThroughTheController()
+        {
+            var combo = Project.FactoredCombinations[0];
+            var ui = new UIFactoredCombination(combo);
+            mUI.Changes.Clear();
+            ui.Include = false;
+            ui.DesignCategoryType = CombinationType.Allowable;
+            Assert.False(combo.IncludeInAnalysis);
+            Assert.Equal(CombinationType.Allowable, combo.CombinationType);
+            Assert.Equal(new[] { combo, combo }, mUI.Changes.Select(c => c.Modified.Single()));
+
+            // A name another combination has is refused.
+            Assert.True(mController.AddFactoredCombination(new FactoredCombination("D", CombinationType.Strength, new[] { ControllerLoadTests.Pair(Project.ServiceCases[0], 1.4) })));
+            ui.EquationName = " d";
+            Assert.Equal("1.2D+1.6L", combo.Name);
+            Assert.Equal("Factored combination name d is already used.", mUI.Errors.Last());
+        }
+    }
+}
