@@ -79,7 +79,7 @@ namespace IXRARIX.Core.Utility
     /// <summary>
     /// A task progress that also keeps a log, one line a message.
     /// </summary>
-    public class EventTaskProgress : TaskProgress
+    public class EventTaskProgress : TaskProgress, IEventTaskProgress
     {
         private readonly System.Collections.Generic.List<string> mLog = new System.Collections.Generic.List<string>();
 

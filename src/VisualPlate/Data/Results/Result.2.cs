@@ -10,6 +10,9 @@ namespace IXRARIX.VisualPlate.Data.Results {
       public Result(string name) : base(name) {
       }
 
+      protected Result(Result toCopy) : base(toCopy) {
+      }
+
       public override string IsValid() => null;
 
       public abstract BaseData DataObject { get; }

@@ -1,5 +1,6 @@
 namespace IXRARIX.VisualPlate.Data.Results
 {
+	using IXRARIX.Core.Interfaces;
 	using IXRARIX.Data;
 	using IXRARIX.VisualPlate.Data.Structure;
 
@@ -20,6 +21,15 @@ namespace IXRARIX.VisualPlate.Data.Results
 		{
 			Debugging.AssertObject((object)modelObject, "modelObject sent to Result of T");
 			this.mModelObject = modelObject;
+		}
+
+		/// <summary>
+		/// A copy in another project: the model object is the one with the same ID there.
+		/// </summary>
+		protected Result(IReadReference reference, Result<ModelType> toClone)
+			: base(toClone)
+		{
+			this.mModelObject = reference.FindObjectByID<ModelType>(toClone.ModelObject.ID);
 		}
 
 		/// <summary>
