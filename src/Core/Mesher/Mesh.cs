@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace IXRARIX.Core.Mesher
 {
     /// <summary>
@@ -6,6 +8,19 @@ namespace IXRARIX.Core.Mesher
     /// </summary>
     public class Mesh
     {
+        private readonly List<MeshNode> mNodes;
+        private readonly List<MeshElement> mElements;
+
+        internal Mesh(List<MeshNode> nodes, List<MeshElement> elements)
+        {
+            mNodes = nodes;
+            mElements = elements;
+        }
+
+        public IEnumerable<MeshNode> Nodes => mNodes;
+
+        public IEnumerable<MeshElement> Elements => mElements;
+
         public bool IsFrozen { get; private set; }
 
         public void Freeze()

@@ -32,6 +32,17 @@ namespace IXRARIX.Core.Mesher
         {
         }
 
+        /// <summary>
+        /// A copy, with its own holes and options.
+        /// </summary>
+        public MeshArea(MeshArea toCopy)
+            : this(toCopy.mBoundary, toCopy.Thickness, toCopy.Material)
+        {
+            toCopy.mHoles.ForEach(AddTrustWorthyHole);
+            MeshElementMaximumArea = toCopy.MeshElementMaximumArea;
+            Options = toCopy.Options;
+        }
+
         public MeshArea(IPolygon3D boundary, double thickness, IMeshMaterial material)
         {
             mBoundary = new Polygon3D(boundary.CornerPoints);
@@ -48,6 +59,13 @@ namespace IXRARIX.Core.Mesher
         public IMeshMaterial Material { get; }
 
         public double MeshElementMaximumArea { get; set; }
+
+        public MesherOptions Options { get; private set; } = MesherOptions.Default;
+
+        public void SetOptions(MesherOptions options)
+        {
+            Options = options;
+        }
 
         public double NetArea => mBoundary.PlanArea() - mHoles.Sum(h => h.PlanArea());
 

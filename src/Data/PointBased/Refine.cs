@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using IXRARIX.Core.Interfaces;
+using IXRARIX.Core.Mesher;
+using IXRARIX.Data.TwoD;
+
+namespace IXRARIX.Data.PointBased
+{
+    /// <summary>
+    /// Turns points that carry a mesh refinement into the points the mesher keeps as nodes, each
+    /// with its refinement zone.
+    /// </summary>
+    public static class Refine
+    {
+        //--------------------------------------------------------------------------
+        /// <summary>
+        /// Points at one place (a load point on a support) become one, with the finest of their
+        /// refinements. A point's zone is its refinement outline offset by two sides of a refined
+        /// element, so that a ring of refined elements surrounds it; a point without a valid
+        /// refinement has no zone.
+        /// </summary>
+        public static IEnumerable<RefinedPoint> Work(IEnumerable<IRefine> points)
+        {
+            var merged = new List<(IRefine point, double area)>();
+            foreach (var p in points)
+            {
+                double area = p.Refinement != null && p.Refinement.IsValid() == null ? p.Refinement.MaximumElementArea : double.PositiveInfinity;
+                int i = merged.FindIndex(m => m.point.IsSamePosition(p));
+                if (i < 0)
+                    merged.Add((p, area));
+                else if (area < merged[i].area)
+                    merged[i] = (p, area);
+            }
+            return merged.Select(m => double.IsInfinity(m.area)
+                ? new RefinedPoint(m.point, null, 0.0)
+                : new RefinedPoint(m.point, m.point.OutlineWithOffset(2.0 * Math.Sqrt(4.0 * m.area / Math.Sqrt(3.0))), m.area));
+        }
+    }
+}
