@@ -9,8 +9,7 @@ using IXRARIX.Core.Utility;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.Data.PointBased;
-using IXRARIX.VisualPlate.Data.Structure.Loads;
-using IXRARIX.VisualPlate.Data.Structure.ModelBoundary;
+using static IXRARIX.VisualPlate.Data.Structure.ModelBoundary;
 using IXRARIX.VisualPlate.Data.Structure.Model;
 using IXRARIX.Data.TwoD;
 using IXRARIX.Data.Materials;
@@ -210,7 +209,7 @@ namespace IXRARIX.VisualPlate.Data.Meshing
 			areas.Where(area => !area.IsHole && Contains(area, element)).ToHashSet();
 
 		private static bool Contains(Area area, MeshElement element) =>
-			area.OutsideBoundary.IsPointContained(Centroid(element), true);
+			area.OutsideBoundary.Contains(Centroid(element), true, DoubleUtility.Tolerance, out _);
 
 		private static IPoint3D Centroid(MeshElement element) => 
 			new Point3D(element.CornerPoints.Average(p => p.X), element.CornerPoints.Average(p => p.Y), 0);
@@ -295,7 +294,7 @@ namespace IXRARIX.VisualPlate.Data.Meshing
 		}
 		
 		private static bool NeedsBearingPressures(ISet<Area> areas) =>
-			areas.Select(a => a.Support != SupportType.None)
+			areas.Select(a => a.Support != Area.AreaSupport.None)
 				.Any(b => b);
 
 		/// <summary>
