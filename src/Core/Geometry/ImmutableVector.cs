@@ -24,6 +24,8 @@ namespace IXRARIX.Core.Geometry
         public double Y { get; }
         public double Z { get; }
 
+        public double Length => System.Math.Sqrt(X * X + Y * Y + Z * Z);
+
         /// <summary>
         /// Points along the axis (to 1e-6 of the length); with eitherSense the opposite sense
         /// counts too. A zero vector is not aligned.

@@ -19,14 +19,14 @@ namespace IXRARIX.FEA.LoadGeneration
         string Name { get; }
 
         /// <summary>
-        /// The loaded region with its holes; null for a load on every plate.
+        /// The regions the load covers, each with its holes.
         /// </summary>
-        IMeshArea LoadRegion { get; }
+        IEnumerable<IMeshArea> Regions { get; }
 
         /// <summary>
         /// The pressure at a plan point, as a force per area along global Z.
         /// </summary>
-        double PressureAt(IPoint3D point);
+        double Pressure(IPoint3D point);
     }
 
     /// <summary>
@@ -73,7 +73,7 @@ namespace IXRARIX.FEA.LoadGeneration
         private readonly List<string> mWarnings = new List<string>();
         private readonly List<AreaPlateLoad> mPlateLoads = new List<AreaPlateLoad>();
 
-        /// <param name="regions">the regions the load covers; null takes the load's own region</param>
+        /// <param name="regions">the regions the load covers; null takes the load's Regions</param>
         /// <param name="criteria">the project criteria; area loads on plates need none of them</param>
         public AreaLoadGenerator(TLoad load, Func<TLoad, IEnumerable<IMeshArea>> regions, ILoadCriteria criteria)
         {
@@ -98,31 +98,24 @@ namespace IXRARIX.FEA.LoadGeneration
             mErrors.Clear();
             mWarnings.Clear();
             mPlateLoads.Clear();
-            var regions = mRegions != null ? mRegions(Load)?.ToList() : Load.LoadRegion == null ? null : new List<IMeshArea> { Load.LoadRegion };
+            var regions = (mRegions != null ? mRegions(Load) : Load.Regions)?.ToList() ?? new List<IMeshArea>();
 
             foreach (var plate in plates)
             {
                 checkCancel();
                 var outline = new Polygon3D(plate.Plate.CornerPoints);
                 var pieces = new List<(IPolygon3D, IEnumerable<IPolygon3D>)>();
-                if (regions == null)
+                foreach (var region in regions)
                 {
-                    pieces.Add((outline, Enumerable.Empty<IPolygon3D>()));
-                }
-                else
-                {
-                    foreach (var region in regions)
+                    if (!Polygon3DClipper.Default.Intersect(outline, region.Boundary, out List<Polygon3D> common))
+                        continue;
+                    var cut = Polygon3DClipper.Default.Subtract(common, region.Holes);
+                    if (cut == null)
                     {
-                        if (!Polygon3DClipper.Default.Intersect(outline, region.Boundary, out List<Polygon3D> common))
-                            continue;
-                        var cut = Polygon3DClipper.Default.Subtract(common, region.Holes);
-                        if (cut == null)
-                        {
-                            mErrors.Add(new PipelineError("Area load " + Load.Name + " could not be put on the plates.", "Its region could not be clipped against plate " + plate.Plate.Name + "."));
-                            return false;
-                        }
-                        pieces.AddRange(cut.Select(c => ((IPolygon3D)c.Item1, c.Item2.Cast<IPolygon3D>())));
+                        mErrors.Add(new PipelineError("Area load " + Load.Name + " could not be put on the plates.", "Its region could not be clipped against plate " + plate.Plate.Name + "."));
+                        return false;
                     }
+                    pieces.AddRange(cut.Select(c => ((IPolygon3D)c.Item1, c.Item2.Cast<IPolygon3D>())));
                 }
                 if (pieces.Count > 0)
                     AddPlateLoad(plate, outline, pieces);
@@ -143,7 +136,7 @@ namespace IXRARIX.FEA.LoadGeneration
         {
             double[] Moments(double x, double y)
             {
-                double p = Load.PressureAt(new Point3D(x, y, 0.0));
+                double p = Load.Pressure(new Point3D(x, y, 0.0));
                 return new[] { p, p * x, p * y };
             }
             var sums = new double[3];

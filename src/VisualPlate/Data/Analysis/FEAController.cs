@@ -158,7 +158,7 @@ namespace IXRARIX.VisualPlate.Data.Analysis
 					meshPoints = mModel.MemberMeshResults.Results(member.ID);
 				}
 
-				if (member.Source == MemberSource.Structure)
+				if (member.Source == MemberSource.LineStiffener)
 				{
 					var feaMembers = member.ToFEA(FindCreateNodeAt, meshPoints, mModelCriteria.ConcreteEFactor);
 

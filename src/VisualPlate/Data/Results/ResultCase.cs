@@ -70,10 +70,10 @@ namespace IXRARIX.VisualPlate.Data.Results {
       private HashSet<Result> BuildAll() {
          HashSet<Result> results = new HashSet<Result>();
 
-         results.AddRange<Result>(LineSupportResults);
-         results.AddRange<Result>(LineStiffenerResults);
-         results.AddRange<Result>(PointSupportResults);
-         results.AddRange<Result>(PlateResults);
+         results.UnionWith(LineSupportResults);
+         results.UnionWith(LineStiffenerResults);
+         results.UnionWith(PointSupportResults);
+         results.UnionWith(PlateResults);
 
          return results;
       }

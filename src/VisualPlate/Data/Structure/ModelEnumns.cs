@@ -24,6 +24,7 @@ namespace IXRARIX.VisualPlate.Data.Structure
 				case LineSupportType.Fixed:
 				case LineSupportType.Pinned:
 				case LineSupportType.Free:
+				case LineSupportType.Spring:
 					return supportType.GetNiceName();
 			}
 			throw new ArgumentOutOfRangeException(nameof(supportType), supportType, null);

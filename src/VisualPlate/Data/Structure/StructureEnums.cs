@@ -15,7 +15,8 @@ namespace IXRARIX.VisualPlate.Data.Structure
     {
         Fixed,
         Pinned,
-        Free
+        Free,
+        Spring
     }
 
     public enum PointSupportType
