@@ -6,6 +6,7 @@ using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Mesher;
 using IXRARIX.Data;
+using IXRARIX.FEA.LoadGeneration;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Data.Structure.Model;
 
@@ -19,7 +20,7 @@ namespace IXRARIX.VisualPlate.Data.Loads
     /// model places the load (Model.AreaLoadGeometryGenerator: the region clipped to the slab),
     /// and the whole pressure field is a plane over the placed regions (PressurePlane).
     /// </summary>
-    public class AreaLoad : Load
+    public class AreaLoad : Load, IAreaLoad
     {
         public enum AreaLoadType
         {
@@ -183,6 +184,12 @@ namespace IXRARIX.VisualPlate.Data.Loads
             get { return mThickness; }
             set { CheckID(); mThickness = value; }
         }
+
+        /// <summary>
+        /// The load's pieces on the plates of the mesh, as the area-load step made them; none
+        /// until it runs. Not kept in the project file, nor by a copy.
+        /// </summary>
+        public IEnumerable<AreaPlateLoad> GeneratePlateLoads { get; set; } = Enumerable.Empty<AreaPlateLoad>();
 
         private bool IsShape => mType == AreaLoadType.Circle || mType == AreaLoadType.Rectangle || mType == AreaLoadType.Ring || mType == AreaLoadType.Tube;
 
