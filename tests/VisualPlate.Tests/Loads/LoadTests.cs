@@ -40,13 +40,15 @@ namespace VisualPlate.Tests.Loads
             var (_, loads, dead, live) = Sample();
             Assert.Equal("Case 1", live.Name);
             Assert.Equal("Service case name dead is already used.", Edit(c => loads.AddServiceCase("dead", LoadSource.Other_Loads, c)).ErrorMsg);
+            Ok(c => loads.ModifyServiceCase(live, new ServiceCase(live) { Name = "Live", LoadSource = LoadSource.Roof_Live_Loads }, c));
+            Assert.Equal("Service case name Dead is already used.", Edit(c => loads.ModifyServiceCase(live, new ServiceCase(live) { Name = "Dead" }, c)).ErrorMsg);
             // The dead case carries the self weight, down the vertical axis.
             Assert.Equal(-1.0, dead.SelfWeightFactor(IXRARIX.Core.Interfaces.Cartesian.Z, IXRARIX.Core.Interfaces.Cartesian.Z));
             Assert.Equal(0.0, live.SelfWeightFactor(IXRARIX.Core.Interfaces.Cartesian.Z, IXRARIX.Core.Interfaces.Cartesian.Z));
 
             var combo = new FactoredCombination("LRFD 2", CombinationType.Strength, new[] { Pair(dead, 1.2), Pair(live, 1.6) });
             Ok(c => loads.AddFactoredCombination(combo, c));
-            Assert.Equal("1.2D + 1.6L", combo.EffectiveEquation);
+            Assert.Equal("1.2D + 1.6Lr", combo.EffectiveEquation);
             Assert.True(combo.ContainsSource(LoadSource.Dead_Loads));
 
             var template = new FactoredCombination(combo);

@@ -37,8 +37,8 @@ namespace IXRARIX.VisualPlate.Management
 
         /// <summary>
         /// A load on each selected object that takes one, in serviceCase: a uniform pressure on an
-        /// area, a force per length along a line stiffener or a line support, a force on a load
-        /// point, each of magnitude (negative down).
+        /// area, a force per length along a line stiffener, a force on a load point, each of
+        /// magnitude (negative down).
         /// </summary>
         public bool AddLoadsOnSelection(ServiceCase serviceCase, double magnitude)
         {
@@ -49,7 +49,7 @@ namespace IXRARIX.VisualPlate.Management
                 switch (o)
                 {
                     case Area area: return new AreaLoad(area) { StartPressure = magnitude, EndPressure = magnitude };
-                    case Member member: return new MemberLoad(member, magnitude, 0.0, 0.0);
+                    case Member member when member.Source == MemberSource.LineStiffener: return new MemberLoad(member, magnitude, 0.0, 0.0);
                     case LoadPoint point: return new PointLoad(point, magnitude, 0.0, 0.0);
                     default: return (Load)null;
                 }
@@ -57,7 +57,7 @@ namespace IXRARIX.VisualPlate.Management
             return Edit(ChangeType.Data, c =>
             {
                 if (loads.Count == 0)
-                    c.ErrorMsg = "Select the areas, line stiffeners, line supports or load points to load.";
+                    c.ErrorMsg = "Select the areas, line stiffeners or load points to load.";
                 foreach (Load load in loads.TakeWhile(l => c.ErrorMsg == null))
                     Project.LoadManager.AddLoad(serviceCase, load, Project.Model, c);
             });
