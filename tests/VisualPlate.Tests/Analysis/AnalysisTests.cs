@@ -1,0 +1,237 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using IXRARIX.Core.Engineering;
+using IXRARIX.Core.Interfaces;
+using IXRARIX.Data.Load;
+using IXRARIX.VisualPlate.Data;
+using IXRARIX.VisualPlate.Data.Loads;
+using IXRARIX.VisualPlate.Data.Pipeline.DoublePipeline;
+using IXRARIX.VisualPlate.Data.Structure;
+using IXRARIX.VisualPlate.Management;
+using Xunit;
+using static VisualPlate.Tests.Model.ModelFixture;
+
+namespace VisualPlate.Tests.Analysis
+{
+    /// <summary>
+    /// The analysis pipeline run on a project built through its model and loads: the mesh, the
+    /// model check, the area loads and the analysis with its results.
+    /// </summary>
+    [Collection("Model")]
+    public class AnalysisTests
+    {
+        private const double cTolerance = 1e-6;
+
+        /// <summary>
+        /// A project with a 20 x 10 slab (lower left corner at the origin), on a wall along x = 0
+        /// and two columns on the far side; not supported, it stands on two pinned columns only.
+        /// </summary>
+        private static Project Slab(bool supported)
+        {
+            NewModel();
+            var project = new Project();
+            var model = project.Model;
+            Ok(c => model.AddRectangleBoundary(P(10, 5), 20, 10, 8, c));
+            if (supported)
+            {
+                Ok(c => model.AddLineSupport(P(0, 0), P(0, 10), null, c));
+                Ok(c => model.AddPointSupport(P(20, 0), c));
+                Ok(c => model.AddPointSupport(P(20, 10), c));
+            }
+            else
+            {
+                var free = new PointSupport.Support(PointSupportType.Free, 0);
+                Ok(c => model.AddPointSupport(P(2, 2), c, new PointSupport { RX = free, RY = free }));
+                Ok(c => model.AddPointSupport(P(18, 8), c, new PointSupport { RX = free, RY = free }));
+            }
+            return project;
+        }
+
+        private static ServiceCase AddCase(Project project, string name, LoadSource source)
+        {
+            ServiceCase sc = null;
+            Ok(c => sc = project.LoadManager.AddServiceCase(name, source, c));
+            return sc;
+        }
+
+        private static AreaLoad AddLoad(Project project, ServiceCase sc, AreaLoad load)
+        {
+            Ok(c => project.LoadManager.AddLoad(sc, load, project.Model, c));
+            return load;
+        }
+
+        private static FactoredCombination AddCombination(Project project, string name, params (ServiceCase Case, double Factor)[] factors)
+        {
+            var combo = new FactoredCombination(name, CombinationType.Strength, factors.Select(f => new KeyValuePair<ServiceCase, double>(f.Case, f.Factor)));
+            Ok(c => project.LoadManager.AddFactoredCombination(combo, c));
+            return combo;
+        }
+
+        private static void Run(Project project, CancellationToken cancel = default) => project.RunAnalysis(new DoublePipelineProgress(), cancel);
+
+        private static bool IsPlateNode(Project project, IPoint3D point) =>
+            project.Model.AllPlates.Any(p => p.CornerPoints.Any(c => c.IsClose(point, project.Criteria.NodalTolerance)));
+
+        [Fact]
+        public void TheModelCheckStopsAModelWithTooFewSupportsAndPassesASupportedOne()
+        {
+            var loose = Slab(false);
+            AddCombination(loose, "D", (AddCase(loose, "Dead", LoadSource.Dead_Loads), 1.0));
+            Run(loose);
+            Assert.False(loose.MeshingInfo.HasError);
+            Assert.Equal("Model Errors", loose.AnalysisInfo.Error.Heading);
+            Assert.Equal("Inadequate Supports", loose.AnalysisInfo.Error.Details);
+            Assert.Empty(loose.Results);
+
+            var supported = Slab(true);
+            AddCombination(supported, "D", (AddCase(supported, "Dead", LoadSource.Dead_Loads), 1.0));
+            Run(supported);
+            Assert.False(supported.AnalysisInfo.HasError);
+            Assert.Single(supported.Results);
+        }
+
+        [Fact]
+        public void ARectangleWithAHoleABeamAndAColumnMeshesInsideTheOutlineWithNodesAtTheColumnAndAlongTheBeam()
+        {
+            var project = Slab(true);
+            var model = project.Model;
+            var hole = model.NextAreaTemplate;
+            hole.IsHole = true;
+            Ok(c => model.AddArea(Square(4, 3, 3), hole, c));
+            Ok(c => model.AddLineStiffener(P(2, 8), P(18, 8), null, c));
+            Ok(c => model.AddPointSupport(P(15, 4), c));
+            var beam = model.LineStiffeners.Single();
+
+            Run(project);
+
+            Assert.False(project.MeshingInfo.HasError);
+            var plates = model.AllPlates.ToList();
+            Assert.NotEmpty(plates);
+            foreach (var plate in plates)
+            {
+                Assert.True(model.HasBoundaryAt(plate.Centroid.X, plate.Centroid.Y));
+                Assert.False(model.InAHole(plate.Centroid));
+                Assert.NotEqual(0, plate.ID);
+            }
+            Assert.Equal(200 - 9, plates.Sum(p => p.Area), 6);
+            Assert.True(IsPlateNode(project, P(15, 4)));
+
+            // The beam is divided where plate nodes lie along it, and only there.
+            var ratios = model.MemberMeshResults.Results(beam.ID);
+            Assert.True(ratios.Count > 2);
+            Assert.All(ratios, r => Assert.True(IsPlateNode(project, beam.PointAtRatio(r))));
+            Assert.All(model.AllNodes.Where(n => Math.Abs(n.Y - 8) < cTolerance && n.X > 2 + cTolerance && n.X < 18 - cTolerance),
+                n => Assert.Contains(ratios, r => beam.PointAtRatio(r).IsClose(n, cTolerance)));
+        }
+
+        [Fact]
+        public void AModelWithNoAreaHasNoBoundary()
+        {
+            NewModel();
+            var project = new Project();
+            Run(project);
+            Assert.Equal("No Boundary", project.MeshingInfo.Error.Heading);
+            Assert.Equal("No Boundary", project.AnalysisInfo.Error.Heading);
+            Assert.Null(project.Model.Mesh);
+        }
+
+        [Fact]
+        public void AreaLoadsBecomePlateLoadsWithTheLoadsForceAndMoments()
+        {
+            var project = Slab(true);
+            var dead = AddCase(project, "Dead", LoadSource.Dead_Loads);
+            // A patch across many plates, and a pressure rising along x over the whole slab.
+            var patch = AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.Rectangle) { Center = new IXRARIX.Core.Geometry.Point3D(12.3, 5.2), Width = 6.1, Height = 3.7, StartPressure = -2 });
+            var rising = AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.AllBoundariesLoad) { PressureLoadType = AreaLoad.PressureType.LinearX, StartPressure = -1, EndPressure = -3 });
+            AddCombination(project, "D", (dead, 1.0));
+
+            Run(project);
+
+            Assert.False(project.AnalysisInfo.HasError);
+            double patchForce = -2 * 6.1 * 3.7;
+            Assert.Equal(patchForce, patch.CalculateResultant(), 6);
+            Assert.Equal(patchForce, patch.GeneratePlateLoads.Sum(l => l.Resultant(GlobalDOF.DZ)), 6);
+            // A force along Z at (x, y) turns about X by y·F and about Y by -x·F.
+            Assert.Equal(5.2 * patchForce, patch.GeneratePlateLoads.Sum(l => l.Resultant(GlobalDOF.RX)), 6);
+            Assert.Equal(-12.3 * patchForce, patch.GeneratePlateLoads.Sum(l => l.Resultant(GlobalDOF.RY)), 6);
+            Assert.True(patch.GeneratePlateLoads.Count() < project.Model.AllPlates.Count());
+
+            Assert.Equal(-2 * 200, rising.CalculateResultant(), 6);
+            Assert.Equal(-2 * 200, rising.GeneratePlateLoads.Sum(l => l.Resultant(GlobalDOF.DZ)), 6);
+            // The resultant of a pressure rising from 1 to 3 along x lies at x = 35 / 3.
+            Assert.Equal(-(-400) * 35.0 / 3.0, rising.GeneratePlateLoads.Sum(l => l.Resultant(GlobalDOF.RY)), 6);
+            Assert.Equal(project.Model.AllPlates.Count(), rising.GeneratePlateLoads.Count());
+        }
+
+        [Fact]
+        public void TheAnalysisGivesACaseForEachCombinationInItWhoseStaticsBalanceTheLoad()
+        {
+            var ui = new Shell.ShellTests.RecordingUI();
+            var controller = new Controller();
+            controller.SetUI(ui);
+            NewModel();
+            controller.NewProject();
+            var project = controller.Project;
+            Ok(c => project.Model.AddRectangleBoundary(P(10, 5), 20, 10, 8, c));
+            Ok(c => project.Model.AddLineSupport(P(0, 0), P(0, 10), null, c));
+            Ok(c => project.Model.AddPointSupport(P(20, 5), c));
+            var dead = AddCase(project, "Dead", LoadSource.Dead_Loads);
+            var live = AddCase(project, "Live", LoadSource.Live_Loads);
+            AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.AllBoundariesLoad) { StartPressure = -0.1 });
+            AddLoad(project, live, new AreaLoad(AreaLoad.AreaLoadType.Rectangle) { Center = new IXRARIX.Core.Geometry.Point3D(15, 5), Width = 4, Height = 4, StartPressure = -0.5 });
+            var strength = AddCombination(project, "1.2D + 1.6L", (dead, 1.2), (live, 1.6));
+            var deadOnly = AddCombination(project, "1.4D", (dead, 1.4));
+            var left = new FactoredCombination(AddCombination(project, "Left out", (live, 1.0)));
+            left.IncludeInAnalysis = false;
+            Ok(c => project.LoadManager.ModifyFactoredCombination(project.LoadManager.FactoredCombinations.Last(), left, c));
+
+            controller.RunAnalysis().Wait();
+
+            Assert.Equal(ChangeType.AnalysisDone, ui.Changes.Last().Type);
+            Assert.Equal(project.Model.AllPlates.Count(), ui.Changes.Last().Added.OfType<Plate>().Count());
+            Assert.False(project.AnalysisInfo.HasError);
+            Assert.Equal(new[] { strength, deadOnly }, project.Results.Select(r => r.Parent));
+            double weight = project.Model.AllPlates.Sum(p => p.Area * p.Thickness * p.Material.Gamma);
+            Assert.True(weight > 0);
+            foreach (var (rc, factor, load) in project.Results.Zip(new[] { (1.2, 1.2 * -20 + 1.6 * -8), (1.4, 1.4 * -20) }, (r, f) => (r, f.Item1, f.Item2)))
+            {
+                Assert.Equal(-factor * weight, rc.SelfWeight.Z, 6);
+                Assert.Equal(load - factor * weight, rc.StaticsCheck.Applied(GlobalDOF.DZ), 6);
+                foreach (var dof in new[] { GlobalDOF.DZ, GlobalDOF.RX, GlobalDOF.RY })
+                    Assert.Equal(0.0, rc.StaticsCheck.PercentError(dof), 3);
+                Assert.Equal(project.Model.AllPlates.Count(), rc.PlateResults.Count);
+                Assert.Single(rc.LineSupportResults);
+                Assert.Single(rc.PointSupportResults);
+                // The wall and the column carry the load.
+                Assert.Equal(-rc.StaticsCheck.Applied(GlobalDOF.DZ), rc.LineSupportResults[0].ForceZ + rc.PointSupportResults[0].ForceZ, 3);
+                Assert.Same(rc, project.FindCase(rc.PlateResults[0]));
+            }
+        }
+
+        [Fact]
+        public void CancelStopsTheAnalysisWithItsOwnMessage()
+        {
+            var project = Slab(true);
+            AddCombination(project, "D", (AddCase(project, "Dead", LoadSource.Dead_Loads), 1.0));
+            var cancel = new CancellationTokenSource();
+            var progress = new DoublePipelineProgress();
+            progress.AnalysisProgress.Changed += () =>
+            {
+                if (progress.AnalysisProgress.IsOpen)
+                    cancel.Cancel();
+            };
+            project.RunAnalysis(progress, cancel.Token);
+            Assert.False(project.MeshingInfo.HasError);
+            Assert.Equal(Project.AnalysisCancelled, project.AnalysisInfo.Error.Heading);
+            Assert.Empty(project.Results);
+            Assert.False(progress.AnalysisProgress.IsOpen);
+
+            // Cancelled before it starts, the mesh stops with the same message.
+            Run(project, cancel.Token);
+            Assert.Equal(Project.AnalysisCancelled, project.MeshingInfo.Error.Heading);
+            Assert.Equal(Project.AnalysisCancelled, project.AnalysisInfo.Error.Heading);
+        }
+    }
+}
