@@ -6,6 +6,7 @@ using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Mesher;
 using IXRARIX.Data.Management;
 using IXRARIX.Data.Preferences;
+using IXRARIX.UI.Utilities;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Management;
 using Xunit;
@@ -108,6 +109,30 @@ namespace VisualPlate.Tests.Shell
             Assert.Contains(File("missing"), Assert.Single(mUI.Errors));
             Assert.Same(open, mController.Project);
             Assert.Equal(File("first"), mController.ProjectPath);
+        }
+
+        [Fact]
+        public void AnExampleOpensAsAProjectNotYetSaved()
+        {
+            // As the start screen lists them: the examples beside the program.
+            var examples = RecentFileExtensions.SetupExampleFiles(VP.FileExtension);
+            Assert.Equal(new[] { "Circular Slab on a Wall", "Slab on Columns" }, examples.Select(e => e.Name));
+
+            foreach (var example in examples)
+            {
+                Assert.True(mController.OpenProject(example.FilePath, exampleFile: true));
+                Assert.Equal(example.Name, mController.SmartProjectTitle);
+                Assert.Empty(mController.Project.Model.Problems());
+                Assert.NotEmpty(mController.Project.PointSupports);
+            }
+            Assert.Null(mController.ProjectPath);
+            Assert.DoesNotContain(examples.Last().FilePath, mController.RecentFiles);
+
+            // Saving asks where, so the example stays as it ships.
+            mUI.ChosenFile = File("mine");
+            Assert.True(mController.SaveProject());
+            Assert.Equal(File("mine"), mController.ProjectPath);
+            Assert.Empty(mUI.Errors);
         }
 
         [Fact]

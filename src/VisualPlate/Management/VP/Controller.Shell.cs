@@ -3,6 +3,7 @@ using System.IO;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Data;
 using IXRARIX.Data.Management;
+using IXRARIX.Data.Materials;
 using IXRARIX.VisualPlate.Data;
 
 namespace IXRARIX.VisualPlate.Management
@@ -78,6 +79,11 @@ namespace IXRARIX.VisualPlate.Management
                 c.Modify(original);
             });
         }
+
+        /// <summary>
+        /// The material of the model's plates (the project settings).
+        /// </summary>
+        public bool ChangeMaterial(Material material) => Edit(ChangeType.Data, c => Project.Model.ChangeMaterial(material, c));
 
         //--------------------------------------------------------------------------
         /// <summary>

@@ -11,11 +11,14 @@ using IXRARIX.VisualPlate.Data.Structure;
 
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Licensing;
+using IXRARIX.Core.Mesher;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Utility;
+using IXRARIX.UI.Dialogs.Materials;
+using IXRARIX.VisualPlate.Controls;
 
-using VP = IXRARIX.VisualPlate.VisualPlate3d;
+using VP = IXRARIX.VisualPlate.Management.VP;
 
 namespace IXRARIX.VisualPlate.Management.ViewModels
 {
@@ -63,13 +66,6 @@ namespace IXRARIX.VisualPlate.Management.ViewModels
                                                                    {"Polar Y", DefaultCoordinateSystem.PolarY},
                                                                    {"Polar Z", DefaultCoordinateSystem.PolarZ},
                                                                    {"Spherical", DefaultCoordinateSystem.Spherical},
-                                                                };
-
-
-      static Dictionary<string, Enum> mStabiltyCheckLevelMap = new Dictionary<string, Enum>() 
-                                                                { 
-                                                                   {"Service", ETCheckLevel.ServiceLevel},
-                                                                   {"Strength", ETCheckLevel.StrengthLevel},
                                                                 };
 
 
@@ -581,10 +577,6 @@ namespace IXRARIX.VisualPlate.Management.ViewModels
          {
             return mCoordinateActionMap;
          }
-         else if (propertyName == "StabilityCheckLevel" || propertyName == "BearingPressureType")
-         {
-            return mStabiltyCheckLevelMap;
-         }
          else if (propertyName == "MeshType")
          {
             return mMeshTypeMap;
@@ -615,6 +607,38 @@ namespace IXRARIX.VisualPlate.Management.ViewModels
          }
 
          return visible;
+      }
+
+      /// <summary>
+      /// The mesher options and the notes are edited in their dialogs, the model's material is
+      /// picked from the material library.
+      /// </summary>
+      public override void ShowDialog(string propertyName)
+      {
+         Criteria cCurrent = new Criteria(WrappedCriteria);
+         switch (propertyName)
+         {
+            case "Options":
+               MesherOptions options = ProjectSettingsDialogs.EditMeshOptions(WrappedCriteria.MesherOptions);
+               if (options == null || options == WrappedCriteria.MesherOptions)
+                  return;
+               cCurrent.MesherOptions = options;
+               break;
+            case "Material":
+               Material material = MaterialDialog.Show(VP.Controller.Project.Model.Material);
+               if (material != null)
+                  VP.Controller.ChangeMaterial(material);
+               return;
+            case "ProjectNotes":
+               string notes = ProjectSettingsDialogs.EditText("Project Notes", WrappedCriteria.ProjectNotes);
+               if (notes == null || notes == WrappedCriteria.ProjectNotes)
+                  return;
+               cCurrent.ProjectNotes = notes;
+               break;
+            default:
+               return;
+         }
+         VP.Controller.ModifyCriteria(WrappedCriteria, cCurrent);
       }
 
       public override bool CategoryStartsExpanded(string categoryName)
