@@ -10,7 +10,7 @@ using IXRARIX.Core.Utility;
 using IXRARIX.Data.Report;
 using IXRARIX.FEA.Results;
 using IXRARIX.VisualPlate.Data.Reporting.ResultTables;
-using IXRARIX.VisualPlate.Management.VP;
+using static IXRARIX.VisualPlate.Management.VP;
 
 namespace IXRARIX.VisualPlate.Controls
 {

@@ -136,6 +136,39 @@ namespace VisualPlate.Tests.Shell
         }
 
         [Fact]
+        public void APartOfALaterVersionIsSkippedAndADamagedFileOrAFailedSaveIsReported()
+        {
+            mController.NewProject();
+            mController.AddRectangleBoundary(new Point3D(0, 0, 0), 30, 30);
+            Assert.True(mController.SaveAs(File("slab")));
+            string expected = Describe(mController.Project);
+            byte[] bytes = System.IO.File.ReadAllBytes(File("slab"));
+
+            // After the stamp and the file version, a part that this version does not know.
+            var stream = new MemoryStream();
+            var writer = new BinaryWriter(stream);
+            writer.Write(bytes, 0, 24);
+            writer.Write("Later");
+            writer.Write(3);
+            writer.Write(new byte[] { 1, 2, 3 });
+            writer.Write(bytes, 24, bytes.Length - 24);
+            System.IO.File.WriteAllBytes(File("later"), stream.ToArray());
+            Assert.True(mController.OpenProject(File("later")));
+            Assert.Equal(expected, Describe(mController.Project));
+
+            System.IO.File.WriteAllBytes(File("cut"), bytes.Take(bytes.Length - 40).ToArray());
+            Assert.False(mController.OpenProject(File("cut")));
+            Assert.Contains("could not be read", Assert.Single(mUI.Errors));
+            Assert.Equal(File("later"), mController.ProjectPath);
+
+            mController.AddCircleBoundary(new Point3D(100, 0, 0), 10);
+            Assert.False(mController.SaveAs(Path.Combine(mFolder, "no such folder", "slab" + VP.FileExtension)));
+            Assert.Contains("could not be saved", mUI.Errors.Last());
+            Assert.True(mController.IsModified);
+            Assert.Equal(File("later"), mController.ProjectPath);
+        }
+
+        [Fact]
         public void AModifiedProjectIsSavedOrKeptAsTheUserAnswers()
         {
             mController.NewProject();
