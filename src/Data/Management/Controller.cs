@@ -64,7 +64,7 @@ namespace IXRARIX.Data.Management
         /// Opens the project file at path in place of the open project; a file that is missing or
         /// cannot be read is reported through the UI and leaves the open project as it was.
         /// </summary>
-        public bool OpenProject(string path)
+        public virtual bool OpenProject(string path)
         {
             if (!File.Exists(path))
             {

@@ -80,9 +80,10 @@ namespace VisualPlate.Tests.Shell
             Assert.True(mController.SaveProject());
             Assert.False(mController.IsModified);
 
+            // As the program opens the file named at its start.
             var other = new Controller();
             other.SetUI(mUI);
-            Assert.True(other.OpenProject(File(kind)));
+            Assert.Equal(LaunchAction.ShowProject, other.Startup(new[] { File(kind) }));
             Assert.Equal(expected, Describe(other.Project));
             Assert.Equal(File(kind), other.ProjectPath);
             Assert.Equal("Deck", other.SmartProjectTitle);

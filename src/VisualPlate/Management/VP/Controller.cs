@@ -149,6 +149,11 @@ namespace IXRARIX.VisualPlate.Management
             return true;
         }
 
+        /// <summary>
+        /// The file named at the program's start (Startup) opens as any other.
+        /// </summary>
+        public override bool OpenProject(string path) => OpenProject(path, false);
+
         //--------------------------------------------------------------------------
         public bool SaveProject() => ProjectPath == null ? SaveAs(null) : WriteProject(ProjectPath);
 
