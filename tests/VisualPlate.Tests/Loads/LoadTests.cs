@@ -5,6 +5,7 @@ using IXRARIX.Data.Load;
 using IXRARIX.VisualPlate.Data.Loads;
 using IXRARIX.VisualPlate.Data.Structure;
 using Xunit;
+using static VisualPlate.Tests.Loads.ControllerLoadTests;
 using static VisualPlate.Tests.Model.ModelFixture;
 using ModelType = IXRARIX.VisualPlate.Data.Structure.Model.Model;
 
@@ -39,13 +40,15 @@ namespace VisualPlate.Tests.Loads
             var (_, loads, dead, live) = Sample();
             Assert.Equal("Case 1", live.Name);
             Assert.Equal("Service case name dead is already used.", Edit(c => loads.AddServiceCase("dead", LoadSource.Other_Loads, c)).ErrorMsg);
+            Ok(c => loads.ModifyServiceCase(live, new ServiceCase(live) { Name = "Live", LoadSource = LoadSource.Roof_Live_Loads }, c));
+            Assert.Equal("Service case name Dead is already used.", Edit(c => loads.ModifyServiceCase(live, new ServiceCase(live) { Name = "Dead" }, c)).ErrorMsg);
             // The dead case carries the self weight, down the vertical axis.
             Assert.Equal(-1.0, dead.SelfWeightFactor(IXRARIX.Core.Interfaces.Cartesian.Z, IXRARIX.Core.Interfaces.Cartesian.Z));
             Assert.Equal(0.0, live.SelfWeightFactor(IXRARIX.Core.Interfaces.Cartesian.Z, IXRARIX.Core.Interfaces.Cartesian.Z));
 
             var combo = new FactoredCombination("LRFD 2", CombinationType.Strength, new[] { Pair(dead, 1.2), Pair(live, 1.6) });
             Ok(c => loads.AddFactoredCombination(combo, c));
-            Assert.Equal("1.2D + 1.6L", combo.EffectiveEquation);
+            Assert.Equal("1.2D + 1.6Lr", combo.EffectiveEquation);
             Assert.True(combo.ContainsSource(LoadSource.Dead_Loads));
 
             var template = new FactoredCombination(combo);
@@ -185,8 +188,5 @@ namespace VisualPlate.Tests.Loads
             var pieces = new MemberLoad(beam, -2, 0, 0).ToFEA("L", segments, 1.2).ToList();
             Assert.Equal(new[] { (-2.4, 2.5), (-2.4, 7.5) }, pieces.Select(l => (l.StartMagnitude, l.EndOffset - l.StartOffset)));
         }
-
-        private static System.Collections.Generic.KeyValuePair<ServiceCase, double> Pair(ServiceCase sc, double factor) =>
-            new System.Collections.Generic.KeyValuePair<ServiceCase, double>(sc, factor);
     }
 }
