@@ -4,10 +4,12 @@ using System.IO;
 using System.Linq;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Mesher;
+using IXRARIX.Data.Load;
 using IXRARIX.Data.Management;
 using IXRARIX.Data.Preferences;
 using IXRARIX.UI.Utilities;
 using IXRARIX.VisualPlate.Data;
+using IXRARIX.VisualPlate.Data.Loads;
 using IXRARIX.VisualPlate.Management;
 using Xunit;
 using static VisualPlate.Tests.Model.ModelFixture;
@@ -56,6 +58,8 @@ namespace VisualPlate.Tests.Shell
         internal static string Describe(Project project) => string.Join("\n",
             project.Areas.Select(a => $"{a.Name} {a.Type} {a.IsHole} {a.Mesh.Thickness} {Corners(a.OutsideBoundary)}")
             .Concat(project.Vertices.Select(v => $"{v.Name} {Math.Round(v.X, 9)} {Math.Round(v.Y, 9)}"))
+            .Concat(project.ServiceCases.Select(s => $"{s.Name} {s.LoadSource}"))
+            .Concat(project.Loads.OfType<AreaLoad>().Select(l => $"{l.Parent.Name} {l.Area.Name} {l.StartPressure}"))
             .Append($"{project.Criteria.ProjectTitle} {project.Criteria.SDS} {project.Criteria.MeshType} {project.Model.Material.ShortName}"));
 
         [Theory]
@@ -71,6 +75,9 @@ namespace VisualPlate.Tests.Shell
                 "circle" => mController.AddCircleBoundary(new Point3D(0, 0, 0), 60),
                 _ => mController.AddEqualSidePolygon(new Point3D(0, 0, 0), 30, 5, 18 * Math.PI / 180),
             });
+            Assert.True(mController.AddServiceCase("Dead", LoadSource.Dead_Loads));
+            mController.ChangeSelection(mController.Project.Areas[0]);
+            Assert.True(mController.AddLoadsOnSelection(mController.Project.ServiceCases.Single(s => s.Name == "Dead"), -0.5));
             var criteria = new Criteria(mController.Project.Criteria) { ProjectTitle = "Deck", SDS = 0.4 };
             Assert.True(mController.ModifyCriteria(mController.Project.Criteria, criteria));
             string expected = Describe(mController.Project);
@@ -125,6 +132,7 @@ namespace VisualPlate.Tests.Shell
                 Assert.Equal(example.Name, mController.SmartProjectTitle);
                 Assert.Empty(mController.Project.Model.Problems());
                 Assert.NotEmpty(mController.Project.PointSupports);
+                Assert.Equal("Dead", Assert.Single(mController.Project.Loads).Parent.Name);
             }
             Assert.Null(mController.ProjectPath);
             Assert.DoesNotContain(examples.Last().FilePath, mController.RecentFiles);
