@@ -4,9 +4,12 @@ using System.IO;
 using System.Linq;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Mesher;
+using IXRARIX.Data.Load;
 using IXRARIX.Data.Management;
 using IXRARIX.Data.Preferences;
+using IXRARIX.UI.Utilities;
 using IXRARIX.VisualPlate.Data;
+using IXRARIX.VisualPlate.Data.Loads;
 using IXRARIX.VisualPlate.Management;
 using Xunit;
 using static VisualPlate.Tests.Model.ModelFixture;
@@ -55,6 +58,8 @@ namespace VisualPlate.Tests.Shell
         internal static string Describe(Project project) => string.Join("\n",
             project.Areas.Select(a => $"{a.Name} {a.Type} {a.IsHole} {a.Mesh.Thickness} {Corners(a.OutsideBoundary)}")
             .Concat(project.Vertices.Select(v => $"{v.Name} {Math.Round(v.X, 9)} {Math.Round(v.Y, 9)}"))
+            .Concat(project.ServiceCases.Select(s => $"{s.Name} {s.LoadSource}"))
+            .Concat(project.Loads.OfType<AreaLoad>().Select(l => $"{l.Parent.Name} {l.Area.Name} {l.StartPressure}"))
             .Append($"{project.Criteria.ProjectTitle} {project.Criteria.SDS} {project.Criteria.MeshType} {project.Model.Material.ShortName}"));
 
         [Theory]
@@ -70,6 +75,9 @@ namespace VisualPlate.Tests.Shell
                 "circle" => mController.AddCircleBoundary(new Point3D(0, 0, 0), 60),
                 _ => mController.AddEqualSidePolygon(new Point3D(0, 0, 0), 30, 5, 18 * Math.PI / 180),
             });
+            Assert.True(mController.AddServiceCase("Dead", LoadSource.Dead_Loads));
+            mController.ChangeSelection(mController.Project.Areas[0]);
+            Assert.True(mController.AddLoadsOnSelection(mController.Project.ServiceCases.Single(s => s.Name == "Dead"), -0.5));
             var criteria = new Criteria(mController.Project.Criteria) { ProjectTitle = "Deck", SDS = 0.4 };
             Assert.True(mController.ModifyCriteria(mController.Project.Criteria, criteria));
             string expected = Describe(mController.Project);
@@ -79,9 +87,10 @@ namespace VisualPlate.Tests.Shell
             Assert.True(mController.SaveProject());
             Assert.False(mController.IsModified);
 
+            // As the program opens the file named at its start.
             var other = new Controller();
             other.SetUI(mUI);
-            Assert.True(other.OpenProject(File(kind)));
+            Assert.Equal(LaunchAction.ShowProject, other.Startup(new[] { File(kind) }));
             Assert.Equal(expected, Describe(other.Project));
             Assert.Equal(File(kind), other.ProjectPath);
             Assert.Equal("Deck", other.SmartProjectTitle);
@@ -108,6 +117,64 @@ namespace VisualPlate.Tests.Shell
             Assert.Contains(File("missing"), Assert.Single(mUI.Errors));
             Assert.Same(open, mController.Project);
             Assert.Equal(File("first"), mController.ProjectPath);
+        }
+
+        [Fact]
+        public void AnExampleOpensAsAProjectNotYetSaved()
+        {
+            // As the start screen lists them: the examples beside the program.
+            var examples = RecentFileExtensions.SetupExampleFiles(VP.FileExtension);
+            Assert.Equal(new[] { "Circular Slab on a Wall", "Slab on Columns" }, examples.Select(e => e.Name));
+
+            foreach (var example in examples)
+            {
+                Assert.True(mController.OpenProject(example.FilePath, exampleFile: true));
+                Assert.Equal(example.Name, mController.SmartProjectTitle);
+                Assert.Empty(mController.Project.Model.Problems());
+                Assert.NotEmpty(mController.Project.PointSupports);
+                Assert.Equal("Dead", Assert.Single(mController.Project.Loads).Parent.Name);
+            }
+            Assert.Null(mController.ProjectPath);
+            Assert.DoesNotContain(examples.Last().FilePath, mController.RecentFiles);
+
+            // Saving asks where, so the example stays as it ships.
+            mUI.ChosenFile = File("mine");
+            Assert.True(mController.SaveProject());
+            Assert.Equal(File("mine"), mController.ProjectPath);
+            Assert.Empty(mUI.Errors);
+        }
+
+        [Fact]
+        public void APartOfALaterVersionIsSkippedAndADamagedFileOrAFailedSaveIsReported()
+        {
+            mController.NewProject();
+            mController.AddRectangleBoundary(new Point3D(0, 0, 0), 30, 30);
+            Assert.True(mController.SaveAs(File("slab")));
+            string expected = Describe(mController.Project);
+            byte[] bytes = System.IO.File.ReadAllBytes(File("slab"));
+
+            // After the stamp and the file version, a part that this version does not know.
+            var stream = new MemoryStream();
+            var writer = new BinaryWriter(stream);
+            writer.Write(bytes, 0, 24);
+            writer.Write("Later");
+            writer.Write(3);
+            writer.Write(new byte[] { 1, 2, 3 });
+            writer.Write(bytes, 24, bytes.Length - 24);
+            System.IO.File.WriteAllBytes(File("later"), stream.ToArray());
+            Assert.True(mController.OpenProject(File("later")));
+            Assert.Equal(expected, Describe(mController.Project));
+
+            System.IO.File.WriteAllBytes(File("cut"), bytes.Take(bytes.Length - 40).ToArray());
+            Assert.False(mController.OpenProject(File("cut")));
+            Assert.Contains("could not be read", Assert.Single(mUI.Errors));
+            Assert.Equal(File("later"), mController.ProjectPath);
+
+            mController.AddCircleBoundary(new Point3D(100, 0, 0), 10);
+            Assert.False(mController.SaveAs(Path.Combine(mFolder, "no such folder", "slab" + VP.FileExtension)));
+            Assert.Contains("could not be saved", mUI.Errors.Last());
+            Assert.True(mController.IsModified);
+            Assert.Equal(File("later"), mController.ProjectPath);
         }
 
         [Fact]
