@@ -8,7 +8,6 @@ using System.Diagnostics;
 using IXRARIX.UI.Filters;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Exceptions;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Interfaces;
 
@@ -149,7 +148,7 @@ namespace IXRARIX.VisualPlate.Filters
     /// </summary>
     /// <param name="propertyName"></param>
     /// <param name="objectType"></param>
-    protected void OnFilterPropertyChanged(string propertyName, Type objectType)
+    protected void OnFilterPropertyChanged(string propertyName, Type objectType = null)
     {
       // The change is raised locally first, then broadcast. A null objectType is replaced with the
       // runtime filter type.

@@ -5,7 +5,6 @@ using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Management;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Geometry;
-using IXRARIX.Core.Exceptions;
 using IXRARIX.Core.Interfaces;
 
 namespace IXRARIX.VisualPlate.Filters

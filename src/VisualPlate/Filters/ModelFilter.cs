@@ -13,9 +13,8 @@ using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data;
 using IXRARIX.UI.Graphics;
 using IXRARIX.VisualPlate.Data;
-using IXRARIX.VisualPlate.Data.ExtensionMethods;
 using IXRARIX.VisualPlate.Data.Loads;
-using IXRARIX.VisualPlate.Data.Preferences;
+using static IXRARIX.VisualPlate.Data.Preferences;
 using IXRARIX.VisualPlate.Data.Results;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Management;
@@ -1072,7 +1071,7 @@ namespace IXRARIX.VisualPlate.Filters
         {
             if (VP.Controller.IsProjectOpen)
             {
-                if (categoryName == "Beam Details")
+                if (categoryName == "Line Stiffener Details")
                 {
                     if (VP.Controller.Project.LineStiffeners.Count() <= 0 || !mShowLineStiffeners)
                     {
@@ -1303,7 +1302,7 @@ namespace IXRARIX.VisualPlate.Filters
         /// </summary>
         public override bool CategoryStartsExpanded(string categoryName)
         {
-            if (categoryName == "Beam Details")
+            if (categoryName == "Line Stiffener Details")
             {
                 return false;
             }

@@ -8,11 +8,9 @@ using ActiproSoftware.Windows.Extensions;
 using IXRARIX.Core.Engineering.Results;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
-using IXRARIX.Core.Utility.Interop;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data;
 using IXRARIX.Data.Management;
-using IXRARIX.Shared.Units;
 using IXRARIX.UI.Utilities;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Meshing;
@@ -20,7 +18,6 @@ using IXRARIX.VisualPlate.Data.Results;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Management;
 using System.IO;
-using IXRARIX.Core.Utility.Language;
 
 namespace IXRARIX.VisualPlate.Filters
 {
@@ -64,6 +61,7 @@ namespace IXRARIX.VisualPlate.Filters
         public enum PlateResultType
         {
             None,
+            NoResults = None,
             dz,
             MX,
             MY,
@@ -73,7 +71,18 @@ namespace IXRARIX.VisualPlate.Filters
             SigmaY,
             VonMises,
             BearingPressure,
-            MXY
+            MXY,
+            // Types of the result code that this filter does not offer
+            BearingMesh,
+            MaxDefNormal,
+            MinDefNormal,
+            MDir,
+            VDir,
+            SigNormal,
+            SigDir,
+            SigmaShear,
+            Tresca,
+            Reactions
         }
 
         /// <summary>
@@ -117,6 +126,7 @@ namespace IXRARIX.VisualPlate.Filters
         public enum LineStiffenerResultType
         {
             None,
+            NoResults = None,
             Displacement,
             V,
             M,
@@ -483,9 +493,7 @@ namespace IXRARIX.VisualPlate.Filters
                 if (mShowPointSupportLabels != value)
                 {
                     mShowPointSupportLabels = value;
-                    // This raises a name that differs from the property's own name, so listeners
-                    // must react to that name.
-                    OnFilterPropertyChanged("ShowPointLabels", typeof(ResultFilter));
+                    OnFilterPropertyChanged(nameof(ShowPointSupportLabels), typeof(ResultFilter));
                 }
             }
         }
@@ -711,7 +719,7 @@ namespace IXRARIX.VisualPlate.Filters
                 if (mLineStiffenerShrink != value)
                 {
                     mLineStiffenerShrink = value;
-                    OnFilterPropertyChanged("ShowwLineStiffenerShrink", typeof(ResultFilter));
+                    OnFilterPropertyChanged("ShowLineStiffenerShrink", typeof(ResultFilter));
                 }
             }
         }
@@ -733,7 +741,7 @@ namespace IXRARIX.VisualPlate.Filters
                 if (mShowLineSupportFzReaction != value)
                 {
                     mShowLineSupportFzReaction = value;
-                    OnFilterPropertyChanged("ShowLineSupportFzReaction");
+                    OnFilterPropertyChanged(nameof(ShowLineSupportFZReaction));
                 }
             }
         }
@@ -869,7 +877,7 @@ namespace IXRARIX.VisualPlate.Filters
             {
                 // Any area that is not plate supported makes bearing pressure meaningful, so the
                 // longer list is returned.
-                if (VP.Controller.Project.Areas.Any(a => a.Support != AreaSupport.Plate))
+                if (VP.Controller.Project.Areas.Any(a => a.Support != Area.AreaSupport.None))
                 {
                     return mSlabResultConverterWithBearing;
                 }

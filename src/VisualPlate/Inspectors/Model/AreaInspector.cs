@@ -3,7 +3,7 @@ using IXRARIX.Data;
 using IXRARIX.UI.Inspector;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Management.ViewModels.Model;
-using IXRARIX.VisualPlate.Management.VP;
+using static IXRARIX.VisualPlate.Management.VP;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -16,7 +16,6 @@ using IXRARIX.Core.Units;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Management;
 using IXRARIX.VisualPlate.Management.ViewModels.Model;
-using IXRARIX.VisualAnalysis.Data;
 
 namespace IXRARIX.VisualPlate.Inspectors.Model
 {

@@ -1,10 +1,8 @@
-using IXRARIX.Core.Utility.Math;
 using IXRARIX.Data;
 using IXRARIX.UI.Inspector;
 using IXRARIX.UI.Utility;
 using IXRARIX.VisualPlate.Management;
 using IXRARIX.VisualPlate.Management.ViewModels.Model;
-using IXRARIX.VisualPlate.UI.Visual.Interactors.Gridlines;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -2,9 +2,9 @@ using IXRARIX.Core.Units;
 using IXRARIX.Data;
 using IXRARIX.UI.Inspector;
 using IXRARIX.VisualPlate.Data.Structure;
-using IXRARIX.VisualPlate.Filters.ModelFilter;
+using IXRARIX.VisualPlate.Filters;
 using IXRARIX.VisualPlate.Management.ViewModels.Model;
-using IXRARIX.VisualPlate.Management.VP;
+using static IXRARIX.VisualPlate.Management.VP;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -5,7 +5,7 @@ using IXRARIX.UI.Inspector;
 using IXRARIX.VisualPlate.Management;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Structure;
-using IXRARIX.VisualPlate.Filters.ModelFilter;
+using static IXRARIX.VisualPlate.Filters.ModelFilter;
 using IXRARIX.VisualPlate.Management.ViewModels.Model;
 
 namespace IXRARIX.VisualPlate.Inspectors.Model

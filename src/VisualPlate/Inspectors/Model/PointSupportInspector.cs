@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Structure;
-using IXRARIX.VisualPlate.Management.VP;
+using static IXRARIX.VisualPlate.Management.VP;
 using IXRARIX.UI.Inspector;
 using IXRARIX.Data;
 using IXRARIX.VisualPlate.Management.ViewModels.Model;

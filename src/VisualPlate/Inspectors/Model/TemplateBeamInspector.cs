@@ -6,7 +6,6 @@ using IXRARIX.VisualPlate.Management.ViewModels.Model;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.Data.Shapes.Parametric;
 using IXRARIX.Data.Shapes.Database;
-using IXRARIX.VisualAnalysis.Data;
 
 namespace IXRARIX.VisualPlate.Inspectors.Model
 {

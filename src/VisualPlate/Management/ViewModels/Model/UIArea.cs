@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IXRARIX.Core.DaveMath;
 using IXRARIX.Data;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.Core.Utility;

@@ -5,7 +5,6 @@ using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Units;
 using IXRARIX.VisualPlate.Data;
-using IXRARIX.VisualPlate.Management.ViewModels.Results;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate;
 using IXRARIX.VisualPlate.Data.Loads;

@@ -7,8 +7,6 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Model
     using IXRARIX.Core.Units;
     using IXRARIX.Core.Interfaces;
     using IXRARIX.Data;
-    using IXRARIX.Data.ModelList.Filters;
-    using IXRARIX.Data.ModelList.Sorters;
     using IXRARIX.Data.TwoD;
     using static IXRARIX.Data.TwoD.MeshRefinement;
     using IXRARIX.VisualPlate.Data.Structure;

@@ -7,9 +7,6 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Model
     using IXRARIX.Core.Units;
     using IXRARIX.Core.Utility.Reflection;
     using IXRARIX.Data;
-    using IXRARIX.Data.ModelList.Filters;
-    using IXRARIX.Data.ModelList.Sorters;
-    using IXRARIX.Geometry;
     using IXRARIX.VisualPlate.Data.Structure;
 
     /// <summary>

@@ -6,8 +6,6 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Model
     using IXRARIX.Core.Utility.Reflection;
     using IXRARIX.Core.Units;
     using IXRARIX.Data;
-    using IXRARIX.Data.ModelList.Filters;
-    using IXRARIX.Data.ModelList.Sorters;
     using IXRARIX.VisualPlate.Data.Structure;
 
     /// <summary>

@@ -8,8 +8,6 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Model
     using IXRARIX.Core.Utility.Reflection;
     using IXRARIX.Core.Units;
     using IXRARIX.Data;
-    using IXRARIX.Data.ModelList.Filters;
-    using IXRARIX.Data.ModelList.Sorters;
     using IXRARIX.Data.TwoD;
     using static IXRARIX.Data.TwoD.MeshRefinement;
     using IXRARIX.VisualPlate.Data.Structure;

@@ -1,0 +1,202 @@
+using System;
+using System.Linq;
+using IXRARIX.Core.Geometry;
+using IXRARIX.Core.Interfaces;
+using IXRARIX.Core.Units;
+using IXRARIX.Data;
+using IXRARIX.Data.UI;
+using IXRARIX.UI.Inspector;
+using IXRARIX.VisualPlate.Data;
+using IXRARIX.VisualPlate.Data.Structure;
+using IXRARIX.VisualPlate.Filters;
+using IXRARIX.VisualPlate.Inspectors.Model;
+using IXRARIX.VisualPlate.Management;
+using IXRARIX.VisualPlate.Management.ViewModels.Model;
+using Xunit;
+using static VisualPlate.Tests.Model.ModelFixture;
+using RecordingUI = VisualPlate.Tests.Shell.ShellTests.RecordingUI;
+
+namespace VisualPlate.Tests.Inspectors
+{
+    /// <summary>
+    /// The inspectors of the selected model objects, as the inspector panel drives them: a row is
+    /// edited, then the inspector commits the edit through the program's controller.
+    /// </summary>
+    [Collection("VP.Controller")]
+    public class ModelInspectorTests : IDisposable
+    {
+        private readonly RecordingUI mUI = new RecordingUI();
+        private readonly Controller mController = VP.Controller;
+
+        /// <summary>
+        /// The 20 x 10 slab (corner at the origin) with a beam from (0, 5) to (10, 5) and a load
+        /// point, nothing selected.
+        /// </summary>
+        public ModelInspectorTests()
+        {
+            mUI.SaveAnswer = false;
+            Loads.ControllerLoadTests.Start(mController, mUI);
+        }
+
+        /// <summary>
+        /// The program's controller is left with a new project not modified, as the other tests
+        /// that use it start from one.
+        /// </summary>
+        public void Dispose() => mController.NewProject();
+
+        private Project Project => mController.Project;
+
+        /// <summary>
+        /// As the panel does: the row's value is set, the inspector is told, and it takes in each
+        /// change the controller then broadcast (as its host passes them on).
+        /// </summary>
+        private void Set(IInspector inspector, string id, object value)
+        {
+            int before = mUI.Changes.Count;
+            inspector.Items().Single(r => r.ID == id).SetValue(value);
+            inspector.OnObjectsModified();
+            foreach (Change change in mUI.Changes.Skip(before).ToList())
+                inspector.GetType().GetMethod("HandleChange")?.Invoke(inspector, new object[] { change });
+        }
+
+        private Change LastEdit() => mUI.Changes.Last(c => c.Type == ChangeType.Data);
+
+        [Fact]
+        public void TheAreaInspectorCommitsAnEditAsOneChangeAndAWrongOneIsRefused()
+        {
+            Area area = Project.Areas[0];
+            mController.ChangeSelection(area);
+            var inspector = AreaInspector.TryConstruct();
+            mUI.Changes.Clear();
+
+            Set(inspector, "Width", 30.0);
+            Assert.Equal(30.0, area.Width, 9);
+            Assert.Equal("(-5,0) (-5,10) (25,0) (25,10)", Corners(area.OutsideBoundary));
+            Assert.Contains(area, Assert.Single(mUI.Changes, c => c.Type == ChangeType.Data).Modified);
+            Assert.True(mController.IsModified);
+            Assert.True(area.IsSelected);
+
+            // A flexible support needs a subgrade modulus.
+            Set(inspector, "Support", Area.AreaSupport.Flexible);
+            Assert.Equal(Area.AreaSupport.None, area.Support);
+            Assert.Equal($"The subgrade modulus of area {area.Name} must be greater than zero.", mUI.Errors.Single());
+        }
+
+        [Fact]
+        public void AnAreaCenterMoveMovesTheAreaAndAMeshEditKeepsItsShape()
+        {
+            Area area = Project.Areas[0];
+            mController.ChangeSelection(area);
+            var inspector = AreaInspector.TryConstruct();
+
+            Set(inspector, "X", 12.0);
+            Assert.Equal("(2,0) (2,10) (22,0) (22,10)", Corners(area.OutsideBoundary));
+
+            Set(inspector, "MeshThickness", 10.0);
+            Assert.Equal(10.0, area.Mesh.Thickness);
+            Assert.Equal("(2,0) (2,10) (22,0) (22,10)", Corners(area.OutsideBoundary));
+            Assert.Contains(area, LastEdit().Modified);
+            Assert.Empty(mUI.Errors);
+        }
+
+        [Fact]
+        public void TheVertexInspectorMovesAVertexAndShowsTheDistanceOfTwo()
+        {
+            // A user drawn area, so that its vertices move on their own.
+            Ok(c => Project.Model.AddArea(new[] { P(30, 0), P(40, 0), P(40, 10) }, 0.0, c));
+            Vertex[] corners = Project.Vertices.Where(v => v.X >= 30).OrderBy(v => v.X).ThenBy(v => v.Y).ToArray();
+            mController.ChangeSelection(corners.Take(2));
+            var inspector = VertexInspector.TryConstruct();
+            Assert.Equal(new[] { "Name", "CoordinateSystem", "X", "Y", "VertexDistance" }, inspector.Items().Select(r => r.ID));
+            Assert.Equal(Unit.show(ETUnit.LENGTH_LARGE_UNIT, 10.0, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.SHOW_UNIT), inspector.Items().Last().GetValue());
+
+            mController.ChangeSelection(corners[2]);
+            inspector = VertexInspector.TryConstruct();
+            Set(inspector, "Y", 12.0);
+            Assert.Equal("(30,0) (40,0) (40,12)", Corners(Project.Areas.Last().OutsideBoundary));
+
+            // A vertex cannot take another one's name.
+            Set(inspector, "Name", corners[0].Name);
+            Assert.NotEqual(corners[0].Name, corners[2].Name);
+            Assert.Equal($"Vertex name {corners[0].Name} is already used.", mUI.Errors.Single());
+        }
+
+        [Fact]
+        public void TheCoordinateSystemRowChangesTheCriteriaAndTheLocationRows()
+        {
+            mController.ChangeSelection(Project.Vertices[0]);
+            var inspector = VertexInspector.TryConstruct();
+            var system = inspector.Items().Single(r => r.ID == "CoordinateSystem");
+            system.SetValue("Polar Z");
+            Assert.Equal(DefaultCoordinateSystem.PolarZ, Project.Criteria.CoordinateSystem);
+            Assert.Equal(new[] { "Name", "CoordinateSystem", "R", "Theta" }, inspector.Items().Select(r => r.ID));
+        }
+
+        [Fact]
+        public void TheColumnLineInspectorMovesTheLineWithTheModelAndRefusesToLeaveASupportOffTheSlab()
+        {
+            Ok(c => Project.Model.AddPointSupport(P(20, 5), c));
+            var line = new ColumnLineXY(new Point3D(20, -5), 20, ColumnLineXY.ETGridLineXYDir.Y, "1", Project.ColumnLines);
+            Project.ColumnLines.SelectedGridLine = line;
+            var inspector = ColumnLineInspector.TryConstruct();
+            Assert.Equal(new[] { "Name", "X" }, inspector.Items().Select(r => r.ID));
+
+            Set(inspector, "X", 24.0);
+            Assert.Equal(24.0, line.X);
+            // The rectangle moves as a whole, as when one of its corners is moved.
+            Assert.Equal("(24,0) (24,10) (4,0) (4,10)", Corners(Project.Areas[0].OutsideBoundary));
+            Assert.Equal(24.0, Project.PointSupports[0].X);
+
+            // The support would be off the slab if the line moved alone.
+            Ok(c => Project.Model.AddPointSupport(P(30, 5), c));
+            line = new ColumnLineXY(new Point3D(30, -5), 20, ColumnLineXY.ETGridLineXYDir.Y, "2", Project.ColumnLines);
+            Project.ColumnLines.SelectedGridLine = line;
+            inspector = ColumnLineInspector.TryConstruct();
+            Set(inspector, "X", 35.0);
+            Assert.Equal(30.0, line.X);
+            Assert.Equal(30.0, Project.PointSupports[1].X);
+            Assert.Single(mUI.Errors);
+        }
+
+        [Fact]
+        public void ATemplateInspectorEditsTheTemplateItself()
+        {
+            Area template = Project.Model.NextAreaTemplate;
+            var ui = new UIArea(template);
+            var inspector = new TemplateAreaInspector(ui);
+            Assert.DoesNotContain(inspector.Items(), r => r.Category == "Boundary Size & Shape" || r.Category == "Information" || r.ID == "MeshMaterial");
+            Set(inspector, "MeshThickness", 12.0);
+            Set(inspector, "IsHole", true);
+            Assert.True(ui.WrappedArea.IsHole);
+            Assert.Equal(12.0, ui.WrappedArea.Mesh.Thickness);
+
+            var wall = new UITemplateLineSupport(Project.Model.NextLineSupportTemplate, null);
+            var wallInspector = new TemplateLineSupportInspector(wall);
+            Assert.DoesNotContain(wallInspector.Items(), r => r.Category == "Start" || r.Category == "End");
+            Set(wallInspector, "SupportType", LineSupportType.Pinned);
+            Assert.Equal(LineSupportType.Pinned, wall.WrappedMember.LineSupportType);
+        }
+
+        [Fact]
+        public void MemberListChainsTheSelectedBeamsInOrderTurningThoseThatRunBackwards()
+        {
+            Ok(c => Project.Model.AddLineStiffener(P(2, 2), P(6, 2), null, c));
+            Ok(c => Project.Model.AddLineStiffener(P(10, 2), P(6, 2), null, c));
+            Ok(c => Project.Model.AddLineStiffener(P(10, 2), P(14, 2), null, c));
+            Member[] beams = Project.LineStiffeners.Skip(1).ToArray();
+            mController.ChangeSelection(beams);
+
+            var list = new MemberList();
+            Assert.Equal(beams, list.Members);
+            Assert.Equal(new[] { false, true, false }, beams.Select(list.IsReversed));
+            Assert.Equal(12.0, list.Length, 9);
+            Assert.Equal((2.0, 14.0), (list.Node1.X, list.Node2.X));
+            Assert.Equal($"{beams[0].Name}...{beams[2].Name}", list.Name);
+
+            // Beams that do not make one line: the first selected one alone.
+            mController.ChangeSelection(new[] { Project.LineStiffeners[0], beams[1] });
+            list = new MemberList();
+            Assert.Equal(new[] { Project.LineStiffeners[0] }, list.Members);
+        }
+    }
+}
