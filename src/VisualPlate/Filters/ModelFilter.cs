@@ -1094,7 +1094,7 @@ namespace IXRARIX.VisualPlate.Filters
                 }
                 if (propertyName == "ShowMeshedPlates")
                 {
-                    return VP.Controller.Project.Areas.Any(a => a.AutoMeshPlates);
+                    return VP.Controller.Project.Areas.Any(a => !a.IsHole);
                 }
 
                 if (propertyName == "ShowAreaVertices")
@@ -1112,7 +1112,7 @@ namespace IXRARIX.VisualPlate.Filters
                     // When no area auto-meshes plates, the thickness, material and weight rows are
                     // hidden, but the other boundary detail rows still follow the area count and
                     // ShowAreas.
-                    if (!VP.Controller.Project.Areas.Any(a => a.AutoMeshPlates))
+                    if (!VP.Controller.Project.Areas.Any(a => !a.IsHole))
                     {
                         if (propertyName == "ShowAreaThickness" || propertyName == "ShowAreaMaterial" ||
                             propertyName == "ShowAreaWeight")

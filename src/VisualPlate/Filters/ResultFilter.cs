@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows;
 using ActiproSoftware.Windows.Extensions;
 using IXRARIX.Core.Engineering.Results;
+using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility.Reflection;
@@ -609,7 +610,7 @@ namespace IXRARIX.VisualPlate.Filters
         /// </summary>
         public IPlateResultLocation VisiblePlateResultAtPoint(IPoint3D pt)
         {
-            var pr = VisibleResultCase.PlateResults.FirstOrDefault(nr => nr.ModelObject.IsPointContained(pt, true));
+            var pr = VisibleResultCase.PlateResults.FirstOrDefault(nr => new Polygon3D(nr.ModelObject.CornerPoints).Contains(pt, true, 1e-6, out _));
             return pr?.ResultAtPoint(pt.X, pt.Y, pt.Z);
         }
 

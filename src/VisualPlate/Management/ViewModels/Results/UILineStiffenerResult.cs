@@ -4,7 +4,6 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Results
     using static Core.Utility.Debugging;
     using Core.Utility.Reflection;
     using Data.Results;
-    using Kernel.Reporting.Generic.Interfaces;
     using System.Collections.Generic;
     using System.Linq;
     using System.ComponentModel;

@@ -4,8 +4,6 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Results
     using Core.Units;
     using Core.Utility.Reflection;
     using Data.Results;
-    using Kernel.Reporting.Elements;
-    using Kernel.Reporting.Generic.Interfaces;
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Linq;
@@ -51,6 +49,14 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Results
             // "envelope".
             this.mName = reactions.Count == 1 ? reactions[0].Name : "envelope";
             this.mHideName = hideName;
+        }
+
+        /// <summary>
+        /// The envelope of a case's line support results, as the case summary shows it.
+        /// </summary>
+        public UILineSupportResult(IReadOnlyList<LineSupportResult> results, bool hideName)
+            : this(results.Select(r => new UILineSupportResult(r)).ToList(), hideName)
+        {
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Results
     using Core.Engineering.Results;
     using Core.Units;
     using Core.Utility.Reflection;
-    using Kernel.Reporting.Generic.Interfaces;
     using System.Collections.Generic;
     using System.Linq;
     using System.ComponentModel;
@@ -60,6 +59,13 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Results
             this.mName = results.Count == 1 ? results[0].PlateName : "envelope";
             this.mIsResultCaseSummary = rcSummary;
             this.mCategoryOverride = categoryOverride;
+        }
+        /// <summary>
+        /// The envelope of a case's plate results, as the case summary shows it.
+        /// </summary>
+        public UIPlateResult(IReadOnlyList<PlateResult> results, bool rcSummary, string categoryOverride)
+            : this(results.Select(r => new UIPlateResult(r)), rcSummary, categoryOverride)
+        {
         }
         #endregion
 

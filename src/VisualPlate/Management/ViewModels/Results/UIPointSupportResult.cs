@@ -5,8 +5,6 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Results
     using static Core.Utility.Debugging;
     using Core.Utility.Reflection;
     using Data.Results;
-    using Kernel.Reporting.Elements;
-    using Kernel.Reporting.Generic.Interfaces;
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Linq;
@@ -49,6 +47,20 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Results
               ResultRange.Envelope(results.Select(r => r.Reaction.ForceZ)),
               ResultRange.Envelope(results.Select(r => r.Reaction.MomentX)),
               ResultRange.Envelope(results.Select(r => r.Reaction.MomentY)));
+        }
+
+        /// <summary>
+        /// The envelope of a case's point support results, as the case summary shows it; with none,
+        /// zero ranges named "empty".
+        /// </summary>
+        public UIPointSupportResult(IReadOnlyList<PointSupportResult> results)
+        {
+            var all = results.Select(r => new UIPointSupportResult(r)).ToList();
+            mName = all.Count == 1 ? all[0].Name : "envelope";
+            mReaction = all.Count > 0 ? new UIPointSupportResult(all).Reaction : new UIPointSupportReaction(
+              new ResultRange(0.0, ETUnit.FORCE_UNIT, "empty"),
+              new ResultRange(0.0, ETUnit.MOMENT_UNIT, "empty"),
+              new ResultRange(0.0, ETUnit.MOMENT_UNIT, "empty"));
         }
         #endregion
 
