@@ -8,11 +8,7 @@ using Gigasoft.ProEssentials.Enums;
 
 using IXRARIX.Core.Utility;
 using IXRARIX.Data;
-using IXRARIX.Data.Model;
-using IXRARIX.Data.View;
-using IXRARIX.Data.View.HistoryGrid;
 using IXRARIX.UI.Graphics.Plotting;
-using IXRARIX.VisualPlate.Filters;
 using IXRARIX.VisualPlate.Management;
 
 namespace IXRARIX.VisualPlate.Graphics.Views
