@@ -11,6 +11,7 @@ using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Utility;
+using IXRARIX.Core.Mesher;
 
 namespace IXRARIX.VisualPlate.Graphics
 {
@@ -190,7 +191,7 @@ namespace IXRARIX.VisualPlate.Graphics
 									// The edge direction crossed with the area normal gives an
 									// in-plane perpendicular to use as the dimension offset.
 									var dir = new IXRARIX.Core.Geometry.Vector3D(p2, p1);
-									var normal = area.NormalDirection;
+									var normal = new IXRARIX.Core.Geometry.Vector3D(0, 0, 1); // the areas lie in the XY plane
 									dir = dir.Cross(normal);
 									// A test point one offset away from the edge midpoint, at Z 0.
 									// If it lands inside or on the area, the offset is flipped so
@@ -199,7 +200,7 @@ namespace IXRARIX.VisualPlate.Graphics
 									outside.X += dir.X;
 									outside.Y += dir.Y;
 
-									if (area.HitTest(outside) != ETRegPointLocation.REG_EXTERIOR)
+									if (area.HitTest(outside) != ETAreaHit.NO_HIT)
 									{
 										dir.X = -dir.X;
 										dir.Y = -dir.Y;
@@ -267,7 +268,7 @@ namespace IXRARIX.VisualPlate.Graphics
 		/// </summary>
 		public bool HandleHighlight(DiffuseMaterial mat)
 		{
-			if (BaseGraphics.ActiveViewType == BaseGraphics.ViewType.ModelView)
+			if (BaseGraphics.ActiveViewType == GraphicMode.Model)
 			{
 				var view = ((MainWindow)(Application.Current.MainWindow)).TabbedWindowFrame.ModelView;
 				if (view != null)

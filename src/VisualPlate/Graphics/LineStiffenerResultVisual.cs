@@ -127,7 +127,7 @@ namespace IXRARIX.VisualPlate.Graphics
     {
       // Geometry is placed relative to the member centre line start, which becomes the model
       // offset.
-      Point3D start = MemberCenterLineLocation(mMember);
+      Point3D start = MemberCenterLineLocation(mMember, 0);
 
       modelOffset.X = start.X;
       modelOffset.Y = start.Y;
@@ -221,7 +221,8 @@ namespace IXRARIX.VisualPlate.Graphics
     {
       IPolygon3D op = mMember.Section.BaseShape.DrawingGeometry.OutlinePolygon();
 
-      double maxDim = Math.Max(op.MaximumLengthX, op.MaximumLengthY);
+      IBox3D box = op.CornerPoints.Bounds();
+      double maxDim = Math.Max(box.Max.X - box.Min.X, box.Max.Y - box.Min.Y);
       return maxDim;
     }
 

@@ -86,6 +86,13 @@ namespace IXRARIX.VisualPlate.Graphics
         
         #region Construction
 
+        public LineSupportResultVisual(LineSupportResult nr, GraphicObjectLayer layer) : base(nr, VisualObjectType.RESULT_OBJECT, layer)
+        {
+            mResult = nr;
+            mMember = nr.ModelObject;
+            Construct();
+        }
+
         private void Construct()
         {
             lineViewTransform = new VisualTransform(VisualTransform.ETTransformType.PIXEL_XY_TRANSFORM |

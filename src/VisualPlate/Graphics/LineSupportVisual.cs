@@ -12,6 +12,7 @@ using System.Windows.Media.Media3D;
 using IXRARIX.Core.Units;
 using IXRARIX.VisualPlate.Management;
 using IXRARIX.VisualPlate.Data;
+using Point3D = System.Windows.Media.Media3D.Point3D;
 
 namespace IXRARIX.VisualPlate.Graphics
 {

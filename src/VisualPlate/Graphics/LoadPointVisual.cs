@@ -236,7 +236,7 @@ namespace IXRARIX.VisualPlate.Graphics
 				string outbuf = mLoadPoint.Name;
 				// Each buffer holds at most 256 characters. line tracks which buffer receives the
 				// next text.
-				this.addToBuffers(ref buf1, ref buf2, 256, ref line, outbuf);
+				addToBuffers(ref buf1, ref buf2, 256, ref line, outbuf);
 			}
 
 		}

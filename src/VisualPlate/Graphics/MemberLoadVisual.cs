@@ -7,7 +7,6 @@ using System.Windows;
 
 using IXRARIX.UI.Graphics;
 using IXRARIX.UI.Utilities;
-using IXRARIX.UI.Containers;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Utility;
@@ -15,12 +14,12 @@ using IXRARIX.Core.Units;
 using IXRARIX.Core.Engineering;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Data.Loads;
-using IXRARIX.VisualPlate.Data.CrossSection.Base;
-using IXRARIX.VisualPlate.Data.CrossSection.Bar;
 using IXRARIX.VisualPlate.Filters;
 
-using IXRARIX.VisualPlate.Management.VP.Controller.Project.Model;
+using IXRARIX.VisualPlate.Management;
 using IXRARIX.VisualPlate.Data;
+using Point3D = System.Windows.Media.Media3D.Point3D;
+using Vector3D = System.Windows.Media.Media3D.Vector3D;
 
 
 namespace IXRARIX.VisualPlate.Graphics
@@ -154,7 +153,7 @@ namespace IXRARIX.VisualPlate.Graphics
 			Node startNode = mLoad.Member.Node1;
 			Node endNode = mLoad.Member.Node2;
 
-			var zPlane = Model.PateThicknessAt( mLoad.Member.MidPoint().X, mLoad.Member.MidPoint().Y );
+			var zPlane = VP.Controller.Project.Model.PateThicknessAt( mLoad.Member.MidPoint().X, mLoad.Member.MidPoint().Y );
 
 			double xOffset = 0;
 			double yOffset = 0;

@@ -4,7 +4,6 @@ using IXRARIX.UI.Graphics;
 using IXRARIX.VisualPlate.Data.Results;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Filters;
-using IXRARIX.VisualPlate.GraphicModel;
 using IXRARIX.VisualPlate.Management;
 using System.Linq;
 using System.Windows.Media;
@@ -89,6 +88,15 @@ namespace IXRARIX.VisualPlate.Graphics
             NegXLoadArcArrow = BaseVisual3D.ArcArrow(new Vector3D(-1, 0, 0), loadPointLoadArrowPixelLength, loadPointLoadArrowPixelLineThickness/2, true);
             NegYLoadArcArrow = BaseVisual3D.ArcArrow(new Vector3D(0, 1, 0), loadPointLoadArrowPixelLength, loadPointLoadArrowPixelLineThickness/2, true);
             NegZLoadArcArrow = BaseVisual3D.ArcArrow(new Vector3D(0, 0, -1), loadPointLoadArrowPixelLength, loadPointLoadArrowPixelLineThickness/2, false);
+        }
+
+        public PointSupportResultVisual(PointSupportResult nr, GraphicObjectLayer layer) : base(nr, VisualObjectType.RESULT_OBJECT, layer)
+        {
+            mResult = nr;
+            mPointSupport = nr.ModelObject;
+            // The arrows keep their pixel size and move to the support.
+            lineViewTransform = new VisualTransform(VisualTransform.ETTransformType.PIXEL_ALL_TRANFORM | VisualTransform.ETTransformType.OFFSET_TRANSFORM);
+            pictureViewTransform = lineViewTransform;
         }
 
         protected override void InitializeClass()
@@ -188,7 +196,7 @@ namespace IXRARIX.VisualPlate.Graphics
             {
                 System.Collections.Generic.List<GraphicText> retVal = new System.Collections.Generic.List<GraphicText>();
                 // The label is built twice here, once for the check and once for the add.
-                if (Filter.ShowPointSupportLabels == true && this.GetLoadingText().HasText == true)
+                if (ResultFilter.Filter.ShowPointSupportLabels == true && this.GetLoadingText().HasText == true)
                     retVal.Add(GetLoadingText());
                 return retVal;
             }
@@ -245,7 +253,7 @@ namespace IXRARIX.VisualPlate.Graphics
                 var result = this.GetLoadingText();
                 if (result.Paragraph.Count() > 0)
                 {
-                    line = "Result Case: " + Filter.VisibleResultCase.FullName;
+                    line = "Result Case: " + ResultFilter.Filter.VisibleResultCase.FullName;
                     foreach (var res in result.Paragraph)
                         line += "\n " + res;
                 }

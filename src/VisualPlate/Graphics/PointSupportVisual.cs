@@ -13,8 +13,8 @@ using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Filters;
 using IXRARIX.VisualPlate.Management;
 using IXRARIX.Core.Units;
-using Vector = IXRARIX.Core.Geometry.Vector;
 using Vector3D = IXRARIX.Core.Geometry.Vector3D;
+using Point3D = System.Windows.Media.Media3D.Point3D;
 
 namespace IXRARIX.VisualPlate.Graphics
 {

@@ -10,8 +10,6 @@ using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Utility;
 
 using IXRARIX.Data.Materials;
-using IXRARIX.Data.Sections;
-using IXRARIX.Data.Nodal;
 
 using IXRARIX.UI.Filters;
 using IXRARIX.UI.Graphics;
@@ -21,7 +19,6 @@ using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Loads;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Data.Results;
-using IXRARIX.VisualPlate.Data.Geometry;
 using IXRARIX.VisualPlate.Graphics.Layers.Results;
 using IXRARIX.VisualPlate.Filters;
 

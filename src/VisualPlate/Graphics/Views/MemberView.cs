@@ -11,13 +11,10 @@ using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Loads;
 using IXRARIX.VisualPlate.Data.Results;
-using IXRARIX.VisualPlate.Graphics.Models;
-using IXRARIX.VisualPlate.Graphics.BirdsEye;
 
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Geometry;
-using IXRARIX.Core.Graphics;
 using IXRARIX.Core.Licensing;
 using IXRARIX.UI.Graphics.Plotting;
 

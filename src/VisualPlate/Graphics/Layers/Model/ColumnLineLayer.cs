@@ -10,6 +10,7 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
 	/// <summary> Layer for holding column lines. </summary>
 	public class ColumnLineLayer : GraphicObjectLayer
 	{
+		public ColumnLineLayer(GraphicObjectLayer parent) : base("Column Lines", parent, ModelFilter.Filter, "ShowColumnLinesOrDimensionLines") { }
 
 		#region Service Methods
 
@@ -23,6 +24,10 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
 	/// <summary> Layer for holding load points. </summary>
 	public class LoadPointLayer : GraphicObjectLayer
 	{
+		public LoadPointLayer(GraphicObjectLayer parent) : base("Load Points", parent, ModelFilter.Filter, "ShowLoadPoints")
+		{
+			LoadPoint.GraphicsFactory = CreateVisual;
+		}
 
 		#region Service Methods
 
@@ -30,7 +35,7 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
 		{
 		}
 
-		private void CreateVisual(LoadPoint nl)
+		internal void CreateVisual(LoadPoint nl)
 		{
 			nl.SetVisual(new LoadPointVisual(nl, BaseVisual3D.VisualObjectType.MODEL_OBJECT, this));
 		}
@@ -41,6 +46,10 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
 	/// <summary> Layer for holding point supports. </summary>
 	public class PointSupportLayer : GraphicObjectLayer
 	{
+		public PointSupportLayer(GraphicObjectLayer parent) : base("Point Supports", parent, ModelFilter.Filter, "ShowPointSupports")
+		{
+			PointSupport.GraphicsFactory = CreateVisual;
+		}
 
 		#region Service Methods
 
@@ -48,7 +57,7 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
 		{
 		}
 
-		private void CreateVisual(PointSupport nl)
+		internal void CreateVisual(PointSupport nl)
 		{
 			nl.SetVisual(new PointSupportVisual(nl, BaseVisual3D.VisualObjectType.MODEL_OBJECT, this));
 		}
@@ -59,11 +68,13 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
 	/// <summary> Layer for holding punching shears. </summary>
 	public class PunchingLayer : GraphicObjectLayer
 	{
+		public PunchingLayer(GraphicObjectLayer parent) : base("Punching", parent, ModelFilter.Filter) { }
 	}
 
 	/// <summary> Layer for holding supports. </summary>
 	public class SupportLayer : GraphicObjectLayer
 	{
+		public SupportLayer(GraphicObjectLayer parent) : base("Supports", parent, ModelFilter.Filter) { }
 	}
 
 	/// <summary> Layer for holding areas and their vertices. </summary>
@@ -71,6 +82,13 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
 	{
 		public readonly GraphicObjectLayer VertexGroup;
 		public readonly GraphicObjectLayer AreasGroup;
+
+		public AreaLayer(GraphicObjectLayer parent) : base("Areas", parent, ModelFilter.Filter, "ShowAreas")
+		{
+			AreasGroup = new GraphicObjectLayer("Area Boundaries", this, ModelFilter.Filter);
+			VertexGroup = new GraphicObjectLayer("Area Vertices", this, ModelFilter.Filter, "ShowAreaVertices");
+			ModelFilter.Filter.PropertyChanged += Filter_PropertyChanged;
+		}
 
 		private void Filter_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
@@ -86,12 +104,12 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
 			}
 		}
 
-		private void CreateVisual(Vertex v)
+		internal void CreateVisual(Vertex v)
 		{
 			v.SetVisual(new VertexVisual(v, VertexGroup));
 		}
 
-		private void CreateVisual(Area a)
+		internal void CreateVisual(Area a)
 		{
 			a.SetVisual(new AreaVisual(a, AreasGroup));
 		}
@@ -101,6 +119,12 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
 	public class LoadLayer : GraphicObjectLayer
 	{
 		private string serviceCase;
+
+		/// <summary> The last argument names the filter flag that shows the layer. </summary>
+		public LoadLayer(string name, Data.Loads.LoadCase sc, GraphicObjectLayer parent, string filterFlagName) : base(name, parent, ModelFilter.Filter, filterFlagName)
+		{
+			serviceCase = sc.Name;
+		}
 		/// <summary> Returns a readonly reference to service case. </summary>
 		public string ServiceCase
 		{
@@ -134,6 +158,17 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
 	{
 		public readonly GraphicObjectLayer MeshedMembersGroup;
 
+		public LineStiffenerLayer(GraphicObjectLayer parent) : base("Line Stiffeners", parent, ModelFilter.Filter, "ShowLineStiffeners")
+		{
+			MeshedMembersGroup = new GraphicObjectLayer("Meshed Members", this, ModelFilter.Filter);
+			ModelFilter.Filter.PropertyChanged += Filter_PropertyChanged;
+		}
+
+		internal void CreateVisual(Member m)
+		{
+			m.SetVisual(new LineStiffenerVisual(m, BaseVisual3D.VisualObjectType.MODEL_OBJECT, this));
+		}
+
 		private void Filter_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
 			// Both checks run on every change, but a property name can match at most one of them.
@@ -143,7 +178,7 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
 					if (child is LineStiffenerVisual)
 						((LineStiffenerVisual)child).UpdateLocalAxes();
 				}
-			if (e.PropertyName == "BeamSnapPoints")
+			if (e.PropertyName == "LineStiffenerSnapPoints")
 				foreach (Visual3D child in Children)
 				{
 					if (child is LineStiffenerVisual)
@@ -175,6 +210,16 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
 	/// <summary> Layer for holding line supports. </summary>
 	public class LineSupportLayer : GraphicObjectLayer
 	{
+		public LineSupportLayer(GraphicObjectLayer parent) : base("Line Supports", parent, ModelFilter.Filter, "ShowLineSupports")
+		{
+			ModelFilter.Filter.PropertyChanged += Filter_PropertyChanged;
+		}
+
+		internal void CreateVisual(Member m)
+		{
+			m.SetVisual(new LineSupportVisual(m, BaseVisual3D.VisualObjectType.MODEL_OBJECT, this));
+		}
+
 		private void Filter_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
 			// Only line support visuals refresh their snap points; other children are ignored.
@@ -197,6 +242,15 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
 
 		private readonly ModelLayers mModelLayersParent;
 
+		public ServiceCaseLayer(Data.Loads.LoadCase sc, ModelLayers parent) : base(sc.Name, parent, ModelFilter.Filter)
+		{
+			LoadCaseID = sc.ID;
+			mModelLayersParent = parent;
+			mLoadPointLoadLayer = new LoadPointLoadLayer(sc, this);
+			mBeamLoadLayer = new BeamLoadLayer(sc, this);
+			mAreaLoadLayer = new AreaLoadLayer(sc, this);
+		}
+
 		///<summary> Removes all the loads from the layer. </summary>
 		public void ClearLayers()
 		{
@@ -217,9 +271,9 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
 				return mLoadPointLoadLayer;
 			else if (p is Data.Loads.MemberLoad)
 			{
-				// Member loads get a layer only when their member comes from a beam; loads on
+				// Member loads get a layer only when their member is a line stiffener; loads on
 				// members from any other source return null, as do load types not matched here.
-				if ((p as Data.Loads.MemberLoad).Member.Source == Data.MemberSource.BEAM)
+				if ((p as Data.Loads.MemberLoad).Member.Source == MemberSource.LineStiffener)
 					return mBeamLoadLayer;
 				else
 					return null;
@@ -237,7 +291,7 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
 			{
 				// In the model view the layer shows only when it matches the filter's visible
 				// service case and loads are switched on; a null visible case hides it.
-				if (IXRARIX.UI.Graphics.BaseGraphics.ActiveViewType == IXRARIX.UI.Graphics.GraphicMode.ModelView)
+				if (IXRARIX.UI.Graphics.BaseGraphics.ActiveViewType == IXRARIX.UI.Graphics.GraphicMode.Model)
 				{
 					return ModelFilter.Filter.VisibleServiceCase != null && LoadCaseID == ModelFilter.Filter.VisibleServiceCase.ID &&
 						ModelFilter.Filter.ShowLoads;

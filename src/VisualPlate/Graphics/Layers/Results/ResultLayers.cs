@@ -5,31 +5,21 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Media3D;
-using IXRARIX.Utilities.UI;
 using IXRARIX.UI.Graphics;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Engineering.Results;
-using IXRARIX.UI.UIUtility.Diagram.ContourBar;
 using IXRARIX.UI.Filters;
 using IXRARIX.UI.Controls;
 using IXRARIX.UI.Utility;
 using IXRARIX.UI.Utility.Diagram.ContourBar;
-using IXRARIX.UI.UIUtility;
-using Point = IXRARIX.Core.Geometry.Point;
 using Point3D = IXRARIX.Core.Geometry.Point3D;
 
 using IXRARIX.VisualPlate.Data.Results;
-using IXRARIX.VisualPlate.UIUtility;
-using IXRARIX.VisualPlate.Utility;
 using IXRARIX.VisualPlate.Management;
-using IXRARIX.VisualPlate.Rendering;
-using IXRARIX.VisualPlate.UIUtility.Diagram.ContourBar;
-using IXRARIX.VisualPlate.Engineering;
 
 using IXRARIX.VisualPlate.Filters;
-using IXRARIX.VisualPlate.Generation;
 using IXRARIX.VisualPlate.Data.Meshing;
 using IXRARIX.VisualPlate.Data.Structure;
 
@@ -67,6 +57,40 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Results
         LinearGradientBrushChangedEventHandler mBeamBrushHandler;
         LinearGradientBrushChangedEventHandler mPlateBrushHandler;
         LinearGradientBrushChangedEventHandler mPointSupportBrushHandler;
+
+        /// <summary>
+        /// The layers of the result objects, with the colour bars of the stiffener, plate and
+        /// point support results; the results' GraphicsFactory hooks make their visuals here.
+        /// </summary>
+        public ResultLayers() : base("Results", null, Filter)
+        {
+            mNodalResultLayer = new GraphicObjectLayer("Nodal Results", this, Filter);
+            mMeshedNodalResultLayer = new GraphicObjectLayer("Meshed Nodal Results", this, Filter);
+            mLineStiffenerResultLayer = new GraphicObjectLayer("Line Stiffener Results", this, Filter, "ShowLineStiffeners");
+            mMeshedPlateResultLayer = new GraphicObjectLayer("Plate Results", this, Filter, "ShowSlab");
+            mPointSupportResultLayer = new GraphicObjectLayer("Point Support Results", this, Filter, "ShowPointSupports");
+            mLineSupportResultLayer = new GraphicObjectLayer("Line Support Results", this, Filter, "ShowLineSupports");
+
+            mBeamColorBar = new ColorContourBar();
+            mPlateColorBar = new VerticalColorContourBar();
+            mPointSupportColorBar = new ColorContourBar();
+            mBeamBrushHandler = BeamRangeSliderChanged;
+            mPlateBrushHandler = PlateRangeSliderChanged;
+            mPointSupportBrushHandler = PointSupportRangeSliderChanged;
+            mBeamColorBar.GradientBrushChanged += mBeamBrushHandler;
+            mPlateColorBar.GradientBrushChanged += mPlateBrushHandler;
+            mPointSupportColorBar.GradientBrushChanged += mPointSupportBrushHandler;
+
+            mWallResultVisuals = new Dictionary<string, LineSupportResultVisual>();
+            mLineStiffenerResultVisuals = new Dictionary<string, LineStiffenerResultVisual>();
+            mPlateResultVisuals = new Dictionary<string, PlateResultVisual>();
+            mPointSupportResultVisuals = new Dictionary<string, PointSupportResultVisual>();
+
+            LineSupportResult.GraphicsFactory = SetWallResultVisual;
+            LineStiffenerResult.GraphicsFactory = SetLineStiffenerResultVisual;
+            PointSupportResult.GraphicsFactory = SetPointSupportResultVisual;
+            PlateResult.GraphicsFactory = SetPlateResultVisual;
+        }
 
         protected override void visiblePropertyChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -192,7 +216,7 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Results
             LineSupportResultVisual vis = null;
             // Both branches do the same thing. Visuals are cached by model object name, so results
             // that share a name reuse one visual.
-            if (nr.ModelObject is LineSupport)
+            if (nr.ModelObject.Source == MemberSource.LineSupport)
             {
                 if (mWallResultVisuals.ContainsKey(nr.ModelObject.Name)) vis = mWallResultVisuals[nr.ModelObject.Name];
                 else

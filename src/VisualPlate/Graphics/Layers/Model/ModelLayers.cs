@@ -1,0 +1,129 @@
+using System.Collections.Generic;
+using System.Linq;
+using IXRARIX.Data;
+using IXRARIX.Data.UI;
+using IXRARIX.UI.Graphics;
+using IXRARIX.VisualPlate.Data;
+using IXRARIX.VisualPlate.Data.Loads;
+using IXRARIX.VisualPlate.Data.Meshing;
+using IXRARIX.VisualPlate.Data.Structure;
+using IXRARIX.VisualPlate.Filters;
+using IXRARIX.VisualPlate.Management;
+
+namespace IXRARIX.VisualPlate.Graphics.Layers.Model
+{
+    /// <summary>
+    /// The layers of the model view, one a kind of object and one a service case for its loads,
+    /// and the visuals of the open project's objects in them. Members, point supports and load
+    /// points get theirs as the project takes them (their GraphicsFactory); the others as a change
+    /// brings them.
+    /// </summary>
+    public class ModelLayers : GraphicObjectLayer
+    {
+        private readonly AreaLayer mAreaLayer;
+        private readonly LineStiffenerLayer mLineStiffenerLayer;
+        private readonly LineSupportLayer mLineSupportLayer;
+        private readonly PointSupportLayer mPointSupportLayer;
+        private readonly LoadPointLayer mLoadPointLayer;
+        private readonly ColumnLineLayer mColumnLineLayer;
+        private readonly GraphicObjectLayer mMeshedPlateLayer;
+        private readonly Dictionary<int, ServiceCaseLayer> mServiceCaseLayers = new Dictionary<int, ServiceCaseLayer>();
+
+        //--------------------------------------------------------------------------
+        public ModelLayers() : base("Model", null, ModelFilter.Filter)
+        {
+            mAreaLayer = new AreaLayer(this);
+            mMeshedPlateLayer = new GraphicObjectLayer("Meshed Plates", this, ModelFilter.Filter, "ShowMeshedPlates");
+            mLineStiffenerLayer = new LineStiffenerLayer(this);
+            mLineSupportLayer = new LineSupportLayer(this);
+            mPointSupportLayer = new PointSupportLayer(this);
+            mLoadPointLayer = new LoadPointLayer(this);
+            mColumnLineLayer = new ColumnLineLayer(this);
+            Member.GraphicsFactory = CreateVisual;
+        }
+
+        public LineStiffenerLayer LineStiffenerLayer => mLineStiffenerLayer;
+
+        private void CreateVisual(Member m)
+        {
+            if (m.Source == MemberSource.LineSupport)
+                mLineSupportLayer.CreateVisual(m);
+            else
+                mLineStiffenerLayer.CreateVisual(m);
+        }
+
+        //--------------------------------------------------------------------------
+        /// <summary>
+        /// Drops every visual and draws the open project's objects anew.
+        /// </summary>
+        public void LoadAllVisuals()
+        {
+            RemoveAllVisuals();
+            foreach (ServiceCaseLayer layer in mServiceCaseLayers.Values)
+            {
+                layer.ClearLayers();
+                Children.Remove(layer);
+            }
+            mServiceCaseLayers.Clear();
+            if (!VP.Controller.IsProjectOpen)
+                return;
+            Project project = VP.Controller.Project;
+            foreach (BaseData data in project.Areas.Cast<BaseData>().Concat(project.Vertices).Concat(project.LineStiffeners).Concat(project.LineSupports)
+                                             .Concat(project.PointSupports).Concat(project.LoadPoints).Concat(project.ServiceCases))
+                Add(data);
+            foreach (Load load in project.ServiceCases.SelectMany(sc => sc.Loads))
+                Add(load);
+            new ColumnLineVisual(project.ColumnLines, BaseVisual3D.VisualObjectType.MODEL_OBJECT, mColumnLineLayer);
+            LoadPlates();
+        }
+
+        /// <summary>
+        /// Draws the plates of the project's mesh in place of those drawn.
+        /// </summary>
+        public void LoadPlates()
+        {
+            mMeshedPlateLayer.RemoveAllVisuals();
+            foreach (MeshedPlate plate in VP.Controller.Project.Mesh?.DataPlates ?? Enumerable.Empty<MeshedPlate>())
+                plate.SetVisual(new PlateVisual(plate, mMeshedPlateLayer));
+        }
+
+        /// <summary>
+        /// Draws an object the project took: a service case gets its layer, a load a visual in its
+        /// case's layer (member loads only: no visual draws the other loads).
+        /// </summary>
+        public void Add(BaseData data)
+        {
+            switch (data)
+            {
+                case Area a: mAreaLayer.CreateVisual(a); break;
+                case Vertex v: mAreaLayer.CreateVisual(v); break;
+                case Member m: CreateVisual(m); break;
+                case PointSupport p: mPointSupportLayer.CreateVisual(p); break;
+                case LoadPoint l: mLoadPointLayer.CreateVisual(l); break;
+                case ServiceCase sc:
+                    if (!mServiceCaseLayers.ContainsKey(sc.ID))
+                        mServiceCaseLayers.Add(sc.ID, new ServiceCaseLayer(sc, this));
+                    break;
+                case MemberLoad load:
+                    if (mServiceCaseLayers.TryGetValue(load.Parent.ID, out ServiceCaseLayer caseLayer) && caseLayer.GetLoadLayer(load) is GraphicObjectLayer layer)
+                        load.SetVisual(new MemberLoadVisual(load, layer));
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Takes an object's visual away; a service case takes its layer with it.
+        /// </summary>
+        public void Remove(BaseData data)
+        {
+            (data.Visual as BaseVisual3D)?.RemoveVisual();
+            data.SetVisual(null);
+            if (data is ServiceCase sc && mServiceCaseLayers.TryGetValue(sc.ID, out ServiceCaseLayer layer))
+            {
+                layer.ClearLayers();
+                Children.Remove(layer);
+                mServiceCaseLayers.Remove(sc.ID);
+            }
+        }
+    }
+}
