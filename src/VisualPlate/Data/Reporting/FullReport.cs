@@ -1,5 +1,8 @@
 using IXRARIX.Data.Report;
-using IXRARIX.Reporting.Reporting.ReportOutput;
+using IXRARIX.VisualPlate.Data.Reporting.LoadTables;
+using IXRARIX.VisualPlate.Data.Reporting.ModelTables;
+using IXRARIX.VisualPlate.Data.Reporting.ProjectTables;
+using IXRARIX.VisualPlate.Data.Reporting.ResultTables;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,30 +24,29 @@ namespace IXRARIX.VisualPlate.Data.Reporting
         /// </summary>
         private static Type[] mTables = new Type[]
         {
-            typeof(LoadResultTable),
-            typeof(AllInputsTable),
-            typeof(CalculationParameterTable),
-            typeof(FEPlateTable),
-            typeof(GenericPlateTable),
-            typeof(IsolatedPlateTable),
-            typeof(IsolatedBarTable),
-            typeof(MaterialTable),
-            typeof(CapTubeTable),
-            typeof(BeamTable),
-            typeof(LoadCaseTable),
-            typeof(NodeTable),
-            typeof(HullTable),
-            typeof(StiffenerTable),
+            typeof(WarningsTable),
+            typeof(MemberMeshingErrorsTable),
+            typeof(ServiceCaseTable),
+            typeof(FactoredCombinationTable),
+            typeof(AreaTable),
+            typeof(VertexTable),
+            typeof(PointSupportTable),
+            typeof(LoadPointTable),
+            typeof(LineSupportTable),
             typeof(LineStiffenerTable),
-            typeof(ConstraintTable),
-            typeof(SuperelementTable),
-            typeof(SuperelementDetailsTable),
-            typeof(FemTable),
-            typeof(FemForceTable),
-            typeof(FemStressTable),
-            typeof(GenericResultTable),
-            typeof(StiffenerStressTable),
-            typeof(LineStiffenerStressTable)
+            typeof(PointLoadTable),
+            typeof(LineLoadTable),
+            typeof(UniformAreaLoadTable),
+            typeof(LinearAreaLoadTable),
+            typeof(ResultCaseTable),
+            typeof(StaticsCheckTable),
+            typeof(PlateGlobalForcesTable),
+            typeof(PlateGlobalStressTable),
+            typeof(PlateLocalDisplacementsTable),
+            typeof(PointSupportResultTable),
+            typeof(LineStiffenerStressTable),
+            typeof(LineStiffenerDisplacementsTable),
+            typeof(LineStiffenerForcesTable)
         };
 
         #endregion Fields
@@ -83,7 +85,7 @@ namespace IXRARIX.VisualPlate.Data.Reporting
 
         private void AddProjectImage(IDictionary<Type, IEnumerable<BitmapSource>> images)
         {
-            var projectImages = GetImages(images, typeof(IXRARIX.Reporting.Reporting.Tables.GraphicTableProject));
+            var projectImages = GetImages(images, typeof(ModelInfo));
             // Only the first image stored under the project graphic type is used. A missing key
             // yields null and no plot is added.
             if (projectImages != null)

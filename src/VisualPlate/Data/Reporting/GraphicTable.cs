@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Media.Imaging;
-using IXRARIX.Core.Engineering.Geometry;
 using IXRARIX.Data.Report;
 
 namespace IXRARIX.VisualPlate.Data.Reporting

@@ -55,7 +55,9 @@ namespace IXRARIX.VisualPlate.Data.Reporting
         /// <summary>
         /// The type of object represented by the table (if the table were converted to a GraphicTable)
         /// </summary>
-        public override Type DataType { get { return typeof(MemberResult); } }
+        public override Type DataType { get { return typeof(LineStiffenerResult); } }
+
+        public override bool UsesMemberResultLocations => true;
 
         /// <summary>
         /// Returns true if this table could produce a valid report when run with data from the given project.

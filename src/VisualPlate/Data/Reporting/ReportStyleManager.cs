@@ -1,4 +1,5 @@
 using IXRARIX.Core.Utility;
+using IXRARIX.Data;
 using IXRARIX.Data.Report;
 using System.Collections.Generic;
 using System.IO;
@@ -71,7 +72,7 @@ namespace IXRARIX.VisualPlate.Data.Reporting
                 // Each style element becomes a report with no project attached, marked as a
                 // customer or system style according to its source.
                 TextReport t = new TextReport(null,
-                    user ? ReportStatus.CustomerStyle : ReportStatus.SystemStyle);
+                    user ? ReportStatus.CustomerStyle : ReportStatus.IXRARIXStyle);
                 t.ReadStyle(e);
                 if (user) mCustomerReports.Add(t); else mIXRARIXReports.Add(t);
             }

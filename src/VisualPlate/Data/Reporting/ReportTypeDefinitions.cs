@@ -1,4 +1,9 @@
 using System;
+using IXRARIX.VisualPlate.Data.Reporting.LoadTables;
+using IXRARIX.VisualPlate.Data.Reporting.ModelTables;
+using IXRARIX.VisualPlate.Data.Reporting.ProjectTables;
+using IXRARIX.VisualPlate.Data.Reporting.ResultTables;
+using IXRARIX.VisualPlate.Data.Structure;
 
 namespace IXRARIX.VisualPlate.Data.Reporting
 {
@@ -14,50 +19,49 @@ namespace IXRARIX.VisualPlate.Data.Reporting
         /// </summary>
         internal static Type[] FilterTypes = new Type[]
         {
-            typeof(NameFilter),
-            typeof(MemberMaterialFilter),
-            typeof(FEPlateFilter),
-            typeof(IsolatedPlateFilter),
-            typeof(GroupNumberFilter),
-            typeof(MemberMinMaxFilter),
-            typeof(ResultCaseFilter)
+            typeof(Area),
+            typeof(Plate),
+            typeof(PointSupport),
+            typeof(LoadPoint),
+            typeof(LineSupport),
+            typeof(Beam),
+            typeof(Vertex)
         };
 
         /// <summary>
         /// Every table type a report style may use. This is a superset of FullReport's list: it
-        /// also covers the two summary tables, the table of contents and the graphic table, which
-        /// FullReport adds directly or not at all.
+        /// also covers the two summary tables and the table of contents, which FullReport adds
+        /// directly or not at all. A graphic table is not among them: it is made with its picture,
+        /// which a style does not keep.
         /// </summary>
         public static Type[] TableTypes = new Type[]
         {
-            typeof(LoadResultTable),
-            typeof(ModelTables.ModelSummaryTable),
-            typeof(AllInputsTable),
-            typeof(CalculationParameterTable),
-            typeof(ProjectTables.ProjectSettingsTable),
-            typeof(FEPlateTable),
-            typeof(GenericPlateTable),
-            typeof(IsolatedPlateTable),
-            typeof(IsolatedBarTable),
-            typeof(MaterialTable),
-            typeof(CapTubeTable),
-            typeof(BeamTable),
-            typeof(LoadCaseTable),
-            typeof(NodeTable),
-            typeof(HullTable),
-            typeof(StiffenerTable),
+            typeof(ModelSummaryTable),
+            typeof(ProjectSettingsTable),
+            typeof(WarningsTable),
+            typeof(MemberMeshingErrorsTable),
+            typeof(ServiceCaseTable),
+            typeof(FactoredCombinationTable),
+            typeof(AreaTable),
+            typeof(VertexTable),
+            typeof(PointSupportTable),
+            typeof(LoadPointTable),
+            typeof(LineSupportTable),
             typeof(LineStiffenerTable),
-            typeof(ConstraintTable),
-            typeof(SuperelementTable),
-            typeof(SuperelementDetailsTable),
-            typeof(FemTable),
-            typeof(FemForceTable),
-            typeof(FemStressTable),
-            typeof(GenericResultTable),
-            typeof(StiffenerStressTable),
+            typeof(PointLoadTable),
+            typeof(LineLoadTable),
+            typeof(UniformAreaLoadTable),
+            typeof(LinearAreaLoadTable),
+            typeof(ResultCaseTable),
+            typeof(StaticsCheckTable),
+            typeof(PlateGlobalForcesTable),
+            typeof(PlateGlobalStressTable),
+            typeof(PlateLocalDisplacementsTable),
+            typeof(PointSupportResultTable),
             typeof(LineStiffenerStressTable),
-            typeof(TableOfContentsTable),
-            typeof(GraphicTable)
+            typeof(LineStiffenerDisplacementsTable),
+            typeof(LineStiffenerForcesTable),
+            typeof(TableOfContentsTable)
         };
 
         #endregion Types

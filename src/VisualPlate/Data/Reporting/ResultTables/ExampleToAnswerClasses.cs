@@ -18,7 +18,7 @@ namespace IXRARIX.VisualPlate.Data.Reporting.ResultTables
     {
         public const string TitleString = "Line Stiffener Displacements";
 
-        public LineStiffenerDisplacementsTable() : base(TitleString, Data.Report.TableGroup.Results, true)
+        public LineStiffenerDisplacementsTable() : base(TitleString, TableGroup.Results, true)
         {
             this.AddTableColumn("Line Stiffener", true, false);
             this.AddTableColumn("Result Case", true, false);
@@ -110,7 +110,7 @@ namespace IXRARIX.VisualPlate.Data.Reporting.ResultTables
     {
         public const string TitleString = "Line Stiffener Forces";
 
-        public LineStiffenerForcesTable() : base(TitleString, Data.Report.TableGroup.Results, true)
+        public LineStiffenerForcesTable() : base(TitleString, TableGroup.Results, true)
         {
             this.AddTableColumn("Line Stiffener", true, false);
             this.AddTableColumn("Result Case", true, false);
@@ -207,7 +207,7 @@ namespace IXRARIX.VisualPlate.Data.Reporting.ResultTables
     {
         public const string TitleString = "Result Cases";
 
-        public ResultCaseTable() : base(TitleString, Data.Report.TableGroup.Results, false)
+        public ResultCaseTable() : base(TitleString, TableGroup.Results, false)
         {
             this.AddTableColumn("Name", true, false);
             this.AddTableColumn("ID", true, false);
@@ -282,7 +282,7 @@ namespace IXRARIX.VisualPlate.Data.Reporting.ResultTables
         {
             // With no parent combination, the NoDesign type is named instead.
             return IXRARIX.Data.Load.LoadUtilities.
-                CombinationTypeName(rc.Parent?.CombinationType ?? Data.Load.CombinationType.NoDesign);
+                CombinationTypeName(rc.Parent?.CombinationType ?? IXRARIX.Data.Load.CombinationType.NoDesign);
         }
 
         private static string EffectiveEquation(ResultCase rc)
@@ -299,7 +299,7 @@ namespace IXRARIX.VisualPlate.Data.Reporting.ProjectTables
     {
         public const String TitleString = "Warnings/Errors";
 
-        public WarningsTable() : base(TitleString, Data.Report.TableGroup.Project, false)
+        public WarningsTable() : base(TitleString, TableGroup.Project, false)
         {
             this.AddTableColumn("Warnings and Errors", true, false);
 
@@ -372,7 +372,7 @@ namespace IXRARIX.VisualPlate.Data.Reporting.ProjectTables
     {
         public const String TitleString = "Project Settings";
 
-        public ProjectSettingsTable() : base(TitleString, Data.Report.TableGroup.Project, false)
+        public ProjectSettingsTable() : base(TitleString, TableGroup.Project, false)
         {
             this.AddTableColumn(TitleString, true, false);
 
@@ -462,7 +462,7 @@ namespace IXRARIX.VisualPlate.Data.Reporting.ProjectTables
     {
         public const String TitleString = "Service Load Cases";
 
-        public ServiceCaseTable() : base(TitleString, Data.Report.TableGroup.Project, true)
+        public ServiceCaseTable() : base(TitleString, TableGroup.Project, true)
         {
             this.AddTableColumn("Name", true, false);
             this.AddTableColumn("Source", true, false);
@@ -526,7 +526,7 @@ namespace IXRARIX.VisualPlate.Data.Reporting.ProjectTables
     {
         public const String TitleString = "Factored Load Combinations";
 
-        public FactoredCombinationTable() : base(TitleString, Data.Report.TableGroup.Project, false)
+        public FactoredCombinationTable() : base(TitleString, TableGroup.Project, false)
         {
             this.AddTableColumn("Name", true, false);
             this.AddTableColumn("Code", true, false);

@@ -1,0 +1,39 @@
+using System;
+using IXRARIX.Data.Report;
+
+namespace IXRARIX.VisualPlate.Data.Reporting.ResultTables
+{
+    /// <summary>
+    /// The error that stopped the meshing of the members along the plate mesh: its heading and
+    /// details, a row a line.
+    /// </summary>
+    public class MemberMeshingErrorsTable : BaseReportTable
+    {
+        public const string TitleString = "Member Meshing Errors";
+
+        public MemberMeshingErrorsTable() : base(TitleString, TableGroup.Project, false)
+        {
+            AddTableColumn(TitleString, true, false);
+            ResetTableDefaults();
+            ShowColumnHeaders = false;
+        }
+
+        public override string Description => "Displays the error of the meshing of line supports and line stiffeners.";
+
+        public override ReportTable CloneDefault() => new MemberMeshingErrorsTable();
+
+        public override Type DataType => typeof(IReadOnlyProject);
+
+        public override bool IsAvailableForProject(IReadOnlyProject project) => project.Model.MemberMeshResults?.TaskInfo?.HasError == true;
+
+        protected override bool GenerateTable(IProgramTextReport report, bool testOnly)
+        {
+            var error = report.Project?.Model.MemberMeshResults?.TaskInfo?.Error;
+            if (error == null || testOnly)
+                return error != null;
+            foreach (string line in error.Print().Split('\n'))
+                AddRow().AddCell(0, line);
+            return true;
+        }
+    }
+}
