@@ -45,6 +45,11 @@ namespace VisualPlate.Tests.Reports
         protected Project Project => mController.Project;
 
         /// <summary>
+        /// The change the controller last sent to the UI.
+        /// </summary>
+        protected Change LastChange => mUI.Changes.Last();
+
+        /// <summary>
         /// A report of the project holding the factory's table of type T; the report's copy of it.
         /// </summary>
         protected static ReportTable Add<T>(TextReport report) where T : IReportTable =>

@@ -1,0 +1,137 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using IXRARIX.Data.Report;
+using IXRARIX.VisualPlate.Data;
+using IXRARIX.VisualPlate.Data.Reporting;
+using IXRARIX.VisualPlate.Data.Reporting.LoadTables;
+using IXRARIX.VisualPlate.Data.Reporting.ModelTables;
+using IXRARIX.VisualPlate.Data.Reporting.ProjectTables;
+using IXRARIX.VisualPlate.Data.Structure;
+using Xunit;
+using static IXRARIX.Core.Units.ETUnit;
+
+namespace VisualPlate.Tests.Reports
+{
+    /// <summary>
+    /// The project's report as the report controls edit it through the controller: its filters,
+    /// case lists and the selected table's settings, its text, and its settings kept in the project
+    /// file.
+    /// </summary>
+    [Collection("Model")]
+    public class ReportSettingsTests : ReportFixture
+    {
+        private TextReport Report => Project.Report;
+
+        /// <summary>
+        /// Adds the factory's table of type T to the project's report and selects it.
+        /// </summary>
+        private IReportTable Use<T>() where T : IReportTable
+        {
+            mController.ActiveReportAddTable(TableFactory.Instance.Tables.OfType<T>().Single());
+            var table = Report.IncludedTables.Last();
+            mController.ActiveReportSelectTable(table);
+            return table;
+        }
+
+        private List<string[]> Generated(IReportTable table)
+        {
+            Report.Generate();
+            return Rows(table);
+        }
+
+        private static IEnumerable<string> Names(List<string[]> rows) => rows.Select(r => r[0]);
+
+        [Fact]
+        public void TheFiltersShowAllSelectedOrNamedObjects()
+        {
+            var vertices = Use<VertexTable>();
+            var stiffeners = Use<LineStiffenerTable>();
+            var supports = Use<LineSupportTable>();
+            mController.ChangeSelection(Project.Vertices[1]);
+
+            mController.ActiveReportChangeFilter<Vertex>(ModelObjectFilter.ShowSelected);
+            Assert.Equal(new[] { "V2" }, Names(Generated(vertices)));
+            mController.ActiveReportChangeFilter<Vertex>(ModelObjectFilter.ShowNameMatch);
+            mController.ActiveReportChangePrefix<Vertex>("V1; V3");
+            Assert.Equal(new[] { "V1", "V3" }, Names(Generated(vertices)));
+            mController.ActiveReportChangeFilter<Vertex>(ModelObjectFilter.ShowAll);
+            Assert.Equal(Project.Vertices.Select(v => v.Name), Names(Generated(vertices)));
+
+            // Line stiffeners and line supports are both members, each kind with its own filter.
+            mController.ActiveReportChangeFilter<Beam>(ModelObjectFilter.ShowSelected);
+            Assert.Empty(Generated(stiffeners));
+            Assert.Single(Generated(supports));
+            Assert.Equal(ChangeType.ReportSourceChanged, LastChange.Type);
+        }
+
+        [Fact]
+        public void TheServiceCaseListNarrowsTheCasesAndTheirLoads()
+        {
+            AddLoads();
+            var cases = Use<ServiceCaseTable>();
+            var areaLoads = Use<UniformAreaLoadTable>();
+            mController.ActiveReportServiceCaseFilter(new List<string> { "Dead" });
+            Assert.Equal(new[] { "Dead" }, Names(Generated(cases)));
+            Assert.Empty(Generated(areaLoads));
+            mController.ActiveReportServiceCaseFilter(new List<string>());
+            Assert.Equal(new[] { "Dead", "Live" }, Names(Generated(cases)));
+        }
+
+        [Fact]
+        public void SortingExtremesAndColumnsChangeTheSelectedTable()
+        {
+            AddLoads();
+            var cases = Use<ServiceCaseTable>();
+            mController.ActiveReportSortColumn("Load Count");
+            mController.ActiveReportSortOrder(ColumnSortOrder.Descending);
+            Assert.Equal(new[] { "Live", "Dead" }, Names(Generated(cases)));
+
+            mController.ActiveReportShowExtremes(new ExtremeFilter(ExtremeType.High, Included.Min, Scope.TableWide));
+            Assert.Equal(new[] { "Dead" }, Names(Generated(cases)));
+            mController.ActiveReportShowExtremes(ExtremeFilter.None);
+
+            var columns = cases.AvailableColumns;
+            mController.ActiveReportColumnsChanged(new List<ITableColumn> { columns[3], columns[0], columns[4] });
+            Assert.Equal(new[] { new[] { "3", "Live", "" }, new[] { "1", "Dead", "" } }, Generated(cases));
+        }
+
+        [Fact]
+        public void TheReportAsDelimitedText()
+        {
+            Use<VertexTable>();
+            mController.ActiveReportRenameSelectedTable("Corners");
+            string unit = IXRARIX.Core.Units.Unit.unitName(LENGTH_LARGE_UNIT);
+            Assert.Equal(new[] { "Corners", "Name,X,Y", "," + unit + "," + unit }
+                .Concat(Project.Vertices.Select(v => v.Name + "," + Show(v.X, LENGTH_LARGE_UNIT) + "," + Show(v.Y, LENGTH_LARGE_UNIT))),
+                Report.AsDelimitedText(',').TrimEnd().Split(System.Environment.NewLine));
+        }
+
+        [Fact]
+        public void TheReportSettingsAreReadBackWithTheProject()
+        {
+            var table = Use<LineStiffenerTable>();
+            mController.ActiveReportRenameSelectedTable("Beams");
+            mController.ActiveReportWidthType(TableWidthType.Half);
+            mController.ActiveReportSortOrder(ColumnSortOrder.Descending);
+            mController.ActiveReportColumnsChanged(new List<ITableColumn> { table.AvailableColumns[6], table.AvailableColumns[0] });
+            mController.ActiveReportChangeFilter<Beam>(ModelObjectFilter.ShowNameMatch);
+            mController.ActiveReportChangePrefix<Beam>("Vis");
+            mController.ActiveReportServiceCaseFilter(new List<string> { "Live" });
+            mController.ActiveReportResultCaseFilter(new List<string> { "1.2D+1.6L" });
+
+            var stream = new MemoryStream();
+            Project.Write(new BinaryWriter(stream));
+            stream.Position = 0;
+            var report = IXRARIX.VisualPlate.Data.Project.Read(new BinaryReader(stream)).Report;
+
+            Assert.Equal(Report.WriteStyle("Report").ToString(), report.WriteStyle("Report").ToString());
+            var read = report.IncludedTables.Single();
+            Assert.Equal(("Beams", TableWidthType.Half, ColumnSortOrder.Descending), (read.Title, read.WidthType, read.SortOrder));
+            Assert.Equal(new[] { "Length", "Name" }, read.IncludedColumns.Select(c => c.Header));
+            Assert.Equal((ModelObjectFilter.ShowNameMatch, "Vis"), (report.Filter<Beam>(), report.NameFilterString<Beam>()));
+            Assert.Equal(new[] { "Live" }, report.ServiceCaseNameFilter);
+            Assert.Equal(new[] { "1.2D+1.6L" }, report.ResultCaseNameFilter);
+        }
+    }
+}
