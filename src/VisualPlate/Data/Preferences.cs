@@ -7,6 +7,7 @@ using IXRARIX.Data.Annotations;
 using IXRARIX.Data.Preferences;
 using IXRARIX.Data.Report;
 using IXRARIX.VisualPlate.Data.Structure.Model;
+using IXRARIX.VisualPlate.Management;
 
 namespace IXRARIX.VisualPlate.Data
 {

@@ -1,12 +1,27 @@
+using System.IO;
 using IXRARIX.Data.UI;
+using IXRARIX.VisualPlate.Filters;
 
 namespace IXRARIX.VisualPlate.Data
 {
     /// <summary>
-    /// What the views show of the project besides its objects: the column lines.
+    /// What the views show of the project: the column lines, and the view filters, which are kept
+    /// with the project.
     /// </summary>
     public partial class Project
     {
         public ColumnLines ColumnLines { get; } = new ColumnLines();
+
+        partial void WriteFilters(BinaryWriter writer)
+        {
+            ModelFilter.Filter.Write(writer);
+            ResultFilter.Filter.Write(writer);
+        }
+
+        partial void ReadFilters(BinaryReader reader, ReadReference references)
+        {
+            ModelFilter.Filter.Read(reader);
+            ResultFilter.Filter.Read(reader);
+        }
     }
 }

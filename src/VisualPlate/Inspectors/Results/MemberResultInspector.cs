@@ -2,13 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using IXRARIX.Core.Engineering.Results;
-using IXRARIX.VisualPlate.Content;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Results;
-using IXRARIX.VisualPlate.Filters.ResultFilter;
+using IXRARIX.VisualPlate.Filters;
 using IXRARIX.VisualPlate.Management;
-using IXRARIX.VisualPlate.PropertyEditor;
 using IXRARIX.Data;
+using IXRARIX.UI.Inspector;
 using IXRARIX.VisualPlate.Management.ViewModels.Results;
 using ActiproSoftware.Windows.Controls.PropertyGrid;
 
