@@ -58,6 +58,7 @@ namespace IXRARIX.VisualPlate.Graphics
         private bool mPrinting;
         private double mTitleFontSize;
         private bool mRefreshPending;
+        private (Point3D, Vector3D, double, double, double) mAppliedCamera;
 
         //--------------------------------------------------------------------------
         public GraphicsViewport()
@@ -99,6 +100,13 @@ namespace IXRARIX.VisualPlate.Graphics
                     LoadAllVisuals(true);
             };
             SizeChanged += (s, e) => ApplyCamera();
+            // The camera's owner may move it directly (a picture taken zoomed to the model puts
+            // it back); the view follows before it is drawn.
+            CompositionTarget.Rendering += (s, e) =>
+            {
+                if (CameraState != mAppliedCamera)
+                    ApplyCamera();
+            };
         }
 
         private void AddViewButton(Panel panel, string name, double heading, double attitude)
@@ -210,11 +218,11 @@ namespace IXRARIX.VisualPlate.Graphics
                         mModelLayers.Add(data);
                     foreach (BaseData data in change.Modified)
                         (data.Visual as BaseVisual3D)?.Update();
+                    mModelLayers.LoadPlates();
                     if (VP.Controller.IsProjectOpen && !VP.Controller.Project.Results.Any())
-                    {
                         mResultLayers.ClearLayers();
-                        mModelLayers.LoadPlates();
-                    }
+                    if (change.Type == ChangeType.Criteria || change.Type == ChangeType.Units)
+                        RefreshVisuals();
                     break;
             }
             ScheduleRefresh();
@@ -319,6 +327,8 @@ namespace IXRARIX.VisualPlate.Graphics
 
         private Point3D Center => mCamera.TargetPosition + mCamera.Offset;
 
+        private (Point3D, Vector3D, double, double, double) CameraState => (mCamera.TargetPosition, mCamera.Offset, mCamera.CameraWidth, mCamera.Heading, mCamera.Attitude);
+
         private double ViewWidth => Math.Max(1.0, ActualWidth);
 
         private double ViewHeight => Math.Max(1.0, ActualHeight);
@@ -343,6 +353,7 @@ namespace IXRARIX.VisualPlate.Graphics
         /// </summary>
         private void ApplyCamera()
         {
+            mAppliedCamera = CameraState;
             ScreenAxes(out Vector3D look, out Vector3D _, out Vector3D up);
             Rect3D bounds = VisualTreeHelper.GetDescendantBounds(ActiveLayer);
             double depth = bounds.IsEmpty ? mCamera.CameraWidth : new Vector3D(bounds.SizeX, bounds.SizeY, bounds.SizeZ).Length + (bounds.Location - Center).Length;

@@ -1,4 +1,4 @@
-using IXRARIX.VisualPlate.Data.Preferences;
+using static IXRARIX.VisualPlate.Data.Preferences;
 
 namespace IXRARIX.VisualPlate.Management
 {

@@ -61,7 +61,7 @@ namespace IXRARIX.VisualPlate.Graphics.Views
         {
             ColumnLineVisual visual = ColumnLineVisual;
             ColumnLineXY hit = planePoint.HasValue && visual != null && visual.CurrentlyVisible ? visual.HitTest(planePoint.Value) : null;
-            if (hit == ColumnLineHit)
+            if (hit == ColumnLineHit || visual == null)
                 return;
             ColumnLineHit = hit;
             // The line under the pointer is drawn highlighted, or all of them plain again.
@@ -80,7 +80,12 @@ namespace IXRARIX.VisualPlate.Graphics.Views
             else if (ColumnLineHit != null)
                 VP.Controller.SelectColumnLine(ColumnLineHit);
             else
+            {
+                // A click elsewhere gives up the selected column line.
+                if (VP.Controller.IsProjectOpen && VP.Controller.Project.ColumnLines.GridLineSelected)
+                    VP.Controller.SelectColumnLine(null);
                 base.OnViewClick(hit, planePoint, toggle);
+            }
         }
     }
 }

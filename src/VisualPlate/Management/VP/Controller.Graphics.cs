@@ -18,7 +18,7 @@ namespace IXRARIX.VisualPlate.Management
         }
 
         /// <summary>
-        /// The column line becomes the selection, in place of the selected objects.
+        /// The column line (none when null) becomes the selection, in place of the selected objects.
         /// </summary>
         public void SelectColumnLine(ColumnLineXY line)
         {

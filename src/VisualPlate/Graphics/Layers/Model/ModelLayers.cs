@@ -28,6 +28,7 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
         private readonly ColumnLineLayer mColumnLineLayer;
         private readonly GraphicObjectLayer mMeshedPlateLayer;
         private readonly Dictionary<int, ServiceCaseLayer> mServiceCaseLayers = new Dictionary<int, ServiceCaseLayer>();
+        private MeshData mDrawnMesh;
 
         //--------------------------------------------------------------------------
         public ModelLayers() : base("Model", null, ModelFilter.Filter)
@@ -73,17 +74,22 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
                 Add(data);
             foreach (Load load in project.ServiceCases.SelectMany(sc => sc.Loads))
                 Add(load);
-            new ColumnLineVisual(project.ColumnLines, BaseVisual3D.VisualObjectType.MODEL_OBJECT, mColumnLineLayer);
+            project.ColumnLines.SetVisual(new ColumnLineVisual(project.ColumnLines, BaseVisual3D.VisualObjectType.MODEL_OBJECT, mColumnLineLayer));
+            mDrawnMesh = null;
             LoadPlates();
         }
 
         /// <summary>
-        /// Draws the plates of the project's mesh in place of those drawn.
+        /// Draws the plates of the project's mesh in place of those drawn, when it is another mesh.
         /// </summary>
         public void LoadPlates()
         {
+            MeshData mesh = VP.Controller.IsProjectOpen ? VP.Controller.Project.Mesh : null;
+            if (mesh == mDrawnMesh)
+                return;
+            mDrawnMesh = mesh;
             mMeshedPlateLayer.RemoveAllVisuals();
-            foreach (MeshedPlate plate in VP.Controller.Project.Mesh?.DataPlates ?? Enumerable.Empty<MeshedPlate>())
+            foreach (MeshedPlate plate in mesh?.DataPlates ?? Enumerable.Empty<MeshedPlate>())
                 plate.SetVisual(new PlateVisual(plate, mMeshedPlateLayer));
         }
 
