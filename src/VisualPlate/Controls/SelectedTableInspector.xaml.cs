@@ -1,5 +1,4 @@
 using System; 
-using IXRARIX.Data.Model; 
 using IXRARIX.Data.Report; 
 using IXRARIX.UI.Inspector; 
 using IXRARIX.VisualPlate.Data; 
@@ -7,7 +6,6 @@ using IXRARIX.VisualPlate.Data.Reporting;
 using IXRARIX.VisualPlate.Management; 
 using System.Windows; 
 using System.Windows.Controls; 
-using IXRARIX.Data.Source;
 
 namespace IXRARIX.VisualPlate.Controls 
 { 

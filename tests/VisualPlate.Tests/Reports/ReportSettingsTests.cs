@@ -97,6 +97,20 @@ namespace VisualPlate.Tests.Reports
         }
 
         [Fact]
+        public void TablesComeAndGoAndANewReportReplacesTheProjects()
+        {
+            var vertices = Use<VertexTable>();
+            Use<AreaTable>();
+            mController.ActiveReportRenameSelectedTable("Slab");
+            mController.ActiveReportRemoveTable(vertices);
+            Assert.Equal(new[] { "Slab" }, Report.IncludedTables.Select(t => t.Title));
+            Assert.True(mController.IsModified);
+
+            mController.CreateReport(new TextReport(Project, ReportStatus.SystemReport));
+            Assert.Equal((ChangeType.ReportCreated, 0), (LastChange.Type, mController.ActiveTextReport.IncludedTables.Count));
+        }
+
+        [Fact]
         public void TheReportAsDelimitedText()
         {
             Use<VertexTable>();
