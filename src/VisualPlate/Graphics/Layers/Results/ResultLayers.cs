@@ -108,7 +108,7 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Results
                     else DisplacementAmplificationFactor = 0.0;
                 }
             }
-            else if (e.PropertyName == "BeamResultLegend")
+            else if (e.PropertyName == "LineStiffenerResultLegend")
             {
                 UpdateBeamLegends();
             }
@@ -338,8 +338,8 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Results
             {
                 UpdatePlateDiagrams();
             }
-            else if (e.PropertyName == "ShowFxReaction" || e.PropertyName == "ShowFyReaction" || e.PropertyName == "ShowFzReaction"
-                || e.PropertyName == "ShowMxReaction" || e.PropertyName == "ShowMyReaction" || e.PropertyName == "ShowMzReaction"
+            else if (e.PropertyName == "ShowFxReaction" || e.PropertyName == "ShowFyReaction" || e.PropertyName == "ShowLineSupportFZReaction"
+                || e.PropertyName == "ShowLineSupportMomentReaction" || e.PropertyName == "ShowMyReaction" || e.PropertyName == "ShowMzReaction"
                 || e.PropertyName == "ShowNodeDisplacements" || e.PropertyName == "ShowNodalReactions")
             {
                 ResetLineSupportResults();
