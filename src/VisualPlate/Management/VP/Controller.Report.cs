@@ -15,7 +15,7 @@ namespace IXRARIX.VisualPlate.Management
     /// </summary>
     public partial class Controller
     {
-        private ReportStyleManager mReportStyles;
+        private static ReportStyleManager mReportStyles;
 
         /// <summary>
         /// The report the report view shows; null while no project is open.
@@ -97,7 +97,7 @@ namespace IXRARIX.VisualPlate.Management
         // Saved report styles
 
         /// <summary>
-        /// The saved styles, read when first needed.
+        /// The saved styles, read once, when first needed.
         /// </summary>
         public ReportStyleManager ReportStyles
         {
