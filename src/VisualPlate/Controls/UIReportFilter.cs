@@ -271,14 +271,14 @@ namespace IXRARIX.VisualPlate.Controls
                     case "PlateFilter":
                         // Plates come from Project.Model, while the other kinds are read straight
                         // from Project.
-                        return VP.Controller.Project.Model.Plates.Any();
+                        return VP.Controller.Project.Model.AllPlates.Any();
 
                     case "AreaPrefix":
                         // A prefix only matters while its filter is ShowNameMatch, so it is shown
                         // only then, and only if that kind of object exists.
                         return VP.Controller.Project.Areas.Any() && ModelObjectFilter.ShowNameMatch == Report.Filter<Area>();
                     case "PlatePrefix":
-                        return VP.Controller.Project.Model.Plates.Any() && ModelObjectFilter.ShowNameMatch == Report.Filter<Plate>();
+                        return VP.Controller.Project.Model.AllPlates.Any() && ModelObjectFilter.ShowNameMatch == Report.Filter<Plate>();
                     case "PointSupportPrefix":
                         return VP.Controller.Project.PointSupports.Any() && ModelObjectFilter.ShowNameMatch == Report.Filter<PointSupport>();
                     case "VertexPrefix":

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using IXRARIX.Core.Pipeline;
 using IXRARIX.VisualPlate.Data.Loads;
 using IXRARIX.VisualPlate.Data.Results;
 using IXRARIX.VisualPlate.Data.Structure;
@@ -27,6 +28,11 @@ namespace IXRARIX.VisualPlate.Data.Reporting
         /// The result cases of the last analysis; none before an analysis.
         /// </summary>
         IReadOnlyList<ResultCase> Results { get; }
+
+        /// <summary>
+        /// How the meshing of the members ended; null before it ran.
+        /// </summary>
+        TaskInfo MemberMeshInfo { get; }
 
         /// <summary>
         /// Adds the model's errors and warnings to the lists; true when there is no error.

@@ -24,11 +24,11 @@ namespace IXRARIX.VisualPlate.Data.Reporting.ResultTables
 
         public override Type DataType => typeof(IReadOnlyProject);
 
-        public override bool IsAvailableForProject(IReadOnlyProject project) => project.Model.MemberMeshResults?.TaskInfo?.HasError == true;
+        public override bool IsAvailableForProject(IReadOnlyProject project) => project.MemberMeshInfo?.HasError == true;
 
         protected override bool GenerateTable(IProgramTextReport report, bool testOnly)
         {
-            var error = report.Project?.Model.MemberMeshResults?.TaskInfo?.Error;
+            var error = report.Project?.MemberMeshInfo?.Error;
             if (error == null || testOnly)
                 return error != null;
             foreach (string line in error.Print().Split('\n'))
