@@ -2,6 +2,7 @@ using System;
 using IXRARIX.Data;
 using IXRARIX.UI.Inspector;
 using IXRARIX.VisualPlate.Data;
+using IXRARIX.VisualPlate.Inspectors.Loads;
 using IXRARIX.VisualPlate.Inspectors.Model;
 
 namespace IXRARIX.VisualPlate.Inspectors
@@ -21,7 +22,9 @@ namespace IXRARIX.VisualPlate.Inspectors
             mHandleChange = null;
             Inspector = null;
             _ = Show(AreaInspector.TryConstruct()) || Show(LineSupportInspector.TryConstruct())
-                || Show(VertexInspector.TryConstruct()) || Show(ColumnLineInspector.TryConstruct());
+                || Show(PointSupportInspector.TryConstruct()) || Show(LoadPointInspector.TryConstruct())
+                || Show(VertexInspector.TryConstruct()) || Show(ColumnLineInspector.TryConstruct())
+                || Show(AreaLoadInspector.TryConstruct());
         }
 
         /// <summary>

@@ -1,0 +1,139 @@
+using System;
+using System.Linq;
+using IXRARIX.Data;
+using IXRARIX.UI.Inspector;
+using IXRARIX.VisualPlate.Data;
+using IXRARIX.VisualPlate.Data.Loads;
+using IXRARIX.VisualPlate.Data.Structure;
+using IXRARIX.VisualPlate.Inspectors.Loads;
+using IXRARIX.VisualPlate.Inspectors.Model;
+using IXRARIX.VisualPlate.Management;
+using Xunit;
+using static VisualPlate.Tests.Model.ModelFixture;
+using RecordingUI = VisualPlate.Tests.Shell.ShellTests.RecordingUI;
+
+namespace VisualPlate.Tests.Inspectors
+{
+    /// <summary>
+    /// The inspectors of point supports, load points and area loads, and the templates of the
+    /// next point support and load point, as the inspector panel drives them.
+    /// </summary>
+    [Collection("VP.Controller")]
+    public class PointAndLoadInspectorTests : IDisposable
+    {
+        private readonly RecordingUI mUI = new RecordingUI { SaveAnswer = false };
+        private readonly Controller mController = VP.Controller;
+
+        /// <summary>
+        /// The 20 x 10 slab with a beam and a load point at (15, 5), nothing selected; new
+        /// supports start fixed.
+        /// </summary>
+        public PointAndLoadInspectorTests()
+        {
+            Loads.ControllerLoadTests.Start(mController, mUI);
+            NewModel();
+        }
+
+        public void Dispose() => mController.NewProject();
+
+        private Project Project => mController.Project;
+
+        /// <summary>
+        /// As the panel does: the row's value is set, the inspector is told, and it takes in each
+        /// change the controller then broadcast.
+        /// </summary>
+        private void Set(IInspector inspector, string id, object value)
+        {
+            int before = mUI.Changes.Count;
+            inspector.Items().Single(r => r.ID == id).SetValue(value);
+            inspector.OnObjectsModified();
+            foreach (Change change in mUI.Changes.Skip(before).ToList())
+                inspector.GetType().GetMethod("HandleChange")?.Invoke(inspector, new object[] { change });
+        }
+
+        [Fact]
+        public void ThePointSupportInspectorEditsTheSupportAndItsRefinementAndRefusesANegativeArea()
+        {
+            Ok(c => Project.Model.AddPointSupport(P(5, 5), c));
+            PointSupport support = Project.PointSupports[0];
+            mController.ChangeSelection(support);
+            var inspector = PointSupportInspector.TryConstruct();
+            Assert.DoesNotContain(inspector.Items(), r => r.ID == "StiffnessFz");
+            mUI.Changes.Clear();
+
+            Set(inspector, "SupportFz", PointSupportType.SpecifiedK);
+            Assert.Equal(PointSupportType.SpecifiedK, support.DZ.Type);
+            Assert.Contains(support, Assert.Single(mUI.Changes, c => c.Type == ChangeType.Data).Modified);
+            Set(inspector, "StiffnessFz", 500.0);
+            Assert.Equal((PointSupportType.SpecifiedK, 500.0), (support.DZ.Type, support.DZ.K));
+
+            Set(inspector, "MaximumElementArea", 4.0);
+            Assert.Equal(4.0, support.Refinement.MaximumElementArea);
+            Set(inspector, "MaximumElementArea", -1.0);
+            Assert.Equal(4.0, support.Refinement.MaximumElementArea);
+            Assert.Equal("The refined element area must be greater than zero.", mUI.Errors.Single());
+            // Zero takes the refinement away.
+            Set(inspector, "MaximumElementArea", 0.0);
+            Assert.Null(support.Refinement);
+        }
+
+        [Fact]
+        public void TheLoadPointInspectorRenamesAndMovesTheLoadPointAndRefusesATakenName()
+        {
+            Ok(c => Project.Model.AddLoadPoint(P(2, 2), c));
+            LoadPoint point = Project.LoadPoints[0];
+            mController.ChangeSelection(point);
+            var inspector = LoadPointInspector.TryConstruct();
+
+            Set(inspector, "Name", "LP9");
+            Set(inspector, "X", 12.0);
+            Assert.Equal(("LP9", 12.0, 5.0), (point.Name, point.X, point.Y));
+            Assert.True(mController.IsModified);
+
+            string taken = Project.LoadPoints[1].Name;
+            Set(inspector, "Name", taken);
+            Assert.Equal("LP9", point.Name);
+            Assert.EndsWith($" name {taken} is already used.", mUI.Errors.Single());
+        }
+
+        [Fact]
+        public void TheTemplateInspectorsEditTheTemplatesThatPlaceNewPoints()
+        {
+            var support = new UITemplatePointSupport(new PointSupport());
+            var supportInspector = new TemplatePointSupportInspector(support);
+            Assert.DoesNotContain(supportInspector.Items(), r => r.ID == "X" || r.ID == "Y");
+            Set(supportInspector, "SupportRx", PointSupportType.Free);
+            Set(supportInspector, "MaximumElementArea", 9.0);
+            PointSupport placed = null;
+            Ok(c => placed = Project.Model.AddPointSupport(P(5, 5), c, support.WrappedSupport));
+            Assert.Equal((PointSupportType.Free, 9.0), (placed.RX.Type, placed.Refinement.MaximumElementArea));
+
+            var loadPoint = new UITemplateLoadPoint(new LoadPoint(), null);
+            var loadPointInspector = new TemplateLoadPointInspector(loadPoint);
+            var area = loadPointInspector.Items().Single(r => r.ID == "MaximumElementArea");
+            area.Parse("-1", out string error);
+            Assert.Equal("The value cannot be negative.", error);
+            Set(loadPointInspector, "MaximumElementArea", 2.0);
+            Assert.Equal(2.0, loadPoint.WrappedLoadPoint.Refinement.MaximumElementArea);
+        }
+
+        [Fact]
+        public void TheAreaLoadInspectorCommitsTheLoadsEditAndRefusesAnEmptyLoad()
+        {
+            Assert.True(mController.AddLoad(Project.ServiceCases[0], new AreaLoad(Project.Areas[0]) { StartPressure = -0.1, EndPressure = -0.1 }));
+            AreaLoad load = Project.Loads.OfType<AreaLoad>().Single();
+            Assert.Null(AreaLoadInspector.TryConstruct());
+            mController.ToggleSelection(load);
+            var inspector = AreaLoadInspector.TryConstruct();
+            mUI.Changes.Clear();
+
+            Set(inspector, "InspectorW", -0.3);
+            Assert.Equal((-0.3, -0.3), (load.StartPressure, load.EndPressure));
+            Assert.Same(load, Assert.Single(mUI.Changes).Modified.Single());
+
+            Set(inspector, "InspectorW", 0.0);
+            Assert.Equal(-0.3, load.StartPressure);
+            Assert.Equal("An area load needs a pressure or a moment.", mUI.Errors.Single());
+        }
+    }
+}
