@@ -6,6 +6,7 @@ using IXRARIX.VisualPlate.Management.ViewModels.Model;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.Data.Shapes.Parametric;
 using IXRARIX.Data.Shapes.Database;
+using IXRARIX.UI.Dialogs.Shapes;
 
 namespace IXRARIX.VisualPlate.Inspectors.Model
 {

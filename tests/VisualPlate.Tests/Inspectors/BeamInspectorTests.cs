@@ -1,0 +1,56 @@
+using System;
+using System.Linq;
+using IXRARIX.Data.Shapes;
+using IXRARIX.UI.Inspector;
+using IXRARIX.VisualPlate.Data;
+using IXRARIX.VisualPlate.Data.Structure;
+using IXRARIX.VisualPlate.Inspectors.Model;
+using IXRARIX.VisualPlate.Management;
+using Xunit;
+using static VisualPlate.Tests.Model.ModelFixture;
+using RecordingUI = VisualPlate.Tests.Shell.ShellTests.RecordingUI;
+
+namespace VisualPlate.Tests.Inspectors
+{
+    /// <summary>
+    /// The inspector of the selected line stiffeners: an edit of a row, or a new kind of section,
+    /// goes to all of them as one change of the controller.
+    /// </summary>
+    public class BeamInspectorTests : IDisposable
+    {
+        private readonly RecordingUI mUI = new RecordingUI { SaveAnswer = false };
+        private readonly Controller mController = VP.Controller;
+
+        public BeamInspectorTests() => Loads.ControllerLoadTests.Start(mController, mUI);
+
+        public void Dispose() => mController.NewProject();
+
+        private void Set(IInspector inspector, string id, object value)
+        {
+            int before = mUI.Changes.Count;
+            inspector.Items().Single(r => r.ID == id).SetValue(value);
+            inspector.OnObjectsModified();
+            foreach (Change change in mUI.Changes.Skip(before).ToList())
+                inspector.GetType().GetMethod("HandleChange")?.Invoke(inspector, new object[] { change });
+        }
+
+        [Fact]
+        public void TheBeamInspectorEditsAllTheSelectedBeamsAtOnce()
+        {
+            Project project = mController.Project;
+            Ok(c => project.Model.AddLineStiffener(P(10, 0), P(10, 10), null, c));
+            mController.ChangeSelection(project.LineStiffeners);
+            var inspector = BeamInspector.TryConstruct();
+            Assert.Contains("TotalLength", inspector.Items().Select(r => r.ID));
+            mUI.Changes.Clear();
+
+            Set(inspector, "Offset", 2.0);
+            Assert.All(project.LineStiffeners, b => Assert.Equal(2.0, b.OffsetZ));
+            Assert.Single(mUI.Changes, c => c.Type == ChangeType.Data);
+
+            Set(inspector, "Source", MemberSection.ShapeSourceDisplay[ShapeSource.StandardParametric]);
+            Assert.All(project.LineStiffeners, b => Assert.Equal(ShapeSource.StandardParametric, b.Section.Source));
+            Assert.Equal(2, mUI.Changes.Count(c => c.Type == ChangeType.Data));
+        }
+    }
+}
