@@ -177,6 +177,7 @@ namespace VisualPlate.Tests.Analysis
             Ok(c => project.Model.AddRectangleBoundary(P(10, 5), 20, 10, 8, c));
             Ok(c => project.Model.AddLineSupport(P(0, 0), P(0, 10), null, c));
             Ok(c => project.Model.AddPointSupport(P(20, 5), c));
+            Ok(c => project.Model.AddLineStiffener(P(2, 5), P(18, 5), null, c));
             var dead = AddCase(project, "Dead", LoadSource.Dead_Loads);
             var live = AddCase(project, "Live", LoadSource.Live_Loads);
             AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.AllBoundariesLoad) { StartPressure = -0.1 });
@@ -207,6 +208,11 @@ namespace VisualPlate.Tests.Analysis
                 // The wall and the column carry the load.
                 Assert.Equal(-rc.StaticsCheck.Applied(GlobalDOF.DZ), rc.LineSupportResults[0].ForceZ + rc.PointSupportResults[0].ForceZ, 3);
                 Assert.Same(rc, project.FindCase(rc.PlateResults[0]));
+                // The beam's segments between plate nodes make one result.
+                Assert.Equal(project.Model.LineStiffeners[0].Name, rc.LineStiffenerResults.Single().StiffenerName);
+                Assert.Equal(16, rc.LineStiffenerResults[0].Length, 6);
+                Assert.Equal(rc.PointSupportResults[0].ForceZ, rc.Extremes.PointSupportFZ.Max);
+                Assert.Equal(rc.LineSupportResults[0].ForceZ, rc.Extremes.LineSupportFz.Min);
             }
         }
 
