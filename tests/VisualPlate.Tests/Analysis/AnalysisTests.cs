@@ -166,6 +166,28 @@ namespace VisualPlate.Tests.Analysis
         }
 
         [Fact]
+        public void ARingLoadLeavesItsHoleAndALoadOnTheWholeSlabLeavesTheSlabsHole()
+        {
+            var project = Slab(true);
+            var hole = project.Model.NextAreaTemplate;
+            hole.IsHole = true;
+            Ok(c => project.Model.AddArea(Square(4, 3, 3), hole, c));
+            var dead = AddCase(project, "Dead", LoadSource.Dead_Loads);
+            var ring = AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.Ring) { Center = new IXRARIX.Core.Geometry.Point3D(14, 5), Radius = 3, Thickness = 1, StartPressure = -1 });
+            var all = AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.AllBoundariesLoad) { StartPressure = -1 });
+            AddCombination(project, "D", (dead, 1.0));
+
+            Run(project);
+
+            // The ring's 32 sides: the areas of two regular 32-gons.
+            double ringArea = 16 * Math.Sin(2 * Math.PI / 32) * (9 - 4);
+            Assert.Equal(-ringArea, ring.GeneratePlateLoads.Sum(l => l.Resultant(GlobalDOF.DZ)), 4);
+            Assert.Equal(-14 * -ringArea, ring.GeneratePlateLoads.Sum(l => l.Resultant(GlobalDOF.RY)), 4);
+            Assert.Equal(-(200 - 9), all.GeneratePlateLoads.Sum(l => l.Resultant(GlobalDOF.DZ)), 6);
+            Assert.Equal(-(200 - 9) - ringArea, project.Results.Single().StaticsCheck.Applied(GlobalDOF.DZ) - project.Results.Single().SelfWeight.Z, 4);
+        }
+
+        [Fact]
         public void TheAnalysisGivesACaseForEachCombinationInItWhoseStaticsBalanceTheLoad()
         {
             var ui = new Shell.ShellTests.RecordingUI();
@@ -213,6 +235,55 @@ namespace VisualPlate.Tests.Analysis
                 Assert.Equal(16, rc.LineStiffenerResults[0].Length, 6);
                 Assert.Equal(rc.PointSupportResults[0].ForceZ, rc.Extremes.PointSupportFZ.Max);
                 Assert.Equal(rc.LineSupportResults[0].ForceZ, rc.Extremes.LineSupportFz.Min);
+            }
+        }
+
+        [Fact]
+        public void ASlabOnTheGroundStandsOnBearingSpringsUnderEveryPlate()
+        {
+            NewModel();
+            var project = new Project();
+            var soil = project.Model.NextAreaTemplate;
+            soil.Support = Area.AreaSupport.Flexible;
+            soil.SupportSubgrade = 0.2;
+            Ok(c => project.Model.AddArea(Square(0, 0, 10), soil, c));
+            var dead = AddCase(project, "Dead", LoadSource.Dead_Loads);
+            AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.Rectangle) { Center = new IXRARIX.Core.Geometry.Point3D(7, 6), Width = 2, Height = 2, StartPressure = -1 });
+            AddCombination(project, "D", (dead, 1.0));
+
+            Run(project);
+
+            Assert.False(project.AnalysisInfo.HasError);
+            Assert.True(project.Model.AllPlates.All(p => p.HasBearingPressure));
+            var statics = project.Results.Single().StaticsCheck;
+            Assert.Equal(-4, statics.Applied(GlobalDOF.DZ) - project.Results.Single().SelfWeight.Z, 6);
+            foreach (var dof in new[] { GlobalDOF.DZ, GlobalDOF.RX, GlobalDOF.RY })
+                Assert.Equal(0.0, statics.PercentError(dof), 3);
+        }
+
+        [Fact]
+        public void PlatesWhereAreasOverlapTakeTheSumOfTheirThicknessesAndBothNames()
+        {
+            NewModel();
+            var project = new Project();
+            Ok(c => project.Model.AddArea(Square(0, 0, 10), 8, c));
+            Ok(c => project.Model.AddArea(Square(5, 0, 10), 20, c));
+            Ok(c => project.Model.AddLineSupport(P(0, 0), P(0, 10), null, c));
+
+            Run(project);
+
+            Assert.False(project.MeshingInfo.HasError);
+            var (a, b) = (project.Model.Areas[0], project.Model.Areas[1]);
+            Assert.NotEqual(a.Mesh.Thickness, b.Mesh.Thickness);
+            foreach (var plate in project.Model.MeshedPlates)
+            {
+                double x = plate.Centroid.X;
+                var (thickness, prefix) = x < 5 ? (a.Mesh.Thickness, a.Name + "-P") : x > 10 ? (b.Mesh.Thickness, b.Name + "-P") : (a.Mesh.Thickness + b.Mesh.Thickness, null);
+                Assert.Equal(thickness, plate.Thickness);
+                if (prefix != null)
+                    Assert.StartsWith(prefix, plate.Name);
+                else
+                    Assert.True(plate.BelongsTo(a) && plate.BelongsTo(b));
             }
         }
 
