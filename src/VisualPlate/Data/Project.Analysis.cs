@@ -101,16 +101,12 @@ namespace IXRARIX.VisualPlate.Data
                     MemberMeshInfo = Model.MemberMeshResults.TaskInfo;
                 }
 
-                // The stability check (StabilityCalculator) attaches report tables to its items,
-                // so it joins here once the report tables are in the build; until then the model
-                // is checked as its model check does.
-                var errors = new List<string>();
-                var stability = IsModelFreeFromProblems(Model, LoadManager, Criteria, errors, new List<string>())
-                    ? TaskInfo.Default : new TaskInfo(new PipelineError("Model Errors", errors));
+                var stability = Logged(progress, () => StabilityCalculator.Run(new StabilityInput(Model, LoadManager, Criteria), progress, checkCancel));
+                mStability = stability.Items;
 
-                if (stability.HasError || meshing.TaskInfo.HasError)
+                if (meshing.TaskInfo.HasError || stability.TaskInfo.HasError)
                 {
-                    AnalysisInfo = new TaskInfo(meshing.TaskInfo.Error ?? stability.Error);
+                    AnalysisInfo = new TaskInfo(meshing.TaskInfo.Error ?? stability.TaskInfo.Error);
                     return change;
                 }
 

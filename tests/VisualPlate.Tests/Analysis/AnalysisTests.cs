@@ -8,6 +8,9 @@ using IXRARIX.Data.Load;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Loads;
 using IXRARIX.VisualPlate.Data.Pipeline.DoublePipeline;
+using IXRARIX.VisualPlate.Data.Reporting.LoadTables;
+using IXRARIX.VisualPlate.Data.Reporting.ProjectTables;
+using IXRARIX.VisualPlate.Data.Stability;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Management;
 using Xunit;
@@ -75,19 +78,26 @@ namespace VisualPlate.Tests.Analysis
             project.Model.AllPlates.Any(p => p.CornerPoints.Any(c => c.IsClose(point, project.Criteria.NodalTolerance)));
 
         [Fact]
-        public void TheModelCheckStopsAModelWithTooFewSupportsAndPassesASupportedOne()
+        public void TheStabilityCheckReportsAModelWithTooFewSupportsAndPassesASupportedOne()
         {
             var loose = Slab(false);
             AddCombination(loose, "D", (AddCase(loose, "Dead", LoadSource.Dead_Loads), 1.0));
             Run(loose);
             Assert.False(loose.MeshingInfo.HasError);
+            var failed = loose.Stability.Last();
+            Assert.Equal(("Model Errors", "Inadequate Supports", CurrentStatus.FAILED), (failed.Text, failed.FlyOverText, failed.Status));
+            Assert.Contains(failed.Tables, t => t is WarningsTable);
             Assert.Equal("Model Errors", loose.AnalysisInfo.Error.Heading);
-            Assert.Equal("Inadequate Supports", loose.AnalysisInfo.Error.Details);
             Assert.Empty(loose.Results);
 
             var supported = Slab(true);
-            AddCombination(supported, "D", (AddCase(supported, "Dead", LoadSource.Dead_Loads), 1.0));
+            var dead = AddCase(supported, "Dead", LoadSource.Dead_Loads);
+            AddLoad(supported, dead, new AreaLoad(AreaLoad.AreaLoadType.AllBoundariesLoad) { StartPressure = -1 });
+            AddCombination(supported, "D", (dead, 1.0));
             Run(supported);
+            Assert.Equal(new[] { "Boundary Exists", "Model OK", "Load Status (1 cases)" }, supported.Stability.Select(s => s.Text));
+            Assert.All(supported.Stability, s => Assert.Equal(CurrentStatus.COMPLETED, s.Status));
+            Assert.Contains(supported.Stability.Last().Tables, t => t is UniformAreaLoadTable);
             Assert.False(supported.AnalysisInfo.HasError);
             Assert.Single(supported.Results);
         }
@@ -133,6 +143,7 @@ namespace VisualPlate.Tests.Analysis
             var project = new Project();
             Run(project);
             Assert.Equal("No Boundary", project.MeshingInfo.Error.Heading);
+            Assert.Equal("No Boundary", project.Stability.Single().Text);
             Assert.Equal("No Boundary", project.AnalysisInfo.Error.Heading);
             Assert.Null(project.Model.Mesh);
         }
