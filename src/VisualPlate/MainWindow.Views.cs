@@ -35,7 +35,6 @@ namespace IXRARIX.VisualPlate
             TabbedWindowFrame.SetChangeDelegate(Broadcast);
             ModelFilter.Filter.SetChangeDelegate(Broadcast);
             ResultFilter.Filter.SetChangeDelegate(Broadcast);
-            MemberGraphFilter.Filter.SetChangeDelegate(Broadcast);
 
             CommandBindings.Add(new CommandBinding(UICommands.ZoomToFit, (s, e) => TabbedWindowFrame.ZoomWindowToAll(), ProjectIsOpen));
             CommandBindings.Add(new CommandBinding(UICommands.ZoomArea, (s, e) => TabbedWindowFrame.StartZoomBox(), ProjectIsOpen));

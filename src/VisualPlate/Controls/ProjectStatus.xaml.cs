@@ -9,6 +9,7 @@ using IXRARIX.Core.Pipeline;
 using IXRARIX.Core.Utility;
 using IXRARIX.Data.Report;
 using IXRARIX.FEA.Results;
+using IXRARIX.VisualPlate.Data.Reporting;
 using IXRARIX.VisualPlate.Data.Reporting.ResultTables;
 using static IXRARIX.VisualPlate.Management.VP;
 

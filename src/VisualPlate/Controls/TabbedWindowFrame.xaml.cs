@@ -6,8 +6,8 @@ using System.Windows.Media.Imaging;
 using IXRARIX.Core;
 using IXRARIX.UI.Utilities;
 using IXRARIX.VisualPlate.Data.Results;
-using IXRARIX.VisualPlate.Filters.ResultFilter;
-using IXRARIX.VisualPlate.Filters.ModelFilter;
+using IXRARIX.VisualPlate.Filters;
+using static IXRARIX.VisualPlate.Filters.ModelFilter;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.Core.Utility;
 using IXRARIX.VisualPlate.Graphics;
@@ -28,7 +28,7 @@ using System.Windows.Threading;
 using IXRARIX.VisualPlate.Management;
 using IXRARIX.Data.Preferences;
 using System.Security.Policy;
-using IXRARIX.Region;
+using IXRARIX.Data;
 
 namespace IXRARIX.VisualPlate.Controls
 {

@@ -1,12 +1,13 @@
 using System.IO;
 using IXRARIX.Data.UI;
+using IXRARIX.UI.Graphics.Grids;
 using IXRARIX.VisualPlate.Filters;
 
 namespace IXRARIX.VisualPlate.Data
 {
     /// <summary>
-    /// What the views show of the project: the column lines, and the view filters, which are kept
-    /// with the project.
+    /// What the views show of the project: the column lines, the snap grid and the view filters,
+    /// which are kept with the project.
     /// </summary>
     public partial class Project
     {
@@ -22,6 +23,18 @@ namespace IXRARIX.VisualPlate.Data
         {
             ModelFilter.Filter.Read(reader);
             ResultFilter.Filter.Read(reader);
+        }
+
+        partial void WriteGrid(BinaryWriter writer)
+        {
+            ColumnLines.Write(writer);
+            SnapGrid.Grid.Write(writer);
+        }
+
+        partial void ReadGrid(BinaryReader reader, ReadReference references)
+        {
+            ColumnLines.Read(reader, references);
+            SnapGrid.Grid.Read(reader);
         }
     }
 }

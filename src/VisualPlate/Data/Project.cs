@@ -66,6 +66,7 @@ namespace IXRARIX.VisualPlate.Data
             new Part("Analysis", w => WriteAnalysis(w), (r, references) => ReadAnalysis(r, references)),
             new Part("Filters", w => WriteFilters(w), (r, references) => ReadFilters(r, references)),
             new Part("Reports", w => WriteReports(w), (r, references) => ReadReports(r, references)),
+            new Part("Grid", w => WriteGrid(w), (r, references) => ReadGrid(r, references)),
         };
 
         /// <summary>The load manager (Project.Loads.cs).</summary>
@@ -83,6 +84,10 @@ namespace IXRARIX.VisualPlate.Data
         /// <summary>The report settings.</summary>
         partial void WriteReports(BinaryWriter writer);
         partial void ReadReports(BinaryReader reader, ReadReference references);
+
+        /// <summary>The column lines and the snap grid.</summary>
+        partial void WriteGrid(BinaryWriter writer);
+        partial void ReadGrid(BinaryReader reader, ReadReference references);
 
         //--------------------------------------------------------------------------
         public void Write(BinaryWriter writer)

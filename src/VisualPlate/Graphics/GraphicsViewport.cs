@@ -13,6 +13,7 @@ using Ab3d.Cameras;
 using Ab3d.DirectX.Controls;
 using IXRARIX.Data;
 using IXRARIX.UI.Graphics;
+using IXRARIX.UI.Graphics.Grids;
 using IXRARIX.UI.Utilities;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Results;
@@ -47,6 +48,8 @@ namespace IXRARIX.VisualPlate.Graphics
         private readonly ResultLayers mResultLayers = new ResultLayers();
         private readonly ModelVisual3D mAxes = new ModelVisual3D();
         private readonly Canvas mTextCanvas = new Canvas { IsHitTestVisible = false, ClipToBounds = true };
+        private readonly Canvas mGridCanvas = new Canvas { IsHitTestVisible = false, ClipToBounds = true };
+        private readonly Ellipse mGridPoint = new Ellipse { Width = 7, Height = 7, IsHitTestVisible = false, Visibility = Visibility.Collapsed };
         private readonly TextBlock mTitle = new TextBlock { Margin = new Thickness(8), FontWeight = FontWeights.Bold, IsHitTestVisible = false };
         private readonly TextBlock mFlyOver = new TextBlock { Background = Brushes.LightYellow, Padding = new Thickness(3), IsHitTestVisible = false, Visibility = Visibility.Collapsed };
         private readonly Rectangle mZoomBox = new Rectangle { Stroke = Brushes.Black, StrokeDashArray = new DoubleCollection { 4, 2 }, IsHitTestVisible = false, Visibility = Visibility.Collapsed };
@@ -89,7 +92,7 @@ namespace IXRARIX.VisualPlate.Graphics
             mResultLayers.mPointSupportColorBar.Visibility = Visibility.Collapsed;
 
             var grid = new Grid { Background = Brushes.White, ClipToBounds = true };
-            foreach (UIElement e in new UIElement[] { mDXViewportView, mTextCanvas, mTitle, cube, beamBar, plateBar, mResultLayers.mPointSupportColorBar, mZoomBox, mFlyOver })
+            foreach (UIElement e in new UIElement[] { mGridCanvas, mDXViewportView, mTextCanvas, mGridPoint, mTitle, cube, beamBar, plateBar, mResultLayers.mPointSupportColorBar, mZoomBox, mFlyOver })
                 grid.Children.Add(e);
             Content = grid;
             ShowResultBars(false);
@@ -302,7 +305,47 @@ namespace IXRARIX.VisualPlate.Graphics
                 : null;
             if (mMode == GraphicMode.Model)
                 mModelLayers.LineStiffenerLayer.UpdateLocalAxisText(mCamera);
+            DrawGrid();
             DrawText();
+        }
+
+        /// <summary>
+        /// The snap grid's lines in the part of the model's plane that the model view shows, unless
+        /// they would be too close to tell apart.
+        /// </summary>
+        private void DrawGrid()
+        {
+            mGridCanvas.Children.Clear();
+            SnapGrid grid = SnapGrid.Grid;
+            var corners = new[] { new Point(0, 0), new Point(ViewWidth, 0), new Point(0, ViewHeight), new Point(ViewWidth, ViewHeight) }.Select(PlanePoint).ToList();
+            if (mMode != GraphicMode.Model || !grid.Show || !(grid.Spacing > 0) || corners.Any(c => c == null))
+                return;
+            double s = grid.Spacing;
+            double x0 = Math.Floor(corners.Min(c => c.Value.X) / s) * s, x1 = Math.Ceiling(corners.Max(c => c.Value.X) / s) * s;
+            double y0 = Math.Floor(corners.Min(c => c.Value.Y) / s) * s, y1 = Math.Ceiling(corners.Max(c => c.Value.Y) / s) * s;
+            if ((x1 - x0 + y1 - y0) / s > 400)
+                return;
+            var brush = new SolidColorBrush(GridManager.GridLineColorPreference.ColorValue.ToMediaColor());
+            for (double x = x0; x <= x1; x += s)
+                AddGridLine(new Point3D(x, y0, 0), new Point3D(x, y1, 0), brush);
+            for (double y = y0; y <= y1; y += s)
+                AddGridLine(new Point3D(x0, y, 0), new Point3D(x1, y, 0), brush);
+        }
+
+        private void AddGridLine(Point3D from, Point3D to, Brush brush)
+        {
+            Point a = GetTextCanvasPoint(from), b = GetTextCanvasPoint(to);
+            mGridCanvas.Children.Add(new Line { X1 = a.X, Y1 = a.Y, X2 = b.X, Y2 = b.Y, Stroke = brush, StrokeThickness = 1 });
+        }
+
+        /// <summary>
+        /// The point of the model's plane under the pixel, on the nearest grid point when the model
+        /// view snaps to the grid.
+        /// </summary>
+        private Point3D? PickedPoint(Point pixel)
+        {
+            Point3D? point = PlanePoint(pixel);
+            return point.HasValue && mMode == GraphicMode.Model ? SnapGrid.Grid.SnapPoint(point.Value) : point;
         }
 
         private void DrawText()
@@ -577,6 +620,18 @@ namespace IXRARIX.VisualPlate.Graphics
                 mFlyOver.HorizontalAlignment = HorizontalAlignment.Left;
                 mFlyOver.VerticalAlignment = VerticalAlignment.Top;
                 ActiveView?.OnViewMouseMove(PlanePoint(at));
+                // The grid point that a click would pick.
+                Point3D? picked = PickedPoint(at);
+                bool snapped = picked.HasValue && picked != PlanePoint(at);
+                mGridPoint.Visibility = snapped ? Visibility.Visible : Visibility.Collapsed;
+                if (snapped)
+                {
+                    Point p = GetTextCanvasPoint(picked.Value);
+                    mGridPoint.Fill = new SolidColorBrush(GridManager.GridHighlightColorPreference.ColorValue.ToMediaColor());
+                    mGridPoint.Margin = new Thickness(p.X - 3.5, p.Y - 3.5, 0, 0);
+                    mGridPoint.HorizontalAlignment = HorizontalAlignment.Left;
+                    mGridPoint.VerticalAlignment = VerticalAlignment.Top;
+                }
             }
             base.OnMouseMove(e);
         }
@@ -596,7 +651,7 @@ namespace IXRARIX.VisualPlate.Graphics
                         LookAt(a + (b - a) / 2, width);
                 }
                 else if ((at - mDragStart).Length < 4)
-                    ActiveView?.OnViewClick(HitVisual(at), PlanePoint(at), Keyboard.Modifiers.HasFlag(ModifierKeys.Control));
+                    ActiveView?.OnViewClick(HitVisual(at), PickedPoint(at), Keyboard.Modifiers.HasFlag(ModifierKeys.Control));
             }
             base.OnMouseUp(e);
         }
