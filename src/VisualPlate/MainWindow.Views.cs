@@ -20,6 +20,11 @@ namespace IXRARIX.VisualPlate
         private ProjectManager mProjectManager;
         private Preferences mPreferences;
 
+        /// <summary>
+        /// What user scripts ask of the window.
+        /// </summary>
+        public IScriptUI Scripting { get; private set; }
+
         //--------------------------------------------------------------------------
         partial void SetupViews()
         {
@@ -36,6 +41,8 @@ namespace IXRARIX.VisualPlate
             ModelFilter.Filter.SetChangeDelegate(Broadcast);
             ResultFilter.Filter.SetChangeDelegate(Broadcast);
 
+            SetupCommands();
+            Scripting = new ScriptUI(this);
             CommandBindings.Add(new CommandBinding(UICommands.ZoomToFit, (s, e) => TabbedWindowFrame.ZoomWindowToAll(), ProjectIsOpen));
             CommandBindings.Add(new CommandBinding(UICommands.ZoomArea, (s, e) => TabbedWindowFrame.StartZoomBox(), ProjectIsOpen));
             CommandBindings.Add(new CommandBinding(ApplicationCommands.PrintPreview, (s, e) => TabbedWindowFrame.PrintPreviewCurrentView(), ProjectIsOpen));

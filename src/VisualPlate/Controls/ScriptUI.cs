@@ -7,7 +7,6 @@ using IXRARIX.Data;
 using IXRARIX.Data.Materials;
 using IXRARIX.Data.Shapes.Database;
 using IXRARIX.Data.Shapes.Parametric;
-using IXRARIX.Data.Shapes.Polygon;
 using IXRARIX.UI.Controls;
 using IXRARIX.UI.Dialogs.Materials;
 using IXRARIX.UI.Dialogs.Shapes;

@@ -7,6 +7,8 @@ using IXRARIX.Core.Mesher;
 using IXRARIX.Data.Load;
 using IXRARIX.Data.Management;
 using IXRARIX.Data.Preferences;
+using IXRARIX.Data.UI;
+using IXRARIX.UI.Graphics.Grids;
 using IXRARIX.UI.Utilities;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Loads;
@@ -259,6 +261,72 @@ namespace VisualPlate.Tests.Shell
             Assert.False(mController.ModifyCriteria(wrapped, template));
             Assert.Equal(0.15, mController.Project.Criteria.SDS);
             Assert.Equal("SDS must be positive", mUI.Errors.Single());
+        }
+
+        [Fact]
+        public void TheColumnLinesAndTheSnapGridAreSavedWithTheProject()
+        {
+            mController.NewProject();
+            mController.AddRectangleBoundary(new Point3D(0, 0, 0), 60, 60);
+            Assert.True(mController.AddColumnLine(ColumnLineXY.ETGridLineXYDir.X, new Point3D(0, 10)));
+            Assert.True(mController.AddColumnLine(ColumnLineXY.ETGridLineXYDir.Y, new Point3D(20, 0)));
+            // Another line of the direction at the same place is refused.
+            Assert.False(mController.AddColumnLine(ColumnLineXY.ETGridLineXYDir.X, new Point3D(5, 10)));
+            Assert.Contains("position of another", Assert.Single(mUI.Errors));
+            SnapGrid.Grid.Show = true;
+            SnapGrid.Grid.Spacing = 24;
+            try
+            {
+                Assert.True(mController.SaveAs(File("lines")));
+                SnapGrid.Grid.Show = false;
+                SnapGrid.Grid.Spacing = 12;
+
+                mController.NewProject();
+                Assert.True(mController.OpenProject(File("lines")));
+                var lines = mController.Project.ColumnLines.GridLines;
+                Assert.Equal(new[] { "A X -36 10 36 10", "1 Y 20 -36 20 36" },
+                             lines.Select(l => $"{l.Label} {l.Direction} {l.StartPos.X} {l.StartPos.Y} {l.EndPos.X} {l.EndPos.Y}"));
+                Assert.False(mController.Project.ColumnLines.GridLineSelected);
+                Assert.True(SnapGrid.Grid.Show);
+                Assert.Equal(24, SnapGrid.Grid.Spacing);
+            }
+            finally
+            {
+                SnapGrid.Grid.Show = false;
+                SnapGrid.Grid.Spacing = 12;
+            }
+        }
+
+        [Fact]
+        public void DeletingTheSelectionTakesTheObjectsWithTheirLoadsAndTheSelectedLoads()
+        {
+            mController.NewProject();
+            mController.AddRectangleBoundary(new Point3D(0, 0, 0), 60, 60);
+            mController.AddCircleBoundary(new Point3D(100, 0, 0), 10);
+            mController.AddServiceCase("Dead", LoadSource.Dead_Loads);
+            ServiceCase dead = mController.Project.ServiceCases.Single();
+            mController.ChangeSelection(mController.Project.Areas);
+            mController.AddLoadsOnSelection(dead, -0.5);
+            var kept = mController.Project.Areas[1];
+
+            // The first area, with its load, in one change.
+            mController.ChangeSelection(mController.Project.Areas[0]);
+            mUI.Changes.Clear();
+            Assert.True(mController.DeleteSelection());
+            Change change = Assert.Single(mUI.Changes);
+            Assert.Equal(2, change.Removed.Count(d => d is IXRARIX.VisualPlate.Data.Structure.Area || d is AreaLoad));
+            Assert.Same(kept, mController.Project.Areas.Single());
+            Assert.Same(kept, Assert.IsType<AreaLoad>(mController.Project.Loads.Single()).Area);
+
+            // A load picked in the view goes alone.
+            mController.ChangeSelection(Enumerable.Empty<IXRARIX.Data.BaseData>());
+            mController.ToggleSelection(mController.Project.Loads.Single());
+            Assert.True(mController.DeleteSelection());
+            Assert.Empty(mController.Project.Loads);
+            Assert.Same(kept, mController.Project.Areas.Single());
+
+            Assert.False(mController.DeleteSelection());
+            Assert.Equal("Select the objects or loads to delete.", mUI.Errors.Single());
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Data;
 using IXRARIX.Data.Management;
@@ -9,8 +10,8 @@ using IXRARIX.VisualPlate.Data;
 namespace IXRARIX.VisualPlate.Management
 {
     /// <summary>
-    /// What the shell asks of the controller: the start screen's boundaries, the selection, the
-    /// project settings and the project's title.
+    /// What the shell asks of the controller: the start screen's boundaries, the selection and
+    /// its deletion, the project settings and the project's title.
     /// </summary>
     public partial class Controller
     {
@@ -96,5 +97,20 @@ namespace IXRARIX.VisualPlate.Management
         }
 
         public void ChangeSelection(BaseData item) => ChangeSelection(new[] { item });
+
+        //--------------------------------------------------------------------------
+        /// <summary>
+        /// Deletes the selected objects of the model, with what goes with them (their loads...),
+        /// and the selected loads.
+        /// </summary>
+        public bool DeleteSelection() =>
+            Edit(ChangeType.Data, c =>
+            {
+                var selected = Project.AllSelectableModelObjects.Cast<BaseData>().Concat(Project.LoadManager.AllLoads).Where(o => o.IsSelected).ToList();
+                if (selected.Count == 0)
+                    c.ErrorMsg = "Select the objects or loads to delete.";
+                foreach (BaseData item in selected.Where(o => !c.Removed.Contains(o)))
+                    c.Remove(item);
+            });
     }
 }
