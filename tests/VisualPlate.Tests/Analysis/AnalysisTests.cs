@@ -8,6 +8,9 @@ using IXRARIX.Data.Load;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Loads;
 using IXRARIX.VisualPlate.Data.Pipeline.DoublePipeline;
+using IXRARIX.VisualPlate.Data.Reporting.LoadTables;
+using IXRARIX.VisualPlate.Data.Reporting.ProjectTables;
+using IXRARIX.VisualPlate.Data.Stability;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Management;
 using Xunit;
@@ -75,19 +78,26 @@ namespace VisualPlate.Tests.Analysis
             project.Model.AllPlates.Any(p => p.CornerPoints.Any(c => c.IsClose(point, project.Criteria.NodalTolerance)));
 
         [Fact]
-        public void TheModelCheckStopsAModelWithTooFewSupportsAndPassesASupportedOne()
+        public void TheStabilityCheckReportsAModelWithTooFewSupportsAndPassesASupportedOne()
         {
             var loose = Slab(false);
             AddCombination(loose, "D", (AddCase(loose, "Dead", LoadSource.Dead_Loads), 1.0));
             Run(loose);
             Assert.False(loose.MeshingInfo.HasError);
+            var failed = loose.Stability.Last();
+            Assert.Equal(("Model Errors", "Inadequate Supports", CurrentStatus.FAILED), (failed.Text, failed.FlyOverText, failed.Status));
+            Assert.Contains(failed.Tables, t => t is WarningsTable);
             Assert.Equal("Model Errors", loose.AnalysisInfo.Error.Heading);
-            Assert.Equal("Inadequate Supports", loose.AnalysisInfo.Error.Details);
             Assert.Empty(loose.Results);
 
             var supported = Slab(true);
-            AddCombination(supported, "D", (AddCase(supported, "Dead", LoadSource.Dead_Loads), 1.0));
+            var dead = AddCase(supported, "Dead", LoadSource.Dead_Loads);
+            AddLoad(supported, dead, new AreaLoad(AreaLoad.AreaLoadType.AllBoundariesLoad) { StartPressure = -1 });
+            AddCombination(supported, "D", (dead, 1.0));
             Run(supported);
+            Assert.Equal(new[] { "Boundary Exists", "Model OK", "Load Status (1 cases)" }, supported.Stability.Select(s => s.Text));
+            Assert.All(supported.Stability, s => Assert.Equal(CurrentStatus.COMPLETED, s.Status));
+            Assert.Contains(supported.Stability.Last().Tables, t => t is UniformAreaLoadTable);
             Assert.False(supported.AnalysisInfo.HasError);
             Assert.Single(supported.Results);
         }
@@ -133,6 +143,7 @@ namespace VisualPlate.Tests.Analysis
             var project = new Project();
             Run(project);
             Assert.Equal("No Boundary", project.MeshingInfo.Error.Heading);
+            Assert.Equal("No Boundary", project.Stability.Single().Text);
             Assert.Equal("No Boundary", project.AnalysisInfo.Error.Heading);
             Assert.Null(project.Model.Mesh);
         }
@@ -166,6 +177,28 @@ namespace VisualPlate.Tests.Analysis
         }
 
         [Fact]
+        public void ARingLoadLeavesItsHoleAndALoadOnTheWholeSlabLeavesTheSlabsHole()
+        {
+            var project = Slab(true);
+            var hole = project.Model.NextAreaTemplate;
+            hole.IsHole = true;
+            Ok(c => project.Model.AddArea(Square(4, 3, 3), hole, c));
+            var dead = AddCase(project, "Dead", LoadSource.Dead_Loads);
+            var ring = AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.Ring) { Center = new IXRARIX.Core.Geometry.Point3D(14, 5), Radius = 3, Thickness = 1, StartPressure = -1 });
+            var all = AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.AllBoundariesLoad) { StartPressure = -1 });
+            AddCombination(project, "D", (dead, 1.0));
+
+            Run(project);
+
+            // The ring's 32 sides: the areas of two regular 32-gons.
+            double ringArea = 16 * Math.Sin(2 * Math.PI / 32) * (9 - 4);
+            Assert.Equal(-ringArea, ring.GeneratePlateLoads.Sum(l => l.Resultant(GlobalDOF.DZ)), 4);
+            Assert.Equal(-14 * -ringArea, ring.GeneratePlateLoads.Sum(l => l.Resultant(GlobalDOF.RY)), 4);
+            Assert.Equal(-(200 - 9), all.GeneratePlateLoads.Sum(l => l.Resultant(GlobalDOF.DZ)), 6);
+            Assert.Equal(-(200 - 9) - ringArea, project.Results.Single().StaticsCheck.Applied(GlobalDOF.DZ) - project.Results.Single().SelfWeight.Z, 4);
+        }
+
+        [Fact]
         public void TheAnalysisGivesACaseForEachCombinationInItWhoseStaticsBalanceTheLoad()
         {
             var ui = new Shell.ShellTests.RecordingUI();
@@ -177,6 +210,7 @@ namespace VisualPlate.Tests.Analysis
             Ok(c => project.Model.AddRectangleBoundary(P(10, 5), 20, 10, 8, c));
             Ok(c => project.Model.AddLineSupport(P(0, 0), P(0, 10), null, c));
             Ok(c => project.Model.AddPointSupport(P(20, 5), c));
+            Ok(c => project.Model.AddLineStiffener(P(2, 5), P(18, 5), null, c));
             var dead = AddCase(project, "Dead", LoadSource.Dead_Loads);
             var live = AddCase(project, "Live", LoadSource.Live_Loads);
             AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.AllBoundariesLoad) { StartPressure = -0.1 });
@@ -207,6 +241,60 @@ namespace VisualPlate.Tests.Analysis
                 // The wall and the column carry the load.
                 Assert.Equal(-rc.StaticsCheck.Applied(GlobalDOF.DZ), rc.LineSupportResults[0].ForceZ + rc.PointSupportResults[0].ForceZ, 3);
                 Assert.Same(rc, project.FindCase(rc.PlateResults[0]));
+                // The beam's segments between plate nodes make one result.
+                Assert.Equal(project.Model.LineStiffeners[0].Name, rc.LineStiffenerResults.Single().StiffenerName);
+                Assert.Equal(16, rc.LineStiffenerResults[0].Length, 6);
+                Assert.Equal(rc.PointSupportResults[0].ForceZ, rc.Extremes.PointSupportFZ.Max);
+                Assert.Equal(rc.LineSupportResults[0].ForceZ, rc.Extremes.LineSupportFz.Min);
+            }
+        }
+
+        [Fact]
+        public void ASlabOnTheGroundStandsOnBearingSpringsUnderEveryPlate()
+        {
+            NewModel();
+            var project = new Project();
+            var soil = project.Model.NextAreaTemplate;
+            soil.Support = Area.AreaSupport.Flexible;
+            soil.SupportSubgrade = 0.2;
+            Ok(c => project.Model.AddArea(Square(0, 0, 10), soil, c));
+            var dead = AddCase(project, "Dead", LoadSource.Dead_Loads);
+            AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.Rectangle) { Center = new IXRARIX.Core.Geometry.Point3D(7, 6), Width = 2, Height = 2, StartPressure = -1 });
+            AddCombination(project, "D", (dead, 1.0));
+
+            Run(project);
+
+            Assert.False(project.AnalysisInfo.HasError);
+            Assert.True(project.Model.AllPlates.All(p => p.HasBearingPressure));
+            var statics = project.Results.Single().StaticsCheck;
+            Assert.Equal(-4, statics.Applied(GlobalDOF.DZ) - project.Results.Single().SelfWeight.Z, 6);
+            foreach (var dof in new[] { GlobalDOF.DZ, GlobalDOF.RX, GlobalDOF.RY })
+                Assert.Equal(0.0, statics.PercentError(dof), 3);
+        }
+
+        [Fact]
+        public void PlatesWhereAreasOverlapTakeTheSumOfTheirThicknessesAndBothNames()
+        {
+            NewModel();
+            var project = new Project();
+            Ok(c => project.Model.AddArea(Square(0, 0, 10), 8, c));
+            Ok(c => project.Model.AddArea(Square(5, 0, 10), 20, c));
+            Ok(c => project.Model.AddLineSupport(P(0, 0), P(0, 10), null, c));
+
+            Run(project);
+
+            Assert.False(project.MeshingInfo.HasError);
+            var (a, b) = (project.Model.Areas[0], project.Model.Areas[1]);
+            Assert.NotEqual(a.Mesh.Thickness, b.Mesh.Thickness);
+            foreach (var plate in project.Model.MeshedPlates)
+            {
+                double x = plate.Centroid.X;
+                var (thickness, prefix) = x < 5 ? (a.Mesh.Thickness, a.Name + "-P") : x > 10 ? (b.Mesh.Thickness, b.Name + "-P") : (a.Mesh.Thickness + b.Mesh.Thickness, null);
+                Assert.Equal(thickness, plate.Thickness);
+                if (prefix != null)
+                    Assert.StartsWith(prefix, plate.Name);
+                else
+                    Assert.True(plate.BelongsTo(a) && plate.BelongsTo(b));
             }
         }
 
