@@ -21,7 +21,7 @@ namespace IXRARIX.VisualPlate.Inspectors
                 return;
             mHandleChange = null;
             Inspector = null;
-            _ = Show(AreaInspector.TryConstruct()) || Show(LineSupportInspector.TryConstruct())
+            _ = Show(AreaInspector.TryConstruct()) || Show(BeamInspector.TryConstruct()) || Show(LineSupportInspector.TryConstruct())
                 || Show(PointSupportInspector.TryConstruct()) || Show(LoadPointInspector.TryConstruct())
                 || Show(VertexInspector.TryConstruct()) || Show(ColumnLineInspector.TryConstruct())
                 || Show(AreaLoadInspector.TryConstruct());

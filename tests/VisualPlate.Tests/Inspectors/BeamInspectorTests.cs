@@ -52,5 +52,36 @@ namespace VisualPlate.Tests.Inspectors
             Assert.All(project.LineStiffeners, b => Assert.Equal(ShapeSource.StandardParametric, b.Section.Source));
             Assert.Equal(2, mUI.Changes.Count(c => c.Type == ChangeType.Data));
         }
+
+        [Fact]
+        public void TheBeamInspectorRefusesANameAnotherBeamHas()
+        {
+            Project project = mController.Project;
+            Ok(c => project.Model.AddLineStiffener(P(10, 0), P(10, 10), null, c));
+            Member beam = project.LineStiffeners[0];
+            string name = beam.Name, taken = project.LineStiffeners[1].Name;
+            mController.ChangeSelection(beam);
+            var inspector = BeamInspector.TryConstruct();
+
+            Set(inspector, "Name", taken);
+            Assert.Equal(name, beam.Name);
+            Assert.EndsWith($" name {taken} is already used.", mUI.Errors.Single());
+        }
+
+        [Fact]
+        public void TheTemplateBeamInspectorEditsTheTemplateThatPlacesNewBeams()
+        {
+            Project project = mController.Project;
+            // The template of the next beam as it is when the last beam's properties carry on.
+            var ui = new UITemplateBeam(Member.BuildFromTemplate(null, null, "B", project.LineStiffeners[0]), null);
+            var inspector = new TemplateBeamInspector(ui);
+            Assert.DoesNotContain(inspector.Items(), r => r.ID == "X" || r.ID == "Y");
+
+            Set(inspector, "Offset", 3.0);
+            Set(inspector, "Source", MemberSection.ShapeSourceDisplay[ShapeSource.StandardParametric]);
+            Ok(c => project.Model.AddLineStiffener(P(0, 0), P(5, 0), ui.WrappedMember, c));
+            Member placed = project.LineStiffeners.Last();
+            Assert.Equal((3.0, ShapeSource.StandardParametric), (placed.OffsetZ, placed.Section.Source));
+        }
     }
 }
