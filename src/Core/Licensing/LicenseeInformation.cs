@@ -1,6 +1,6 @@
 namespace IXRARIX.Core.Licensing
 {
-    public enum LicenseType { None, Commercial }
+    public enum LicenseType { None }
 
     /// <summary>
     /// Who the program is licensed to, as the licensing service found it at start; shown in the
@@ -8,9 +8,9 @@ namespace IXRARIX.Core.Licensing
     /// </summary>
     public static class LicenseeInformation
     {
-        public static string Engineer { get; set; } = "";
-        public static string Company { get; set; } = "";
-        public static LicenseType License { get; set; } = LicenseType.None;
+        public static string Engineer { get; } = "";
+        public static string Company { get; } = "";
+        public static LicenseType License { get; } = LicenseType.None;
 
         public static string LicenseText(LicenseType license) => license == LicenseType.None ? "Unlicensed" : license.ToString();
     }

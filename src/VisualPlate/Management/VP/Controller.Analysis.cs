@@ -37,12 +37,21 @@ namespace IXRARIX.VisualPlate.Management
                 .ContinueWith(_ => project.RunAnalysis(progress, cancel.Token), TaskScheduler.Default)
                 .ContinueWith(done =>
                 {
-                    if (ReferenceEquals(project, Project))
+                    if (!ReferenceEquals(project, Project))
+                        return;
+                    if (done.IsFaulted)
+                        UI?.ShowError("The analysis failed: " + done.Exception.GetBaseException().Message);
+                    else
                         UI?.OnChange(done.Result);
                 }, scheduler);
             return mAnalysis;
         }
 
         public void CancelAnalysis() => mAnalysisCancel.Cancel();
+
+        /// <summary>
+        /// True while an analysis runs on the open project; edits wait for it to end.
+        /// </summary>
+        public bool IsAnalysisRunning => !mAnalysis.IsCompleted;
     }
 }

@@ -208,6 +208,11 @@ namespace IXRARIX.VisualPlate.Management
         {
             if (!IsProjectOpen)
                 return false;
+            if (IsAnalysisRunning)
+            {
+                UI.ShowError("The analysis is running: cancel it or let it finish before changing the project.");
+                return false;
+            }
             byte[] before = ProjectBytes();
             edit(change);
             if (change.ErrorMsg == null)
