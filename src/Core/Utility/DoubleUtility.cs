@@ -60,8 +60,6 @@ namespace IXRARIX.Core.Utility
 
         public static bool NotZero(this double value) => DoubleUtility.NotZero(value);
 
-        public static bool IsEqualTo(this double a, double b) => DoubleUtility.Equals(a, b);
-
         /// <summary>
         /// a &lt;= b, taking values within the tolerance as equal.
         /// </summary>

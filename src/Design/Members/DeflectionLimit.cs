@@ -92,11 +92,6 @@ namespace IXRARIX.Design.Members
         }
 
         /// <summary>
-        /// True for the weak axis (dz), false for the strong axis (dy).
-        /// </summary>
-        public bool IsWeak => mIsWeak;
-
-        /// <summary>
         /// The limits as edited so far.
         /// </summary>
         public DeflectionLimit Current => mTemplate ?? mOriginal;
