@@ -69,6 +69,7 @@ namespace IXRARIX.Core.Mesher
         private List<Region> mRegions;
         private List<Region> mZones;
         private STRtree<LineSegment> mSegmentIndex;
+        private double mLongestSegment;
         private Geometry mConstraints;
 
         /// <param name="nodes">points that become nodes where they fall in a region</param>
@@ -128,7 +129,8 @@ namespace IXRARIX.Core.Mesher
             var sites = new List<Coordinate>();
             var free = new List<Coordinate>();
             var taken = new KdTree<object>();
-            foreach (var point in mPoints.Concat(mRefinedPoints).Select(ToPlan).Where(c => domainLocator.Locate(c) != Location.Exterior))
+            foreach (var point in mPoints.Concat(mRefinedPoints).Select(ToPlan)
+                .Where(c => domainLocator.Locate(c) != Location.Exterior || domain.IsWithinDistance(mFactory.CreatePoint(c), mTolerance)))
             {
                 if (!SplitAt(segments, point) && !IsNear(taken, point, mTolerance))
                 {
@@ -138,6 +140,7 @@ namespace IXRARIX.Core.Mesher
             }
             segments = segments.SelectMany(Subdivide).ToList();
             mSegmentIndex = new STRtree<LineSegment>();
+            mLongestSegment = segments.Max(s => s.Length);
             foreach (var s in segments)
             {
                 mSegmentIndex.Insert(new Envelope(s.P0, s.P1), s);
@@ -221,14 +224,25 @@ namespace IXRARIX.Core.Mesher
         }
 
         /// <summary>
-        /// The segment in equal pieces no longer than the lattice spacing where it lies.
+        /// The segment in equal pieces no longer than the lattice spacing of its coarser part, each
+        /// halved again where a finer spacing reaches it.
         /// </summary>
         private IEnumerable<LineSegment> Subdivide(LineSegment segment)
         {
+            var areas = new[] { segment.P0, segment.MidPoint, segment.P1 }.Select(MaximumAreaAt).Where(a => !double.IsInfinity(a)).ToList();
+            int n = areas.Count == 0 ? 1 : Math.Max(1, (int)Math.Ceiling(segment.Length / Spacing(areas.Max())));
+            return Enumerable.Range(0, n)
+                .Select(i => new LineSegment(segment.PointAlong((double)i / n), i + 1 == n ? segment.P1 : segment.PointAlong((double)(i + 1) / n)))
+                .SelectMany(Halve);
+        }
+
+        private IEnumerable<LineSegment> Halve(LineSegment segment)
+        {
             double area = new[] { segment.P0, segment.MidPoint, segment.P1 }.Min(MaximumAreaAt);
-            int n = double.IsInfinity(area) ? 1 : Math.Max(1, (int)Math.Ceiling(segment.Length / Spacing(area)));
-            for (int i = 0; i < n; i++)
-                yield return new LineSegment(segment.PointAlong((double)i / n), i + 1 == n ? segment.P1 : segment.PointAlong((double)(i + 1) / n));
+            if (double.IsInfinity(area) || segment.Length <= Spacing(area))
+                return new[] { segment };
+            var middle = segment.MidPoint;
+            return Halve(new LineSegment(segment.P0, middle)).Concat(Halve(new LineSegment(middle, segment.P1)));
         }
 
         /// <summary>
@@ -273,8 +287,10 @@ namespace IXRARIX.Core.Mesher
                     bool large = t.Area > t.Limit;
                     if (!large && (pass >= cQualityPasses || SmallestAngle(t.Corners) >= t.Owner.Area.Options.MinimumAngle))
                         continue;
+                    // A circumcentre that encroaches on a kept line is left out: the line would be
+                    // split for it, and at a sharp corner between lines that splitting never ends.
                     var c = NetTopologySuite.Geometries.Triangle.Circumcentre(t.Corners[0], t.Corners[1], t.Corners[2]);
-                    if (!t.Owner.Contains(c))
+                    if (!t.Owner.Contains(c) || Encroaches(c))
                     {
                         if (!large)
                             continue;
@@ -345,6 +361,12 @@ namespace IXRARIX.Core.Mesher
             var triangles = new List<Triangle>();
             foreach (var c in all)
             {
+                // Three corners on one side, split where floating point puts the middle one a hair
+                // inside, make a triangle of no area along the outline: it is no element.
+                double area = NetTopologySuite.Geometries.Triangle.Area(c[0], c[1], c[2]);
+                double longest = Math.Max(c[0].Distance(c[1]), Math.Max(c[1].Distance(c[2]), c[2].Distance(c[0])));
+                if (area <= 1e-9 * longest * longest)
+                    continue;
                 var corners = new[] { c[0], c[1], c[2] };
                 var centroid = NetTopologySuite.Geometries.Triangle.Centroid(c[0], c[1], c[2]);
                 var owner = mRegions.FirstOrDefault(r => r.Contains(centroid));
@@ -356,7 +378,7 @@ namespace IXRARIX.Core.Mesher
                 {
                     Corners = corners,
                     Owner = owner,
-                    Area = NetTopologySuite.Geometries.Triangle.Area(c[0], c[1], c[2]),
+                    Area = area,
                     Limit = Math.Min(owner.MaximumArea, mZones.Where(z => z.Contains(centroid)).Select(z => z.MaximumArea).DefaultIfEmpty(double.PositiveInfinity).Min())
                 });
             }
@@ -416,6 +438,15 @@ namespace IXRARIX.Core.Mesher
         {
             var box = new Envelope(c.X - distance, c.X + distance, c.Y - distance, c.Y + distance);
             return mSegmentIndex.Query(box).Any(s => s.Distance(c) < distance);
+        }
+
+        /// <summary>
+        /// c lies within the circle on a kept line's segment as diameter.
+        /// </summary>
+        private bool Encroaches(Coordinate c)
+        {
+            var box = new Envelope(c.X - mLongestSegment / 2, c.X + mLongestSegment / 2, c.Y - mLongestSegment / 2, c.Y + mLongestSegment / 2);
+            return mSegmentIndex.Query(box).Any(s => s.MidPoint.Distance(c) < s.Length / 2);
         }
 
         private static double ShortestSide(Coordinate[] c) => Math.Min(c[0].Distance(c[1]), Math.Min(c[1].Distance(c[2]), c[2].Distance(c[0])));
