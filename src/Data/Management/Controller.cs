@@ -24,7 +24,7 @@ namespace IXRARIX.Data.Management
         /// <summary>
         /// The open project, null while none is open.
         /// </summary>
-        public TProject Project { get; private set; }
+        public TProject Project { get; protected set; }
 
         //--------------------------------------------------------------------------
         /// <summary>
@@ -40,6 +40,11 @@ namespace IXRARIX.Data.Management
 
         //--------------------------------------------------------------------------
         public void SetUI(IControllerUI<TChange> ui) => mUI = ui;
+
+        /// <summary>
+        /// The UI that the controller reports to.
+        /// </summary>
+        protected IControllerUI<TChange> UI => mUI;
 
         //--------------------------------------------------------------------------
         /// <summary>
@@ -59,7 +64,7 @@ namespace IXRARIX.Data.Management
         /// Opens the project file at path in place of the open project; a file that is missing or
         /// cannot be read is reported through the UI and leaves the open project as it was.
         /// </summary>
-        public bool OpenProject(string path)
+        public virtual bool OpenProject(string path)
         {
             if (!File.Exists(path))
             {

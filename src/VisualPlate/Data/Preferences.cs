@@ -1,15 +1,13 @@
 using System;
 
 using IXRARIX.Core.Mesher;
-using IXRARIX.Core.Multithreading;
 using IXRARIX.Core.Units;
 using IXRARIX.Data;
 using IXRARIX.Data.Annotations;
-using IXRARIX.Data.Grids;
 using IXRARIX.Data.Preferences;
 using IXRARIX.Data.Report;
-using IXRARIX.Data.Tasks;
 using IXRARIX.VisualPlate.Data.Structure.Model;
+using IXRARIX.VisualPlate.Management;
 
 namespace IXRARIX.VisualPlate.Data
 {

@@ -6,13 +6,12 @@ using System.Linq;
 using System.Windows;
 using ActiproSoftware.Windows.Extensions;
 using IXRARIX.Core.Engineering.Results;
+using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
-using IXRARIX.Core.Utility.Interop;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data;
 using IXRARIX.Data.Management;
-using IXRARIX.Shared.Units;
 using IXRARIX.UI.Utilities;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Meshing;
@@ -20,7 +19,6 @@ using IXRARIX.VisualPlate.Data.Results;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Management;
 using System.IO;
-using IXRARIX.Core.Utility.Language;
 
 namespace IXRARIX.VisualPlate.Filters
 {
@@ -64,6 +62,7 @@ namespace IXRARIX.VisualPlate.Filters
         public enum PlateResultType
         {
             None,
+            NoResults = None,
             dz,
             MX,
             MY,
@@ -73,7 +72,18 @@ namespace IXRARIX.VisualPlate.Filters
             SigmaY,
             VonMises,
             BearingPressure,
-            MXY
+            MXY,
+            // Types of the result code that this filter does not offer
+            BearingMesh,
+            MaxDefNormal,
+            MinDefNormal,
+            MDir,
+            VDir,
+            SigNormal,
+            SigDir,
+            SigmaShear,
+            Tresca,
+            Reactions
         }
 
         /// <summary>
@@ -117,6 +127,7 @@ namespace IXRARIX.VisualPlate.Filters
         public enum LineStiffenerResultType
         {
             None,
+            NoResults = None,
             Displacement,
             V,
             M,
@@ -249,7 +260,9 @@ namespace IXRARIX.VisualPlate.Filters
         {
             if (VP.Controller.IsProjectOpen)
             {
-                if (change.Type == ChangeType.AnalysisDone || change.DeleteAnalysisResults
+                // Besides an analysis, reading the project (another project, or this one read
+                // again after a refused edit) drops the analysis results.
+                if (change.Type == ChangeType.AnalysisDone || change.Type == ChangeType.Project || change.Type == ChangeType.Everything
                     || change.Type == ChangeType.None || change.Type == ChangeType.Data
                     || (change.Type == ChangeType.Window && change as FilterChange == null))
                 {
@@ -483,9 +496,7 @@ namespace IXRARIX.VisualPlate.Filters
                 if (mShowPointSupportLabels != value)
                 {
                     mShowPointSupportLabels = value;
-                    // This raises a name that differs from the property's own name, so listeners
-                    // must react to that name.
-                    OnFilterPropertyChanged("ShowPointLabels", typeof(ResultFilter));
+                    OnFilterPropertyChanged(nameof(ShowPointSupportLabels), typeof(ResultFilter));
                 }
             }
         }
@@ -601,7 +612,7 @@ namespace IXRARIX.VisualPlate.Filters
         /// </summary>
         public IPlateResultLocation VisiblePlateResultAtPoint(IPoint3D pt)
         {
-            var pr = VisibleResultCase.PlateResults.FirstOrDefault(nr => nr.ModelObject.IsPointContained(pt, true));
+            var pr = VisibleResultCase.PlateResults.FirstOrDefault(nr => new Polygon3D(nr.ModelObject.CornerPoints).Contains(pt, true, 1e-6, out _));
             return pr?.ResultAtPoint(pt.X, pt.Y, pt.Z);
         }
 
@@ -711,7 +722,7 @@ namespace IXRARIX.VisualPlate.Filters
                 if (mLineStiffenerShrink != value)
                 {
                     mLineStiffenerShrink = value;
-                    OnFilterPropertyChanged("ShowwLineStiffenerShrink", typeof(ResultFilter));
+                    OnFilterPropertyChanged("ShowLineStiffenerShrink", typeof(ResultFilter));
                 }
             }
         }
@@ -733,7 +744,7 @@ namespace IXRARIX.VisualPlate.Filters
                 if (mShowLineSupportFzReaction != value)
                 {
                     mShowLineSupportFzReaction = value;
-                    OnFilterPropertyChanged("ShowLineSupportFzReaction");
+                    OnFilterPropertyChanged(nameof(ShowLineSupportFZReaction));
                 }
             }
         }
@@ -869,7 +880,7 @@ namespace IXRARIX.VisualPlate.Filters
             {
                 // Any area that is not plate supported makes bearing pressure meaningful, so the
                 // longer list is returned.
-                if (VP.Controller.Project.Areas.Any(a => a.Support != AreaSupport.Plate))
+                if (VP.Controller.Project.Areas.Any(a => a.Support != Area.AreaSupport.None))
                 {
                     return mSlabResultConverterWithBearing;
                 }
