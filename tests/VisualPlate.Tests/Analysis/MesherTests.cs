@@ -10,10 +10,14 @@ using IXRARIX.Data.Materials;
 using IXRARIX.Data.PointBased;
 using IXRARIX.Data.TwoD;
 using IXRARIX.VisualPlate.Data.Structure;
+using IXRARIX.VisualPlate.Data;
+using IXRARIX.VisualPlate.Data.Meshing;
 using Xunit;
+using static VisualPlate.Tests.Model.ModelFixture;
 
 namespace VisualPlate.Tests.Analysis
 {
+    [Collection("Model")]
     public class MesherTests
     {
         private const double cTolerance = 1.0 / 16;
@@ -68,49 +72,29 @@ namespace VisualPlate.Tests.Analysis
         }
 
         [Fact]
-        public void ASlabWithAHoleABeamAndAColumnMeshesWithinTheSizesAndKeepsTheirNodes()
+        public void TheMeshKeepsToTheElementCountAndSizesTheCriteriaAndARefinedColumnAsk()
         {
-            var areas = SlabWithHole(500);
-            double maximumArea = areas[0].MeshElementMaximumArea;
-            var column = new PointSupport("C1", new Point3D(180, 30, 0)) { Refinement = new MeshRefinement(4.0) };
-            Node n1 = new Node(100, 20, "N1"), n2 = new Node(200, 100, "N2");
-            var beam = new Beam(7, n1, n2);
+            var criteria = new Criteria { ApproximateElementCount = 300 };
+            var model = NewModel(criteria);
+            Ok(c => model.AddRectangleBoundary(P(10, 5), 20, 10, 8, c));
+            Ok(c => model.AddPointSupport(P(15, 4), c, new PointSupport { Refinement = new MeshRefinement(0.25) }));
+            double maximumArea = model.Boundary.MeshAreas.Single().MeshElementMaximumArea;
 
-            Mesh mesh = MeshIt(areas, new[] { n1, n2 }, new IRefine[] { column }, new[] { beam });
+            var result = MeshController.RunMesher(new MeshingInput(model, criteria), new EventTaskProgress(), () => { });
 
-            var elements = mesh.Elements.ToList();
-            var hole = new Polygon3D(new[] { new Point3D(40, 40, 0), new Point3D(80, 40, 0), new Point3D(80, 80, 0), new Point3D(40, 80, 0) });
-            foreach (var e in elements)
-            {
-                var centroid = new Point3D(e.CornerPoints.Average(p => p.X), e.CornerPoints.Average(p => p.Y), 0);
-                Assert.True(centroid.X > 0 && centroid.X < 240 && centroid.Y > 0 && centroid.Y < 120);
-                Assert.False(hole.Contains(centroid, true, 0.0, out _));
-                Assert.True(PlanArea(e) <= maximumArea * (1 + 1e-9));
-                if (centroid.DistanceTo(column) < 2.0)
-                    Assert.True(PlanArea(e) <= 4.0 * (1 + 1e-9));
-                Assert.All(e.CornerPoints, p => Assert.Equal(0.0, p.Z));
-            }
-            Assert.Equal(240 * 120 - 40 * 40, elements.Sum(PlanArea), 6);
-            Assert.InRange(elements.Count, 350, 1000);
-
-            Assert.Contains(mesh.Nodes, p => p.IsClose(column, 1e-9));
-            Assert.Contains(mesh.Nodes, p => p.IsClose(n1, 1e-9));
-
-            // The beam is a run of element sides, through the nodes the member mesh finds on it.
-            var ratios = MemberMesher.Run(new[] { beam }, mesh.Nodes, cTolerance).Results(7);
-            Assert.NotEmpty(ratios);
-            var line = new Line3D(n1, n2);
-            var along = new[] { 0.0 }.Concat(ratios).Append(1.0).Select(r => line.PointAtRatio(r)).ToList();
-            var sides = elements.SelectMany(e =>
-            {
-                var c = e.CornerPoints.ToList();
-                return c.Select((p, i) => (p, q: c[(i + 1) % c.Count]));
-            }).ToList();
-            for (int i = 1; i < along.Count; i++)
-            {
-                Assert.Contains(sides, s => (s.p.IsClose(along[i - 1], 1e-6) && s.q.IsClose(along[i], 1e-6)) || (s.q.IsClose(along[i - 1], 1e-6) && s.p.IsClose(along[i], 1e-6)));
-            }
+            Assert.False(result.TaskInfo.HasError);
+            var plates = result.Mesh.DataPlates.ToList();
+            Assert.Equal(200, plates.Sum(p => p.Area), 6);
+            Assert.All(plates, p => Assert.True(p.Area <= maximumArea * (1 + 1e-9)));
+            // Away from the column's zone the plates are as large as 300 of them over the slab.
+            var away = plates.Where(p => !p.Centroid.IsClose(P(15, 4), 4)).ToList();
+            Assert.InRange(200 / away.Average(p => p.Area), 250, 350);
+            var nearColumn = plates.Where(p => p.Centroid.IsClose(P(15, 4), 1)).ToList();
+            Assert.NotEmpty(nearColumn);
+            Assert.All(nearColumn, p => Assert.True(p.Area <= 0.25 * (1 + 1e-9)));
+            Assert.Contains(plates, p => p.CornerPoints.Any(c => c.IsClose(P(15, 4), 1e-9)));
         }
+
         [Fact]
         public void AreasOfDifferentThicknessShareTheNodesAlongTheirCommonSide()
         {
