@@ -110,6 +110,17 @@ namespace IXRARIX.VisualPlate.Data
             writer.Write(string.Empty);
         }
 
+        /// <summary>The project as Write writes it to a file.</summary>
+        public byte[] ToBytes()
+        {
+            MemoryStream stream = new MemoryStream();
+            using (BinaryWriter writer = new BinaryWriter(stream))
+            {
+                Write(writer);
+            }
+            return stream.ToArray();
+        }
+
         //--------------------------------------------------------------------------
         public static Project Read(BinaryReader reader)
         {

@@ -23,20 +23,11 @@ namespace IXRARIX.VisualPlate.Validation
         /// </summary>
         private static string SavesWhatItRead()
         {
-            byte[] written = Write(VP.Controller.Project);
+            byte[] written = VP.Controller.Project.ToBytes();
             using (BinaryReader reader = new BinaryReader(new MemoryStream(written)))
             {
-                return written.SequenceEqual(Write(Project.Read(reader))) ? null : "the project reads back different from what it wrote";
+                return written.SequenceEqual(Project.Read(reader).ToBytes()) ? null : "the project reads back different from what it wrote";
             }
-        }
-        private static byte[] Write(Project project)
-        {
-            MemoryStream stream = new MemoryStream();
-            using (BinaryWriter writer = new BinaryWriter(stream))
-            {
-                project.Write(writer);
-            }
-            return stream.ToArray();
         }
     }
 }

@@ -175,7 +175,7 @@ namespace IXRARIX.VisualPlate.Management
         {
             try
             {
-                File.WriteAllBytes(path, ProjectBytes());
+                File.WriteAllBytes(path, Project.ToBytes());
             }
             catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
             {
@@ -185,16 +185,6 @@ namespace IXRARIX.VisualPlate.Management
             (mProjectPath, mIsExample, IsModified) = (path, false, false);
             Remember(path);
             return true;
-        }
-
-        private byte[] ProjectBytes()
-        {
-            MemoryStream stream = new MemoryStream();
-            using (BinaryWriter writer = new BinaryWriter(stream))
-            {
-                Project.Write(writer);
-            }
-            return stream.ToArray();
         }
 
         //--------------------------------------------------------------------------
@@ -213,7 +203,7 @@ namespace IXRARIX.VisualPlate.Management
                 UI.ShowError("The analysis is running: cancel it or let it finish before changing the project.");
                 return false;
             }
-            byte[] before = ProjectBytes();
+            byte[] before = Project.ToBytes();
             edit(change);
             if (change.ErrorMsg == null)
             {
@@ -221,7 +211,7 @@ namespace IXRARIX.VisualPlate.Management
                 UI.OnChange(change);
                 return true;
             }
-            if (!ProjectBytes().AsSpan().SequenceEqual(before))
+            if (!Project.ToBytes().AsSpan().SequenceEqual(before))
             {
                 using (BinaryReader reader = new BinaryReader(new MemoryStream(before)))
                 {
