@@ -142,19 +142,19 @@ namespace IXRARIX.FEA.LoadGeneration
             var sums = new double[3];
             foreach (var (pieceOutline, holes) in pieces)
             {
-                Accumulate(sums, pieceOutline, 1.0, Moments);
+                PolygonIntegrals.Accumulate(sums, pieceOutline, 1.0, Moments);
                 foreach (var hole in holes)
-                    Accumulate(sums, hole, -1.0, Moments);
+                    PolygonIntegrals.Accumulate(sums, hole, -1.0, Moments);
             }
             double force = sums[0], sx = sums[1], sy = sums[2];
             if (force == 0.0 && sx == 0.0 && sy == 0.0)
                 return;
 
             var area = new double[3];
-            Accumulate(area, outline, 1.0, (x, y) => new[] { 1.0, x, y });
+            PolygonIntegrals.Accumulate(area, outline, 1.0, (x, y) => new[] { 1.0, x, y });
             double xc = area[1] / area[0], yc = area[2] / area[0];
             var second = new double[3];
-            Accumulate(second, outline, 1.0, (x, y) => new[] { (x - xc) * (x - xc), (x - xc) * (y - yc), (y - yc) * (y - yc) });
+            PolygonIntegrals.Accumulate(second, outline, 1.0, (x, y) => new[] { (x - xc) * (x - xc), (x - xc) * (y - yc), (y - yc) * (y - yc) });
 
             double a = force / area[0];
             double mx = sx - xc * force, my = sy - yc * force;
@@ -169,13 +169,19 @@ namespace IXRARIX.FEA.LoadGeneration
             // a force along Z at (x, y) has the moment y·F about X and -x·F about Y
             mPlateLoads.Add(new AreaPlateLoad(plate.ID, corners, force, sy, -sx));
         }
+    }
 
+    /// <summary>
+    /// Integrals over plan polygons, for area loads and their generation.
+    /// </summary>
+    public static class PolygonIntegrals
+    {
         /// <summary>
         /// Adds sign times the integrals of f over the polygon (whichever way its corners run):
         /// signed triangles fanned from its first corner, each by the rule of its side midpoints,
         /// which is exact for quadratics.
         /// </summary>
-        private static void Accumulate(double[] sums, IPolygon3D polygon, double sign, Func<double, double, double[]> f)
+        public static void Accumulate(double[] sums, IPolygon3D polygon, double sign, Func<double, double, double[]> f)
         {
             var c = polygon.CornerPoints.ToList();
             var parts = new List<(double Area, double[] Values)>();

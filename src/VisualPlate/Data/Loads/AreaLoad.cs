@@ -363,33 +363,14 @@ namespace IXRARIX.VisualPlate.Data.Loads
             var s = new double[6];
             foreach (IMeshArea region in regions)
             {
-                Integrate(s, region.Boundary, 1.0);
+                PolygonIntegrals.Accumulate(s, region.Boundary, 1.0, Powers);
                 foreach (IPolygon3D hole in region.Holes)
-                    Integrate(s, hole, -1.0);
+                    PolygonIntegrals.Accumulate(s, hole, -1.0, Powers);
             }
             return s;
         }
 
-        private static void Integrate(double[] s, IPolygon3D polygon, double sign)
-        {
-            var p = polygon.CornerPoints.ToList();
-            var t = new double[6];
-            for (int i = 0; i < p.Count; i++)
-            {
-                IPoint3D a = p[i], b = p[(i + 1) % p.Count];
-                double c = a.X * b.Y - b.X * a.Y;
-                t[0] += c / 2.0;
-                t[1] += (a.X + b.X) * c / 6.0;
-                t[2] += (a.Y + b.Y) * c / 6.0;
-                t[3] += (a.X * a.X + a.X * b.X + b.X * b.X) * c / 12.0;
-                t[4] += (a.Y * a.Y + a.Y * b.Y + b.Y * b.Y) * c / 12.0;
-                t[5] += (a.X * b.Y + 2.0 * a.X * a.Y + 2.0 * b.X * b.Y + b.X * a.Y) * c / 24.0;
-            }
-            // Clockwise corners give the integrals negated.
-            double orientation = t[0] < 0.0 ? -sign : sign;
-            for (int k = 0; k < 6; k++)
-                s[k] += orientation * t[k];
-        }
+        private static double[] Powers(double x, double y) => new[] { 1.0, x, y, x * x, y * y, x * y };
 
         //--------------------------------------------------------------------------
         // Project
