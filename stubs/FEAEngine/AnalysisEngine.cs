@@ -6,8 +6,8 @@
 // tributary area, member loads and self weight) are shared among the supports and springs by
 // their stiffness and the reactions balance them, forces and moments about the origin alike.
 // A load on a node fixed by a nodal support that no element uses goes straight into that support.
-// What it does not compute - displacements, plate forces and stresses, member forces and
-// stresses - it reports as zero.
+// The springs' nodes move with that rigid body. What it does not compute - the other
+// displacements, plate forces and stresses, member forces and stresses - it reports as zero.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -88,7 +88,6 @@ namespace IXRARIX.FEA.Engine
                 ? new ImmutablePoint3D(weights.Sum(w => w.Weight * w.At.X) / totalWeight, weights.Sum(w => w.Weight * w.At.Y) / totalWeight, weights.Sum(w => w.Weight * w.At.Z) / totalWeight)
                 : ImmutablePoint3D.Origin;
 
-            var zeroDisplacements = new double[6];
             var plateCores = new Dictionary<int, ImmutablePlateResult>();
             var zeroLocation = new PlateResultLocation(new double[2], new double[5], new double[3, 3], new double[3, 3], 0.0);
             foreach (int corners in new[] { 3, 4 })
@@ -149,7 +148,13 @@ namespace IXRARIX.FEA.Engine
                     for (int i = 0; i < 6; i++)
                         reaction[i] += force * axis.G[i];
                     if (axis.Spring != null)
-                        springResults.Add(new SpringResult(axis.Spring, new ImmutableSpringResult(force, zeroDisplacements)));
+                    {
+                        // the spring's node moves with the body: u + θ × r, and turns by θ
+                        var turn = new[] { displacement[3], displacement[4], displacement[5] };
+                        var move = Cross(turn, new[] { axis.Spring.Node.X, axis.Spring.Node.Y, axis.Spring.Node.Z });
+                        var nodeMotion = Enumerable.Range(0, 6).Select(i => i < 3 ? displacement[i] + move[i] : displacement[i]).ToArray();
+                        springResults.Add(new SpringResult(axis.Spring, new ImmutableSpringResult(force, nodeMotion)));
+                    }
                 }
 
                 var memberResults = model.Members.Select(m => new MemberResult(m, false, new ImmutableMemberResult(m.ProductID, loadCase.Name, new ImmutableLine(m.Node1, m.Node2),
