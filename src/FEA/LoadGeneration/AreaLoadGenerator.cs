@@ -24,9 +24,9 @@ namespace IXRARIX.FEA.LoadGeneration
         IEnumerable<IMeshArea> Regions { get; }
 
         /// <summary>
-        /// The pressure at a plan point, as a force per area along global Z.
+        /// The pressure over the regions, as a force per area along global Z: p0 + px x + py y.
         /// </summary>
-        double Pressure(IPoint3D point);
+        void PressurePlane(out double p0, out double px, out double py);
     }
 
     /// <summary>
@@ -72,6 +72,7 @@ namespace IXRARIX.FEA.LoadGeneration
         private readonly List<PipelineError> mErrors = new List<PipelineError>();
         private readonly List<string> mWarnings = new List<string>();
         private readonly List<AreaPlateLoad> mPlateLoads = new List<AreaPlateLoad>();
+        private double mP0, mPx, mPy;
 
         /// <param name="regions">the regions the load covers; null takes the load's Regions</param>
         /// <param name="criteria">the project criteria; area loads on plates need none of them</param>
@@ -99,6 +100,7 @@ namespace IXRARIX.FEA.LoadGeneration
             mWarnings.Clear();
             mPlateLoads.Clear();
             var regions = (mRegions != null ? mRegions(Load) : Load.Regions)?.ToList() ?? new List<IMeshArea>();
+            Load.PressurePlane(out mP0, out mPx, out mPy);
 
             foreach (var plate in plates)
             {
@@ -136,7 +138,7 @@ namespace IXRARIX.FEA.LoadGeneration
         {
             double[] Moments(double x, double y)
             {
-                double p = Load.Pressure(new Point3D(x, y, 0.0));
+                double p = mP0 + mPx * x + mPy * y;
                 return new[] { p, p * x, p * y };
             }
             var sums = new double[3];
