@@ -322,7 +322,7 @@ namespace IXRARIX.Data
 
             public void SetValue(object value)
             {
-                Property.SetValue(mOwner, value is string text && ValueType != typeof(string) ? FromText(text) : value);
+                Property.SetValue(mOwner, value is string text && ValueType != typeof(string) ? FromText(text) : value, BindingFlags.DoNotWrapExceptions, null, null, null);
                 mOwner.OnPropertyChanged(ID);
             }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using IXRARIX.Core.Geometry;
+using IXRARIX.Core.Units;
 
 namespace IXRARIX.Core.Interfaces
 {
@@ -50,7 +51,12 @@ namespace IXRARIX.Core.Interfaces
         /// </summary>
         public static bool IsUndefined(this IPoint3D p) => !double.IsFinite(p.X) || !double.IsFinite(p.Y) || !double.IsFinite(p.Z);
 
-        public static string PrintXY(this IPoint3D p) => "(" + p.X.ToString("0.###") + ", " + p.Y.ToString("0.###") + ")";
+        /// <summary>
+        /// The point as "(x, y)" in the display length unit.
+        /// </summary>
+        public static string PrintXY(this IPoint3D p) => "(" + Length(p.X) + ", " + Length(p.Y) + ")";
+
+        private static string Length(double value) => Unit.show(ETUnit.LENGTH_LARGE_UNIT, value, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.NO_UNIT);
 
         public static ImmutablePoint3D ToImmutable(this IPoint3D p) => p as ImmutablePoint3D ?? new ImmutablePoint3D(p.X, p.Y, p.Z);
 

@@ -1109,7 +1109,7 @@ namespace IXRARIX.VisualPlate.Filters
 
                 if (categoryName == "Boundary Details")
                 {
-                    // When no area auto-meshes plates, the thickness, material and weight rows are
+                    // When every area is a hole, the thickness, material and weight rows are
                     // hidden, but the other boundary detail rows still follow the area count and
                     // ShowAreas.
                     if (!VP.Controller.Project.Areas.Any(a => !a.IsHole))

@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using IXRARIX.Core.Utility;
 using IXRARIX.Data;
 using IXRARIX.UI.Graphics;
+using IXRARIX.UI.Inspector;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Loads;
 using IXRARIX.VisualPlate.Data.Pipeline.DoublePipeline;
@@ -120,8 +122,9 @@ namespace VisualPlate.Tests.Inspectors
             Assert.True(Model.Visible(load));
             Assert.Equal(new[] { "LineStiffenerNameFilter", "LineStiffenerNameFilter", "LineSupportNameFilter", "LineSupportNameFilter" }, Broadcast());
 
-            // A regular expression that does not parse is refused.
-            Assert.ThrowsAny<Exception>(() => Model.AreaNameFilter = "@(");
+            // A regular expression that does not parse is refused by its row, with the setter's message.
+            var row = new SingleInspector(Model).Items().Single(r => r.ID == nameof(ModelFilter.AreaNameFilter));
+            Assert.StartsWith("'(' is not a valid regular expression", Assert.Throws<IXRARIXException>(() => row.SetValue("@(")).Message);
             Assert.Equal("", Model.AreaNameFilter);
         }
 

@@ -41,7 +41,8 @@ namespace VisualPlate.Tests.Reports
         public void PointsGiveTheirSupportsAndRefinement()
         {
             var ps = Project.PointSupports.Single();
-            Assert.Equal(new[] { ps.Name, ps.PrintXY(), "Fixed", "Fixed", "Fixed", "-NA-" }, Rows<PointSupportTable>().Single());
+            // The location in the display length unit (ft), as the numeric columns print.
+            Assert.Equal(new[] { ps.Name, "(1.667, 0.8333)", "Fixed", "Fixed", "Fixed", "-NA-" }, Rows<PointSupportTable>().Single());
             var lp = Project.LoadPoints.Single();
             lp.Refinement = new IXRARIX.Data.TwoD.MeshRefinement(2.5);
             Assert.Equal(new[] { lp.Name, lp.PrintXY(), "Max Element Area " + Unit.show(AREA_LARGE_UNIT, 2.5, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.SHOW_UNIT) },

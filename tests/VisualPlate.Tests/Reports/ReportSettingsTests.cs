@@ -2,12 +2,15 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using IXRARIX.Data.Report;
+using IXRARIX.UI.Inspector;
+using IXRARIX.VisualPlate.Controls;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Reporting;
 using IXRARIX.VisualPlate.Data.Reporting.LoadTables;
 using IXRARIX.VisualPlate.Data.Reporting.ModelTables;
 using IXRARIX.VisualPlate.Data.Reporting.ProjectTables;
 using IXRARIX.VisualPlate.Data.Structure;
+using IXRARIX.VisualPlate.Management;
 using Xunit;
 using static IXRARIX.Core.Units.ETUnit;
 
@@ -94,6 +97,38 @@ namespace VisualPlate.Tests.Reports
             var columns = cases.AvailableColumns;
             mController.ActiveReportColumnsChanged(new List<ITableColumn> { columns[3], columns[0], columns[4] });
             Assert.Equal(new[] { new[] { "3", "Live", "" }, new[] { "1", "Dead", "" } }, Generated(cases));
+        }
+
+        /// <summary>
+        /// The Selected Table tab on the program's controller: its grid shows the extremes as rows
+        /// of their own, and the tab applies them after an edit (SelectedTableInspector.Modified).
+        /// </summary>
+        [Fact]
+        public void TheExtremesSetInTheGridChangeTheSelectedTable()
+        {
+            Controller controller = VP.Controller;
+            Loads.ControllerLoadTests.Start(controller, new Shell.ShellTests.RecordingUI { SaveAnswer = false });
+            try
+            {
+                controller.ChangeSelection(controller.Project.LoadPoints[0]);
+                Assert.True(controller.AddLoadsOnSelection(controller.Project.ServiceCases[1], -0.5));
+                controller.ActiveReportAddTable(TableFactory.Instance.Tables.OfType<ServiceCaseTable>().Single());
+                var table = controller.Project.Report.IncludedTables.Last();
+                controller.ActiveReportSelectTable(table);
+                var ui = new UISelectedTable(table);
+                var inspector = new NotifyInspector(ui, () => controller.ActiveReportShowExtremes(ui.Extremes.ToImmutable()));
+                var rows = inspector.Items();
+                rows.Single(r => r.DisplayName == "Show Extremes").SetValue("High");
+                rows.Single(r => r.DisplayName == "Extremes Included").SetValue("Max");
+                inspector.OnObjectsModified();
+
+                controller.Project.Report.Generate();
+                Assert.Equal(new[] { "Live" }, Names(Rows(table)));
+            }
+            finally
+            {
+                controller.NewProject();
+            }
         }
 
         [Fact]

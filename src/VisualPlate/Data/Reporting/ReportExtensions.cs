@@ -14,9 +14,11 @@ namespace IXRARIX.VisualPlate.Data.Reporting
     public static class ReportExtensions
     {
         /// <summary>
-        /// The point as "(x, y, z)".
+        /// The point as "(x, y, z)" in the display length unit.
         /// </summary>
-        public static string Print(this IPoint3D p) => "(" + p.X.ToString("0.###") + ", " + p.Y.ToString("0.###") + ", " + p.Z.ToString("0.###") + ")";
+        public static string Print(this IPoint3D p) => "(" + Length(p.X) + ", " + Length(p.Y) + ", " + Length(p.Z) + ")";
+
+        private static string Length(double value) => Unit.show(ETUnit.LENGTH_LARGE_UNIT, value, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.NO_UNIT);
 
         /// <summary>
         /// The largest element area of the refinement, with its unit.
