@@ -4,8 +4,10 @@ using IXRARIX.Core.Mesher;
 using IXRARIX.Data;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Structure;
+using IXRARIX.VisualPlate.Management;
 using Xunit;
 using static VisualPlate.Tests.Model.ModelFixture;
+using RecordingUI = VisualPlate.Tests.Shell.ShellTests.RecordingUI;
 
 namespace VisualPlate.Tests.Model
 {
@@ -16,6 +18,20 @@ namespace VisualPlate.Tests.Model
     [Collection("Model")]
     public class AreaTests
     {
+        private readonly RecordingUI mUI = new RecordingUI();
+        private readonly Controller mController = new Controller();
+
+        /// <summary>
+        /// The model of a new project in the controller, for the edits that go through it.
+        /// </summary>
+        private IXRARIX.VisualPlate.Data.Structure.Model.Model ControllerModel()
+        {
+            mController.SetUI(mUI);
+            mUI.SaveAnswer = false;
+            mController.NewProject();
+            return mController.Project.Model;
+        }
+
         [Fact]
         public void AddsEachShapeWithItsVertices()
         {
@@ -88,21 +104,27 @@ namespace VisualPlate.Tests.Model
         }
 
         [Fact]
-        public void InsertsAVertexBetweenTwoCorners()
+        public void InsertsAVertexBetweenTwoSelectedCorners()
         {
-            var model = NewModel();
+            var model = ControllerModel();
             Ok(c => model.AddArea(Square(0, 0, 10), 8, c));
             Ok(c => model.AddRectangleBoundary(P(25, 5), 10, 10, 8, c));
             var drawn = model.Areas[0];
-            Ok(c => model.InsertVertex(drawn.Vertices[0], drawn.Vertices[1], c));
+            mController.ChangeSelection(new BaseData[] { drawn.Vertices[0], drawn.Vertices[1] });
+            Assert.True(mController.InsertVertex());
             Assert.Equal(new[] { (0.0, 0.0), (5.0, 0.0), (10.0, 0.0) }, drawn.Vertices.Take(3).Select(v => (v.X, v.Y)));
 
             // A rectangle that gets another corner is drawn from then on.
             var rectangle = model.Areas[1];
-            Ok(c => model.InsertVertex(rectangle.Vertices[1], rectangle.Vertices[2], c));
+            mController.ChangeSelection(new BaseData[] { rectangle.Vertices[1], rectangle.Vertices[2] });
+            Assert.True(mController.InsertVertex());
             Assert.Equal(Area.AreaType.Polygon, rectangle.Type);
             Assert.Equal(5, rectangle.Vertices.Count);
             Assert.Equal(100.0, rectangle.NetArea, 9);
+
+            // Two vertices of different areas are refused.
+            mController.ChangeSelection(new BaseData[] { drawn.Vertices[0], rectangle.Vertices[0] });
+            Assert.False(mController.InsertVertex());
         }
 
         [Fact]
@@ -145,25 +167,26 @@ namespace VisualPlate.Tests.Model
         [Fact]
         public void MergesOverlappingAreasAndMakesTheEnclosedGapAHole()
         {
-            var model = NewModel();
+            var model = ControllerModel();
             Ok(c => model.AddArea(Square(0, 0, 10), 8, c));
             Ok(c => model.AddArea(Square(5, 5, 10), 8, c));
-            Ok(c => model.MergeAreas(c));
+            mController.ChangeSelection(model.Areas.ToArray());
+            Assert.True(mController.MergeAreas());
             Assert.Single(model.Areas);
             Assert.Equal(175.0, model.Areas[0].NetArea, 6);
             Assert.Equal(8, model.Vertices.Count);
 
             // Four slabs round a gap.
-            model = NewModel();
+            model = ControllerModel();
             foreach (var (x, y, w, h) in new[] { (0, 0, 30, 10), (0, 20, 30, 10), (0, 10, 10, 10), (20, 10, 10, 10) })
                 Ok(c => model.AddArea(new[] { P(x, y), P(x + w, y), P(x + w, y + h), P(x, y + h) }, 8, c));
-            Ok(c => model.MergeAreas(c));
+            Assert.True(mController.MergeAreas());
             Assert.Equal(2, model.Areas.Count);
             Assert.True(model.Areas[1].IsHole);
             Assert.True(model.InAHole(P(15, 15)));
             Assert.Equal(800.0, model.Boundary.NetArea, 6);
 
-            Assert.NotNull(Edit(c => model.MergeAreas(c)).ErrorMsg);
+            Assert.False(mController.MergeAreas());
         }
     }
 }

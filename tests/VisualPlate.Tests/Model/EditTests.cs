@@ -4,31 +4,49 @@ using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Data;
 using IXRARIX.Data.Management;
+using IXRARIX.Data.Shapes;
 using IXRARIX.Data.UI;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Structure;
+using IXRARIX.VisualPlate.Management;
 using Xunit;
 using static VisualPlate.Tests.Model.ModelFixture;
+using RecordingUI = VisualPlate.Tests.Shell.ShellTests.RecordingUI;
 
 namespace VisualPlate.Tests.Model
 {
     /// <summary>
-    /// Whole-model edits: grid lines, move, rotate, copy patterns and renaming.
+    /// The edits of the selection or the whole model: grid lines, move, rotate, copy patterns,
+    /// beam data, column lines and renaming.
     /// </summary>
     [Collection("Model")]
     public class EditTests
     {
-        /// <summary>
-        /// A drawn 20 x 10 slab with three columns, so that it stands.
-        /// </summary>
-        private static IXRARIX.VisualPlate.Data.Structure.Model.Model StandingSlab()
+        private readonly RecordingUI mUI = new RecordingUI();
+        private readonly Controller mController = new Controller();
+
+        public EditTests()
         {
-            var model = NewModel();
+            mController.SetUI(mUI);
+            mController.NewProject();
+        }
+
+        /// <summary>
+        /// A drawn 20 x 10 slab with three fixed columns, so that it stands, in the controller's
+        /// project.
+        /// </summary>
+        private IXRARIX.VisualPlate.Data.Structure.Model.Model StandingSlab()
+        {
+            var model = mController.Project.Model;
+            var fix = new PointSupport.Support(PointSupportType.Fixed, 0);
+            var column = new PointSupport { DZ = fix, RX = fix, RY = fix };
             Ok(c => model.AddArea(new[] { P(0, 0), P(20, 0), P(20, 10), P(0, 10) }, 8, c));
             foreach (var p in new[] { P(2, 2), P(20, 5), P(2, 8) })
-                Ok(c => model.AddPointSupport(p, c));
+                Ok(c => model.AddPointSupport(p, c, column));
             return model;
         }
+
+        private void Select(params BaseData[] items) => mController.ChangeSelection(items);
 
         [Fact]
         public void MovingAGridLineMovesWhatLiesOnIt()
@@ -49,13 +67,11 @@ namespace VisualPlate.Tests.Model
         public void MovesTheModelOrTheSelection()
         {
             var model = StandingSlab();
-            double dx = 0, dy = 0;
-            Ok(c => model.MoveModel(0, 0, StructureObject.MoveMethod.EntireModelToGeometricCenter, c, out dx, out dy));
-            Assert.Equal((-10.0, -5.0), (dx, dy));
+            Assert.True(mController.MoveModel(0, 0, StructureObject.MoveMethod.EntireModelToGeometricCenter));
             Assert.Equal((-10.0, -5.0), (model.MinimumCoordinates.X, model.MinimumCoordinates.Y));
 
-            model.PointSupports[0].PrivateProjectSelect(BaseData.SelectAction.Select);
-            Ok(c => model.MoveModel(1, 1, StructureObject.MoveMethod.Selected, c, out _, out _));
+            Select(model.PointSupports[0]);
+            Assert.True(mController.MoveModel(1, 1, StructureObject.MoveMethod.Selected));
             Assert.Equal((-7.0, -2.0), (model.PointSupports[0].X, model.PointSupports[0].Y));
             Assert.Equal(10.0, model.PointSupports[1].X);
         }
@@ -65,7 +81,7 @@ namespace VisualPlate.Tests.Model
         {
             var model = StandingSlab();
             Ok(c => model.AddRectangleBoundary(P(5, 5), 4, 2, 8, c));
-            Ok(c => model.RotateModel(P(0, 0), Math.PI / 2, false, c));
+            Assert.True(mController.RotateModel(P(0, 0), Math.PI / 2, false));
 
             var rectangle = model.Areas[1];
             Assert.Equal((-5.0, 5.0), (Math.Round(rectangle.Center.X, 9), Math.Round(rectangle.Center.Y, 9)));
@@ -76,63 +92,106 @@ namespace VisualPlate.Tests.Model
         }
 
         [Fact]
-        public void CopiesInLinearRectangularCircularAndMirrorPatterns()
+        public void ARotationThatTakesAColumnOffTheSlabLeavesTheModelAsItWas()
+        {
+            var model = StandingSlab();
+            Select(model.PointSupports[1]);
+            byte[] before = mController.Project.ToBytes();
+            Assert.False(mController.RotateModel(P(10, 5), Math.PI / 2, true));
+            Assert.Equal(before, mController.Project.ToBytes());
+            Assert.Single(mUI.Errors);
+            Assert.Equal((20.0, 5.0), (mController.Project.Model.PointSupports[1].X, mController.Project.Model.PointSupports[1].Y));
+        }
+
+        [Fact]
+        public void CopiesTheSelectionInLinearRectangularCircularAndMirrorPatterns()
         {
             var model = StandingSlab();
             var slab = model.Areas[0];
-            var map = new CopyMap();
+            Select(slab, model.PointSupports[0]);
             var copy = new CopyInformation { Method = CopyInformation.CopyMethod.LinearPattern };
             copy.LinearPattern.Copies = 2;
             copy.LinearPattern.SpacingX = 20;
-            Ok(c => model.GenerateCopies(new StructureObject[] { slab, model.PointSupports[0] }, copy, c, ref map));
+            Assert.True(mController.CopySelection(copy));
             Assert.Equal(3, model.Areas.Count);
-            Assert.Equal(new[] { 22.0, 42.0 }, map.PointSupports.Select(i => i.New.X));
+            Assert.Equal(new[] { 2.0, 20.0, 2.0, 22.0, 42.0 }, model.PointSupports.Select(p => p.X));
             Assert.Equal(600.0, model.Boundary.NetArea, 6);
 
+            Select(slab);
             copy = new CopyInformation { Method = CopyInformation.CopyMethod.RectangularPattern };
             copy.RectangularPattern.CopiesX = 1;
             copy.RectangularPattern.CopiesY = 1;
             copy.RectangularPattern.SpacingX = 60;
             copy.RectangularPattern.SpacingY = 10;
-            map = new CopyMap();
-            Ok(c => model.GenerateCopies(new StructureObject[] { slab }, copy, c, ref map));
-            Assert.Equal(3, map.Areas.Count);
+            Assert.True(mController.CopySelection(copy));
+            Assert.Equal(6, model.Areas.Count);
 
             // A rectangle turned about the origin stays a rectangle.
             Ok(c => model.AddRectangleBoundary(P(10, 40), 4, 2, 8, c));
+            Select(model.Areas.Last());
             copy = new CopyInformation { Method = CopyInformation.CopyMethod.CircularPattern };
             copy.CircularPattern.Copies = 1;
             copy.CircularPattern.IncrementAngle = Math.PI / 2;
-            map = new CopyMap();
-            Ok(c => model.GenerateCopies(new StructureObject[] { model.Areas.Last() }, copy, c, ref map));
-            var turned = map.Areas.Single().New;
+            Assert.True(mController.CopySelection(copy));
+            var turned = model.Areas.Last();
             Assert.Equal(Area.AreaType.Rectangle, turned.Type);
             Assert.Equal((-40.0, 10.0), (Math.Round(turned.Center.X, 6), Math.Round(turned.Center.Y, 6)));
 
             // Mirrored in x = -1: a beam and a column.
             Ok(c => model.AddLineStiffener(P(0, 5), P(10, 5), null, c));
+            Select(model.LineStiffeners[0], model.PointSupports[1]);
             copy = new CopyInformation { Method = CopyInformation.CopyMethod.MirrorCopy };
             copy.MirrorPattern.Plane = new CopyInformation.MirrorPlane(P(-1, 0), Vector3D.GlobalX);
-            map = new CopyMap();
-            Ok(c => model.GenerateCopies(new StructureObject[] { model.LineStiffeners[0], model.PointSupports[1] }, copy, c, ref map));
-            Assert.Equal((-2.0, -12.0), (map.Members.Single().New.Node1.X, map.Members.Single().New.Node2.X));
-            Assert.Equal(-22.0, map.PointSupports.Single().New.X);
+            Assert.True(mController.CopySelection(copy));
+            Assert.Equal((-2.0, -12.0), (model.LineStiffeners[1].Node1.X, model.LineStiffeners[1].Node2.X));
+            Assert.Equal(-22.0, model.PointSupports.Last().X);
+
+            Select();
+            Assert.False(mController.CopySelection(copy));
+        }
+
+        [Fact]
+        public void CopiesTheTickedDataOfTheFirstBeamOntoTheOthers()
+        {
+            var model = StandingSlab();
+            foreach (var y in new[] { 3.0, 5.0, 7.0 })
+                Ok(c => model.AddLineStiffener(P(0, y), P(10, y), null, c));
+            var beams = model.LineStiffeners;
+            var first = new Member(beams[0]) { Theta = 0.5, OffsetZ = 2, Section = MemberSection.CreateDefault(ShapeSource.StandardParametric) };
+            Assert.True(mController.ModifyLineStiffeners(new ModificationSet<Member> { ModificationPair.Create(beams[0], first) }));
+
+            var painter = new UIMemberPainter(beams[0], beams.Take(2).ToList()) { AllProperties = false, CopyBeta = false };
+            Assert.True(mController.PaintLineStiffeners(painter));
+            Assert.Equal((ShapeSource.StandardParametric, 2.0, 0.0), (beams[1].Section.Source, beams[1].OffsetZ, beams[1].Theta));
+            Assert.Equal(0.0, beams[2].OffsetZ);
+        }
+
+        [Fact]
+        public void AddsCustomColumnLinesEachNamedAfterTheLinesAddedBefore()
+        {
+            var lines = mController.Project.ColumnLines;
+            // As the custom column lines dialog makes them: named when enumerated.
+            var made = new[] { 0.0, 10.0, 10.0, 20.0 }.Select(y =>
+                new ColumnLineXY(new Point3D(0, y), 120, ColumnLineXY.ETGridLineXYDir.X, ((char)('A' + lines.HorizontalLineCount)).ToString(), lines));
+            Assert.True(mController.AddColumnLines(made));
+            Assert.Equal(new[] { "A", "B", "C" }, lines.GridLines.Select(l => l.Label));
         }
 
         [Fact]
         public void RenamesACollectionInRowOrder()
         {
             var model = StandingSlab();
-            Assert.Equal(new[] { "Vertices", "Point Supports", "Plates" }, model.RenameOptions());
-            var change = Ok(c => model.RenameModel(new RenameData { TargetName = "Point Supports", Prefix = "C", StartNumber = 1 }, c));
+            Assert.Equal(new[] { "Vertices", "Point Supports", "Plates" }, mController.RenameOptions);
+            Assert.True(mController.RenameModel(new RenameData { TargetName = "Point Supports", Prefix = "C", StartNumber = 1 }));
             Assert.Equal(new[] { "C1", "C2", "C3" }, model.PointSupports.OrderBy(p => p.Y).ThenBy(p => p.X).Select(p => p.Name));
-            Assert.Equal(3, change.Modified.Count());
+            Assert.Equal(3, mUI.Changes.Last().Modified.Count());
 
             // A name another vertex keeps refuses the renaming.
-            model.Vertices[0].PrivateProjectSelect(BaseData.SelectAction.Select);
+            Select(model.Vertices[0]);
             var keep = model.Vertices[1].Name;
-            var refused = Edit(c => model.RenameModel(new RenameData { TargetName = "Vertices", Prefix = keep.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9'), StartNumber = int.Parse(keep.Substring(keep.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9').Length)), SelectedOnly = true }, c));
-            Assert.Contains(keep, refused.ErrorMsg);
+            var prefix = keep.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9');
+            Assert.False(mController.RenameModel(new RenameData { TargetName = "Vertices", Prefix = prefix, StartNumber = int.Parse(keep.Substring(prefix.Length)), SelectedOnly = true }));
+            Assert.Contains(keep, mUI.Errors.Single());
         }
     }
 }

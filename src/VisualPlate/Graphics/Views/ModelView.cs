@@ -50,6 +50,10 @@ namespace IXRARIX.VisualPlate.Graphics.Views
                 items.Add(new Separator());
                 items.Add(vertical);
                 items.Add(horizontal);
+                items.Add(new Separator());
+                foreach (RoutedUICommand edit in new[] { MainWindow.CopySelectionCommand, MainWindow.MoveCommand, MainWindow.RotateCommand,
+                    MainWindow.MergeAreasCommand, MainWindow.InsertVertexCommand, MainWindow.BeamDataCommand })
+                    items.Add(new MenuItem { Command = edit });
                 return items;
             }
         }
