@@ -3,8 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using IXRARIX.Core.Geometry;
-using IXRARIX.Core.Interfaces;
+using IXRARIX.Data;
+using IXRARIX.Data.Management;
+using IXRARIX.Data.Preferences;
+using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Structure;
+using IXRARIX.VisualPlate.Management;
 using Xunit;
 using static VisualPlate.Tests.Model.ModelFixture;
 using ModelType = IXRARIX.VisualPlate.Data.Structure.Model.Model;
@@ -12,75 +16,52 @@ using ModelType = IXRARIX.VisualPlate.Data.Structure.Model.Model;
 namespace VisualPlate.Tests.Model
 {
     /// <summary>
-    /// DXF import of a drawing, and an export that imports again to the same model outline.
+    /// DXF import of a drawing and an export that imports again to the same model outline, through
+    /// the controller with the program's dialogs; the test gives only the user's answers.
     /// </summary>
     [Collection("Model")]
     public class DxfTests : IDisposable
     {
         /// <summary>
-        /// The import dialog's answer: everything, from the layers the test names.
+        /// The main window's side: the file the user chooses, the user's answer in the options
+        /// dialog, and the errors shown.
         /// </summary>
-        private sealed class Import : IDXFImportControl
+        private sealed class DxfUI : IControllerUI<Change>, Controller.IDxfUI
         {
-            public Import(ModelType model)
-            {
-                Slab = model.NextAreaTemplate;
-                Beam = model.NextLineStiffenerTemplate;
-                LineSupport = model.NextLineSupportTemplate;
-            }
-
-            public List<DXFSupport.CadFileInformation> Info;
-            public void SetInitialCounts(List<DXFSupport.CadFileInformation> info, Point3D minimum, Point3D maximum) => Info = info;
-            public bool CollectInput() => true;
-            public bool ImportLoadPoints => true;
-            public bool ImportPointSupportsPoints => true;
-            public bool ImportVertices => true;
-            public bool ImporLineSupportLines => true;
-            public bool ImportBeamLines => true;
-            public bool ImporLineSupportArcs => true;
-            public bool ImportBeamArcs => true;
-            public bool ImportSlabCircles => true;
-            public bool ImportSlabEllipse => true;
-            public bool ImportSlabPolylines => true;
-            public bool ImportSlabSolids => true;
-            public DXFSupport.LayerChoice ImportLayers { get; set; } = new DXFSupport.LayerChoice
-            {
-                Slabs = "SLAB", Beams = "BEAM", LineSupports = "WALL", PointSupports = "COL", LoadPoints = "LOAD", Vertices = "VTX"
-            };
-            public int ArcCircleSegments => 36;
-            public bool SwapYandZ { get; set; }
-            public double UnitFactor { get; set; } = 1.0;
-            public IPoint3D InsertionPoint { get; set; } = new Point3D();
-            public bool UserLayerNames => false;
-            public Area Slab { get; }
-            public LoadPoint PointLoadPoint { get; } = new LoadPoint("LP", new Point3D());
-            public PointSupport PointSupport { get; } = new PointSupport("C", new Point3D());
-            public Member LineSupport { get; }
-            public Member Beam { get; }
+            public readonly List<string> Errors = new List<string>();
+            public string ChosenFile;
+            public Func<UIObject, bool> Answer;
+            public void OnChange(Change change) { }
+            public void ShowError(string message) => Errors.Add(message);
+            public string ChooseDxfFile(bool save, string suggestedPath) => ChosenFile;
+            public bool EditDxfOptions(string title, UIObject options) => Answer(options);
         }
 
-        private sealed class Export : IDXFExportControl
+        private readonly DxfUI mUI = new DxfUI();
+        private readonly Controller mController = new Controller();
+
+        public DxfTests()
         {
-            public void SetInitialCounts(int loadPoints, int pointSupports, int vertices, int beams, int lineSupports, int areas,
-                int selectedLoadPoints, int selectedPointSupports, int selectedVertices, int selectedBeams, int selectedLineSupports, int selectedAreas)
-            {
-            }
-            public bool CollectInput() => true;
-            public double UnitFactor { get; set; } = 1.0;
-            public bool SwapYandZ { get; set; }
-            public bool UseSelectedItems => false;
-            public bool ExportLoadPoints => true;
-            public bool ExportPointSupports => true;
-            public bool ExportVertices => false;
-            public bool ExportBeams => true;
-            public bool ExportLineSupports => true;
-            public bool ExportAreas => true;
-            public string LoadPointLayer => "LOAD";
-            public string PointSupporsLayer => "COL";
-            public string VertexLayer => "VTX";
-            public string BeamLayer => "BEAM";
-            public string LineSUpportLayer => "WALL";
-            public string AreaLayer => "SLAB";
+            UserPreferences.RootDirectory = mFolder;
+            mController.SetUI(mUI);
+            mController.NewProject();
+        }
+
+        /// <summary>
+        /// The user's import: everything, from the layers the drawing uses for each kind.
+        /// </summary>
+        private static bool ImportEverything(DXFImportControl import, double unitFactor)
+        {
+            import.ImportBeamLines = import.ImportBeamArcs = import.ImporLineSupportLines = import.ImporLineSupportArcs = true;
+            import.ImportPointSupportsPoints = import.ImportLoadPoints = import.ImportVertices = true;
+            import.SlabLayer = "SLAB";
+            import.BeamLayer = "BEAM";
+            import.LineSupportLayer = "WALL";
+            import.PointSupportLayer = "COL";
+            import.LoadPointLayer = "LOAD";
+            import.VertexLayer = "VTX";
+            import.UnitFactor = unitFactor;
+            return true;
         }
 
         private readonly string mFolder = Directory.CreateTempSubdirectory("vp-dxf-").FullName;
@@ -102,6 +83,7 @@ namespace VisualPlate.Tests.Model
             string drawing = File("plan.dxf",
                 "0 SECTION 2 ENTITIES",
                 "0 LWPOLYLINE 8 SLAB 90 5 70 1 10 0 20 0 10 20 20 0 10 20 20 10 42 1 10 20 20 20 10 0 20 20",
+                "0 LWPOLYLINE 8 SLAB 90 3 70 0 10 100 20 0 10 120 20 0 10 120 20 10",
                 "0 CIRCLE 8 SLAB 10 40 20 5 30 0 40 3",
                 "0 SOLID 8 SLAB 10 50 20 0 30 0 11 60 21 0 31 0 12 50 22 10 32 0 13 60 23 10 33 0",
                 "0 LINE 8 BEAM 10 5 20 0 30 0 11 5 21 20 31 0",
@@ -110,14 +92,18 @@ namespace VisualPlate.Tests.Model
                 "0 POINT 8 LOAD 10 10 20 10 30 0",
                 "0 POINT 8 OTHER 10 100 20 100 30 0",
                 "0 ENDSEC 0 EOF");
-            var model = NewModel();
-            var import = new Import(model);
-            Ok(c => model.ImportDxf(drawing, import, c));
+            DXFImportControl shown = null;
+            mUI.ChosenFile = drawing;
+            mUI.Answer = o => ImportEverything(shown = (DXFImportControl)o, 1.0);
+            Assert.True(mController.ImportDxf(null));
 
-            Assert.Equal(new[] { 3, 1 }, new[] { "SLAB", "OTHER" }.Select(l => import.Info.Single(i => i.Layer == l).Points + import.Info.Single(i => i.Layer == l).Polylines + import.Info.Single(i => i.Layer == l).Circles + import.Info.Single(i => i.Layer == l).Solids));
+            var rows = shown.BrowsableProperties().ToDictionary(r => r.ID, r => r.GetValue());
+            Assert.Equal(("1 circles, 2 polylines, 1 solids and hatches", "1 points", "0, 0, 0", "120, 100, 0"),
+                (rows["Layer SLAB"], rows["Layer OTHER"], rows["Minimum"], rows["Maximum"]));
+            var model = mController.Project.Model;
+            // The open polyline is no slab. Circles come first, then solids, then polylines; the
+            // bulge of 1 is a half circle of radius 5 beside the right side.
             Assert.Equal(3, model.Areas.Count);
-            // Circles come first, then solids, then polylines; the bulge of 1 is a half circle of
-            // radius 5 beside the right side.
             Assert.Equal(Math.PI * 9, model.Areas[0].NetArea, 0.02 * Math.PI * 9);
             Assert.Equal(100.0, model.Areas[1].NetArea, 9);
             Assert.Equal(400 + Math.PI * 25 / 2, model.Areas[2].NetArea, 0.02 * Math.PI * 25);
@@ -126,23 +112,50 @@ namespace VisualPlate.Tests.Model
             Assert.Equal(18.0, model.PointSupports.Single().X);
             Assert.Equal(10.0, model.LoadPoints.Single().Y);
 
-            // Exported in other units and imported back the same way.
-            Ok(c => model.AddCircleBoundary(P(80, 5), 4, 8, c));
+            // Exported in other units on the layers the user names, and imported back the same way.
+            Assert.True(mController.AddCircleBoundary(new Point3D(80, 5, 0), 4));
             string exported = Path.Combine(mFolder, "out.dxf");
-            Assert.True(model.ExportDxf(exported, new Export { UnitFactor = 12 }));
-            var again = NewModel();
-            Ok(c => again.ImportDxf(exported, new Import(again) { UnitFactor = 1.0 / 12 }, c));
+            mUI.ChosenFile = exported;
+            mUI.Answer = o =>
+            {
+                var export = (DXFExportControl)o;
+                export.UnitFactor = 12;
+                export.LineSUpportLayer = "WALL";
+                export.PointSupporsLayer = "COL";
+                export.LoadPointLayer = "LOAD";
+                return true;
+            };
+            Assert.True(mController.ExportDxf(null));
+            mController.NewProject();
+            mUI.ChosenFile = exported;
+            mUI.Answer = o => ImportEverything((DXFImportControl)o, 1.0 / 12);
+            Assert.True(mController.ImportDxf(null));
+            var again = mController.Project.Model;
             Assert.Equal(Outline(model), Outline(again));
             Assert.Equal(model.Boundary.NetArea, again.Boundary.NetArea, 6);
             Assert.Equal((model.LineStiffeners.Count, model.LineSupports.Count, model.PointSupports.Count, model.LoadPoints.Count),
                 (again.LineStiffeners.Count, again.LineSupports.Count, again.PointSupports.Count, again.LoadPoints.Count));
+            Assert.Empty(mUI.Errors);
         }
 
         [Fact]
-        public void AMissingDrawingIsRefused()
+        public void AMissingDrawingAFileThatIsNoDrawingAndARefusedImportAreReportedAndLeaveTheModel()
         {
-            var model = NewModel();
-            Assert.Equal("The requested dxf file could not be found.", Edit(c => model.ImportDxf(Path.Combine(mFolder, "none.dxf"), new Import(model), c)).ErrorMsg);
+            Assert.True(mController.AddCircleBoundary(new Point3D(0, 0, 0), 10));
+            string before = Outline(mController.Project.Model);
+            mUI.Answer = o => ImportEverything((DXFImportControl)o, 1.0);
+            mUI.ChosenFile = Path.Combine(mFolder, "none.dxf");
+            Assert.False(mController.ImportDxf(null));
+            mUI.ChosenFile = File("notes.dxf", "Notes on the slab", "0 SECTION 2 ENTITIES 0 POINT 8 SLAB 10 0 20 0 30 0");
+            Assert.False(mController.ImportDxf(null));
+            // The second support at the place of the first is refused (the user does not go on),
+            // and the slab imported before it is taken back with it.
+            mUI.ChosenFile = File("twice.dxf", "0 SECTION 2 ENTITIES", "0 LWPOLYLINE 8 SLAB 90 3 70 1 10 50 20 0 10 60 20 0 10 60 20 10",
+                "0 POINT 8 COL 10 55 20 2 30 0", "0 POINT 8 COL 10 55 20 2 30 0", "0 ENDSEC 0 EOF");
+            Assert.False(mController.ImportDxf(null));
+            Assert.Equal(new[] { "The requested dxf file could not be found.", "The requested file is not an ASCII dxf file.", "Point support locations must be unique." }, mUI.Errors);
+            Assert.Empty(mController.Project.PointSupports);
+            Assert.Equal(before, Outline(mController.Project.Model));
         }
     }
 }

@@ -89,7 +89,7 @@ namespace IXRARIX.VisualPlate.Data.Structure
         /// <summary>
         /// The objects of the drawing by the kind of model object they become, each with its
         /// layer. Arcs come as the line from their start to their end; circles, ellipses and arcs
-        /// in outlines are divided into arcSegments parts.
+        /// in outlines are divided into arcSegments parts. Only closed polylines are outlines.
         /// </summary>
         public void GetCadObjects(string filePath,
             bool importLoadPoints, out List<Tuple<Point3D, string>> loadPoints,
@@ -125,7 +125,7 @@ namespace IXRARIX.VisualPlate.Data.Structure
             beamArcs = Take(importBeamArcs, layers.Beams, Is("ARC"), ArcLine);
             slabCircles = Take(importSlabCircles, layers.Slabs, Is("CIRCLE"), e => Outline(Ellipse(e.Point(10), new Point3D(e.Get(40), 0), 1.0, 0.0, 2 * Math.PI, arcSegments)));
             slabEllipses = Take(importSlabEllipses, layers.Slabs, Is("ELLIPSE"), e => Outline(Ellipse(e.Point(10), e.Point(11), e.Get(40, 1.0), e.Get(41), e.Get(42, 2 * Math.PI), arcSegments)));
-            slabPolylines = Take(importSlabPolylines, layers.Slabs, Is("LWPOLYLINE", "POLYLINE"), e => Outline(Polyline(e.Codes, arcSegments)));
+            slabPolylines = Take(importSlabPolylines, layers.Slabs, e => Is("LWPOLYLINE", "POLYLINE")(e) && ((int)e.Get(70) & 1) != 0, e => Outline(Polyline(e.Codes, arcSegments)));
             slabSolids = Take(importSlabSolids, layers.Slabs, Is("SOLID", "HATCH"), e => e.Type == "SOLID" ? Outline(Solid(e)) : Hatch(e, arcSegments).SelectMany(Outline));
         }
 
@@ -239,8 +239,8 @@ namespace IXRARIX.VisualPlate.Data.Structure
         }
 
         /// <summary>
-        /// The entities of the ENTITIES section; a POLYLINE takes the vertices of its VERTEX
-        /// records.
+        /// The entities of the ENTITIES section; a POLYLINE takes its flags (70) and the vertices
+        /// of its VERTEX records.
         /// </summary>
         private static List<Entity> ReadEntities(string filePath)
         {
@@ -277,7 +277,7 @@ namespace IXRARIX.VisualPlate.Data.Structure
                     current.Layer = value;
                 else if (current?.Type == "VERTEX" && (code == 10 || code == 20 || code == 42))
                     polyline.Codes.Add((code, value));
-                else if (current != null && current != polyline)
+                else if (current != null && (current != polyline || code == 70))
                     current.Codes.Add((code, value));
             }
             return entities;

@@ -277,7 +277,15 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 
          List<DXFSupport.CadFileInformation> info;
          Point3D overallBoundingBoxMin, overallBoundingBoxMax;
-         DXFSupport.Instance.GetCadFileCounts(filePath, out info, out overallBoundingBoxMin, out overallBoundingBoxMax);
+         try
+         {
+            DXFSupport.Instance.GetCadFileCounts(filePath, out info, out overallBoundingBoxMin, out overallBoundingBoxMax);
+         }
+         catch (FormatException)
+         {
+            change.ErrorMsg = "The requested file is not an ASCII dxf file.";
+            return;
+         }
 
          control.SetInitialCounts(info, overallBoundingBoxMin, overallBoundingBoxMax);
 
