@@ -48,9 +48,11 @@ namespace IXRARIX.VisualPlate
             CommandBindings.Add(new CommandBinding(ApplicationCommands.PrintPreview, (s, e) => TabbedWindowFrame.PrintPreviewCurrentView(), ProjectIsOpen));
             CommandBindings.Add(new CommandBinding(ApplicationCommands.Print, (s, e) => TabbedWindowFrame.PrintCurrentView(), ProjectIsOpen));
 
+            // The window takes a project opened at the start as another project opened.
+            VP.Controller.JoinUI(this);
             if (VP.Controller.IsProjectOpen)
-                mViewHost.Content = TabbedWindowFrame;
-            else if (Preferences.ShowStartupScreen.BoolValue)
+                return;
+            if (Preferences.ShowStartupScreen.BoolValue)
                 mViewHost.Content = new StartupScreen();
             else
                 VP.Controller.NewProject();

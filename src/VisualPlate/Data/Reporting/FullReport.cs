@@ -18,35 +18,14 @@ namespace IXRARIX.VisualPlate.Data.Reporting
         #region Fields
 
         /// <summary>
-        /// Whitelist of table types a full report may include. A table from the factory whose type
-        /// is not listed here is skipped even if it belongs to a selected group, so a new table
-        /// type must be added here to appear in full reports.
+        /// The table types (ReportTypeDefinitions.TableTypes) a full report does not take from its
+        /// groups: the two summary tables, which it adds first, and the table of contents.
         /// </summary>
-        private static Type[] mTables = new Type[]
+        private static readonly Type[] mNotFromGroups = new Type[]
         {
-            typeof(WarningsTable),
-            typeof(MemberMeshingErrorsTable),
-            typeof(ServiceCaseTable),
-            typeof(FactoredCombinationTable),
-            typeof(AreaTable),
-            typeof(VertexTable),
-            typeof(PointSupportTable),
-            typeof(LoadPointTable),
-            typeof(LineSupportTable),
-            typeof(LineStiffenerTable),
-            typeof(PointLoadTable),
-            typeof(LineLoadTable),
-            typeof(UniformAreaLoadTable),
-            typeof(LinearAreaLoadTable),
-            typeof(ResultCaseTable),
-            typeof(StaticsCheckTable),
-            typeof(PlateGlobalForcesTable),
-            typeof(PlateGlobalStressTable),
-            typeof(PlateLocalDisplacementsTable),
-            typeof(PointSupportResultTable),
-            typeof(LineStiffenerStressTable),
-            typeof(LineStiffenerDisplacementsTable),
-            typeof(LineStiffenerForcesTable)
+            typeof(ProjectSettingsTable),
+            typeof(ModelSummaryTable),
+            typeof(TableOfContentsTable)
         };
 
         #endregion Fields
@@ -118,14 +97,14 @@ namespace IXRARIX.VisualPlate.Data.Reporting
 
         private static IEnumerable<BaseReportTable> GetTables(IReadOnlyProject project, Func<IReportTable, bool> filter)
         {
-            // The filter selects the group, the type check restricts it to the whitelist, and the
-            // availability check drops tables whose data is absent from the project.
+            // The filter selects the group, the type check drops the tables added otherwise, and
+            // the availability check drops tables whose data is absent from the project.
             return TableFactory.Instance.Tables.Where(filter).OfType<BaseReportTable>().Where(t => CanAddTable(project, t));
         }
 
         private static bool CanAddTable(IReadOnlyProject project, BaseReportTable t)
         {
-            return mTables.Contains(t.GetType()) && t.IsAvailableForProject(project);
+            return !mNotFromGroups.Contains(t.GetType()) && t.IsAvailableForProject(project);
         }
 
         private static IEnumerable<BitmapSource> GetImages(IDictionary<Type, IEnumerable<BitmapSource>> images, Type t)

@@ -29,10 +29,9 @@ namespace IXRARIX.VisualPlate.Data.Reporting
         };
 
         /// <summary>
-        /// Every table type a report style may use. This is a superset of FullReport's list: it
-        /// also covers the two summary tables and the table of contents, which FullReport adds
-        /// directly or not at all. A graphic table is not among them: it is made with its picture,
-        /// which a style does not keep.
+        /// Every table type a report style may use, and a full report: it takes all but the two
+        /// summary tables, which it adds directly, and the table of contents. A graphic table is
+        /// not among them: it is made with its picture, which a style does not keep.
         /// </summary>
         public static Type[] TableTypes = new Type[]
         {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using IXRARIX.Core.Geometry;
+using IXRARIX.Core.Units;
 using IXRARIX.Data;
 using IXRARIX.Data.Management;
 using IXRARIX.Data.Materials;
@@ -10,8 +11,9 @@ using IXRARIX.VisualPlate.Data;
 namespace IXRARIX.VisualPlate.Management
 {
     /// <summary>
-    /// What the shell asks of the controller: the start screen's boundaries, the selection and
-    /// its deletion, the project settings and the project's title.
+    /// What the shell asks of the controller: the main window's joining, the start screen's
+    /// boundaries, the selection and its deletion, the project settings, the unit system and the
+    /// project's title.
     /// </summary>
     public partial class Controller
     {
@@ -30,6 +32,28 @@ namespace IXRARIX.VisualPlate.Management
         }
 
         private readonly ModelSelection mSelection = new ModelSelection();
+
+        //--------------------------------------------------------------------------
+        /// <summary>
+        /// Makes ui the controller's UI once it has joined its parts (the main window after the
+        /// start): a project opened before, while another UI was the controller's, reaches it as
+        /// another project opened.
+        /// </summary>
+        public void JoinUI(IControllerUI<Change> ui)
+        {
+            SetUI(ui);
+            if (IsProjectOpen)
+                ui.OnChange(ProjectChange);
+        }
+
+        /// <summary>
+        /// Shows the project in the unit system (US or metric): what the views show is shown again.
+        /// </summary>
+        public void ChangeUnitSystem(ETUnitSystem system)
+        {
+            Unit.System = system;
+            UI.OnChange(new Change(ChangeType.Units));
+        }
 
         //--------------------------------------------------------------------------
         /// <summary>

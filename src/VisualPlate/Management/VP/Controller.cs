@@ -136,9 +136,10 @@ namespace IXRARIX.VisualPlate.Management
                 return false;
 
             // The UI reads the project's file and state when it is told that another project is
-            // open, so they are set first and put back when the file cannot be opened.
+            // open, so they are set first and put back when the file cannot be opened. An empty
+            // name has no full path: it is reported as a missing file.
             var previous = (mProjectPath, mIsExample, IsModified);
-            (mProjectPath, mIsExample, IsModified) = (Path.GetFullPath(path), exampleFile, false);
+            (mProjectPath, mIsExample, IsModified) = (string.IsNullOrWhiteSpace(path) ? path : Path.GetFullPath(path), exampleFile, false);
             if (!base.OpenProject(path))
             {
                 (mProjectPath, mIsExample, IsModified) = previous;
@@ -165,19 +166,21 @@ namespace IXRARIX.VisualPlate.Management
             if (!IsProjectOpen)
                 return false;
             path ??= FileUI?.ChooseProjectFile(true, ProjectPath ?? Path.Combine(LastFolder, SmartProjectTitle + VP.FileExtension));
-            return path != null && WriteProject(Path.GetFullPath(path));
+            return path != null && WriteProject(path);
         }
 
         /// <summary>
-        /// The whole file is made before the old one is replaced, so a failure leaves it whole.
+        /// The whole file is made before the old one is replaced, so a failure leaves it whole. A
+        /// name that is no path (empty) is reported as a file that cannot be written.
         /// </summary>
         private bool WriteProject(string path)
         {
             try
             {
+                path = Path.GetFullPath(path);
                 File.WriteAllBytes(path, Project.ToBytes());
             }
-            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is ArgumentException)
             {
                 UI.ShowError(string.Format("The project could not be saved to {0}: {1}", path, ex.Message));
                 return false;
