@@ -76,34 +76,9 @@ namespace IXRARIX.VisualPlate
 
         //--------------------------------------------------------------------------
         /// <summary>
-        /// A combination of the name, use and factors of the service cases entered.
+        /// A new combination in the combination dialog (MainWindow.Loads.cs).
         /// </summary>
-        private void AddCombinationExecuted(object sender, ExecutedRoutedEventArgs e)
-        {
-            var name = new TextBox();
-            var type = new ComboBox { ItemsSource = Enum.GetValues(typeof(CombinationType)), SelectedIndex = 0 };
-            var panel = new StackPanel();
-            panel.Children.Add(new Label { Content = "Name" });
-            panel.Children.Add(name);
-            panel.Children.Add(new Label { Content = "Use" });
-            panel.Children.Add(type);
-            var factors = new Dictionary<ServiceCase, TextBox>();
-            foreach (ServiceCase sc in VP.Controller.Project.LoadManager.ServiceCases)
-            {
-                panel.Children.Add(new Label { Content = "Factor on " + sc.Name });
-                panel.Children.Add(factors[sc] = new TextBox { Text = "0" });
-            }
-            bool accept()
-            {
-                if (factors.Values.All(f => double.TryParse(f.Text, NumberStyles.Float, CultureInfo.CurrentCulture, out double _)))
-                    return true;
-                MessageBoxLink.ShowWarning("Enter a number for each factor.", "Add Combination");
-                return false;
-            }
-            if (ProjectSettingsDialogs.Show("Add Combination", panel, accept))
-                VP.Controller.AddFactoredCombination(new FactoredCombination(name.Text, (CombinationType)type.SelectedItem,
-                    factors.Select(f => new KeyValuePair<ServiceCase, double>(f.Key, double.Parse(f.Value.Text, CultureInfo.CurrentCulture)))));
-        }
+        private void AddCombinationExecuted(object sender, ExecutedRoutedEventArgs e) => ShowCombination(null);
 
         //--------------------------------------------------------------------------
         /// <summary>

@@ -92,6 +92,7 @@ namespace IXRARIX.VisualPlate.Controls
                                   };
 
             statusItems.AddRange(Stability());
+            statusItems.Add(AreaLoads());
 
             statusItems.Add(AnalysisItem.Seperator);
             statusItems.Add(Analysis());
@@ -163,6 +164,17 @@ namespace IXRARIX.VisualPlate.Controls
             }
 
             return null;
+        }
+
+        /// <summary>
+        /// The area-load step's warnings, when it wrote any; its error is the analysis's.
+        /// </summary>
+        private static StatusItem AreaLoads()
+        {
+            TaskInfo areaLoadInfo = Controller.Project.AreaLoadInfo;
+            if (areaLoadInfo == null || areaLoadInfo.HasError || !areaLoadInfo.HasWarning)
+                return null;
+            return new GenericItem(StatusType.Warning, "Area Loads Done", null, areaLoadInfo.CombinedWarning(), null);
         }
 
         private static IEnumerable<StatusItem> Stability()

@@ -42,6 +42,12 @@ namespace IXRARIX.VisualPlate.Data
         public TaskInfo MemberMeshInfo { get; private set; }
 
         /// <summary>
+        /// How the area loads were put on the plates, with the step's warnings (a load on no
+        /// plate); null before it ran.
+        /// </summary>
+        public TaskInfo AreaLoadInfo { get; private set; }
+
+        /// <summary>
         /// How the analysis ended, or the error of the step that kept it from running; null before
         /// it ran.
         /// </summary>
@@ -115,6 +121,7 @@ namespace IXRARIX.VisualPlate.Data
                 generator.SetCancel(cancel);
                 var areaLoads = LoadManager.AllLoads.OfType<AreaLoad>().ToList();
                 var generated = Logged(progress, () => generator.Generate(new LoadGenerationInput(areaLoads, Model.AllMembers, Model.AllPlates, Criteria)));
+                AreaLoadInfo = generated.TaskInfo;
                 if (generated.TaskInfo.HasError)
                 {
                     AnalysisInfo = generated.TaskInfo;
@@ -176,7 +183,7 @@ namespace IXRARIX.VisualPlate.Data
             Model.DeleteMemberMesh();
             mStability = ImmutableList<IStabilityItem>.Empty;
             mResults = ImmutableList<ResultCase>.Empty;
-            MeshingInfo = MemberMeshInfo = AnalysisInfo = null;
+            MeshingInfo = MemberMeshInfo = AreaLoadInfo = AnalysisInfo = null;
         }
 
         //--------------------------------------------------------------------------

@@ -221,6 +221,7 @@ namespace IXRARIX.VisualPlate.Graphics
                         mModelLayers.Add(data);
                     foreach (BaseData data in change.Modified)
                         (data.Visual as BaseVisual3D)?.Update();
+                    mModelLayers.UpdateAreaLoadVisuals();
                     mModelLayers.LoadPlates();
                     if (VP.Controller.IsProjectOpen && !VP.Controller.Project.Results.Any())
                         mResultLayers.ClearLayers();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using IXRARIX.Core.Engineering;
+using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Data.Load;
 using IXRARIX.VisualPlate.Data;
@@ -100,6 +101,20 @@ namespace VisualPlate.Tests.Analysis
             Assert.Contains(supported.Stability.Last().Tables, t => t is UniformAreaLoadTable);
             Assert.False(supported.AnalysisInfo.HasError);
             Assert.Single(supported.Results);
+        }
+
+        [Fact]
+        public void AnAreaLoadOnNoPlateLeavesItsWarningInTheAnalysisStatus()
+        {
+            var project = Slab(true);
+            var dead = AddCase(project, "Dead", LoadSource.Dead_Loads);
+            AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.AllBoundariesLoad) { StartPressure = -1, EndPressure = -1 });
+            AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.Circle) { Name = "Away", Center = new Point3D(50, 50), Radius = 1, StartPressure = -1, EndPressure = -1 });
+            AddCombination(project, "D", (dead, 1.0));
+            Run(project);
+            Assert.False(project.AnalysisInfo.HasError);
+            Assert.Contains("Area load Away falls on no plate.", project.AreaLoadInfo.Log.Lines);
+            Assert.DoesNotContain(project.AreaLoadInfo.Log.Lines, l => l.Contains("Area Load falls"));
         }
 
         [Fact]

@@ -118,6 +118,25 @@ namespace VisualPlate.Tests.Inspectors
         }
 
         [Fact]
+        public void AClickedAreaLoadGoesToItsInspectorWhichMakesItACircleOfItsArea()
+        {
+            Assert.True(mController.AddLoad(Project.ServiceCases[0], new AreaLoad(Project.Areas[0]) { StartPressure = -0.1, EndPressure = -0.1 }));
+            AreaLoad load = Project.Loads.OfType<AreaLoad>().Single();
+            mController.ChangeSelection(Project.Areas[0]);
+            // A click on the load's visual (BaseView.OnViewClick) makes it the selection.
+            mController.ChangeSelection(load);
+            Assert.Null(AreaInspector.TryConstruct());
+            var inspector = AreaLoadInspector.TryConstruct();
+            mUI.Changes.Clear();
+
+            Set(inspector, "Type", "Circular Load");
+            Assert.Same(load, Assert.Single(mUI.Changes).Modified.Single());
+            Assert.Equal(AreaLoad.AreaLoadType.Circle, load.Type);
+            Assert.Equal((10.0, 5.0), (Math.Round(load.Center.X, 9), Math.Round(load.Center.Y, 9)));
+            Assert.Equal(200.0, Math.PI * load.Radius * load.Radius, 9);
+        }
+
+        [Fact]
         public void TheAreaLoadInspectorCommitsTheLoadsEditAndRefusesAnEmptyLoad()
         {
             Assert.True(mController.AddLoad(Project.ServiceCases[0], new AreaLoad(Project.Areas[0]) { StartPressure = -0.1, EndPressure = -0.1 }));

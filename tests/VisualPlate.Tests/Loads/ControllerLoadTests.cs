@@ -3,6 +3,7 @@ using System.Linq;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Data;
 using IXRARIX.Data.Load;
+using IXRARIX.UI.Inspector;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Loads;
 using IXRARIX.VisualPlate.Management;
@@ -131,22 +132,34 @@ namespace VisualPlate.Tests.Loads
         private Project Project => mController.Project;
 
         [Fact]
-        public void TheCombinationViewModelCommitsEachEditThroughTheController()
+        public void TheCombinationDialogsCopyIsGivenToTheCombinationWhichIsThenDeleted()
         {
             var combo = Project.FactoredCombinations[0];
-            var ui = new UIFactoredCombination(combo);
+            var (dead, live) = (Project.ServiceCases[0], Project.ServiceCases[1]);
+            // As the dialog does: its grid edits a copy, and OK gives the copy to the combination.
+            var copy = new FactoredCombination(combo);
+            var inspector = new SingleInspector(new UIFactoredCombination(copy));
+            inspector.Items().Single(r => r.ID == "Factors[Live]").SetValue("0");
+            inspector.Items().Single(r => r.ID == "Include").SetValue("No");
+            Assert.Equal(1.6, combo.Factor(live));
             mUI.Changes.Clear();
-            ui.Include = false;
-            ui.DesignCategoryType = CombinationType.Allowable;
-            Assert.False(combo.IncludeInAnalysis);
-            Assert.Equal(CombinationType.Allowable, combo.CombinationType);
-            Assert.Equal(new[] { combo, combo }, mUI.Changes.Select(c => c.Modified.Single()));
+            Assert.True(mController.ModifyFactoredCombination(combo, copy));
+            Assert.Equal((1.2, 0.0, false), (combo.Factor(dead), combo.Factor(live), combo.IncludeInAnalysis));
+            Assert.Same(combo, Assert.Single(mUI.Changes).Modified.Single());
 
             // A name another combination has is refused.
-            Assert.True(mController.AddFactoredCombination(new FactoredCombination("D", CombinationType.Strength, new[] { ControllerLoadTests.Pair(Project.ServiceCases[0], 1.4) })));
-            ui.EquationName = " d";
+            Assert.True(mController.AddFactoredCombination(new FactoredCombination("D", CombinationType.Strength, new[] { ControllerLoadTests.Pair(dead, 1.4) })));
+            copy = new FactoredCombination(combo);
+            new UIFactoredCombination(copy).EquationName = " d";
+            Assert.False(mController.ModifyFactoredCombination(combo, copy));
             Assert.Equal("1.2D+1.6L", combo.Name);
             Assert.Equal("Factored combination name d is already used.", mUI.Errors.Last());
+
+            // Delete, as one change.
+            mUI.Changes.Clear();
+            Assert.True(mController.DeleteLoads(new BaseData[] { combo }));
+            Assert.Equal(new[] { "D" }, Project.FactoredCombinations.Select(c => c.Name));
+            Assert.Same(combo, Assert.Single(mUI.Changes).Removed.Single());
         }
     }
 }

@@ -95,7 +95,11 @@ namespace IXRARIX.VisualPlate.Data.Loads
         //--------------------------------------------------------------------------
         // Definition
 
-        public AreaLoadType Type => mType;
+        public AreaLoadType Type
+        {
+            get { return mType; }
+            set { CheckID(); mType = value; }
+        }
 
         public IReadOnlyDictionary<AreaLoadType, string> AreaLoadTypeName => sTypeNames;
 

@@ -110,6 +110,11 @@ namespace IXRARIX.VisualPlate.Data.Loads
         //--------------------------------------------------------------------------
         // Factored combinations
 
+        /// <summary>
+        /// The name a new combination takes until the user names it.
+        /// </summary>
+        public string NextCombinationName() => mCombinations.NextName();
+
         public void AddFactoredCombination(FactoredCombination combination, Change change)
         {
             change.ErrorMsg = MissingCase(combination) ?? combination.IsValid() ?? mCombinations.Validate(combination);

@@ -25,7 +25,7 @@ namespace IXRARIX.VisualPlate.Management
             if (!IsProjectOpen)
                 return;
             Project.ColumnLines.SelectedGridLine = line;
-            Change change = mSelection.Replace(Project.AllSelectableModelObjects, Enumerable.Empty<BaseData>());
+            Change change = mSelection.Replace(SelectableObjects, Enumerable.Empty<BaseData>());
             change.Modify(Project.ColumnLines);
             UI.OnChange(change);
         }

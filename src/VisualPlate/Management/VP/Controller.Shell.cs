@@ -88,13 +88,15 @@ namespace IXRARIX.VisualPlate.Management
 
         //--------------------------------------------------------------------------
         /// <summary>
-        /// Makes items the whole selection.
+        /// Makes items (the model's objects and loads) the whole selection.
         /// </summary>
         public void ChangeSelection(IEnumerable<BaseData> items)
         {
             if (IsProjectOpen)
-                UI.OnChange(mSelection.Replace(Project.AllSelectableModelObjects, items));
+                UI.OnChange(mSelection.Replace(SelectableObjects, items));
         }
+
+        private IEnumerable<BaseData> SelectableObjects => Project.AllSelectableModelObjects.Cast<BaseData>().Concat(Project.LoadManager.AllLoads);
 
         public void ChangeSelection(BaseData item) => ChangeSelection(new[] { item });
 

@@ -95,7 +95,7 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
 
         /// <summary>
         /// Draws an object the project took: a service case gets its layer, a load a visual in its
-        /// case's layer (member loads only: no visual draws the other loads).
+        /// case's layer.
         /// </summary>
         public void Add(BaseData data)
         {
@@ -110,11 +110,27 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
                     if (!mServiceCaseLayers.ContainsKey(sc.ID))
                         mServiceCaseLayers.Add(sc.ID, new ServiceCaseLayer(sc, this));
                     break;
-                case MemberLoad load:
+                case Load load:
                     if (mServiceCaseLayers.TryGetValue(load.Parent.ID, out ServiceCaseLayer caseLayer) && caseLayer.GetLoadLayer(load) is GraphicObjectLayer layer)
-                        load.SetVisual(new MemberLoadVisual(load, layer));
+                    {
+                        if (load is MemberLoad memberLoad)
+                            load.SetVisual(new MemberLoadVisual(memberLoad, layer));
+                        else if (load is AreaLoad areaLoad)
+                            load.SetVisual(new AreaLoadVisual(areaLoad, layer));
+                        else if (load is PointLoad pointLoad)
+                            load.SetVisual(new PointLoadVisual(pointLoad, layer));
+                    }
                     break;
             }
+        }
+
+        /// <summary>
+        /// Draws the shown area loads again, which follow the areas and the slab they lie on.
+        /// </summary>
+        public void UpdateAreaLoadVisuals()
+        {
+            foreach (ServiceCaseLayer layer in mServiceCaseLayers.Values)
+                layer.UpdateAreaLoadVisuals();
         }
 
         /// <summary>

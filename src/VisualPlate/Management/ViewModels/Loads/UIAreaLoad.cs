@@ -49,6 +49,28 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Loads
         public AreaLoad.AreaLoadType Type
         {
             get { return mOriginal.Type; }
+            set
+            {
+                mTemplate = null;
+                if (value != mOriginal.Type)
+                {
+                    mTemplate = new AreaLoad(mOriginal);
+                    mTemplate.Type = value;
+                    // A shape with no size of its own yet takes the place of the load's region: on
+                    // its centre, of its area.
+                    if (mOriginal.Center != null)
+                        mTemplate.Center = mOriginal.Center;
+                    double side = Math.Sqrt(mOriginal.LoadArea);
+                    if (mTemplate.Radius <= 0.0)
+                        mTemplate.Radius = side / Math.Sqrt(Math.PI);
+                    if (mTemplate.Width <= 0.0)
+                        mTemplate.Width = side;
+                    if (mTemplate.Height <= 0.0)
+                        mTemplate.Height = side;
+                    if (mTemplate.Thickness <= 0.0)
+                        mTemplate.Thickness = Math.Min(mTemplate.Radius, Math.Min(mTemplate.Width, mTemplate.Height) / 2.0) / 2.0;
+                }
+            }
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 
 using IXRARIX.Data;
 using IXRARIX.Data.Load;
@@ -8,8 +9,9 @@ using IXRARIX.VisualPlate.Data.Loads;
 namespace IXRARIX.VisualPlate.Management.ViewModels.Loads
 {
     /// <summary>
-    /// Property-grid wrapper for a FactoredCombination. Unlike UIAreaLoad, each setter commits
-    /// its edit at once, as an edited copy of the wrapped combination, through the controller.
+    /// Property-grid wrapper for a FactoredCombination. Unlike UIAreaLoad, setters write straight
+    /// to the wrapped combination: the combination dialog wraps a copy, which it gives the
+    /// controller on OK.
     /// </summary>
     public class UIFactoredCombination : UIObject
     {
@@ -35,7 +37,7 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Loads
                 // and the old name stays.
                 var etch = value.TrimStart(' ');
                 if (etch.Length > 0)
-                    Commit(t => t.Name = etch);
+                    mWrappedCombination.Name = etch;
                 // Raised even when the name is rejected, so the grid reloads and shows the kept
                 // name again.
                 OnPropertyChanged("EquationName");
@@ -63,7 +65,7 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Loads
             get { return mWrappedCombination.CombinationType; }
             set
             {
-                Commit(t => t.CombinationType = value);
+                mWrappedCombination.CombinationType = value;
                 OnPropertyChanged("DesignCategoryType");
             }
         }
@@ -79,7 +81,7 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Loads
             set
             {
                 // Raises no property change, unlike the other setters.
-                Commit(t => t.IsSeismicOS = value);
+                mWrappedCombination.IsSeismicOS = value;
             }
         }
 
@@ -113,7 +115,7 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Loads
                 // Notification fires only on a real change.
                 if (mWrappedCombination.IncludeInAnalysis != value)
                 {
-                    Commit(t => t.IncludeInAnalysis = value);
+                    mWrappedCombination.IncludeInAnalysis = value;
                     OnPropertyChanged("Include");
                 }
             }
@@ -151,11 +153,35 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Loads
             }
         }
 
-        private void Commit(System.Action<IXRARIX.VisualPlate.Data.Loads.FactoredCombination> edit)
+        /// <summary>
+        /// The factor on each service case of the open project, by the case's name; 0 for a case
+        /// the combination leaves out.
+        /// </summary>
+        [DisplayName("Factors")]
+        [Category("Service Case Factors")]
+        public Dictionary<string, double> Factors
         {
-            var template = new IXRARIX.VisualPlate.Data.Loads.FactoredCombination(mWrappedCombination);
-            edit(template);
-            IXRARIX.VisualPlate.Management.VP.Controller.ModifyFactoredCombination(mWrappedCombination, template);
+            get
+            {
+                var factors = new Dictionary<string, double>();
+                if (VP.Controller.IsProjectOpen)
+                    foreach (ServiceCase sc in VP.Controller.Project.ServiceCases)
+                        factors[sc.Name] = mWrappedCombination.Factor(sc);
+                return factors;
+            }
+        }
+
+        public override void SetDynamicValue(string propertyName, string key, object value)
+        {
+            ServiceCase sc = propertyName == nameof(Factors) && VP.Controller.IsProjectOpen
+                ? VP.Controller.Project.ServiceCases.FirstOrDefault(c => c.Name == key) : null;
+            if (sc != null && value is double factor)
+            {
+                mWrappedCombination.SetFactor(sc, factor);
+                OnPropertyChanged(nameof(Factors));
+            }
+            else
+                base.SetDynamicValue(propertyName, key, value);
         }
 
         public override bool Visible(string propertyName, string categoryName)
