@@ -81,9 +81,9 @@ namespace IXRARIX.VisualPlate.Controls
             // The list is rebuilt from scratch on every change.
             mStatusItems.Clear();
 
-            // The order is fixed: model heading, meshing, stability, analysis heading, analysis,
-            // then statics. Display stops at the first failure, so everything listed after it is
-            // hidden.
+            // The order is fixed: model heading, meshing, stability, area loads, analysis
+            // heading, analysis, then statics. Display stops at the first failure, so everything
+            // listed after it is hidden.
             var statusItems = new List<StatusItem>
                                   {
                                       GenericItem.Seperator,
