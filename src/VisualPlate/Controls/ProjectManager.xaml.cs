@@ -88,9 +88,9 @@ namespace IXRARIX.VisualPlate.Controls
             switch (BaseGraphics.ActiveViewType)
             {
                 case GraphicMode.Model:
-                    // In model mode, only a selection change jumps to the Modify tab (index 0).
-                    // Other changes keep the user's current tab.
-                    if (change.Type == ChangeType.Selection)
+                    // In model mode, only a selection change or another draw mode jumps to the
+                    // Modify tab (index 0). Other changes keep the user's current tab.
+                    if (change.Type == ChangeType.Selection || (change is FilterChange filterChange && filterChange.ChangedProperty == "DrawMode"))
                     {
                         mTabControl.SelectedIndex = 0;
                     }

@@ -62,6 +62,8 @@ namespace IXRARIX.VisualPlate.Data.Structure
             newMember.mSource = template.mSource;
             newMember.mOffsetZ = template.mOffsetZ;
             newMember.mAdditionalSelfWeight = template.mAdditionalSelfWeight;
+            newMember.mLineSupportType = template.mLineSupportType;
+            newMember.mLineSupportSpringStiffness = template.mLineSupportSpringStiffness;
 
             // The template's section is shared, not duplicated. A default is chosen by source only
             // when the template has none.

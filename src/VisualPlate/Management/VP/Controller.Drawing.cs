@@ -1,0 +1,119 @@
+using System.Collections.Generic;
+using IXRARIX.Core.Interfaces;
+using IXRARIX.VisualPlate.Data;
+using IXRARIX.VisualPlate.Data.Structure;
+using IXRARIX.VisualPlate.Inspectors.Model;
+using IXRARIX.VisualPlate.Management.ViewModels.Model;
+
+namespace IXRARIX.VisualPlate.Management
+{
+    /// <summary>
+    /// The objects that the model view's draw modes place at the clicked points. Each kind has a
+    /// template of the open project, which the Modify tab shows while its draw mode is on; a new
+    /// object takes its properties. Each addition is one change, taken back whole when the model
+    /// refuses it.
+    /// </summary>
+    public partial class Controller
+    {
+        private Project mTemplatesProject;
+        private UIArea mAreaTemplate;
+        private UITemplateBeam mLineStiffenerTemplate;
+        private UITemplateLineSupport mLineSupportTemplate;
+        private UITemplatePointSupport mPointSupportTemplate;
+        private UITemplateLoadPoint mLoadPointTemplate;
+
+        /// <summary>
+        /// The templates of another project are made anew: from the model's next templates
+        /// (which carry on the last object's properties when the preferences say so), a beam's
+        /// and a wall's with the section and material that a member built from them takes.
+        /// </summary>
+        private void MakeTemplates()
+        {
+            if (mTemplatesProject == Project)
+                return;
+            mTemplatesProject = Project;
+            mAreaTemplate = new UIArea(Project.Model.NextAreaTemplate);
+            Member beam = Project.Model.NextLineStiffenerTemplate;
+            mLineStiffenerTemplate = new UITemplateBeam(Member.BuildFromTemplate(beam.Node1, beam.Node2, beam.Name, beam), null);
+            Member wall = Project.Model.NextLineSupportTemplate;
+            mLineSupportTemplate = new UITemplateLineSupport(Member.BuildFromTemplate(wall.Node1, wall.Node2, wall.Name, wall), null);
+            mPointSupportTemplate = new UITemplatePointSupport(new PointSupport());
+            mLoadPointTemplate = new UITemplateLoadPoint(new LoadPoint(), null);
+        }
+
+        //--------------------------------------------------------------------------
+        public UIArea AreaTemplate
+        {
+            get
+            {
+                MakeTemplates();
+                return mAreaTemplate;
+            }
+        }
+
+        public UITemplateBeam LineStiffenerTemplate
+        {
+            get
+            {
+                MakeTemplates();
+                return mLineStiffenerTemplate;
+            }
+        }
+
+        public UITemplateLineSupport LineSupportTemplate
+        {
+            get
+            {
+                MakeTemplates();
+                return mLineSupportTemplate;
+            }
+        }
+
+        public UITemplatePointSupport PointSupportTemplate
+        {
+            get
+            {
+                MakeTemplates();
+                return mPointSupportTemplate;
+            }
+        }
+
+        public UITemplateLoadPoint LoadPointTemplate
+        {
+            get
+            {
+                MakeTemplates();
+                return mLoadPointTemplate;
+            }
+        }
+
+        //--------------------------------------------------------------------------
+        /// <summary>
+        /// An area through the corners; one inside another area may become a hole.
+        /// </summary>
+        public bool AddArea(IEnumerable<IPoint3D> corners) =>
+            IsProjectOpen && Edit(ChangeType.Data, c => Project.Model.AddArea(corners, AreaTemplate.WrappedArea, c));
+
+        /// <summary>
+        /// A beam (line stiffener) from p1 to p2.
+        /// </summary>
+        public bool AddLineStiffener(IPoint3D p1, IPoint3D p2) =>
+            IsProjectOpen && Edit(ChangeType.Data, c => Project.Model.AddLineStiffener(p1, p2, LineStiffenerTemplate.WrappedMember, c));
+
+        /// <summary>
+        /// A wall (line support) from p1 to p2.
+        /// </summary>
+        public bool AddLineSupport(IPoint3D p1, IPoint3D p2) =>
+            IsProjectOpen && Edit(ChangeType.Data, c => Project.Model.AddLineSupport(p1, p2, LineSupportTemplate.WrappedMember, c));
+
+        /// <summary>
+        /// A column (point support) at p.
+        /// </summary>
+        public bool AddPointSupport(IPoint3D p) =>
+            IsProjectOpen && Edit(ChangeType.Data, c => Project.Model.AddPointSupport(p, c, PointSupportTemplate.WrappedSupport));
+
+        public bool AddLoadPoint(IPoint3D p) =>
+            IsProjectOpen && Edit(ChangeType.Data, c => Project.Model.AddLoadPoint(p, c, LoadPointTemplate.WrappedLoadPoint));
+
+    }
+}
