@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using IXRARIX.Core.Engineering;
+using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Data.Load;
 using IXRARIX.VisualPlate.Data;
@@ -12,6 +13,7 @@ using IXRARIX.VisualPlate.Data.Reporting.LoadTables;
 using IXRARIX.VisualPlate.Data.Reporting.ProjectTables;
 using IXRARIX.VisualPlate.Data.Stability;
 using IXRARIX.VisualPlate.Data.Structure;
+using IXRARIX.VisualPlate.Inspectors.Model;
 using IXRARIX.VisualPlate.Management;
 using Xunit;
 using static VisualPlate.Tests.Model.ModelFixture;
@@ -33,21 +35,22 @@ namespace VisualPlate.Tests.Analysis
         /// </summary>
         private static Project Slab(bool supported)
         {
-            NewModel();
-            var project = new Project();
-            var model = project.Model;
-            Ok(c => model.AddRectangleBoundary(P(10, 5), 20, 10, 8, c));
+            var model = NewModel();
+            var project = ControllerOf(model).Project;
+            Assert.True(ControllerOf(model).AddRectangleBoundary(new Point3D(10, 5), 20, 10));
             if (supported)
             {
-                Ok(c => model.AddLineSupport(P(0, 0), P(0, 10), null, c));
-                Ok(c => model.AddPointSupport(P(20, 0), c));
-                Ok(c => model.AddPointSupport(P(20, 10), c));
+                Assert.True(ControllerOf(model).AddLineSupport(P(0, 0), P(0, 10)));
+                Assert.True(ControllerOf(model).AddPointSupport(P(20, 0)));
+                Assert.True(ControllerOf(model).AddPointSupport(P(20, 10)));
             }
             else
             {
-                var free = new PointSupport.Support(PointSupportType.Free, 0);
-                Ok(c => model.AddPointSupport(P(2, 2), c, new PointSupport { RX = free, RY = free }));
-                Ok(c => model.AddPointSupport(P(18, 8), c, new PointSupport { RX = free, RY = free }));
+                var pinned = new TemplatePointSupportInspector(ControllerOf(model).PointSupportTemplate);
+                SetTemplate(pinned, "SupportRx", PointSupportType.Free);
+                SetTemplate(pinned, "SupportRy", PointSupportType.Free);
+                Assert.True(ControllerOf(model).AddPointSupport(P(2, 2)));
+                Assert.True(ControllerOf(model).AddPointSupport(P(18, 8)));
             }
             return project;
         }
@@ -107,11 +110,10 @@ namespace VisualPlate.Tests.Analysis
         {
             var project = Slab(true);
             var model = project.Model;
-            var hole = model.NextAreaTemplate;
-            hole.IsHole = true;
-            Ok(c => model.AddArea(Square(4, 3, 3), hole, c));
-            Ok(c => model.AddLineStiffener(P(2, 8), P(18, 8), null, c));
-            Ok(c => model.AddPointSupport(P(15, 4), c));
+            SetTemplate(new TemplateAreaInspector(ControllerOf(model).AreaTemplate), "IsHole", true);
+            Assert.True(ControllerOf(model).AddArea(Square(4, 3, 3)));
+            Assert.True(ControllerOf(model).AddLineStiffener(P(2, 8), P(18, 8)));
+            Assert.True(ControllerOf(model).AddPointSupport(P(15, 4)));
             var beam = model.LineStiffeners.Single();
 
             Run(project);
@@ -139,8 +141,7 @@ namespace VisualPlate.Tests.Analysis
         [Fact]
         public void AModelWithNoAreaHasNoBoundary()
         {
-            NewModel();
-            var project = new Project();
+            var project = ControllerOf(NewModel()).Project;
             Run(project);
             Assert.Equal("No Boundary", project.MeshingInfo.Error.Heading);
             Assert.Equal("No Boundary", project.Stability.Single().Text);
@@ -180,9 +181,8 @@ namespace VisualPlate.Tests.Analysis
         public void ARingLoadLeavesItsHoleAndALoadOnTheWholeSlabLeavesTheSlabsHole()
         {
             var project = Slab(true);
-            var hole = project.Model.NextAreaTemplate;
-            hole.IsHole = true;
-            Ok(c => project.Model.AddArea(Square(4, 3, 3), hole, c));
+            SetTemplate(new TemplateAreaInspector(ControllerOf(project.Model).AreaTemplate), "IsHole", true);
+            Assert.True(ControllerOf(project.Model).AddArea(Square(4, 3, 3)));
             var dead = AddCase(project, "Dead", LoadSource.Dead_Loads);
             var ring = AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.Ring) { Center = new IXRARIX.Core.Geometry.Point3D(14, 5), Radius = 3, Thickness = 1, StartPressure = -1 });
             var all = AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.AllBoundariesLoad) { StartPressure = -1 });
@@ -207,10 +207,10 @@ namespace VisualPlate.Tests.Analysis
             NewModel();
             controller.NewProject();
             var project = controller.Project;
-            Ok(c => project.Model.AddRectangleBoundary(P(10, 5), 20, 10, 8, c));
-            Ok(c => project.Model.AddLineSupport(P(0, 0), P(0, 10), null, c));
-            Ok(c => project.Model.AddPointSupport(P(20, 5), c));
-            Ok(c => project.Model.AddLineStiffener(P(2, 5), P(18, 5), null, c));
+            Assert.True(controller.AddRectangleBoundary(new Point3D(10, 5), 20, 10));
+            Assert.True(controller.AddLineSupport(P(0, 0), P(0, 10)));
+            Assert.True(controller.AddPointSupport(P(20, 5)));
+            Assert.True(controller.AddLineStiffener(P(2, 5), P(18, 5)));
             var dead = AddCase(project, "Dead", LoadSource.Dead_Loads);
             var live = AddCase(project, "Live", LoadSource.Live_Loads);
             AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.AllBoundariesLoad) { StartPressure = -0.1 });
@@ -252,12 +252,11 @@ namespace VisualPlate.Tests.Analysis
         [Fact]
         public void ASlabOnTheGroundStandsOnBearingSpringsUnderEveryPlate()
         {
-            NewModel();
-            var project = new Project();
-            var soil = project.Model.NextAreaTemplate;
-            soil.Support = Area.AreaSupport.Flexible;
-            soil.SupportSubgrade = 0.2;
-            Ok(c => project.Model.AddArea(Square(0, 0, 10), soil, c));
+            var project = ControllerOf(NewModel()).Project;
+            var soil = new TemplateAreaInspector(ControllerOf(project.Model).AreaTemplate);
+            SetTemplate(soil, "Support", Area.AreaSupport.Flexible);
+            SetTemplate(soil, "SupportSubgrade", 0.2);
+            Assert.True(ControllerOf(project.Model).AddArea(Square(0, 0, 10)));
             var dead = AddCase(project, "Dead", LoadSource.Dead_Loads);
             AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.Rectangle) { Center = new IXRARIX.Core.Geometry.Point3D(7, 6), Width = 2, Height = 2, StartPressure = -1 });
             AddCombination(project, "D", (dead, 1.0));
@@ -275,11 +274,11 @@ namespace VisualPlate.Tests.Analysis
         [Fact]
         public void PlatesWhereAreasOverlapTakeTheSumOfTheirThicknessesAndBothNames()
         {
-            NewModel();
-            var project = new Project();
-            Ok(c => project.Model.AddArea(Square(0, 0, 10), 8, c));
-            Ok(c => project.Model.AddArea(Square(5, 0, 10), 20, c));
-            Ok(c => project.Model.AddLineSupport(P(0, 0), P(0, 10), null, c));
+            var project = ControllerOf(NewModel()).Project;
+            Assert.True(ControllerOf(project.Model).AddArea(Square(0, 0, 10)));
+            SetTemplate(new TemplateAreaInspector(ControllerOf(project.Model).AreaTemplate), "MeshThickness", 20.0);
+            Assert.True(ControllerOf(project.Model).AddArea(Square(5, 0, 10)));
+            Assert.True(ControllerOf(project.Model).AddLineSupport(P(0, 0), P(0, 10)));
 
             Run(project);
 

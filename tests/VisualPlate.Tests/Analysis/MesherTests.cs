@@ -12,6 +12,7 @@ using IXRARIX.Data.TwoD;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Meshing;
+using IXRARIX.VisualPlate.Inspectors.Model;
 using Xunit;
 using static VisualPlate.Tests.Model.ModelFixture;
 
@@ -76,8 +77,9 @@ namespace VisualPlate.Tests.Analysis
         {
             var criteria = new Criteria { ApproximateElementCount = 300 };
             var model = NewModel(criteria);
-            Ok(c => model.AddRectangleBoundary(P(10, 5), 20, 10, 8, c));
-            Ok(c => model.AddPointSupport(P(15, 4), c, new PointSupport { Refinement = new MeshRefinement(0.25) }));
+            Assert.True(ControllerOf(model).AddRectangleBoundary(new Point3D(10, 5), 20, 10));
+            SetTemplate(new TemplatePointSupportInspector(ControllerOf(model).PointSupportTemplate), "MaximumElementArea", 0.25);
+            Assert.True(ControllerOf(model).AddPointSupport(P(15, 4)));
             double maximumArea = model.Boundary.MeshAreas.Single().MeshElementMaximumArea;
 
             var result = MeshController.RunMesher(new MeshingInput(model, criteria), new EventTaskProgress(), () => { });

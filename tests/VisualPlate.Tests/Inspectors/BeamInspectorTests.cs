@@ -38,7 +38,7 @@ namespace VisualPlate.Tests.Inspectors
         public void TheBeamInspectorEditsAllTheSelectedBeamsAtOnce()
         {
             Project project = mController.Project;
-            Ok(c => project.Model.AddLineStiffener(P(10, 0), P(10, 10), null, c));
+            Assert.True(mController.AddLineStiffener(P(10, 0), P(10, 10)));
             mController.ChangeSelection(project.LineStiffeners);
             var inspector = BeamInspector.TryConstruct();
             Assert.Contains("TotalLength", inspector.Items().Select(r => r.ID));
@@ -57,7 +57,7 @@ namespace VisualPlate.Tests.Inspectors
         public void TheBeamInspectorRefusesANameAnotherBeamHas()
         {
             Project project = mController.Project;
-            Ok(c => project.Model.AddLineStiffener(P(10, 0), P(10, 10), null, c));
+            Assert.True(mController.AddLineStiffener(P(10, 0), P(10, 10)));
             Member beam = project.LineStiffeners[0];
             string name = beam.Name, taken = project.LineStiffeners[1].Name;
             mController.ChangeSelection(beam);
@@ -72,14 +72,13 @@ namespace VisualPlate.Tests.Inspectors
         public void TheTemplateBeamInspectorEditsTheTemplateThatPlacesNewBeams()
         {
             Project project = mController.Project;
-            // The template of the next beam as it is when the last beam's properties carry on.
-            var ui = new UITemplateBeam(Member.BuildFromTemplate(null, null, "B", project.LineStiffeners[0]), null);
+            var ui = mController.LineStiffenerTemplate;
             var inspector = new TemplateBeamInspector(ui);
             Assert.DoesNotContain(inspector.Items(), r => r.ID == "X" || r.ID == "Y");
 
             Set(inspector, "Offset", 3.0);
             Set(inspector, "Source", MemberSection.ShapeSourceDisplay[ShapeSource.StandardParametric]);
-            Ok(c => project.Model.AddLineStiffener(P(0, 0), P(5, 0), ui.WrappedMember, c));
+            Assert.True(mController.AddLineStiffener(P(0, 0), P(5, 0)));
             Member placed = project.LineStiffeners.Last();
             Assert.Equal((3.0, ShapeSource.StandardParametric), (placed.OffsetZ, placed.Section.Source));
         }

@@ -95,7 +95,7 @@ namespace VisualPlate.Tests.Inspectors
         [Fact]
         public void NameFiltersShowOnlyTheirKindByPrefixNegatedOrRegularExpression()
         {
-            Ok(c => Project.Model.AddLineSupport(P(0, 0), P(0, 10), null, c));
+            Assert.True(mController.AddLineSupport(P(0, 0), P(0, 10)));
             Member beam = Project.LineStiffeners[0];
             Member wall = Project.LineSupports[0];
             Area area = Project.Areas[0];
@@ -156,11 +156,10 @@ namespace VisualPlate.Tests.Inspectors
         /// </summary>
         private void Analyse()
         {
-            var model = Project.Model;
-            Ok(c => model.AddLineSupport(P(0, 0), P(0, 10), null, c));
-            Ok(c => model.AddPointSupport(P(20, 0), c));
-            Ok(c => model.AddPointSupport(P(20, 10), c));
-            Ok(c => model.AddLineStiffener(P(10, 2), P(10, 8), null, c));
+            Assert.True(mController.AddLineSupport(P(0, 0), P(0, 10)));
+            Assert.True(mController.AddPointSupport(P(20, 0)));
+            Assert.True(mController.AddPointSupport(P(20, 10)));
+            Assert.True(mController.AddLineStiffener(P(10, 2), P(10, 8)));
             Assert.True(mController.AddFactoredCombination(new FactoredCombination("D", IXRARIX.Data.Load.CombinationType.Strength, new[] { Loads.ControllerLoadTests.Pair(Project.ServiceCases[0], 1.0) })));
             Change done = Project.RunAnalysis(new DoublePipelineProgress(), CancellationToken.None);
             Assert.Equal(2, Project.Results.Count);

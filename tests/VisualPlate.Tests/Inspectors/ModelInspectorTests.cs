@@ -103,7 +103,7 @@ namespace VisualPlate.Tests.Inspectors
         public void TheVertexInspectorMovesAVertexAndShowsTheDistanceOfTwo()
         {
             // A user drawn area, so that its vertices move on their own.
-            Ok(c => Project.Model.AddArea(new[] { P(30, 0), P(40, 0), P(40, 10) }, 0.0, c));
+            Assert.True(mController.AddArea(new[] { P(30, 0), P(40, 0), P(40, 10) }));
             Vertex[] corners = Project.Vertices.Where(v => v.X >= 30).OrderBy(v => v.X).ThenBy(v => v.Y).ToArray();
             mController.ChangeSelection(corners.Take(2));
             var inspector = VertexInspector.TryConstruct();
@@ -135,7 +135,7 @@ namespace VisualPlate.Tests.Inspectors
         [Fact]
         public void TheColumnLineInspectorMovesTheLineWithTheModelAndRefusesToLeaveASupportOffTheSlab()
         {
-            Ok(c => Project.Model.AddPointSupport(P(20, 5), c));
+            Assert.True(mController.AddPointSupport(P(20, 5)));
             var line = new ColumnLineXY(new Point3D(20, -5), 20, ColumnLineXY.ETGridLineXYDir.Y, "1", Project.ColumnLines);
             Project.ColumnLines.SelectedGridLine = line;
             var inspector = ColumnLineInspector.TryConstruct();
@@ -148,7 +148,7 @@ namespace VisualPlate.Tests.Inspectors
             Assert.Equal(24.0, Project.PointSupports[0].X);
 
             // The support would be off the slab if the line moved alone.
-            Ok(c => Project.Model.AddPointSupport(P(30, 5), c));
+            Assert.True(mController.AddPointSupport(P(30, 5)));
             line = new ColumnLineXY(new Point3D(30, -5), 20, ColumnLineXY.ETGridLineXYDir.Y, "2", Project.ColumnLines);
             Project.ColumnLines.SelectedGridLine = line;
             inspector = ColumnLineInspector.TryConstruct();
@@ -161,8 +161,7 @@ namespace VisualPlate.Tests.Inspectors
         [Fact]
         public void ATemplateInspectorEditsTheTemplateItself()
         {
-            Area template = Project.Model.NextAreaTemplate;
-            var ui = new UIArea(template);
+            var ui = mController.AreaTemplate;
             var inspector = new TemplateAreaInspector(ui);
             Assert.DoesNotContain(inspector.Items(), r => r.Category == "Boundary Size & Shape" || r.Category == "Information" || r.ID == "MeshMaterial");
             Set(inspector, "MeshThickness", 12.0);
@@ -170,7 +169,7 @@ namespace VisualPlate.Tests.Inspectors
             Assert.True(ui.WrappedArea.IsHole);
             Assert.Equal(12.0, ui.WrappedArea.Mesh.Thickness);
 
-            var wall = new UITemplateLineSupport(Project.Model.NextLineSupportTemplate, null);
+            var wall = mController.LineSupportTemplate;
             var wallInspector = new TemplateLineSupportInspector(wall);
             Assert.DoesNotContain(wallInspector.Items(), r => r.Category == "Start" || r.Category == "End");
             Set(wallInspector, "SupportType", LineSupportType.Pinned);
@@ -180,9 +179,9 @@ namespace VisualPlate.Tests.Inspectors
         [Fact]
         public void MemberListChainsTheSelectedBeamsInOrderTurningThoseThatRunBackwards()
         {
-            Ok(c => Project.Model.AddLineStiffener(P(2, 2), P(6, 2), null, c));
-            Ok(c => Project.Model.AddLineStiffener(P(10, 2), P(6, 2), null, c));
-            Ok(c => Project.Model.AddLineStiffener(P(10, 2), P(14, 2), null, c));
+            Assert.True(mController.AddLineStiffener(P(2, 2), P(6, 2)));
+            Assert.True(mController.AddLineStiffener(P(10, 2), P(6, 2)));
+            Assert.True(mController.AddLineStiffener(P(10, 2), P(14, 2)));
             Member[] beams = Project.LineStiffeners.Skip(1).ToArray();
             mController.ChangeSelection(beams);
 

@@ -54,7 +54,7 @@ namespace VisualPlate.Tests.Inspectors
         [Fact]
         public void ThePointSupportInspectorEditsTheSupportAndItsRefinementAndRefusesANegativeArea()
         {
-            Ok(c => Project.Model.AddPointSupport(P(5, 5), c));
+            Assert.True(mController.AddPointSupport(P(5, 5)));
             PointSupport support = Project.PointSupports[0];
             mController.ChangeSelection(support);
             var inspector = PointSupportInspector.TryConstruct();
@@ -80,7 +80,7 @@ namespace VisualPlate.Tests.Inspectors
         [Fact]
         public void TheLoadPointInspectorRenamesAndMovesTheLoadPointAndRefusesATakenName()
         {
-            Ok(c => Project.Model.AddLoadPoint(P(2, 2), c));
+            Assert.True(mController.AddLoadPoint(P(2, 2)));
             LoadPoint point = Project.LoadPoints[0];
             mController.ChangeSelection(point);
             var inspector = LoadPointInspector.TryConstruct();
@@ -99,16 +99,16 @@ namespace VisualPlate.Tests.Inspectors
         [Fact]
         public void TheTemplateInspectorsEditTheTemplatesThatPlaceNewPoints()
         {
-            var support = new UITemplatePointSupport(new PointSupport());
+            var support = mController.PointSupportTemplate;
             var supportInspector = new TemplatePointSupportInspector(support);
             Assert.DoesNotContain(supportInspector.Items(), r => r.ID == "X" || r.ID == "Y");
             Set(supportInspector, "SupportRx", PointSupportType.Free);
             Set(supportInspector, "MaximumElementArea", 9.0);
-            PointSupport placed = null;
-            Ok(c => placed = Project.Model.AddPointSupport(P(5, 5), c, support.WrappedSupport));
+            Assert.True(mController.AddPointSupport(P(5, 5)));
+            PointSupport placed = Project.PointSupports.Last();
             Assert.Equal((PointSupportType.Free, 9.0), (placed.RX.Type, placed.Refinement.MaximumElementArea));
 
-            var loadPoint = new UITemplateLoadPoint(new LoadPoint(), null);
+            var loadPoint = mController.LoadPointTemplate;
             var loadPointInspector = new TemplateLoadPointInspector(loadPoint);
             var area = loadPointInspector.Items().Single(r => r.ID == "MaximumElementArea");
             area.Parse("-1", out string error);

@@ -33,8 +33,8 @@ namespace VisualPlate.Tests.Inspectors
         /// </summary>
         private ResultCase Case()
         {
-            Ok(c => Project.Model.AddLineSupport(P(0, 0), P(20, 0), null, c));
-            Ok(c => Project.Model.AddLineSupport(P(0, 10), P(20, 10), null, c));
+            Assert.True(mController.AddLineSupport(P(0, 0), P(20, 0)));
+            Assert.True(mController.AddLineSupport(P(0, 10), P(20, 10)));
             var walls = Project.LineSupports;
             return new ResultCase(1, Project.FactoredCombinations[0],
                 ImmutableArray.Create(new LineSupportResult("1.2D+1.6L", walls[0], 3.0, -1.5), new LineSupportResult("1.2D+1.6L", walls[1], 7.0, 0.5)),

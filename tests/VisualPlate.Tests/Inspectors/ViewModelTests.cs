@@ -56,7 +56,7 @@ namespace VisualPlate.Tests.Inspectors
         [Fact]
         public void AnEndLocationEditMovesTheMemberEnd()
         {
-            Ok(c => Project.Model.AddLineSupport(P(0, 0), P(20, 0), null, c));
+            Assert.True(mController.AddLineSupport(P(0, 0), P(20, 0)));
             Member wall = Project.LineSupports[0];
             var ui = new UILineSupport(wall, null);
             ui.Location2.X = 15.0;

@@ -34,9 +34,8 @@ namespace VisualPlate.Tests.Loads
             controller.SetUI(ui);
             controller.NewProject();
             Assert.True(controller.AddRectangleBoundary(new Point3D(10, 5), 20, 10));
-            var model = controller.Project.Model;
-            Ok(c => model.AddLineStiffener(P(0, 5), P(10, 5), null, c));
-            Ok(c => model.AddLoadPoint(P(15, 5), c));
+            Assert.True(controller.AddLineStiffener(P(0, 5), P(10, 5)));
+            Assert.True(controller.AddLoadPoint(P(15, 5)));
             Assert.True(controller.AddServiceCase("Dead", LoadSource.Dead_Loads));
             Assert.True(controller.AddServiceCase("Live", LoadSource.Live_Loads));
             var (dead, live) = (controller.Project.ServiceCases[0], controller.Project.ServiceCases[1]);
@@ -96,7 +95,7 @@ namespace VisualPlate.Tests.Loads
         {
             var dead = Project.ServiceCases[0];
             var elsewhere = Slab();
-            Ok(c => elsewhere.AddLoadPoint(P(1, 1), c));
+            Assert.True(ControllerOf(elsewhere).AddLoadPoint(P(1, 1)));
             mUI.Changes.Clear();
             Assert.False(mController.AddLoad(dead, new PointLoad(elsewhere.LoadPoints[0], -1, 0, 0)));
             Assert.Contains("is not in the project.", mUI.Errors.Last());

@@ -25,8 +25,8 @@ namespace VisualPlate.Tests.Loads
         private static (ModelType, LoadManager, ServiceCase, ServiceCase) Sample()
         {
             var model = Slab();
-            Ok(c => model.AddLineStiffener(P(0, 5), P(10, 5), null, c));
-            Ok(c => model.AddLoadPoint(P(15, 5), c));
+            Assert.True(ControllerOf(model).AddLineStiffener(P(0, 5), P(10, 5)));
+            Assert.True(ControllerOf(model).AddLoadPoint(P(15, 5)));
             var loads = new LoadManager(model.AreaLoadGeometryGenerator);
             ServiceCase dead = null, live = null;
             Ok(c => dead = loads.AddServiceCase("Dead", LoadSource.Dead_Loads, c));
@@ -117,8 +117,8 @@ namespace VisualPlate.Tests.Loads
         {
             var (model, loads, dead, _) = Sample();
             var elsewhere = Slab();
-            Ok(c => elsewhere.AddLoadPoint(P(1, 1), c));
-            Ok(c => elsewhere.AddLineStiffener(P(0, 1), P(5, 1), null, c));
+            Assert.True(ControllerOf(elsewhere).AddLoadPoint(P(1, 1)));
+            Assert.True(ControllerOf(elsewhere).AddLineStiffener(P(0, 1), P(5, 1)));
 
             Assert.Equal("Load point " + elsewhere.LoadPoints[0].Name + " is not in the project.", Edit(c => loads.AddLoad(dead, new PointLoad(elsewhere.LoadPoints[0], -1, 0, 0), model, c)).ErrorMsg);
             Assert.Contains("is not in the project.", Edit(c => loads.AddLoad(dead, new MemberLoad(elsewhere.LineStiffeners[0], -1, 0, 0), model, c)).ErrorMsg);

@@ -1,9 +1,11 @@
 using System;
 using System.Linq;
+using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Mesher;
 using IXRARIX.Data;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Structure;
+using IXRARIX.VisualPlate.Inspectors.Model;
 using Xunit;
 using static VisualPlate.Tests.Model.ModelFixture;
 
@@ -20,10 +22,10 @@ namespace VisualPlate.Tests.Model
         public void AddsEachShapeWithItsVertices()
         {
             var model = NewModel();
-            Ok(c => model.AddRectangleBoundary(P(10, 5), 20, 10, 8, c));
-            Ok(c => model.AddCircleBoundary(P(40, 5), 5, 8, c));
-            Ok(c => model.AddEqualSidePolygonBoundary(P(60, 5), 4, 6, 0, 8, c));
-            Ok(c => model.AddArea(Square(80, 0, 10), 8, c));
+            Assert.True(ControllerOf(model).AddRectangleBoundary(new Point3D(10, 5), 20, 10));
+            Assert.True(ControllerOf(model).AddCircleBoundary(new Point3D(40, 5), 5));
+            Assert.True(ControllerOf(model).AddEqualSidePolygon(new Point3D(60, 5), 4, 6, 0));
+            Assert.True(ControllerOf(model).AddArea(Square(80, 0, 10)));
 
             var (rectangle, circle, hexagon, drawn) = (model.Areas[0], model.Areas[1], model.Areas[2], model.Areas[3]);
             Assert.Equal(Area.AreaType.Rectangle, rectangle.Type);
@@ -73,8 +75,8 @@ namespace VisualPlate.Tests.Model
         public void DeletingAnAreaOrAVertexOfItTakesTheAreaOut()
         {
             var model = NewModel();
-            Ok(c => model.AddArea(Square(0, 0, 10), 8, c));
-            Ok(c => model.AddArea(Square(20, 0, 10), 8, c));
+            Assert.True(ControllerOf(model).AddArea(Square(0, 0, 10)));
+            Assert.True(ControllerOf(model).AddArea(Square(20, 0, 10)));
 
             var change = Ok(c => c.Remove(model.Areas[0]));
             Assert.Single(model.Areas);
@@ -91,8 +93,8 @@ namespace VisualPlate.Tests.Model
         public void InsertsAVertexBetweenTwoCorners()
         {
             var model = NewModel();
-            Ok(c => model.AddArea(Square(0, 0, 10), 8, c));
-            Ok(c => model.AddRectangleBoundary(P(25, 5), 10, 10, 8, c));
+            Assert.True(ControllerOf(model).AddArea(Square(0, 0, 10)));
+            Assert.True(ControllerOf(model).AddRectangleBoundary(new Point3D(25, 5), 10, 10));
             var drawn = model.Areas[0];
             Ok(c => model.InsertVertex(drawn.Vertices[0], drawn.Vertices[1], c));
             Assert.Equal(new[] { (0.0, 0.0), (5.0, 0.0), (10.0, 0.0) }, drawn.Vertices.Take(3).Select(v => (v.X, v.Y)));
@@ -109,8 +111,8 @@ namespace VisualPlate.Tests.Model
         public void MovingAVertexReshapesADrawnAreaAndMovesAShape()
         {
             var model = NewModel();
-            Ok(c => model.AddArea(Square(0, 0, 10), 8, c));
-            Ok(c => model.AddRectangleBoundary(P(25, 5), 10, 10, 8, c));
+            Assert.True(ControllerOf(model).AddArea(Square(0, 0, 10)));
+            Assert.True(ControllerOf(model).AddRectangleBoundary(new Point3D(25, 5), 10, 10));
             var (drawn, rectangle) = (model.Areas[0], model.Areas[1]);
 
             var corner = drawn.Vertices[2];
@@ -130,9 +132,8 @@ namespace VisualPlate.Tests.Model
         public void AHoleAreaCutsTheSlab()
         {
             var model = Slab();
-            var hole = model.NextAreaTemplate;
-            hole.IsHole = true;
-            Ok(c => model.AddArea(Square(4, 3, 3), hole, c));
+            SetTemplate(new TemplateAreaInspector(ControllerOf(model).AreaTemplate), "IsHole", true);
+            Assert.True(ControllerOf(model).AddArea(Square(4, 3, 3)));
 
             Assert.True(model.Areas[1].IsHole);
             Assert.True(model.InAHole(P(5, 4)));
@@ -146,8 +147,8 @@ namespace VisualPlate.Tests.Model
         public void MergesOverlappingAreasAndMakesTheEnclosedGapAHole()
         {
             var model = NewModel();
-            Ok(c => model.AddArea(Square(0, 0, 10), 8, c));
-            Ok(c => model.AddArea(Square(5, 5, 10), 8, c));
+            Assert.True(ControllerOf(model).AddArea(Square(0, 0, 10)));
+            Assert.True(ControllerOf(model).AddArea(Square(5, 5, 10)));
             Ok(c => model.MergeAreas(c));
             Assert.Single(model.Areas);
             Assert.Equal(175.0, model.Areas[0].NetArea, 6);
@@ -156,7 +157,7 @@ namespace VisualPlate.Tests.Model
             // Four slabs round a gap.
             model = NewModel();
             foreach (var (x, y, w, h) in new[] { (0, 0, 30, 10), (0, 20, 30, 10), (0, 10, 10, 10), (20, 10, 10, 10) })
-                Ok(c => model.AddArea(new[] { P(x, y), P(x + w, y), P(x + w, y + h), P(x, y + h) }, 8, c));
+                Assert.True(ControllerOf(model).AddArea(new[] { P(x, y), P(x + w, y), P(x + w, y + h), P(x, y + h) }));
             Ok(c => model.MergeAreas(c));
             Assert.Equal(2, model.Areas.Count);
             Assert.True(model.Areas[1].IsHole);

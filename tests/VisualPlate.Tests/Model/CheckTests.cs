@@ -2,6 +2,7 @@ using System.Linq;
 using IXRARIX.Core.Mesher;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Structure;
+using IXRARIX.VisualPlate.Inspectors.Model;
 using Xunit;
 using static VisualPlate.Tests.Model.ModelFixture;
 
@@ -21,28 +22,29 @@ namespace VisualPlate.Tests.Model
             Assert.Equal(new[] { "No Supports" }, model.Problems());
 
             // Pinned columns hold the plate only when they do not stand on one line.
-            var free = new PointSupport.Support(PointSupportType.Free, 0);
-            var pinned = new PointSupport { RX = free, RY = free };
-            Ok(c => model.AddLoadPoint(P(30, 5), c));
-            Ok(c => model.AddPointSupport(P(2, 2), c, pinned));
-            Ok(c => model.AddPointSupport(P(18, 8), c, pinned));
+            var pinned = new TemplatePointSupportInspector(ControllerOf(model).PointSupportTemplate);
+            SetTemplate(pinned, "SupportRx", PointSupportType.Free);
+            SetTemplate(pinned, "SupportRy", PointSupportType.Free);
+            Assert.True(ControllerOf(model).AddLoadPoint(P(30, 5)));
+            Assert.True(ControllerOf(model).AddPointSupport(P(2, 2)));
+            Assert.True(ControllerOf(model).AddPointSupport(P(18, 8)));
             var problems = model.Problems().ToList();
             Assert.Contains("Load point LP1 does not lie on the plate model.", problems);
             Assert.Contains("Inadequate Supports", problems);
 
-            Ok(c => model.AddPointSupport(P(2, 8), c, pinned));
+            Assert.True(ControllerOf(model).AddPointSupport(P(2, 8)));
             Assert.Equal(new[] { "Load point LP1 does not lie on the plate model." }, model.Problems());
 
             // A wall carries on its own.
             var walled = Slab();
-            Ok(c => walled.AddLineSupport(P(0, 0), P(0, 10), null, c));
+            Assert.True(ControllerOf(walled).AddLineSupport(P(0, 0), P(0, 10)));
             Assert.Empty(walled.Problems());
 
             // A beam may cross another one, but not run along a wall.
-            Ok(c => walled.AddLineStiffener(P(5, 0), P(5, 10), null, c));
-            Ok(c => walled.AddLineStiffener(P(0, 5), P(10, 5), null, c));
+            Assert.True(ControllerOf(walled).AddLineStiffener(P(5, 0), P(5, 10)));
+            Assert.True(ControllerOf(walled).AddLineStiffener(P(0, 5), P(10, 5)));
             Assert.Empty(walled.Problems());
-            Ok(c => walled.AddLineStiffener(P(0, 2), P(0, 8), null, c));
+            Assert.True(ControllerOf(walled).AddLineStiffener(P(0, 2), P(0, 8)));
             Assert.Contains(walled.Problems(), p => p.StartsWith("Line support") && p.Contains("crosses beam"));
         }
 
@@ -50,23 +52,25 @@ namespace VisualPlate.Tests.Model
         public void WarnsOfOverlapsAndOfAPlateThickerThanWide()
         {
             var model = NewModel();
-            Ok(c => model.AddArea(Square(0, 0, 20), 8, c));
+            Assert.True(ControllerOf(model).AddArea(Square(0, 0, 20)));
             Assert.Empty(model.Warnings(ModelBoundary.OverlapThickness.UseSum));
-            Ok(c => model.AddArea(Square(10, 10, 20), 8, c));
+            Assert.True(ControllerOf(model).AddArea(Square(10, 10, 20)));
             Assert.Contains(model.Warnings(ModelBoundary.OverlapThickness.UseLargest), w => w.Contains("the largest of all overlapping"));
 
             var thick = NewModel();
-            Ok(c => thick.AddArea(Square(0, 0, 10), 30, c));
+            SetTemplate(new TemplateAreaInspector(ControllerOf(thick).AreaTemplate), "MeshThickness", 30.0);
+            Assert.True(ControllerOf(thick).AddArea(Square(0, 0, 10)));
             Assert.Contains("The plate is very thick. Analysis results may not be accurate.", thick.Warnings(ModelBoundary.OverlapThickness.UseSum));
         }
 
         [Fact]
         public void TheBoundaryKeepsARegionPerThicknessAndAppliesTheOverlapRule()
         {
-            var criteria = new Criteria();
-            var model = NewModel(criteria);
-            Ok(c => model.AddArea(Square(0, 0, 10), 12, c));
-            Ok(c => model.AddArea(Square(5, 0, 10), 20, c));
+            var model = NewModel();
+            var criteria = ControllerOf(model).Project.Criteria;
+            Assert.True(ControllerOf(model).AddArea(Square(0, 0, 10)));
+            SetTemplate(new TemplateAreaInspector(ControllerOf(model).AreaTemplate), "MeshThickness", 20.0);
+            Assert.True(ControllerOf(model).AddArea(Square(5, 0, 10)));
             Assert.Equal(2, model.Boundary.MeshAreas.Count());
             Assert.Equal(150.0, model.Boundary.NetArea, 6);
             Assert.Equal(15.0, model.Boundary.OutsideWidth, 6);
@@ -87,7 +91,7 @@ namespace VisualPlate.Tests.Model
             Assert.Equal(ETVertexLocation.Corner, model.PerimeterLocationStatus(P(15, 10), new[] { P(14, 9), P(16, 9), P(16, 11), P(14, 11) }.ToList()));
 
             // Two areas apart make no single outline.
-            Ok(c => model.AddArea(Square(40, 0, 10), 12, c));
+            Assert.True(ControllerOf(model).AddArea(Square(40, 0, 10)));
             Assert.Contains(model.Problems(), p => p.StartsWith("Can not define an outside boundary"));
         }
     }

@@ -1,6 +1,5 @@
 using System.Linq;
 using IXRARIX.Core.Geometry;
-using IXRARIX.UI.Inspector;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Inspectors.Model;
@@ -13,7 +12,8 @@ namespace VisualPlate.Tests.Model
 {
     /// <summary>
     /// The objects that the model view's draw modes place through the controller, each with the
-    /// properties of its template as the Modify tab's template inspector sets them.
+    /// properties of its template as the Modify tab's template inspector sets them (beams and
+    /// columns: BeamInspectorTests, PointAndLoadInspectorTests).
     /// </summary>
     [Collection("Model")]
     public class DrawTests
@@ -34,16 +34,10 @@ namespace VisualPlate.Tests.Model
 
         private Project Project => mController.Project;
 
-        private static void Set(IInspector inspector, string id, object value)
-        {
-            inspector.Items().Single(r => r.ID == id).SetValue(value);
-            inspector.OnObjectsModified();
-        }
-
         [Fact]
         public void AnAreaIsDrawnThroughItsCornersWithTheTemplatesThickness()
         {
-            Set(new TemplateAreaInspector(mController.AreaTemplate), "MeshThickness", 12.0);
+            SetTemplate(new TemplateAreaInspector(mController.AreaTemplate), "MeshThickness", 12.0);
             Assert.True(mController.AddArea(new[] { P(30, 0), P(40, 0), P(40, 10) }));
             Area area = Project.Areas.Last();
             Assert.Equal("(30,0) (40,0) (40,10)", Corners(area.OutsideBoundary));
@@ -51,36 +45,18 @@ namespace VisualPlate.Tests.Model
         }
 
         [Fact]
-        public void ABeamIsDrawnFromItsTwoPointsWithTheTemplatesOffset()
-        {
-            Set(new TemplateBeamInspector(mController.LineStiffenerTemplate), "Offset", 3.0);
-            Assert.True(mController.AddLineStiffener(P(0, 5), P(10, 5)));
-            Member beam = Project.LineStiffeners.Single();
-            Assert.Equal((0.0, 10.0, 3.0), (beam.Node1.X, beam.Node2.X, beam.OffsetZ));
-        }
-
-        [Fact]
         public void AWallIsDrawnFromItsTwoPointsWithTheTemplatesSupport()
         {
-            Set(new TemplateLineSupportInspector(mController.LineSupportTemplate), "SupportType", LineSupportType.Pinned);
+            SetTemplate(new TemplateLineSupportInspector(mController.LineSupportTemplate), "SupportType", LineSupportType.Pinned);
             Assert.True(mController.AddLineSupport(P(0, 0), P(0, 10)));
             Member wall = Project.LineSupports.Single();
             Assert.Equal((MemberSource.LineSupport, LineSupportType.Pinned, 10.0), (wall.Source, wall.LineSupportType, wall.Node2.Y));
         }
 
         [Fact]
-        public void AColumnIsPlacedAtItsPointWithTheTemplatesFixity()
-        {
-            Set(new TemplatePointSupportInspector(mController.PointSupportTemplate), "SupportRx", PointSupportType.Free);
-            Assert.True(mController.AddPointSupport(P(5, 5)));
-            PointSupport column = Project.PointSupports.Single();
-            Assert.Equal((5.0, 5.0, PointSupportType.Free), (column.X, column.Y, column.RX.Type));
-        }
-
-        [Fact]
         public void ALoadPointIsPlacedAtItsPointWithTheTemplatesRefinement()
         {
-            Set(new TemplateLoadPointInspector(mController.LoadPointTemplate), "MaximumElementArea", 2.0);
+            SetTemplate(new TemplateLoadPointInspector(mController.LoadPointTemplate), "MaximumElementArea", 2.0);
             Assert.True(mController.AddLoadPoint(P(15, 5)));
             LoadPoint point = Project.LoadPoints.Single();
             Assert.Equal((15.0, 5.0, 2.0), (point.X, point.Y, point.Refinement.MaximumElementArea));

@@ -127,7 +127,7 @@ namespace VisualPlate.Tests.Model
             Assert.Equal(10.0, model.LoadPoints.Single().Y);
 
             // Exported in other units and imported back the same way.
-            Ok(c => model.AddCircleBoundary(P(80, 5), 4, 8, c));
+            Assert.True(ControllerOf(model).AddCircleBoundary(new Point3D(80, 5), 4));
             string exported = Path.Combine(mFolder, "out.dxf");
             Assert.True(model.ExportDxf(exported, new Export { UnitFactor = 12 }));
             var again = NewModel();

@@ -24,9 +24,9 @@ namespace VisualPlate.Tests.Model
         private static IXRARIX.VisualPlate.Data.Structure.Model.Model StandingSlab()
         {
             var model = NewModel();
-            Ok(c => model.AddArea(new[] { P(0, 0), P(20, 0), P(20, 10), P(0, 10) }, 8, c));
+            Assert.True(ControllerOf(model).AddArea(new[] { P(0, 0), P(20, 0), P(20, 10), P(0, 10) }));
             foreach (var p in new[] { P(2, 2), P(20, 5), P(2, 8) })
-                Ok(c => model.AddPointSupport(p, c));
+                Assert.True(ControllerOf(model).AddPointSupport(p));
             return model;
         }
 
@@ -64,7 +64,7 @@ namespace VisualPlate.Tests.Model
         public void RotatesShapesAndPointsAboutAPoint()
         {
             var model = StandingSlab();
-            Ok(c => model.AddRectangleBoundary(P(5, 5), 4, 2, 8, c));
+            Assert.True(ControllerOf(model).AddRectangleBoundary(new Point3D(5, 5), 4, 2));
             Ok(c => model.RotateModel(P(0, 0), Math.PI / 2, false, c));
 
             var rectangle = model.Areas[1];
@@ -99,7 +99,7 @@ namespace VisualPlate.Tests.Model
             Assert.Equal(3, map.Areas.Count);
 
             // A rectangle turned about the origin stays a rectangle.
-            Ok(c => model.AddRectangleBoundary(P(10, 40), 4, 2, 8, c));
+            Assert.True(ControllerOf(model).AddRectangleBoundary(new Point3D(10, 40), 4, 2));
             copy = new CopyInformation { Method = CopyInformation.CopyMethod.CircularPattern };
             copy.CircularPattern.Copies = 1;
             copy.CircularPattern.IncrementAngle = Math.PI / 2;
@@ -110,7 +110,7 @@ namespace VisualPlate.Tests.Model
             Assert.Equal((-40.0, 10.0), (Math.Round(turned.Center.X, 6), Math.Round(turned.Center.Y, 6)));
 
             // Mirrored in x = -1: a beam and a column.
-            Ok(c => model.AddLineStiffener(P(0, 5), P(10, 5), null, c));
+            Assert.True(ControllerOf(model).AddLineStiffener(P(0, 5), P(10, 5)));
             copy = new CopyInformation { Method = CopyInformation.CopyMethod.MirrorCopy };
             copy.MirrorPattern.Plane = new CopyInformation.MirrorPlane(P(-1, 0), Vector3D.GlobalX);
             map = new CopyMap();

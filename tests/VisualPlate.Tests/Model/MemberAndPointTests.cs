@@ -21,8 +21,8 @@ namespace VisualPlate.Tests.Model
         public void BeamsShareNodesAndMayNotOverlap()
         {
             var model = Slab();
-            Ok(c => model.AddLineStiffener(P(0, 5), P(10, 5), null, c));
-            Ok(c => model.AddLineStiffener(P(10, 5), P(20, 5), null, c));
+            Assert.True(ControllerOf(model).AddLineStiffener(P(0, 5), P(10, 5)));
+            Assert.True(ControllerOf(model).AddLineStiffener(P(10, 5), P(20, 5)));
             Assert.Equal(3, model.Nodes.Count());
             var beam = model.LineStiffeners[0];
             Assert.Equal("W16X31", beam.Section.SectionName, ignoreCase: true);
@@ -39,13 +39,13 @@ namespace VisualPlate.Tests.Model
         public void WallsGetAConcreteSectionAndMoveTheirEnds()
         {
             var model = Slab();
-            Ok(c => model.AddLineSupport(P(0, 0), P(0, 10), null, c));
+            Assert.True(ControllerOf(model).AddLineSupport(P(0, 0), P(0, 10)));
             var wall = model.LineSupports.Single();
             Assert.True(wall.Material.IsConcrete());
             Assert.Equal(GlobalDOF.DZ | GlobalDOF.RX | GlobalDOF.RY, wall.Fixity);
 
             // An end moved onto another node takes that node.
-            Ok(c => model.AddLineStiffener(P(5, 0), P(5, 10), null, c));
+            Assert.True(ControllerOf(model).AddLineStiffener(P(5, 0), P(5, 10)));
             var beamStart = model.LineStiffeners[0].Node1;
             Ok(c => model.MoveMembers(new[] { new MemberMove(wall, true, P(5, 0)) }, c));
             Assert.Same(beamStart, wall.Node1);
@@ -59,7 +59,8 @@ namespace VisualPlate.Tests.Model
         public void ModifiesBeamsThroughTemplates()
         {
             var model = Slab();
-            Ok(c => model.AddLineStiffeners(new[] { P(0, 2), P(20, 2), P(0, 8), P(20, 8) }, c));
+            Assert.True(ControllerOf(model).AddLineStiffener(P(0, 2), P(20, 2)));
+            Assert.True(ControllerOf(model).AddLineStiffener(P(0, 8), P(20, 8)));
             var set = new ModificationSet<Member>();
             foreach (var beam in model.LineStiffeners)
                 set.Add(ModificationPair.Create(beam, new Member(beam) { NeedSelfWeight = true, Name = beam.Name + "x" }));
@@ -77,8 +78,8 @@ namespace VisualPlate.Tests.Model
         public void DeletingANodeTakesItsMembers()
         {
             var model = Slab();
-            Ok(c => model.AddLineStiffener(P(0, 5), P(10, 5), null, c));
-            Ok(c => model.AddLineSupport(P(10, 5), P(10, 10), null, c));
+            Assert.True(ControllerOf(model).AddLineStiffener(P(0, 5), P(10, 5)));
+            Assert.True(ControllerOf(model).AddLineSupport(P(10, 5), P(10, 10)));
             var shared = model.LineStiffeners[0].Node2;
             var change = Ok(c => c.Remove(shared));
             Assert.Empty(model.LineStiffeners);
@@ -90,11 +91,11 @@ namespace VisualPlate.Tests.Model
         public void ColumnsAndLoadPointsMustBeApartByTheNodalTolerance()
         {
             var model = Slab();
-            Ok(c => model.AddPointSupport(P(5, 5), c));
-            Ok(c => model.AddLoadPoint(P(5, 5), c));
+            Assert.True(ControllerOf(model).AddPointSupport(P(5, 5)));
+            Assert.True(ControllerOf(model).AddLoadPoint(P(5, 5)));
             Assert.Equal("Point support locations must be unique.", Edit(c => model.AddPointSupport(P(5.05, 5), c)).ErrorMsg);
             Assert.Equal("Load point locations must be unique.", Edit(c => model.AddLoadPoint(P(5, 5.05), c)).ErrorMsg);
-            Ok(c => model.AddPointSupport(P(5.1, 5), c));
+            Assert.True(ControllerOf(model).AddPointSupport(P(5.1, 5)));
 
             var support = model.PointSupports[0];
             var template = new PointSupport(support) { X = 7, RX = new PointSupport.Support(PointSupportType.Free, 0) };

@@ -1,9 +1,12 @@
 using System;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
+using IXRARIX.UI.Inspector;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Structure;
+using IXRARIX.VisualPlate.Management;
 using Xunit;
 using ModelType = IXRARIX.VisualPlate.Data.Structure.Model.Model;
 
@@ -19,14 +22,39 @@ namespace VisualPlate.Tests.Model
 
     internal static class ModelFixture
     {
+        private static readonly ConditionalWeakTable<ModelType, Controller> sControllers = new ConditionalWeakTable<ModelType, Controller>();
+
         /// <summary>
-        /// A new support takes the last support settings given to any support: they start fixed.
+        /// The model of a new project in a controller of its own (ControllerOf), with the criteria
+        /// given. A new support takes the last support settings given to any support: they start
+        /// fixed.
         /// </summary>
         public static ModelType NewModel(Criteria criteria = null)
         {
             var fix = new PointSupport.Support(PointSupportType.Fixed, 0);
             new PointSupport { DZ = fix, RX = fix, RY = fix };
-            return new ModelType(criteria ?? new Criteria());
+            var controller = new Controller();
+            controller.SetUI(new Shell.ShellTests.RecordingUI());
+            controller.NewProject();
+            if (criteria != null)
+                Assert.True(controller.ModifyCriteria(controller.Project.Criteria, criteria));
+            sControllers.Add(controller.Project.Model, controller);
+            return controller.Project.Model;
+        }
+
+        /// <summary>
+        /// The controller of the project that holds model (NewModel): it adds the model's
+        /// objects as the main window does.
+        /// </summary>
+        public static Controller ControllerOf(ModelType model) => sControllers.TryGetValue(model, out Controller controller) ? controller : throw new ArgumentException("Not a model of NewModel.");
+
+        /// <summary>
+        /// Sets a row of a template's inspector, as the Modify tab does while a draw mode is on.
+        /// </summary>
+        public static void SetTemplate(IInspector inspector, string id, object value)
+        {
+            inspector.Items().Single(r => r.ID == id).SetValue(value);
+            inspector.OnObjectsModified();
         }
 
         /// <summary>
@@ -60,7 +88,7 @@ namespace VisualPlate.Tests.Model
         public static ModelType Slab()
         {
             var model = NewModel();
-            Ok(c => model.AddRectangleBoundary(P(10, 5), 20, 10, 8, c));
+            Assert.True(ControllerOf(model).AddRectangleBoundary(new Point3D(10, 5), 20, 10));
             return model;
         }
 

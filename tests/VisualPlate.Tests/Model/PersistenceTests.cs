@@ -1,9 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Mesher;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Structure;
+using IXRARIX.VisualPlate.Inspectors.Model;
 using Xunit;
 using static VisualPlate.Tests.Model.ModelFixture;
 using ModelType = IXRARIX.VisualPlate.Data.Structure.Model.Model;
@@ -19,15 +21,19 @@ namespace VisualPlate.Tests.Model
         private static ModelType Sample()
         {
             var model = NewModel();
-            Ok(c => model.AddArea(new[] { P(0, 0), P(20, 0), P(20, 10), P(0, 10) }, 10, c));
-            var hole = model.NextAreaTemplate;
-            hole.IsHole = true;
-            Ok(c => model.AddArea(Square(2, 2, 2), hole, c));
-            Ok(c => model.AddCircleBoundary(P(20, 5), 3, 14, c));
-            Ok(c => model.AddLineStiffener(P(5, 0), P(5, 10), null, c));
-            Ok(c => model.AddLineSupport(P(0, 0), P(0, 10), null, c));
-            Ok(c => model.AddPointSupport(P(18, 8), c, new PointSupport { DZ = new PointSupport.Support(PointSupportType.SpecifiedK, 500) }));
-            Ok(c => model.AddLoadPoint(P(10, 5), c));
+            Assert.True(ControllerOf(model).AddArea(new[] { P(0, 0), P(20, 0), P(20, 10), P(0, 10) }));
+            var hole = new TemplateAreaInspector(ControllerOf(model).AreaTemplate);
+            SetTemplate(hole, "MeshThickness", 14.0);
+            SetTemplate(hole, "IsHole", true);
+            Assert.True(ControllerOf(model).AddArea(Square(2, 2, 2)));
+            Assert.True(ControllerOf(model).AddCircleBoundary(new Point3D(20, 5), 3));
+            Assert.True(ControllerOf(model).AddLineStiffener(P(5, 0), P(5, 10)));
+            Assert.True(ControllerOf(model).AddLineSupport(P(0, 0), P(0, 10)));
+            var spring = new TemplatePointSupportInspector(ControllerOf(model).PointSupportTemplate);
+            SetTemplate(spring, "SupportFz", PointSupportType.SpecifiedK);
+            SetTemplate(spring, "StiffnessFz", 500.0);
+            Assert.True(ControllerOf(model).AddPointSupport(P(18, 8)));
+            Assert.True(ControllerOf(model).AddLoadPoint(P(10, 5)));
             return model;
         }
 

@@ -31,8 +31,8 @@ namespace VisualPlate.Tests.Reports
             var table = TableFactory.Instance.Tables.OfType<WarningsTable>().Single();
             Assert.False(table.IsAvailableForProject(Project));
 
-            var unsupported = new Project();
-            Ok(c => unsupported.Model.AddRectangleBoundary(P(10, 5), 20, 10, 8, c));
+            var unsupported = ControllerOf(NewModel()).Project;
+            Assert.True(ControllerOf(unsupported.Model).AddRectangleBoundary(new IXRARIX.Core.Geometry.Point3D(10, 5), 20, 10));
             var (errors, warnings) = (new List<string>(), new List<string>());
             Project.IsModelFreeFromProblems(unsupported.Model, unsupported.LoadManager, unsupported.Criteria, errors, warnings);
             Assert.NotEmpty(errors);

@@ -25,8 +25,8 @@ namespace VisualPlate.Tests.Reports
         protected ReportFixture()
         {
             Loads.ControllerLoadTests.Start(mController, mUI);
-            Ok(c => Project.Model.AddLineSupport(P(0, 0), P(20, 0), null, c));
-            Ok(c => Project.Model.AddPointSupport(P(20, 10), c));
+            Assert.True(mController.AddLineSupport(P(0, 0), P(20, 0)));
+            Assert.True(mController.AddPointSupport(P(20, 10)));
         }
 
         /// <summary>
