@@ -10,7 +10,7 @@ namespace IXRARIX.VisualPlate
     /// </summary>
     public partial class MainWindow
     {
-        public static readonly RoutedUICommand SelectCommand = new RoutedUICommand("_Select", "Select", typeof(MainWindow),
+        public static readonly RoutedUICommand DrawSelectCommand = new RoutedUICommand("_Select", "DrawSelect", typeof(MainWindow),
             new InputGestureCollection { new KeyGesture(Key.Escape) });
         public static readonly RoutedUICommand DrawAreaCommand = new RoutedUICommand("_Area", "DrawArea", typeof(MainWindow));
         public static readonly RoutedUICommand DrawBeamCommand = new RoutedUICommand("_Beam", "DrawBeam", typeof(MainWindow));
@@ -21,14 +21,18 @@ namespace IXRARIX.VisualPlate
             new InputGestureCollection { new KeyGesture(Key.Enter) });
 
         //--------------------------------------------------------------------------
-        private void SelectExecuted(object sender, ExecutedRoutedEventArgs e)
+        private void DrawSelectExecuted(object sender, ExecutedRoutedEventArgs e)
         {
             ModelFilter.Filter.DrawMode = DrawMode.Select;
             TabbedWindowFrame.Escape();
         }
 
+        /// <summary>
+        /// The model view, whose clicks draw, is shown.
+        /// </summary>
         private void DrawExecuted(object sender, ExecutedRoutedEventArgs e)
         {
+            TabbedWindowFrame.SwitchToModelView();
             if (e.Command == DrawAreaCommand)
                 ModelFilter.Filter.DrawMode = DrawMode.Area;
             else if (e.Command == DrawBeamCommand)

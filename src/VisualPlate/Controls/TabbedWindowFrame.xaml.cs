@@ -585,6 +585,11 @@ namespace IXRARIX.VisualPlate.Controls
             mTabControl.SelectedIndex = 1;
         }
 
+        public void SwitchToModelView()
+        {
+            mTabControl.SelectedIndex = 0;
+        }
+
         private void OnContextMenuOpening(object sender, ContextMenuEventArgs e)
         {
             // The position is read relative to the active graphic view, which is null on the

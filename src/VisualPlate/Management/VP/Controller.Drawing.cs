@@ -92,28 +92,28 @@ namespace IXRARIX.VisualPlate.Management
         /// An area through the corners; one inside another area may become a hole.
         /// </summary>
         public bool AddArea(IEnumerable<IPoint3D> corners) =>
-            IsProjectOpen && Edit(ChangeType.Data, c => Project.Model.AddArea(corners, AreaTemplate.WrappedArea, c));
+            Edit(ChangeType.Data, c => Project.Model.AddArea(corners, AreaTemplate.WrappedArea, c));
 
         /// <summary>
         /// A beam (line stiffener) from p1 to p2.
         /// </summary>
         public bool AddLineStiffener(IPoint3D p1, IPoint3D p2) =>
-            IsProjectOpen && Edit(ChangeType.Data, c => Project.Model.AddLineStiffener(p1, p2, LineStiffenerTemplate.WrappedMember, c));
+            Edit(ChangeType.Data, c => Project.Model.AddLineStiffener(p1, p2, LineStiffenerTemplate.WrappedMember, c));
 
         /// <summary>
         /// A wall (line support) from p1 to p2.
         /// </summary>
         public bool AddLineSupport(IPoint3D p1, IPoint3D p2) =>
-            IsProjectOpen && Edit(ChangeType.Data, c => Project.Model.AddLineSupport(p1, p2, LineSupportTemplate.WrappedMember, c));
+            Edit(ChangeType.Data, c => Project.Model.AddLineSupport(p1, p2, LineSupportTemplate.WrappedMember, c));
 
         /// <summary>
         /// A column (point support) at p.
         /// </summary>
         public bool AddPointSupport(IPoint3D p) =>
-            IsProjectOpen && Edit(ChangeType.Data, c => Project.Model.AddPointSupport(p, c, PointSupportTemplate.WrappedSupport));
+            Edit(ChangeType.Data, c => Project.Model.AddPointSupport(p, c, PointSupportTemplate.WrappedSupport));
 
         public bool AddLoadPoint(IPoint3D p) =>
-            IsProjectOpen && Edit(ChangeType.Data, c => Project.Model.AddLoadPoint(p, c, LoadPointTemplate.WrappedLoadPoint));
+            Edit(ChangeType.Data, c => Project.Model.AddLoadPoint(p, c, LoadPointTemplate.WrappedLoadPoint));
 
     }
 }
