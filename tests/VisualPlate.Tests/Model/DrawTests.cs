@@ -37,11 +37,11 @@ namespace VisualPlate.Tests.Model
         [Fact]
         public void AnAreaIsDrawnThroughItsCornersWithTheTemplatesThickness()
         {
-            SetTemplate(new TemplateAreaInspector(mController.AreaTemplate), "MeshThickness", 12.0);
+            SetTemplate(new TemplateAreaInspector(mController.AreaTemplate), "MeshThickness", 14.0);
             Assert.True(mController.AddArea(new[] { P(30, 0), P(40, 0), P(40, 10) }));
             Area area = Project.Areas.Last();
             Assert.Equal("(30,0) (40,0) (40,10)", Corners(area.OutsideBoundary));
-            Assert.Equal((12.0, Area.AreaType.Polygon), (area.Mesh.Thickness, area.Type));
+            Assert.Equal((14.0, Area.AreaType.Polygon), (area.Mesh.Thickness, area.Type));
         }
 
         [Fact]
