@@ -37,13 +37,12 @@ namespace VisualPlate.Tests.Model
         /// </summary>
         private IXRARIX.VisualPlate.Data.Structure.Model.Model StandingSlab()
         {
-            var model = mController.Project.Model;
             var fix = new PointSupport.Support(PointSupportType.Fixed, 0);
-            var column = new PointSupport { DZ = fix, RX = fix, RY = fix };
-            Ok(c => model.AddArea(new[] { P(0, 0), P(20, 0), P(20, 10), P(0, 10) }, 8, c));
+            new PointSupport { DZ = fix, RX = fix, RY = fix };
+            Assert.True(mController.AddArea(new[] { P(0, 0), P(20, 0), P(20, 10), P(0, 10) }));
             foreach (var p in new[] { P(2, 2), P(20, 5), P(2, 8) })
-                Ok(c => model.AddPointSupport(p, c, column));
-            return model;
+                Assert.True(mController.AddPointSupport(p));
+            return mController.Project.Model;
         }
 
         private void Select(params BaseData[] items) => mController.ChangeSelection(items);
@@ -80,7 +79,7 @@ namespace VisualPlate.Tests.Model
         public void RotatesShapesAndPointsAboutAPoint()
         {
             var model = StandingSlab();
-            Ok(c => model.AddRectangleBoundary(P(5, 5), 4, 2, 8, c));
+            Assert.True(mController.AddRectangleBoundary(new Point3D(5, 5), 4, 2));
             Assert.True(mController.RotateModel(P(0, 0), Math.PI / 2, false));
 
             var rectangle = model.Areas[1];
@@ -127,7 +126,7 @@ namespace VisualPlate.Tests.Model
             Assert.Equal(6, model.Areas.Count);
 
             // A rectangle turned about the origin stays a rectangle.
-            Ok(c => model.AddRectangleBoundary(P(10, 40), 4, 2, 8, c));
+            Assert.True(mController.AddRectangleBoundary(new Point3D(10, 40), 4, 2));
             Select(model.Areas.Last());
             copy = new CopyInformation { Method = CopyInformation.CopyMethod.CircularPattern };
             copy.CircularPattern.Copies = 1;
@@ -138,7 +137,7 @@ namespace VisualPlate.Tests.Model
             Assert.Equal((-40.0, 10.0), (Math.Round(turned.Center.X, 6), Math.Round(turned.Center.Y, 6)));
 
             // Mirrored in x = -1: a beam and a column.
-            Ok(c => model.AddLineStiffener(P(0, 5), P(10, 5), null, c));
+            Assert.True(mController.AddLineStiffener(P(0, 5), P(10, 5)));
             Select(model.LineStiffeners[0], model.PointSupports[1]);
             copy = new CopyInformation { Method = CopyInformation.CopyMethod.MirrorCopy };
             copy.MirrorPattern.Plane = new CopyInformation.MirrorPlane(P(-1, 0), Vector3D.GlobalX);
@@ -155,7 +154,7 @@ namespace VisualPlate.Tests.Model
         {
             var model = StandingSlab();
             foreach (var y in new[] { 3.0, 5.0, 7.0 })
-                Ok(c => model.AddLineStiffener(P(0, y), P(10, y), null, c));
+                Assert.True(mController.AddLineStiffener(P(0, y), P(10, y)));
             var beams = model.LineStiffeners;
             var first = new Member(beams[0]) { Theta = 0.5, OffsetZ = 2, Section = MemberSection.CreateDefault(ShapeSource.StandardParametric) };
             Assert.True(mController.ModifyLineStiffeners(new ModificationSet<Member> { ModificationPair.Create(beams[0], first) }));
