@@ -1,14 +1,6 @@
 // Stand-in for the namespaces of the Ab3d 3D toolkit's common library that the program imports
 // (Ab3d.Common and its 3D mouse event manager), which is outside code. The program calls none of
 // their members; the event manager's event source type is all that is named here.
-namespace Ab3d.Common
-{
-    /// <summary>
-    /// The toolkit's kind of license; the program only imports the namespace.
-    /// </summary>
-    public enum LicenseType { }
-}
-
 namespace Ab3d.Common.EventManager3D
 {
     /// <summary>

@@ -17,7 +17,6 @@ namespace ActiproSoftware.Windows.Controls.PropertyGrid
     public class PropertyGridItem
     {
         public string Category { get; set; }
-        public bool CategoryIsExpanded { get; set; } = true;
         public string DisplayName { get; set; }
         public string Description { get; set; }
         public string ValueText { get; set; }
@@ -78,7 +77,7 @@ namespace ActiproSoftware.Windows.Controls.PropertyGrid
                     rows.Children.Add(name);
                     rows.Children.Add(editor);
                 }
-                panel.Children.Add(new Expander { Header = category.Key, IsExpanded = category.First().CategoryIsExpanded, Content = rows });
+                panel.Children.Add(new Expander { Header = category.Key, IsExpanded = true, Content = rows });
             }
             Content = new ScrollViewer { VerticalScrollBarVisibility = ScrollBarVisibility.Auto, Content = panel };
         }

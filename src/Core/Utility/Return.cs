@@ -11,8 +11,6 @@ namespace IXRARIX.Core.Utility
             Error = error;
         }
 
-        public static Return<T> Success(T value) => new Return<T>(value, null);
-
         public static Return<T> Failure(string error) => new Return<T>(default, error);
 
         public T Value { get; }

@@ -232,9 +232,12 @@ namespace VisualPlate.Tests.Analysis
             foreach (var (rc, factor, load) in project.Results.Zip(new[] { (1.2, 1.2 * -20 + 1.6 * -8), (1.4, 1.4 * -20) }, (r, f) => (r, f.Item1, f.Item2)))
             {
                 Assert.Equal(-factor * weight, rc.SelfWeight.Z, 6);
-                Assert.Equal(load - factor * weight, rc.StaticsCheck.Applied(GlobalDOF.DZ), 6);
-                foreach (var dof in new[] { GlobalDOF.DZ, GlobalDOF.RX, GlobalDOF.RY })
-                    Assert.Equal(0.0, rc.StaticsCheck.PercentError(dof), 3);
+                double applied = rc.StaticsCheck.Applied(GlobalDOF.DZ), liveLoad = load - factor * -20;
+                Assert.Equal(load - factor * weight, applied, 6);
+                // The weight and the loads lie along y = 5, the weight and the dead load about x = 10,
+                // the live load about x = 15; placed on the nodes, the moments shift a little.
+                Assert.Equal(5 * applied, rc.StaticsCheck.Applied(GlobalDOF.RX), 0.01 * Math.Abs(5 * applied));
+                Assert.Equal(-10 * applied - 5 * liveLoad, rc.StaticsCheck.Applied(GlobalDOF.RY), 0.01 * Math.Abs(10 * applied));
                 Assert.Equal(project.Model.AllPlates.Count(), rc.PlateResults.Count);
                 Assert.Single(rc.LineSupportResults);
                 Assert.Single(rc.PointSupportResults);
@@ -267,9 +270,12 @@ namespace VisualPlate.Tests.Analysis
             Assert.False(project.AnalysisInfo.HasError);
             Assert.True(project.Model.AllPlates.All(p => p.HasBearingPressure));
             var statics = project.Results.Single().StaticsCheck;
-            Assert.Equal(-4, statics.Applied(GlobalDOF.DZ) - project.Results.Single().SelfWeight.Z, 6);
-            foreach (var dof in new[] { GlobalDOF.DZ, GlobalDOF.RX, GlobalDOF.RY })
-                Assert.Equal(0.0, statics.PercentError(dof), 3);
+            double weight = project.Results.Single().SelfWeight.Z;
+            Assert.Equal(-4, statics.Applied(GlobalDOF.DZ) - weight, 6);
+            // The load at (7, 6), the weight at the slab's center; placed on the nodes, the moments
+            // shift a little.
+            Assert.Equal(6 * -4 + 5 * weight, statics.Applied(GlobalDOF.RX), 0.05);
+            Assert.Equal(-(7 * -4 + 5 * weight), statics.Applied(GlobalDOF.RY), 0.05);
         }
 
         [Fact]

@@ -22,24 +22,14 @@ namespace VisualPlate.Tests.Analysis
     {
         private const double cTolerance = 1.0 / 16;
 
-        // A beam as the mesher and the member mesher see it (the program's Member is not in the
-        // build yet).
-        private class Beam : IMember
+        /// <summary>
+        /// A beam between two nodes, with the ID by which the member mesh answers for it.
+        /// </summary>
+        private static Member Beam(int id, Node node1, Node node2)
         {
-            public Beam(int id, Node node1, Node node2)
-            {
-                ID = id;
-                Node1 = node1;
-                Node2 = node2;
-            }
-
-            public int ID { get; }
-
-            public INode Node1 { get; }
-
-            public INode Node2 { get; }
-
-            public bool ConnectCrossings => true;
+            var beam = Member.BuildFromTemplate(node1, node2, "B" + id, new Member(MemberSource.LineStiffener));
+            beam.PrivateProjectSetID(id);
+            return beam;
         }
 
         private static Area Rectangle(string name, double x0, double y0, double x1, double y1, bool hole)
@@ -140,7 +130,7 @@ namespace VisualPlate.Tests.Analysis
         public void TheMemberMeshDividesAMemberWhereAnotherCrossesItAndLeavesAMemberOfNoLengthOut()
         {
             Node a = new Node(0, 0, "A"), b = new Node(100, 0, "B"), c = new Node(40, -50, "C"), d = new Node(40, 50, "D");
-            var members = new[] { new Beam(1, a, b), new Beam(2, c, d), new Beam(3, a, new Node(0, 0, "A2")) };
+            var members = new[] { Beam(1, a, b), Beam(2, c, d), Beam(3, a, new Node(0, 0, "A2")) };
             var meshNodes = new IPoint3D[] { new Point3D(0, 0, 0), new Point3D(70, 0.01, 0), new Point3D(70, 5, 0), new Point3D(40, 0, 0) };
 
             var result = MemberMesher.Run(members, meshNodes, cTolerance);

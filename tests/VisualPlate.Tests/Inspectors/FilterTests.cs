@@ -227,33 +227,25 @@ namespace VisualPlate.Tests.Inspectors
         }
 
         [Fact]
-        public void TheResultInspectorsShowOneResultAndTheEnvelopeOfSeveral()
+        public void TheResultInspectorShowsOneResultAndTheEnvelopeOfSeveral()
         {
+            // A shorter wall on the far side takes another share of the load.
+            Ok(c => Project.Model.AddLineSupport(P(20, 2), P(20, 8), null, c));
             Analyse();
-            ResultCase rc = Results.VisibleResultCase;
-            var beams = Project.LineStiffeners;
-            mController.ChangeSelection(beams[0]);
-            var inspector = MemberResultInspector.TryConstruct();
-            var rows = inspector.Items();
-            Assert.Equal(beams[0].Name, rows.Single(r => r.ID == "LineStiffenerName").GetValue());
-            var one = (IXRARIX.VisualPlate.Management.ViewModels.Results.UILineStiffenerForce)rows.Single(r => r.ID == "Force").GetRawValue();
-            var own = rc.LineStiffenerResults.Single(r => r.DataObject == beams[0]);
-            Assert.Equal(new BeamExtremes(new[] { own }).Moment.Max, one.BendingMoment.Max);
+            var walls = Project.LineSupports;
+            var forces = walls.Select(w => Results.VisibleResultCase.LineSupportResults.Single(r => r.DataObject == w).ForceZ).ToList();
+            Assert.NotEqual(forces[0], forces[1]);
+            mController.ChangeSelection(walls[0]);
+            var inspector = LineSupportResultInspector.TryConstruct();
+            IXRARIX.Core.Engineering.Results.ResultRange Force() => (IXRARIX.Core.Engineering.Results.ResultRange)inspector.Items().Single(r => r.ID == "ForceZ").GetRawValue();
+            Assert.Equal(walls[0].Name, inspector.Items().Single(r => r.ID == "Name").GetValue());
+            Assert.Equal((forces[0], forces[0]), (Force().Min, Force().Max));
 
-            mController.ChangeSelection(beams);
+            mController.ChangeSelection(walls);
             inspector.HandleChange(mUI.Changes.Last());
-            rows = inspector.Items();
-            Assert.Equal("Members", rows[0].ID);
-            Assert.Equal(string.Join(", ", beams.Select(b => b.Name)), rows[0].GetValue());
-            Assert.DoesNotContain(rows, r => r.ID == "LineStiffenerName");
-            var envelope = (IXRARIX.VisualPlate.Management.ViewModels.Results.UILineStiffenerForce)rows.Single(r => r.ID == "Force").GetRawValue();
-            Assert.Equal(rc.LineStiffenerResults.Max(r => new BeamExtremes(new[] { r }).Moment.Max), envelope.BendingMoment.Max);
-
-            mController.ChangeSelection(Project.LineSupports[0]);
-            Assert.False(inspector.HandleChange(mUI.Changes.Last()));
-            var wall = LineSupportResultInspector.TryConstruct();
-            var force = wall.Items().Single(r => r.ID == "ForceZ");
-            Assert.Equal(rc.LineSupportResults[0].ForceZ, ((IXRARIX.Core.Engineering.Results.ResultRange)force.GetRawValue()).Max);
+            Assert.Equal(string.Join(", ", walls.Select(w => w.Name)), inspector.Items()[0].GetValue());
+            Assert.DoesNotContain(inspector.Items(), r => r.ID == "Name");
+            Assert.Equal((forces.Min(), forces.Max()), (Force().Min, Force().Max));
         }
 
         [Fact]

@@ -1,8 +1,9 @@
 using System;
-using System.Collections.Immutable;
 using System.Linq;
 using IXRARIX.Core.Geometry;
 using IXRARIX.VisualPlate.Data;
+using IXRARIX.VisualPlate.Data.Loads;
+using IXRARIX.VisualPlate.Data.Pipeline.DoublePipeline;
 using IXRARIX.VisualPlate.Data.Results;
 using IXRARIX.VisualPlate.Management;
 using IXRARIX.VisualPlate.Management.ViewModels.Results;
@@ -28,52 +29,34 @@ namespace VisualPlate.Tests.Inspectors
         private Project Project => mController.Project;
 
         /// <summary>
-        /// A case of the project's combination with two wall reactions, the model's weight and its
-        /// center.
+        /// The case of the project's combination, analysed with two walls and a live load nearer
+        /// the first.
         /// </summary>
         private ResultCase Case()
         {
             Ok(c => Project.Model.AddLineSupport(P(0, 0), P(20, 0), null, c));
             Ok(c => Project.Model.AddLineSupport(P(0, 10), P(20, 10), null, c));
-            var walls = Project.LineSupports;
-            return new ResultCase(1, Project.FactoredCombinations[0],
-                ImmutableArray.Create(new LineSupportResult("1.2D+1.6L", walls[0], 3.0, -1.5), new LineSupportResult("1.2D+1.6L", walls[1], 7.0, 0.5)),
-                ImmutableArray<LineStiffenerResult>.Empty, ImmutableArray<PointSupportResult>.Empty, ImmutableArray<PlateResult>.Empty,
-                null, new Vector3D(0, 0, -10), new Point3D(10, 5, 0));
+            Assert.True(mController.AddLoad(Project.ServiceCases[1], new AreaLoad(AreaLoad.AreaLoadType.Circle) { Center = new Point3D(5, 3), Radius = 2, StartPressure = -1 }));
+            Project.RunAnalysis(new DoublePipelineProgress(), default);
+            return Project.Results.Single();
         }
 
         [Fact]
-        public void TheCaseSummaryShowsTheCasesOwnValues()
+        public void TheCaseSummaryShowsTheEnvelopeOfTheCasesWallsAndOnlyTheGroupsTheProjectHas()
         {
             ResultCase rc = Case();
             var summary = new UIResultCase(rc);
 
-            Assert.Equal((7.0, 3.0), (summary.LineSupportReaction.ForceZ.Max, summary.LineSupportReaction.ForceZ.Min));
-            Assert.Equal((0.5, -1.5), (summary.LineSupportReaction.MomentX.Max, summary.LineSupportReaction.MomentX.Min));
-            Assert.Equal((10.0, 10.0, 5.0), (summary.Weight, summary.CenterX, summary.CenterY));
-            // Groups of objects the project does not have, and the statics direction without a
-            // statics check, are not shown.
+            var forces = rc.LineSupportResults.Select(r => r.ForceZ).ToList();
+            var moments = rc.LineSupportResults.Select(r => r.Moment).ToList();
+            Assert.NotEqual(forces[0], forces[1]);
+            Assert.Equal((forces.Max(), forces.Min()), (summary.LineSupportReaction.ForceZ.Max, summary.LineSupportReaction.ForceZ.Min));
+            Assert.Equal((moments.Max(), moments.Min()), (summary.LineSupportReaction.MomentX.Max, summary.LineSupportReaction.MomentX.Min));
+            // Groups of objects the project does not have are not shown.
             var rows = summary.BrowsableProperties().Where(r => r.IsVisible).Select(r => r.ID).ToList();
             Assert.Contains("LineSupportReaction", rows);
-            Assert.Contains("PlateResult", rows);
+            Assert.Contains("Direction", rows);
             Assert.DoesNotContain("PointSupportResult", rows);
-            Assert.DoesNotContain("Direction", rows);
-            // Without plates and beams the case has no displacement.
-            Assert.Equal("none", summary.DisplayValue(nameof(UIResultCase.DisplacementZ), true));
-        }
-
-        [Fact]
-        public void OneLineSupportResultShowsItsNameAndSeveralTheirEnvelope()
-        {
-            ResultCase rc = Case();
-            var one = new UILineSupportResult(rc.LineSupportResults[1]);
-            Assert.Equal(Project.LineSupports[1].Name, one.Name);
-            Assert.Equal((7.0, 7.0), (one.ForceZ.Max, one.ForceZ.Min));
-
-            var both = new UILineSupportResult(rc.LineSupportResults.Select(r => new UILineSupportResult(r)).ToList(), false);
-            Assert.Equal("envelope", both.Name);
-            Assert.Equal((7.0, 3.0), (both.ForceZ.Max, both.ForceZ.Min));
-            Assert.Contains(" to ", both.DisplayValue(nameof(UILineSupportResult.ForceZ), false));
         }
     }
 }

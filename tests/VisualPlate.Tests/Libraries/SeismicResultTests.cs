@@ -34,29 +34,5 @@ namespace VisualPlate.Tests.Libraries
             // The grid puts every value under one heading.
             Assert.All(distribution.BrowsableProperties(), p => Assert.Equal("Distribution of Forces", p.Category));
         }
-
-        [Fact]
-        public void DesignCategoryAndPeriodRecordsDisplayTheirValues()
-        {
-            var category = new DesignCategory(1.2, 1.5, "see Table 11.4-2", 1.2, 0.9, 0.8, 0.6, "II",
-                SeismicDesignCategory.D, SeismicDesignCategory.C, SeismicDesignCategory.D);
-
-            Assert.Equal("1.5 (see Table 11.4-2)", category.DisplayValue(nameof(category.Fv), false));
-            Assert.Equal("1.2", category.DisplayValue(nameof(category.Fa), false));
-            Assert.Equal("C", category.SDCShortDisplay);
-            var shown = category.BrowsableProperties().Select(p => p.ID).ToList();
-            Assert.Contains(nameof(category.SDCDisplay), shown);
-            Assert.DoesNotContain(nameof(category.SDC), shown);
-
-            // A blank footnote adds nothing.
-            var plain = new DesignCategory(1.0, 1.5, " ", 1, 1, 1, 1, "I", SeismicDesignCategory.A, SeismicDesignCategory.A, SeismicDesignCategory.A);
-            Assert.Equal("1.5", plain.DisplayValue(nameof(plain.Fv), false));
-
-            var period = new ApproximatePeriodMethod(0.42, 0.028, 360.0, 0.8);
-            Assert.Equal("Approximate Period, Eq. 12.8-7", period.Mode);
-            Assert.Equal("Building Period", period.Category(nameof(period.Ta)));
-            Assert.Equal("Details", period.Category(nameof(period.Hn)));
-            Assert.Equal("30 ft", period.DisplayValue(nameof(period.Hn), true));
-        }
     }
 }

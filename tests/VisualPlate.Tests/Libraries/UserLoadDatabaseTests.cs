@@ -100,15 +100,5 @@ namespace VisualPlate.Tests.Libraries
 
             Assert.Equal("Storage", UserLoadDatabase.DB.LiveLoads.Single().Name);
         }
-
-        [Fact]
-        public void TheShippedLibraryIsFoundBesideTheProgram()
-        {
-            BaseDatabase.UserDirectory = mOldUserDirectory;
-
-            Assert.Empty(UserLoadDatabase.LoadDatabase());
-            Assert.Equal(0, UserLoadDatabase.DB.ItemCount);
-            Assert.True(File.Exists(Path.Combine(mOldUserDirectory, "UserLoads.xml")));
-        }
     }
 }

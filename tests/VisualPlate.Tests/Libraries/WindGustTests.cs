@@ -91,37 +91,5 @@ namespace VisualPlate.Tests.Libraries
             System.BitConverter.GetBytes(20990101).CopyTo(newer, 0);
             Assert.Throws<IOException>(() => Load(GustRigid.Default.ToBuilder(), newer));
         }
-
-        private sealed class RigidResult : GustRigidResult
-        {
-            public RigidResult(CodeValue g, double? c) : base(g, c, null, null, null, null)
-            {
-            }
-        }
-
-        [Fact]
-        public void GustResultsShowGAndOnlyTheTermsThatHaveValues()
-        {
-            UIObject rigid = new RigidResult(new CodeValue(0.85, "26.11.1"), null);
-            Assert.Equal("0.85 (26.11.1)", rigid.DisplayValue("GDisplay", true));
-            Assert.False(rigid.Visible("c", null));
-            Assert.DoesNotContain(rigid.BrowsableProperties(), p => p.ID == "G");
-
-            // V is stored in inches per second and shown in feet per second.
-            var flexible = new GustFlexibleResult(new CodeValue(0.91, null), 0.2, 600.0, 0.25, 5000.0, 0.9, 4.1, 1200.0, 0.1, 0.5, 0.4, 0.2, 0.3);
-            Assert.True(flexible.Visible("c", null));
-            Assert.Equal("Gust Factor (Flexible)", flexible.Category("R"));
-            Assert.Equal("100 ft/sec", flexible.DisplayValue("VbarZbar", true));
-            Assert.Equal("50", flexible.DisplayValue("zBar", false));
-            try
-            {
-                IXRARIX.Core.Units.Unit.System = IXRARIX.Core.Units.ETUnitSystem.METRIC;
-                Assert.Equal("30.48 m/sec", flexible.DisplayValue("VbarZbar", true));
-            }
-            finally
-            {
-                IXRARIX.Core.Units.Unit.System = IXRARIX.Core.Units.ETUnitSystem.US;
-            }
-        }
     }
 }

@@ -167,12 +167,18 @@ namespace VisualPlate.Tests.Loads
         {
             var (model, loads, dead, _) = Sample();
             // A 4 x 2 patch at the slab's middle: Ixx = 4 * 2³ / 12, so Mx = 3 adds 1.125 a unit
-            // of y from the center and leaves the force alone.
-            var patch = new AreaLoad(AreaLoad.AreaLoadType.Rectangle) { Center = new IXRARIX.Core.Geometry.Point3D(10, 5), Width = 4, Height = 2, StartPressure = -1, EndPressure = -1, Mx = 3 };
+            // of y from the center; Iyy = 2 * 4³ / 12, so My = 4 takes 0.375 a unit of x. The force
+            // stays.
+            var patch = new AreaLoad(AreaLoad.AreaLoadType.Rectangle) { Center = new IXRARIX.Core.Geometry.Point3D(10, 5), Width = 4, Height = 2, StartPressure = -1, EndPressure = -1, Mx = 3, My = 4 };
             Ok(c => loads.AddLoad(dead, patch, model, c));
             Assert.Equal(-8.0, patch.CalculateResultant(), 9);
             Assert.Equal(0.125, patch.Pressure(P(10, 6)), 9);
-            Assert.Equal(-1.0, patch.Pressure(P(12, 5)), 9);
+            Assert.Equal(-1.75, patch.Pressure(P(12, 5)), 9);
+            // Linear in y, from -1 at its lower edge to -3 at its upper one.
+            var sloped = new AreaLoad(patch) { PressureLoadType = AreaLoad.PressureType.LinearY, EndPressure = -3, Mx = 0, My = 0 };
+            Ok(c => loads.AddLoad(dead, sloped, model, c));
+            Assert.Equal(-3.0, sloped.Pressure(P(8, 6)), 9);
+            Assert.Equal(-16.0, sloped.CalculateResultant(), 9);
             // Half a ring hangs off the slab's edge, and only the rest is loaded.
             var ring = new AreaLoad(AreaLoad.AreaLoadType.Ring) { Center = new IXRARIX.Core.Geometry.Point3D(20, 5), Radius = 2, Thickness = 1, StartPressure = -1 };
             Assert.Equal("Area load width and height must be greater than zero.", Edit(c => loads.AddLoad(dead, new AreaLoad(AreaLoad.AreaLoadType.Tube) { StartPressure = -1 }, model, c)).ErrorMsg);

@@ -103,6 +103,7 @@ namespace VisualPlate.Tests.Model
                 "0 SECTION 2 ENTITIES",
                 "0 LWPOLYLINE 8 SLAB 90 5 70 1 10 0 20 0 10 20 20 0 10 20 20 10 42 1 10 20 20 20 10 0 20 20",
                 "0 CIRCLE 8 SLAB 10 40 20 5 30 0 40 3",
+                "0 ELLIPSE 8 SLAB 10 40 20 40 30 0 11 10 21 0 31 0 40 0.5 41 0 42 6.283185307179586",
                 "0 SOLID 8 SLAB 10 50 20 0 30 0 11 60 21 0 31 0 12 50 22 10 32 0 13 60 23 10 33 0",
                 "0 LINE 8 BEAM 10 5 20 0 30 0 11 5 21 20 31 0",
                 "0 ARC 8 WALL 10 0 20 10 30 0 40 10 50 270 51 90",
@@ -115,12 +116,13 @@ namespace VisualPlate.Tests.Model
             Ok(c => model.ImportDxf(drawing, import, c));
 
             Assert.Equal(new[] { 3, 1 }, new[] { "SLAB", "OTHER" }.Select(l => import.Info.Single(i => i.Layer == l).Points + import.Info.Single(i => i.Layer == l).Polylines + import.Info.Single(i => i.Layer == l).Circles + import.Info.Single(i => i.Layer == l).Solids));
-            Assert.Equal(3, model.Areas.Count);
-            // Circles come first, then solids, then polylines; the bulge of 1 is a half circle of
-            // radius 5 beside the right side.
+            Assert.Equal(4, model.Areas.Count);
+            // Circles come first, then ellipses (this one of axes 10 and 5), solids and polylines;
+            // the bulge of 1 is a half circle of radius 5 beside the right side.
             Assert.Equal(Math.PI * 9, model.Areas[0].NetArea, 0.02 * Math.PI * 9);
-            Assert.Equal(100.0, model.Areas[1].NetArea, 9);
-            Assert.Equal(400 + Math.PI * 25 / 2, model.Areas[2].NetArea, 0.02 * Math.PI * 25);
+            Assert.Equal(Math.PI * 50, model.Areas[1].NetArea, 0.02 * Math.PI * 50);
+            Assert.Equal(100.0, model.Areas[2].NetArea, 9);
+            Assert.Equal(400 + Math.PI * 25 / 2, model.Areas[3].NetArea, 0.02 * Math.PI * 25);
             Assert.Equal((5.0, 20.0), (model.LineStiffeners.Single().Node2.X, model.LineStiffeners.Single().Node2.Y));
             Assert.Equal((0.0, 0.0, 0.0, 20.0), (Math.Round(model.LineSupports.Single().Node1.X, 9), Math.Round(model.LineSupports.Single().Node1.Y, 9), Math.Round(model.LineSupports.Single().Node2.X, 9), Math.Round(model.LineSupports.Single().Node2.Y, 9)));
             Assert.Equal(18.0, model.PointSupports.Single().X);
@@ -136,6 +138,11 @@ namespace VisualPlate.Tests.Model
             Assert.Equal(model.Boundary.NetArea, again.Boundary.NetArea, 6);
             Assert.Equal((model.LineStiffeners.Count, model.LineSupports.Count, model.PointSupports.Count, model.LoadPoints.Count),
                 (again.LineStiffeners.Count, again.LineSupports.Count, again.PointSupports.Count, again.LoadPoints.Count));
+
+            // Placed at an insertion point, the drawing moves by it.
+            var moved = NewModel();
+            Ok(c => moved.ImportDxf(exported, new Import(moved) { UnitFactor = 1.0 / 12, InsertionPoint = new Point3D(100, 50) }, c));
+            Assert.Equal((118.0, 68.0), (Math.Round(moved.PointSupports.Single().X, 9), Math.Round(moved.PointSupports.Single().Y, 9)));
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using IXRARIX.Core.Mesher;
+using IXRARIX.Data.TwoD;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Structure;
 using Xunit;
@@ -24,10 +25,16 @@ namespace VisualPlate.Tests.Model
             hole.IsHole = true;
             Ok(c => model.AddArea(Square(2, 2, 2), hole, c));
             Ok(c => model.AddCircleBoundary(P(20, 5), 3, 14, c));
-            Ok(c => model.AddLineStiffener(P(5, 0), P(5, 10), null, c));
+            var soil = model.NextAreaTemplate;
+            soil.Support = Area.AreaSupport.Flexible;
+            soil.SupportSubgrade = 0.2;
+            Ok(c => model.AddArea(Square(30, 0, 4), soil, c));
+            var beam = model.NextLineStiffenerTemplate;
+            beam.OffsetZ = 2;
+            Ok(c => model.AddLineStiffener(P(5, 0), P(5, 10), beam, c));
             Ok(c => model.AddLineSupport(P(0, 0), P(0, 10), null, c));
-            Ok(c => model.AddPointSupport(P(18, 8), c, new PointSupport { DZ = new PointSupport.Support(PointSupportType.SpecifiedK, 500) }));
-            Ok(c => model.AddLoadPoint(P(10, 5), c));
+            Ok(c => model.AddPointSupport(P(18, 8), c, new PointSupport { DZ = new PointSupport.Support(PointSupportType.SpecifiedK, 500), Refinement = new MeshRefinement(0.25) }));
+            Ok(c => model.AddLoadPoint(P(10, 5), c, new LoadPoint { Refinement = new MeshRefinement(0.5) }));
             return model;
         }
 
@@ -35,12 +42,12 @@ namespace VisualPlate.Tests.Model
         /// What a model is, as text.
         /// </summary>
         private static string Describe(ModelType model) => string.Join("\n",
-            model.Areas.Select(a => $"{a.Name} {a.Type} {a.IsHole} {a.Mesh.Thickness} {Corners(a.OutsideBoundary)}")
-            .Concat(model.AllMembers.Select(m => $"{m.Name} {m.Source} {m.Node1.Name}-{m.Node2.Name} {m.Section.SectionName} {m.Material.ShortName} {m.LineSupportType}"))
+            model.Areas.Select(a => $"{a.Name} {a.Type} {a.IsHole} {a.Support} {a.SupportSubgrade} {a.Mesh.Thickness} {Corners(a.OutsideBoundary)}")
+            .Concat(model.AllMembers.Select(m => $"{m.Name} {m.Source} {m.Node1.Name}-{m.Node2.Name} {m.Section.SectionName} {m.Material.ShortName} {m.LineSupportType} {m.OffsetZ}"))
             .Concat(model.Nodes.Select(n => $"{n.Name} {n.X} {n.Y}"))
             .Concat(model.Vertices.Select(v => $"{v.Name} {v.X} {v.Y}"))
-            .Concat(model.PointSupports.Select(s => $"{s.Name} {s.X} {s.Y} {s.DZ} {s.RX} {s.RY}"))
-            .Concat(model.LoadPoints.Select(p => $"{p.Name} {p.X} {p.Y}"))
+            .Concat(model.PointSupports.Select(s => $"{s.Name} {s.X} {s.Y} {s.DZ} {s.RX} {s.RY} {s.Refinement?.MaximumElementArea}"))
+            .Concat(model.LoadPoints.Select(p => $"{p.Name} {p.X} {p.Y} {p.Refinement?.MaximumElementArea}"))
             .Append($"{model.Material.ShortName} {model.Boundary.NetArea}"));
 
         [Fact]

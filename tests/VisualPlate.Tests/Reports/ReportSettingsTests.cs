@@ -115,10 +115,13 @@ namespace VisualPlate.Tests.Reports
         {
             Use<VertexTable>();
             mController.ActiveReportRenameSelectedTable("Corners");
+            // The model summary's single column keeps the lines of its one cell, unquoted.
+            mController.ActiveReportAddTable(TableFactory.Instance.Tables.Single(t => t.Title == "Model Summary"));
             string unit = IXRARIX.Core.Units.Unit.unitName(LENGTH_LARGE_UNIT);
+            string[] lines = Report.AsDelimitedText(',').Replace("\r", "").Split('\n');
             Assert.Equal(new[] { "Corners", "Name,X,Y", "," + unit + "," + unit }
-                .Concat(Project.Vertices.Select(v => v.Name + "," + Show(v.X, LENGTH_LARGE_UNIT) + "," + Show(v.Y, LENGTH_LARGE_UNIT))),
-                Report.AsDelimitedText(',').TrimEnd().Split(System.Environment.NewLine));
+                .Concat(Project.Vertices.Select(v => v.Name + "," + Show(v.X, LENGTH_LARGE_UNIT) + "," + Show(v.Y, LENGTH_LARGE_UNIT))).Concat(new[] { "", "Model Summary", "Model Summary:" }),
+                lines.Take(6 + Project.Vertices.Count));
         }
 
         [Fact]

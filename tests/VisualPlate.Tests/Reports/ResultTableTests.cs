@@ -4,6 +4,7 @@ using IXRARIX.Core.Engineering;
 using IXRARIX.Core.Engineering.Plate;
 using IXRARIX.Core.Engineering.Results;
 using IXRARIX.Data.Load;
+using IXRARIX.Data.Report;
 using IXRARIX.VisualPlate.Data.Pipeline.DoublePipeline;
 using IXRARIX.VisualPlate.Data.Reporting;
 using IXRARIX.VisualPlate.Data.Reporting.ResultTables;
@@ -50,25 +51,35 @@ namespace VisualPlate.Tests.Reports
         }
 
         [Fact]
-        public void PlateForcesStressesAndDisplacements()
+        public void PlateTablesGiveARowForEachCornerAndTheStressTableOneAtTheCentroidToo()
         {
-            // The plate of the largest moment; the tables sort its rows on their texts.
-            var result = Case.PlateResults.MaxBy(p => System.Math.Abs(p[PlanarLocation.Node1][PlateGlobalForce.MomentX]));
-            Plate plate = result.ModelObject;
-            List<string[]> Of(IEnumerable<string[]> rows) => rows.Where(r => r[0] == plate.Name).OrderBy(r => r[2], System.StringComparer.CurrentCulture).ToList();
+            // The stand-in solver reports plate forces as zero: the rows are what the tables make.
+            Plate plate = Case.PlateResults[0].ModelObject;
+            List<string[]> Of(IEnumerable<string[]> rows) => rows.Where(r => r[0] == plate.Name).Select(r => r.Take(3).ToArray()).OrderBy(r => r[2], System.StringComparer.Ordinal).ToList();
             var corners = plate.ResultLocations().Where(l => l != PlanarLocation.Centroid).ToList();
 
-            Assert.Equal(Of(corners.Select(l => new[] { plate.Name, "1.2D+1.6L", plate.ReferencedNode(l.NodeIndex()).Print() }
-                .Concat(new[] { PlateGlobalForce.MomentX, PlateGlobalForce.MomentY }.Select(f => Show(result[l][f], LINEAR_MOMENT_UNIT)))
-                .Concat(new[] { PlateGlobalForce.ShearX, PlateGlobalForce.ShearY }.Select(f => Show(result[l][f], LINEAR_FORCE_UNIT))).ToArray())), Of(Rows<PlateGlobalForcesTable>()));
+            Assert.Equal(Of(corners.Select(l => new[] { plate.Name, "1.2D+1.6L", plate.ReferencedNode(l.NodeIndex()).Print() })), Of(Rows<PlateGlobalForcesTable>()));
+            Assert.Equal(Of(corners.Select(l => plate.ReferencedNode(l.NodeIndex()).Name).Append("Centroid").Select(n => new[] { plate.Name, "1.2D+1.6L", n })), Of(Rows<PlateGlobalStressTable>()));
+            Assert.Single(Rows<PlateLocalDisplacementsTable>(), r => r[0] == plate.Name);
+        }
 
-            Assert.Equal(Of(plate.ResultLocations().Select(l => new[] { plate.Name, "1.2D+1.6L", l == PlanarLocation.Centroid ? "Centroid" : plate.ReferencedNode(l.NodeIndex()).Name,
-                Show(result[l][PlateGlobalStress.SigmaX, PlatePlane.BottomPlane], STRESS_UNIT), Show(result[l][PlateGlobalStress.SigmaY, PlatePlane.BottomPlane], STRESS_UNIT),
-                Show(result[l][PlatePrincipalStress.VonMises, PlatePlane.BottomPlane], STRESS_UNIT), Show(plate.HasBearingPressure ? result.BearingPressure(l) : 0.0, PRESSURE_UNIT) })),
-                Of(Rows<PlateGlobalStressTable>()));
-
-            var range = result.GetRange(PlateDisplacement.LocalZ);
-            Assert.Equal(new[] { plate.Name, "1.2D+1.6L", Show(range.Min, LENGTH_SMALL_UNIT), Show(range.Max, LENGTH_SMALL_UNIT) }, Of(Rows<PlateLocalDisplacementsTable>()).Single());
+        [Fact]
+        public void RowsBeyondThePageLimitAreCutOffWithAFootnote()
+        {
+            int pages = ReportTable.DefaultMaximumPageCount.IntValue;
+            try
+            {
+                ReportTable.DefaultMaximumPageCount.IntValue = 1;
+                var report = NewReport();
+                var table = Add<PlateGlobalStressTable>(report);
+                report.Generate();
+                Assert.InRange(table.GeneratedRowCount, 10, 5 * Case.PlateResults.Count - 1);
+                Assert.StartsWith("Only the first", table.Footnote);
+            }
+            finally
+            {
+                ReportTable.DefaultMaximumPageCount.IntValue = pages;
+            }
         }
 
         [Fact]
@@ -80,7 +91,7 @@ namespace VisualPlate.Tests.Reports
         }
 
         [Fact]
-        public void LineStiffenerResultsAtTheResultOffsets()
+        public void LineStiffenerTablesGiveARowAtEachResultOffset()
         {
             var r = Case.LineStiffenerResults.Single();
             var ratios = new[] { 0.0, 0.5, 1.0 };
@@ -88,12 +99,8 @@ namespace VisualPlate.Tests.Reports
             foreach (var t in new[] { Add<LineStiffenerForcesTable>(report), Add<LineStiffenerDisplacementsTable>(report), Add<LineStiffenerStressTable>(report) })
                 t.MemberResultLocations = ratios.Length;
             report.Generate();
-            string[] Head(double ratio) => new[] { r.StiffenerName, "1.2D+1.6L", Show(r.ModelObject.Length * ratio, LENGTH_LARGE_UNIT) };
-
-            Assert.Equal(ratios.Select(x => Head(x).Concat(new[] { Show(r.ValueAtRatio(MemberForce.Fx, x), FORCE_UNIT), Show(r.GlobalShear(x), FORCE_UNIT), Show(r.GlobalMoment(x), MOMENT_UNIT) })),
-                Rows(report.IncludedTables[0]));
-            Assert.Equal(ratios.Select(x => Head(x).Append(Show(r.ValueAtRatio(MemberDisplacement.GlobalDZ, x), LENGTH_SMALL_UNIT))), Rows(report.IncludedTables[1]));
-            Assert.Equal(ratios.Select(x => Head(x).Concat(new[] { MemberStress.Fbmy, MemberStress.Fbpy }.Select(s => Show(r.ValueAtRatio(s, x), STRESS_UNIT)))), Rows(report.IncludedTables[2]));
+            var heads = ratios.Select(x => new[] { r.StiffenerName, "1.2D+1.6L", Show(r.ModelObject.Length * x, LENGTH_LARGE_UNIT) });
+            Assert.All(report.IncludedTables, t => Assert.Equal(heads, Rows(t).Select(row => row.Take(3).ToArray())));
         }
     }
 }

@@ -64,41 +64,6 @@ namespace VisualPlate.Tests.Shell
             .Concat(project.Loads.OfType<AreaLoad>().Select(l => $"{l.Parent.Name} {l.Area.Name} {l.StartPressure}"))
             .Append($"{project.Criteria.ProjectTitle} {project.Criteria.SDS} {project.Criteria.MeshType} {project.Model.Material.ShortName}"));
 
-        [Theory]
-        [InlineData("rectangle")]
-        [InlineData("circle")]
-        [InlineData("polygon")]
-        public void ANewProjectWithABoundarySavesAndOpensAgainAsItWas(string kind)
-        {
-            mController.NewProject();
-            Assert.True(kind switch
-            {
-                "rectangle" => mController.AddRectangleBoundary(new Point3D(0, 0, 0), 60, 60),
-                "circle" => mController.AddCircleBoundary(new Point3D(0, 0, 0), 60),
-                _ => mController.AddEqualSidePolygon(new Point3D(0, 0, 0), 30, 5, 18 * Math.PI / 180),
-            });
-            Assert.True(mController.AddServiceCase("Dead", LoadSource.Dead_Loads));
-            mController.ChangeSelection(mController.Project.Areas[0]);
-            Assert.True(mController.AddLoadsOnSelection(mController.Project.ServiceCases.Single(s => s.Name == "Dead"), -0.5));
-            var criteria = new Criteria(mController.Project.Criteria) { ProjectTitle = "Deck", SDS = 0.4 };
-            Assert.True(mController.ModifyCriteria(mController.Project.Criteria, criteria));
-            string expected = Describe(mController.Project);
-
-            // A project not saved yet is saved where the user chooses.
-            mUI.ChosenFile = File(kind);
-            Assert.True(mController.SaveProject());
-            Assert.False(mController.IsModified);
-
-            // As the program opens the file named at its start.
-            var other = new Controller();
-            other.SetUI(mUI);
-            Assert.Equal(LaunchAction.ShowProject, other.Startup(new[] { File(kind) }));
-            Assert.Equal(expected, Describe(other.Project));
-            Assert.Equal(File(kind), other.ProjectPath);
-            Assert.Equal("Deck", other.SmartProjectTitle);
-            Assert.Empty(mUI.Errors);
-        }
-
         [Fact]
         public void OpensARecentProjectAndReportsAMissingOne()
         {

@@ -3,30 +3,15 @@ using IXRARIX.VisualPlate.Data.Reporting.LoadTables;
 using IXRARIX.VisualPlate.Data.Reporting.ModelTables;
 using IXRARIX.VisualPlate.Data.Reporting.ProjectTables;
 using IXRARIX.VisualPlate.Data.Reporting.ResultTables;
-using IXRARIX.VisualPlate.Data.Structure;
 
 namespace IXRARIX.VisualPlate.Data.Reporting
 {
     /// <summary>
-    ///  Definitions for all filter and table types
+    ///  Definitions for all table types
     /// </summary>
     public class ReportTypeDefinitions
     {
         #region Types
-
-        /// <summary>
-        /// Filter types known to the reporting code.
-        /// </summary>
-        internal static Type[] FilterTypes = new Type[]
-        {
-            typeof(Area),
-            typeof(Plate),
-            typeof(PointSupport),
-            typeof(LoadPoint),
-            typeof(LineSupport),
-            typeof(Beam),
-            typeof(Vertex)
-        };
 
         /// <summary>
         /// Every table type a report style may use. This is a superset of FullReport's list: it

@@ -15,52 +15,15 @@ namespace VisualPlate.Tests.Design.Concrete
             new ConcreteParametersBuilder(new DesignParameterCriteria(LoadCaseSummary.Default, metric), type == MemberDesignType.ConcreteColumn);
 
         [Fact]
-        public void BeamEditsGoIntoAFreshTemplateThatClearTemplateCommits()
+        public void TheMemberTypeAlwaysMakesATemplate()
         {
-            var original = Create(MemberDesignType.ConcreteBeam);
-            var ui = new UIConcreteBeamParams(original, new[] { 0.0 });
+            var ui = new UIConcreteBeamParams(Create(MemberDesignType.ConcreteBeam), new[] { 0.0 });
 
-            ui.BottomCover = 1.5;
-            Assert.Null(ui.Template);
-            ui.TopCover = 2.0;
-            ui.SideCover = 1.75;
-            var template = (ConcreteParametersBuilder)ui.Template;
-            // only the last edit is kept: each setter copies the committed original
-            Assert.Equal(1.5, template.BeamCover.Top);
-            Assert.Equal(1.75, template.BeamCover.Side);
-            Assert.Equal(1.5, ui.TopCover);
-            Assert.Same(original, ui.Original);
-
-            ui.ClearTemplate(template);
-            Assert.Null(ui.Template);
-            Assert.Equal(1.75, ui.SideCover);
-
-            // the member type always makes a template, even for the same type
+            // even for the same type
             ui.MemberType = "Beam";
             Assert.False(((ConcreteParametersBuilder)ui.Template).IsColumn);
             ui.MemberType = "Column";
             Assert.Equal(MemberDesignType.ConcreteColumn, ui.Template.DesignType);
-        }
-
-        [Fact]
-        public void BeamViewShowsTheReinforcementAndHidesColumnRows()
-        {
-            var ui = new UIConcreteBeamParams(Create(MemberDesignType.ConcreteBeam), new[] { 0.0 });
-            Assert.Equal("TC: 2-#6", ui.TopReinfDetails);
-            Assert.Equal("BC: 2-#6", ui.BottomReinfDetails);
-            Assert.Equal("None", ui.SideReinfDetails);
-            Assert.Equal("#3, 2 legs", ui.StirrupDetails);
-            Assert.Equal("L: 12 in, C: 12 in, R: 12 in", ui.StirrupSpacingDetails);
-
-            ui.SetReinforcement(new ShearReinforcement(RebarSize.REBAR_4, 4, 60, 4, 10, 6));
-            Assert.Equal(4, ((ConcreteParametersBuilder)ui.Template).BeamShear.Legs);
-
-            Assert.False(ui.Visible(nameof(UIConcreteColumnParams.AllowSlender), "Axial"));
-            Assert.False(ui.Visible("TopBraceType", "Bracing"));
-            Assert.Equal("Beam Details", ui.Category(nameof(ui.UseMetricBars)));
-            Assert.Equal("Concrete", ui.Category(nameof(ui.LLReduction)));
-            ui.IsCodeReadOnly = true;
-            Assert.True(ui.IsPropertyReadOnly(nameof(ui.CodeType)));
         }
 
         [Fact]

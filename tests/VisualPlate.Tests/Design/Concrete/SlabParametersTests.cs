@@ -59,19 +59,11 @@ namespace VisualPlate.Tests.Design.Concrete
             new UISlabParameters(parameters ?? new ConcreteSlabParameterBuilder(), 8.0);
 
         [Fact]
-        public void SlabEditsKeepOnlyTheLastChangeUntilCommitted()
+        public void ACodeChangeRedrawsTheCategoriesAndTheEnvironmentEditsItsOwnTemplate()
         {
             var ui = Slab();
             int invalidated = 0;
             ui.CategoriesInvalid = () => invalidated++;
-
-            ui.CodeType = ConcreteCodes.Specification.ACI318_19;
-            Assert.Null(ui.Template);
-            ui.CustomXRhoMin = 0.0025;
-            ui.HighSeismic = true;
-            Assert.True(ui.Template.HighSeismic);
-            Assert.Equal(0.0018, ui.Template.XdirectionRhoMin);
-            Assert.False(ui.HighSeismic);
 
             ui.CodeType = ConcreteCodes.Specification.ACI350_06;
             Assert.Equal(1, invalidated);

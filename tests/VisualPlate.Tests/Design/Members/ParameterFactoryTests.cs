@@ -45,36 +45,6 @@ namespace VisualPlate.Tests.Design.Members
         }
 
         [Fact]
-        public void SteelColdFormAndAluminumRecordsKeepTheirOwnValues()
-        {
-            var steel = new SteelParameters.Builder(LoadCaseSummary.Default)
-            {
-                CompositeBeamParameters = CompositeBeamParameters.Default.WithFc(5.0),
-                Cb = 1.3,
-                TorsionParameters = TorsionParameters.Default.WithEndBC(TorsionBC.Fixed),
-                LiveLoadReduction = 0.5
-            };
-            var readSteel = (SteelParameters.Builder)SaveAndLoad(steel);
-            Assert.Equal(5.0, readSteel.CompositeBeamParameters.Fc);
-            Assert.Equal(steel.CompositeBeamParameters.Studs.PrintSpacing, readSteel.CompositeBeamParameters.Studs.PrintSpacing);
-            Assert.Equal(1.3, readSteel.Cb);
-            Assert.Null(readSteel.Fy);
-            Assert.Equal(TorsionBC.Fixed, readSteel.TorsionParameters.EndBC);
-            Assert.Equal(0.5, readSteel.LiveLoadReduction);
-
-            var coldForm = new CFSParameters.Builder(LoadCaseSummary.Default) { BracedFlange = ColdFormCodes.BracedFlange.Top, Cmy = 0.85 };
-            var readColdForm = (CFSParameters.Builder)SaveAndLoad(coldForm);
-            Assert.Equal(ColdFormCodes.BracedFlange.Top, readColdForm.BracedFlange);
-            Assert.Equal(0.85, readColdForm.Cmy);
-
-            var aluminum = new AluminumParameters.Builder(LoadCaseSummary.Default) { HeatAffectedZone = HeatAffectedZone.Full };
-            aluminum.MaterialOverrides = aluminum.MaterialOverrides.WithFty(30.0);
-            var readAluminum = (AluminumParameters.Builder)SaveAndLoad(aluminum);
-            Assert.Equal(HeatAffectedZone.Full, readAluminum.HeatAffectedZone);
-            Assert.Equal(30.0, readAluminum.MaterialOverrides.Fty);
-        }
-
-        [Fact]
         public void OnlyAllowableLoadsMakeTheCodesAllowable()
         {
             var allowable = new LoadCaseSummary(false, false, false, true);

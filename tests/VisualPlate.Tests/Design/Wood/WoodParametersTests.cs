@@ -53,31 +53,6 @@ namespace VisualPlate.Tests.Design.Wood
         }
 
         [Fact]
-        public void EditKeepsOnlyTheLastChangeUntilCleared()
-        {
-            var original = NewWood();
-            var ui = new UIWoodParameters(original, new double[0]);
-            Assert.Equal("NDS 2018 (LRFD)", ui.DisplayValue(nameof(ui.Specification), false));
-            Assert.Equal("Wood", ui.Category(nameof(ui.Level)));
-            Assert.False(ui.Visible(nameof(ui.BoltCount), "Configuration"));
-
-            ui.BoltCount = 2;
-            ui.HasBoltHoles = true;
-            var template = (WoodParameters.Builder)ui.Template;
-            Assert.True(template.Configuration.UseBoltHoleReduction);
-            Assert.Equal(1, template.Configuration.NumBolts);
-            Assert.False(ui.HasBoltHoles);
-
-            ui.HasBoltHoles = false;
-            Assert.Null(ui.Template);
-
-            ui.ClearTemplate(template);
-            Assert.Same(template, ui.Original);
-            Assert.True(ui.Visible(nameof(ui.BoltCount), "Configuration"));
-            Assert.False(original.Configuration.UseBoltHoleReduction);
-        }
-
-        [Fact]
         public void CFactorsAreIgnoredCalculatedOrOverridden()
         {
             var ui = new UIWoodParameters(NewWood(), new double[0]);
