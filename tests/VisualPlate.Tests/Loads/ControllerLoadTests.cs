@@ -56,6 +56,39 @@ namespace VisualPlate.Tests.Loads
             .Concat(project.FactoredCombinations.Select(fc => $"{fc.ID} {fc.Name} {fc.CombinationType} {fc.IncludeInAnalysis} {fc.IsSeismicOS} {fc.EffectiveEquation}")));
 
         [Fact]
+        public void ServiceCasesAndCombinationsAreNamedOnceAndAFactorChanges()
+        {
+            var (dead, live) = (Project.ServiceCases[0], Project.ServiceCases[1]);
+            Assert.True(mController.AddServiceCase(null, LoadSource.Other_Loads));
+            Assert.Equal("Case 1", Project.ServiceCases.Last().Name);
+            Assert.False(mController.AddServiceCase("dead", LoadSource.Other_Loads));
+            Assert.Equal("Service case name dead is already used.", mUI.Errors.Last());
+            Assert.True(mController.ModifyServiceCase(live, new ServiceCase(live) { LoadSource = LoadSource.Roof_Live_Loads }));
+            Assert.False(mController.ModifyServiceCase(live, new ServiceCase(live) { Name = "Dead" }));
+            Assert.Equal("Service case name Dead is already used.", mUI.Errors.Last());
+            // The dead case carries the self weight, down the vertical axis.
+            Assert.Equal(-1.0, dead.SelfWeightFactor(IXRARIX.Core.Interfaces.Cartesian.Z, IXRARIX.Core.Interfaces.Cartesian.Z));
+            Assert.Equal(0.0, live.SelfWeightFactor(IXRARIX.Core.Interfaces.Cartesian.Z, IXRARIX.Core.Interfaces.Cartesian.Z));
+
+            var combo = Project.FactoredCombinations.Single();
+            Assert.Equal("1.2D + 1.6Lr", combo.EffectiveEquation);
+            var template = new FactoredCombination(combo);
+            template.SetFactor(live, 0.0);
+            template.SetFactor(dead, 1.4);
+            Assert.True(mController.ModifyFactoredCombination(combo, template));
+            Assert.Equal("1.4D", combo.EffectiveEquation);
+            Assert.False(combo.ContainsServiceCase(live));
+            Assert.Same(combo, mUI.Changes.Last().Modified.Single());
+
+            // A combination needs a factor, on cases of the project.
+            Assert.False(mController.AddFactoredCombination(new FactoredCombination("W", CombinationType.Strength, new[] { Pair(new ServiceCase("Wind", LoadSource.Wind_Loads), 1.0) })));
+            Assert.Equal("Service case Wind is not in the project.", mUI.Errors.Last());
+            Assert.False(mController.AddFactoredCombination(new FactoredCombination("Empty", CombinationType.Strength, new[] { Pair(dead, 0.0) })));
+            Assert.Equal("A combination needs a factor on a service case.", mUI.Errors.Last());
+            Assert.Single(Project.FactoredCombinations);
+        }
+
+        [Fact]
         public void LoadsAndCombinationsSaveAndLoadWithTheProject()
         {
             var live = Project.ServiceCases[1];

@@ -35,40 +35,6 @@ namespace VisualPlate.Tests.Loads
         }
 
         [Fact]
-        public void AddsServiceCasesAndCombinationsAndChangesAFactor()
-        {
-            var (_, loads, dead, live) = Sample();
-            Assert.Equal("Case 1", live.Name);
-            Assert.Equal("Service case name dead is already used.", Edit(c => loads.AddServiceCase("dead", LoadSource.Other_Loads, c)).ErrorMsg);
-            Ok(c => loads.ModifyServiceCase(live, new ServiceCase(live) { Name = "Live", LoadSource = LoadSource.Roof_Live_Loads }, c));
-            Assert.Equal("Service case name Dead is already used.", Edit(c => loads.ModifyServiceCase(live, new ServiceCase(live) { Name = "Dead" }, c)).ErrorMsg);
-            // The dead case carries the self weight, down the vertical axis.
-            Assert.Equal(-1.0, dead.SelfWeightFactor(IXRARIX.Core.Interfaces.Cartesian.Z, IXRARIX.Core.Interfaces.Cartesian.Z));
-            Assert.Equal(0.0, live.SelfWeightFactor(IXRARIX.Core.Interfaces.Cartesian.Z, IXRARIX.Core.Interfaces.Cartesian.Z));
-
-            var combo = new FactoredCombination("LRFD 2", CombinationType.Strength, new[] { Pair(dead, 1.2), Pair(live, 1.6) });
-            Ok(c => loads.AddFactoredCombination(combo, c));
-            Assert.Equal("1.2D + 1.6Lr", combo.EffectiveEquation);
-            Assert.True(combo.ContainsSource(LoadSource.Dead_Loads));
-
-            var template = new FactoredCombination(combo);
-            template.SetFactor(live, 0.0);
-            template.SetFactor(dead, 1.4);
-            var change = Ok(c => loads.ModifyFactoredCombination(combo, template, c));
-            Assert.Equal("1.4D", combo.EffectiveEquation);
-            Assert.False(combo.ContainsServiceCase(live));
-            Assert.Same(combo, change.Modified.Single());
-
-            // A combination needs a factor, on cases of the project.
-            var other = new ServiceCase("Wind", LoadSource.Wind_Loads);
-            Assert.Equal("Service case Wind is not in the project.",
-                Edit(c => loads.AddFactoredCombination(new FactoredCombination("W", CombinationType.Strength, new[] { Pair(other, 1.0) }), c)).ErrorMsg);
-            Assert.Equal("A combination needs a factor on a service case.",
-                Edit(c => loads.AddFactoredCombination(new FactoredCombination("Empty", CombinationType.Strength, new[] { Pair(dead, 0.0) }), c)).ErrorMsg);
-            Assert.Single(loads.FactoredCombinations);
-        }
-
-        [Fact]
         public void AddsModifiesAndDeletesLoadsOnAreasBeamsAndLoadPoints()
         {
             var (model, loads, dead, live) = Sample();
