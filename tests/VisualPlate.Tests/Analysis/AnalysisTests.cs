@@ -199,7 +199,7 @@ namespace VisualPlate.Tests.Analysis
         }
 
         [Fact]
-        public void TheAnalysisGivesACaseForEachCombinationInItWhoseStaticsBalanceTheLoad()
+        public void TheAnalysisGivesACaseForEachCombinationInItWithTheLoadsAndMomentsItApplies()
         {
             var ui = new Shell.ShellTests.RecordingUI();
             var controller = new Controller();

@@ -16,7 +16,7 @@ using static IXRARIX.Core.Units.ETUnit;
 namespace VisualPlate.Tests.Reports
 {
     /// <summary>
-    /// The result tables of the project's analysis give the results' own values.
+    /// The result tables of the project's analysis: the rows they make and the results' own values.
     /// </summary>
     [Collection("Model")]
     public class ResultTableTests : ReportFixture
