@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Mesher;
+using IXRARIX.Data.TwoD;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Inspectors.Model;
@@ -21,19 +22,27 @@ namespace VisualPlate.Tests.Model
         private static ModelType Sample()
         {
             var model = NewModel();
-            Assert.True(ControllerOf(model).AddArea(new[] { P(0, 0), P(20, 0), P(20, 10), P(0, 10) }));
-            var hole = new TemplateAreaInspector(ControllerOf(model).AreaTemplate);
-            SetTemplate(hole, "MeshThickness", 14.0);
-            SetTemplate(hole, "IsHole", true);
-            Assert.True(ControllerOf(model).AddArea(Square(2, 2, 2)));
-            Assert.True(ControllerOf(model).AddCircleBoundary(new Point3D(20, 5), 3));
-            Assert.True(ControllerOf(model).AddLineStiffener(P(5, 0), P(5, 10)));
-            Assert.True(ControllerOf(model).AddLineSupport(P(0, 0), P(0, 10)));
-            var spring = new TemplatePointSupportInspector(ControllerOf(model).PointSupportTemplate);
+            var controller = ControllerOf(model);
+            Assert.True(controller.AddArea(new[] { P(0, 0), P(20, 0), P(20, 10), P(0, 10) }));
+            var area = new TemplateAreaInspector(controller.AreaTemplate);
+            SetTemplate(area, "MeshThickness", 14.0);
+            SetTemplate(area, "IsHole", true);
+            Assert.True(controller.AddArea(Square(2, 2, 2)));
+            Assert.True(controller.AddCircleBoundary(new Point3D(20, 5), 3));
+            SetTemplate(area, "IsHole", false);
+            SetTemplate(area, "Support", Area.AreaSupport.Flexible);
+            SetTemplate(area, "SupportSubgrade", 0.2);
+            Assert.True(controller.AddArea(Square(30, 0, 4)));
+            controller.LineStiffenerTemplate.WrappedMember.OffsetZ = 2;
+            Assert.True(controller.AddLineStiffener(P(5, 0), P(5, 10)));
+            Assert.True(controller.AddLineSupport(P(0, 0), P(0, 10)));
+            var spring = new TemplatePointSupportInspector(controller.PointSupportTemplate);
             SetTemplate(spring, "SupportFz", PointSupportType.SpecifiedK);
             SetTemplate(spring, "StiffnessFz", 500.0);
-            Assert.True(ControllerOf(model).AddPointSupport(P(18, 8)));
-            Assert.True(ControllerOf(model).AddLoadPoint(P(10, 5)));
+            controller.PointSupportTemplate.WrappedSupport.Refinement = new MeshRefinement(0.25);
+            Assert.True(controller.AddPointSupport(P(18, 8)));
+            controller.LoadPointTemplate.WrappedLoadPoint.Refinement = new MeshRefinement(0.5);
+            Assert.True(controller.AddLoadPoint(P(10, 5)));
             return model;
         }
 
@@ -41,12 +50,12 @@ namespace VisualPlate.Tests.Model
         /// What a model is, as text.
         /// </summary>
         private static string Describe(ModelType model) => string.Join("\n",
-            model.Areas.Select(a => $"{a.Name} {a.Type} {a.IsHole} {a.Mesh.Thickness} {Corners(a.OutsideBoundary)}")
-            .Concat(model.AllMembers.Select(m => $"{m.Name} {m.Source} {m.Node1.Name}-{m.Node2.Name} {m.Section.SectionName} {m.Material.ShortName} {m.LineSupportType}"))
+            model.Areas.Select(a => $"{a.Name} {a.Type} {a.IsHole} {a.Support} {a.SupportSubgrade} {a.Mesh.Thickness} {Corners(a.OutsideBoundary)}")
+            .Concat(model.AllMembers.Select(m => $"{m.Name} {m.Source} {m.Node1.Name}-{m.Node2.Name} {m.Section.SectionName} {m.Material.ShortName} {m.LineSupportType} {m.OffsetZ}"))
             .Concat(model.Nodes.Select(n => $"{n.Name} {n.X} {n.Y}"))
             .Concat(model.Vertices.Select(v => $"{v.Name} {v.X} {v.Y}"))
-            .Concat(model.PointSupports.Select(s => $"{s.Name} {s.X} {s.Y} {s.DZ} {s.RX} {s.RY}"))
-            .Concat(model.LoadPoints.Select(p => $"{p.Name} {p.X} {p.Y}"))
+            .Concat(model.PointSupports.Select(s => $"{s.Name} {s.X} {s.Y} {s.DZ} {s.RX} {s.RY} {s.Refinement?.MaximumElementArea}"))
+            .Concat(model.LoadPoints.Select(p => $"{p.Name} {p.X} {p.Y} {p.Refinement?.MaximumElementArea}"))
             .Append($"{model.Material.ShortName} {model.Boundary.NetArea}"));
 
         [Fact]
