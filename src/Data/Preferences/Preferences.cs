@@ -281,27 +281,4 @@ namespace IXRARIX.Data.Preferences
             return true;
         }
     }
-
-    //----------------------------------------------------------------------------------------------
-
-    /// <summary>
-    /// A button in the preferences that runs an action; it stores nothing.
-    /// </summary>
-    public class DialogPreference : BasePreference, IDialogPreference
-    {
-        public DialogPreference(string name, Action dialog) : base(name)
-        {
-            DialogValue = dialog;
-        }
-
-        public Action DialogValue { get; set; }
-
-        public override void ResetDefault()
-        {
-        }
-
-        public override string ValueText => null;
-
-        public override bool SetValue(string text) => false;
-    }
 }

@@ -63,15 +63,12 @@ namespace VisualPlate.Tests.Loads
             Assert.Equal("Case 1", Project.ServiceCases.Last().Name);
             Assert.False(mController.AddServiceCase("dead", LoadSource.Other_Loads));
             Assert.Equal("Service case name dead is already used.", mUI.Errors.Last());
-            Assert.True(mController.ModifyServiceCase(live, new ServiceCase(live) { LoadSource = LoadSource.Roof_Live_Loads }));
-            Assert.False(mController.ModifyServiceCase(live, new ServiceCase(live) { Name = "Dead" }));
-            Assert.Equal("Service case name Dead is already used.", mUI.Errors.Last());
             // The dead case carries the self weight, down the vertical axis.
             Assert.Equal(-1.0, dead.SelfWeightFactor(IXRARIX.Core.Interfaces.Cartesian.Z, IXRARIX.Core.Interfaces.Cartesian.Z));
             Assert.Equal(0.0, live.SelfWeightFactor(IXRARIX.Core.Interfaces.Cartesian.Z, IXRARIX.Core.Interfaces.Cartesian.Z));
 
             var combo = Project.FactoredCombinations.Single();
-            Assert.Equal("1.2D + 1.6Lr", combo.EffectiveEquation);
+            Assert.Equal("1.2D + 1.6L", combo.EffectiveEquation);
             var template = new FactoredCombination(combo);
             template.SetFactor(live, 0.0);
             template.SetFactor(dead, 1.4);

@@ -105,8 +105,6 @@ namespace IXRARIX.VisualPlate.Data.Loads
             return sc;
         }
 
-        public void ModifyServiceCase(ServiceCase original, ServiceCase template, Change change) => mServiceCases.Modify(original, template, change);
-
         //--------------------------------------------------------------------------
         // Factored combinations
 

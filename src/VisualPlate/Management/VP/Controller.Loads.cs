@@ -20,9 +20,6 @@ namespace IXRARIX.VisualPlate.Management
         public bool AddServiceCase(string name, LoadSource source) =>
             Edit(ChangeType.Data, c => Project.LoadManager.AddServiceCase(name, source, c));
 
-        public bool ModifyServiceCase(ServiceCase original, ServiceCase template) =>
-            Edit(ChangeType.Data, c => Project.LoadManager.ModifyServiceCase(original, template, c));
-
         public bool AddFactoredCombination(FactoredCombination combination) =>
             Edit(ChangeType.Data, c => Project.LoadManager.AddFactoredCombination(combination, c));
 
