@@ -1,10 +1,7 @@
-using System.IO;
 using System.Windows.Input;
 using IXRARIX.Data;
-using IXRARIX.UI.Inspector;
-using IXRARIX.VisualPlate.Controls;
+using IXRARIX.UI.Dialogs.Shapes;
 using IXRARIX.VisualPlate.Management;
-using Microsoft.Win32;
 
 namespace IXRARIX.VisualPlate
 {
@@ -23,22 +20,8 @@ namespace IXRARIX.VisualPlate
         private void ExportDxfExecuted(object sender, ExecutedRoutedEventArgs e) => VP.Controller.ExportDxf(null);
 
         //--------------------------------------------------------------------------
-        public string ChooseDxfFile(bool save, string suggestedPath)
-        {
-            FileDialog dialog = save ? new SaveFileDialog() : new OpenFileDialog();
-            dialog.Filter = "DXF drawings (*.dxf)|*.dxf";
-            dialog.DefaultExt = ".dxf";
-            if (Directory.Exists(suggestedPath))
-                dialog.InitialDirectory = suggestedPath;
-            else if (!string.IsNullOrEmpty(suggestedPath))
-            {
-                dialog.InitialDirectory = Path.GetDirectoryName(suggestedPath);
-                dialog.FileName = Path.GetFileName(suggestedPath);
-            }
-            return dialog.ShowDialog(this) == true ? dialog.FileName : null;
-        }
+        public string ChooseDxfFile(bool save, string suggestedPath) => ChooseFile(save, "DXF drawings (*.dxf)|*.dxf", ".dxf", suggestedPath);
 
-        public bool EditDxfOptions(string title, UIObject options) =>
-            ProjectSettingsDialogs.Show(title, new InspectorControl { Inspector = new SingleInspector(options), Height = 520, NameWidth = 180 }, () => true);
+        public bool EditDxfOptions(string title, UIObject options) => DialogWindow.Edit(title, options, () => true);
     }
 }

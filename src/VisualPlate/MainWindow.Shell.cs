@@ -7,13 +7,12 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using IXRARIX.Core.Units;
 using IXRARIX.Data.Report;
-using IXRARIX.UI.Inspector;
+using IXRARIX.UI.Dialogs.Shapes;
 using IXRARIX.VisualPlate.Controls;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Reporting;
 using IXRARIX.VisualPlate.Management;
 using IXRARIX.VisualPlate.Management.ViewModels;
-using Microsoft.Win32;
 
 namespace IXRARIX.VisualPlate
 {
@@ -47,8 +46,7 @@ namespace IXRARIX.VisualPlate
         private void PreferencesExecuted(object sender, ExecutedRoutedEventArgs e)
         {
             var preferences = new UIPreferences(mPreferences);
-            var grid = new InspectorControl { Inspector = new SingleInspector(preferences), Height = 520, NameWidth = 200 };
-            if (!ProjectSettingsDialogs.Show("Preferences", grid, () => true))
+            if (!DialogWindow.Edit("Preferences", preferences, () => true))
                 return;
             preferences.Apply();
             Broadcast(new Change(ChangeType.Window));
@@ -72,9 +70,9 @@ namespace IXRARIX.VisualPlate
         /// </summary>
         private async void RunScriptExecuted(object sender, ExecutedRoutedEventArgs e)
         {
-            var dialog = new OpenFileDialog { Filter = "C# scripts (*.csx)|*.csx|All files (*.*)|*.*", DefaultExt = ".csx" };
-            if (dialog.ShowDialog(this) == true)
-                await VP.Controller.RunScript(dialog.FileName, Scripting);
+            string path = ChooseFile(false, "C# scripts (*.csx)|*.csx|All files (*.*)|*.*", ".csx", null);
+            if (path != null)
+                await VP.Controller.RunScript(path, Scripting);
         }
 
         //--------------------------------------------------------------------------
@@ -87,12 +85,12 @@ namespace IXRARIX.VisualPlate
 
         private void SaveReportPDFExecuted(object sender, ExecutedRoutedEventArgs e)
         {
-            var dialog = new SaveFileDialog { Filter = "PDF files (*.pdf)|*.pdf", DefaultExt = ".pdf", FileName = VP.Controller.SmartProjectTitle };
-            if (dialog.ShowDialog(this) != true)
+            string path = ChooseFile(true, "PDF files (*.pdf)|*.pdf", ".pdf", VP.Controller.SmartProjectTitle);
+            if (path == null)
                 return;
-            string error = TabbedWindowFrame.mReportView.SaveAsPDF(dialog.FileName);
+            string error = TabbedWindowFrame.mReportView.SaveAsPDF(path);
             if (error != null)
-                ShowError(string.Format("The report could not be saved to {0}: {1}", dialog.FileName, error));
+                ShowError(string.Format("The report could not be saved to {0}: {1}", path, error));
         }
 
         //--------------------------------------------------------------------------
