@@ -352,7 +352,7 @@ namespace IXRARIX.Core.Mesher
             IList<Coordinate[]> all;
             try
             {
-                all = builder.GetSubdivision().GetTriangleCoordinates(false);
+                all = Flipped(builder.GetSubdivision().GetTriangleCoordinates(false));
             }
             catch (Exception e) when (e is ConstraintEnforcementException || e is LocateFailureException)
             {
@@ -381,6 +381,56 @@ namespace IXRARIX.Core.Mesher
                     Area = area,
                     Limit = Math.Min(owner.MaximumArea, mZones.Where(z => z.Contains(centroid)).Select(z => z.MaximumArea).DefaultIfEmpty(double.PositiveInfinity).Min())
                 });
+            }
+            return triangles;
+        }
+
+        /// <summary>
+        /// The triangles, counter-clockwise, with each side that is no kept line flipped until it is
+        /// Delaunay (Lawson's flips). The triangulation can leave a side whose far corners lie in
+        /// each other's circumcircles, and then a point added at a triangle's circumcentre is a
+        /// node already, and the triangle never gets smaller.
+        /// </summary>
+        private List<Coordinate[]> Flipped(IList<Coordinate[]> all)
+        {
+            var triangles = all.Select(c => NetTopologySuite.Algorithm.Orientation.Index(c[0], c[1], c[2]) == NetTopologySuite.Algorithm.OrientationIndex.Clockwise
+                ? new[] { c[0], c[2], c[1] } : new[] { c[0], c[1], c[2] }).ToList();
+            var sides = new Dictionary<LineSegment, int>();
+            var check = new Stack<LineSegment>();
+            for (int i = 0; i < triangles.Count; i++)
+            {
+                for (int k = 0; k < 3; k++)
+                {
+                    var side = new LineSegment(triangles[i][k], triangles[i][(k + 1) % 3]);
+                    sides[side] = i;
+                    check.Push(side);
+                }
+            }
+            while (check.Count > 0)
+            {
+                var ab = check.Pop();
+                if (!sides.TryGetValue(ab, out int i) || !sides.TryGetValue(new LineSegment(ab.P1, ab.P0), out int j))
+                    continue;
+                Coordinate a = ab.P0, b = ab.P1;
+                Coordinate c = triangles[i].First(p => !p.Equals2D(a) && !p.Equals2D(b)), d = triangles[j].First(p => !p.Equals2D(a) && !p.Equals2D(b));
+                var centre = NetTopologySuite.Geometries.Triangle.Circumcentre(a, b, c);
+                if (d.Distance(centre) >= (1.0 - 1e-9) * a.Distance(centre) || IsNearLine(ab.MidPoint, 1e-9 * ab.Length)
+                    || NetTopologySuite.Algorithm.Orientation.Index(a, d, c) != NetTopologySuite.Algorithm.OrientationIndex.CounterClockwise
+                    || NetTopologySuite.Algorithm.Orientation.Index(d, b, c) != NetTopologySuite.Algorithm.OrientationIndex.CounterClockwise)
+                    continue;
+                sides.Remove(ab);
+                sides.Remove(new LineSegment(b, a));
+                triangles[i] = new[] { a, d, c };
+                triangles[j] = new[] { d, b, c };
+                foreach (int t in new[] { i, j })
+                {
+                    for (int k = 0; k < 3; k++)
+                        sides[new LineSegment(triangles[t][k], triangles[t][(k + 1) % 3])] = t;
+                }
+                check.Push(new LineSegment(a, d));
+                check.Push(new LineSegment(d, b));
+                check.Push(new LineSegment(b, c));
+                check.Push(new LineSegment(c, a));
             }
             return triangles;
         }

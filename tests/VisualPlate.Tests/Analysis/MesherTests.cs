@@ -96,6 +96,24 @@ namespace VisualPlate.Tests.Analysis
         }
 
         [Fact]
+        public void ALoadPointAtTheCentreOfASlabCentredAtTheOriginMeshes()
+        {
+            var criteria = new Criteria();
+            var model = NewModel(criteria);
+            Ok(c => model.AddRectangleBoundary(P(0, 0), 60, 60, 8, c));
+            Ok(c => model.AddLoadPoint(P(0, 0), c));
+            double maximumArea = model.Boundary.MeshAreas.Single().MeshElementMaximumArea;
+
+            var result = MeshController.RunMesher(new MeshingInput(model, criteria), new EventTaskProgress(), () => { });
+
+            Assert.False(result.TaskInfo.HasError);
+            var plates = result.Mesh.DataPlates.ToList();
+            Assert.Equal(3600, plates.Sum(p => p.Area), 6);
+            Assert.All(plates, p => Assert.True(p.Area <= maximumArea * (1 + 1e-9)));
+            Assert.Contains(plates, p => p.CornerPoints.Any(c => c.IsClose(P(0, 0), 1e-9)));
+        }
+
+        [Fact]
         public void AreasOfDifferentThicknessShareTheNodesAlongTheirCommonSide()
         {
             Area thick = Rectangle("A", 0, 0, 120, 100, false), thin = Rectangle("B", 120, 0, 240, 100, false);
