@@ -20,6 +20,13 @@ namespace IXRARIX.VisualPlate.Data
         /// </summary>
         public string ErrorMsg { get; set; }
 
+        /// <summary>
+        /// The change touched what the analysis used (the model, its loads, the criteria it reads,
+        /// or the whole project): the project drops its results and meshes, and the views the
+        /// results they show.
+        /// </summary>
+        public bool DeleteAnalysisResults { get; set; }
+
         public Change(ChangeType type)
         {
             Type = type;

@@ -3,8 +3,8 @@ using System.Runtime.CompilerServices;
 namespace IXRARIX.VisualPlate.Data
 {
     /// <summary>
-    /// Records how criteria differ between an original design and a template; only mesh-affecting
-    /// settings are tracked here.
+    /// Records how criteria differ between an original design and a template: whether the mesh
+    /// size changes, and whether the analysis results go.
     /// </summary>
     public class CriteriaChange : Change
     {
@@ -19,6 +19,12 @@ namespace IXRARIX.VisualPlate.Data
             MeshChanged = 
                 original.ApproximateElementCount != template.ApproximateElementCount ||
                 original.OverlapThicknessType != template.OverlapThicknessType;
+            // The analysis also reads the mesher's options, the nodal tolerance and the concrete E
+            // factor.
+            DeleteAnalysisResults = MeshChanged ||
+                original.MesherOptions != template.MesherOptions ||
+                original.NodalTolerance != template.NodalTolerance ||
+                original.ConcreteEFactor != template.ConcreteEFactor;
         }
     }
 }

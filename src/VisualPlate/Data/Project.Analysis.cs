@@ -168,9 +168,10 @@ namespace IXRARIX.VisualPlate.Data
         }
 
         /// <summary>
-        /// Drops what an earlier run left: its mesh, member mesh and results.
+        /// Drops what an earlier run left: its mesh, member mesh and results. An edit of what the
+        /// analysis used drops them too (Change.DeleteAnalysisResults).
         /// </summary>
-        private void ClearAnalysis(Change change)
+        public void ClearAnalysis(Change change)
         {
             Model.DeleteMesh(change);
             Model.DeleteMemberMesh();

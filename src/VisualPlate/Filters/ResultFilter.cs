@@ -260,9 +260,7 @@ namespace IXRARIX.VisualPlate.Filters
         {
             if (VP.Controller.IsProjectOpen)
             {
-                // Besides an analysis, reading the project (another project, or this one read
-                // again after a refused edit) drops the analysis results.
-                if (change.Type == ChangeType.AnalysisDone || change.Type == ChangeType.Project || change.Type == ChangeType.Everything
+                if (change.Type == ChangeType.AnalysisDone || change.DeleteAnalysisResults
                     || change.Type == ChangeType.None || change.Type == ChangeType.Data
                     || (change.Type == ChangeType.Window && change as FilterChange == null))
                 {

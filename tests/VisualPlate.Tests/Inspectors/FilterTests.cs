@@ -189,7 +189,7 @@ namespace VisualPlate.Tests.Inspectors
 
             // Another project has none of these results.
             mController.NewProject();
-            Results.OnChange(new Change(ChangeType.Project));
+            Results.OnChange(mUI.Changes.Last());
             Assert.Empty(Results.VisibleResultCaseOptions);
             Assert.Null(Results.VisibleResultCase);
         }

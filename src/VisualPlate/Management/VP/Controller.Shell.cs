@@ -77,6 +77,9 @@ namespace IXRARIX.VisualPlate.Management
                     return;
                 change.Compare(original, template);
                 original.PrivateProjectAssignment(template);
+                // The mesh size follows the element count.
+                if (change.MeshChanged)
+                    Project.Model.ResetBoundary();
                 c.Modify(original);
             });
         }

@@ -36,7 +36,7 @@ namespace IXRARIX.VisualPlate.Management
         //--------------------------------------------------------------------------
         protected override Project ReadProject(BinaryReader reader) => Data.Project.Read(reader);
 
-        protected override Change ProjectChange => new Change(ChangeType.Project);
+        protected override Change ProjectChange => new Change(ChangeType.Project) { DeleteAnalysisResults = true };
 
         private IFileUI FileUI => UI as IFileUI;
 
@@ -208,6 +208,8 @@ namespace IXRARIX.VisualPlate.Management
             if (change.ErrorMsg == null)
             {
                 IsModified = true;
+                if (change.DeleteAnalysisResults)
+                    Project.ClearAnalysis(change);
                 UI.OnChange(change);
                 return true;
             }
@@ -218,12 +220,15 @@ namespace IXRARIX.VisualPlate.Management
                     Project.Restore(reader);
                 }
                 // The project's objects were read anew, so every view takes them again.
-                UI.OnChange(new Change(ChangeType.Everything));
+                UI.OnChange(new Change(ChangeType.Everything) { DeleteAnalysisResults = true });
             }
             UI.ShowError(change.ErrorMsg);
             return false;
         }
 
-        private bool Edit(ChangeType type, Action<Change> edit) => Edit(new Change(type), edit);
+        /// <summary>
+        /// An edit of the project's data changes what the analysis used.
+        /// </summary>
+        private bool Edit(ChangeType type, Action<Change> edit) => Edit(new Change(type) { DeleteAnalysisResults = type == ChangeType.Data }, edit);
     }
 }

@@ -1,0 +1,113 @@
+using System.Collections.Generic;
+using System.Linq;
+using IXRARIX.Core.Geometry;
+using IXRARIX.Data;
+using IXRARIX.Data.Load;
+using IXRARIX.UI.Utilities;
+using IXRARIX.VisualPlate.Data;
+using IXRARIX.VisualPlate.Data.Loads;
+using IXRARIX.VisualPlate.Data.Structure;
+using IXRARIX.VisualPlate.Management;
+using Xunit;
+using static VisualPlate.Tests.Model.ModelFixture;
+
+namespace VisualPlate.Tests.Analysis
+{
+    /// <summary>
+    /// The analysis follows the model as the main window edits it through the controller: an
+    /// edit drops the results and meshes of the model before it, the mesh size follows the
+    /// criteria, and the shipped examples analyse.
+    /// </summary>
+    [Collection("Model")]
+    public class AnalysisFollowsModelTests
+    {
+        private readonly Shell.ShellTests.RecordingUI mUI = new Shell.ShellTests.RecordingUI();
+        private readonly Controller mController = new Controller();
+
+        public AnalysisFollowsModelTests()
+        {
+            mController.SetUI(mUI);
+            NewModel();
+        }
+
+        /// <summary>
+        /// A new 20 x 10 slab on a wall along x = 0 and a column at (20, 5), with a dead load on
+        /// it in a combination, analysed.
+        /// </summary>
+        private Project AnalysedSlab()
+        {
+            mController.NewProject();
+            var project = mController.Project;
+            Assert.True(mController.AddRectangleBoundary(new Point3D(10, 5), 20, 10));
+            Ok(c => project.Model.AddLineSupport(P(0, 0), P(0, 10), null, c));
+            Ok(c => project.Model.AddPointSupport(P(20, 5), c));
+            Assert.True(mController.AddServiceCase("Dead", LoadSource.Dead_Loads));
+            var dead = project.ServiceCases.Single();
+            mController.ChangeSelection(project.Areas[0]);
+            Assert.True(mController.AddLoadsOnSelection(dead, -0.1));
+            Assert.True(mController.AddFactoredCombination(new FactoredCombination("1.4D", CombinationType.Strength, new[] { new KeyValuePair<ServiceCase, double>(dead, 1.4) })));
+            mController.RunAnalysis().Wait();
+            Assert.Single(project.Results);
+            return project;
+        }
+
+        [Fact]
+        public void AnEditAfterTheAnalysisLeavesNoResultsOrMeshesBehind()
+        {
+            var project = AnalysedSlab();
+            var plates = project.Model.AllPlates.ToList();
+            Assert.NotEmpty(plates);
+            var column = project.PointSupports.Single();
+
+            // The column moves where the old mesh has no node.
+            var moved = new PointSupport(column) { X = 17.3, Y = 6.1 };
+            Assert.True(mController.ModifyPointSupports(new ModificationSet<PointSupport> { ModificationPair.Create(column, moved) }));
+
+            Assert.Empty(project.Results);
+            Assert.Null(project.AnalysisInfo);
+            Assert.Empty(project.Model.AllPlates);
+            Assert.Null(project.Model.MemberMeshResults);
+            Assert.Empty(project.Model.Problems());
+            var change = mUI.Changes.Last();
+            Assert.True(change.DeleteAnalysisResults);
+            Assert.All(plates, p => Assert.Contains(p, change.Removed));
+        }
+
+        [Fact]
+        public void AChangedElementCountChangesTheMesh()
+        {
+            var project = AnalysedSlab();
+            int before = project.Model.AllPlates.Count();
+
+            var criteria = new Criteria(project.Criteria) { ApproximateElementCount = 500 };
+            Assert.True(mController.ModifyCriteria(project.Criteria, criteria));
+            Assert.Empty(project.Results);
+            Assert.True(mUI.Changes.Last().DeleteAnalysisResults);
+            mController.RunAnalysis().Wait();
+
+            Assert.InRange(before, 2000, 3000);
+            Assert.InRange(project.Model.AllPlates.Count(), 400, 600);
+            Assert.Single(project.Results);
+        }
+
+        [Fact]
+        public void EachShippedExampleOpensMeshesAndAnalysesWithResults()
+        {
+            // As the start screen lists and opens them.
+            var examples = RecentFileExtensions.SetupExampleFiles(VP.FileExtension);
+            Assert.NotEmpty(examples);
+            foreach (var example in examples)
+            {
+                Assert.True(mController.OpenProject(example.FilePath, exampleFile: true));
+                mController.RunAnalysis().Wait();
+
+                var project = mController.Project;
+                Assert.False(project.MeshingInfo.HasError, example.Name);
+                Assert.NotEmpty(project.Model.AllPlates);
+                Assert.False(project.AnalysisInfo.HasError, example.Name);
+                Assert.Equal(project.FactoredCombinations.Count(c => c.IncludeInAnalysis), project.Results.Count);
+                Assert.NotEmpty(project.Results);
+            }
+        }
+    }
+}
