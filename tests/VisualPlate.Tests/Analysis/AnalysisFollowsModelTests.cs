@@ -39,8 +39,8 @@ namespace VisualPlate.Tests.Analysis
             mController.NewProject();
             var project = mController.Project;
             Assert.True(mController.AddRectangleBoundary(new Point3D(10, 5), 20, 10));
-            Ok(c => project.Model.AddLineSupport(P(0, 0), P(0, 10), null, c));
-            Ok(c => project.Model.AddPointSupport(P(20, 5), c));
+            Assert.True(mController.AddLineSupport(P(0, 0), P(0, 10)));
+            Assert.True(mController.AddPointSupport(P(20, 5)));
             Assert.True(mController.AddServiceCase("Dead", LoadSource.Dead_Loads));
             var dead = project.ServiceCases.Single();
             mController.ChangeSelection(project.Areas[0]);

@@ -92,8 +92,8 @@ namespace VisualPlate.Tests.Analysis
         {
             var criteria = new Criteria();
             var model = NewModel(criteria);
-            Ok(c => model.AddRectangleBoundary(P(0, 0), 60, 60, 8, c));
-            Ok(c => model.AddLoadPoint(P(0, 0), c));
+            Assert.True(ControllerOf(model).AddRectangleBoundary(new Point3D(0, 0), 60, 60));
+            Assert.True(ControllerOf(model).AddLoadPoint(P(0, 0)));
             double maximumArea = model.Boundary.MeshAreas.Single().MeshElementMaximumArea;
 
             var result = MeshController.RunMesher(new MeshingInput(model, criteria), new EventTaskProgress(), () => { });

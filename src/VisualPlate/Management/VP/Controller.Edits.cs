@@ -103,10 +103,11 @@ namespace IXRARIX.VisualPlate.Management
 
         /// <summary>
         /// Adds each column line as lines are enumerated, so that each is named after the lines
-        /// already added; a line at the place of another of its direction is left out.
+        /// already added; a line at the place of another of its direction is left out. The
+        /// analysis does not use column lines, so its results stay.
         /// </summary>
         public bool AddColumnLines(IEnumerable<ColumnLineXY> lines) =>
-            Edit(ChangeType.Data, c =>
+            Edit(new Change(ChangeType.Data), c =>
             {
                 ColumnLines columnLines = Project.ColumnLines;
                 foreach (ColumnLineXY line in lines)
