@@ -114,6 +114,7 @@ namespace VisualPlate.Tests.Model
             Assert.Equal((0.0, 0.0, 0.0, 20.0), (Math.Round(model.LineSupports.Single().Node1.X, 9), Math.Round(model.LineSupports.Single().Node1.Y, 9), Math.Round(model.LineSupports.Single().Node2.X, 9), Math.Round(model.LineSupports.Single().Node2.Y, 9)));
             Assert.Equal(18.0, model.PointSupports.Single().X);
             Assert.Equal(10.0, model.LoadPoints.Single().Y);
+            Assert.False(ModelType.NameBeamsByOrientation.BoolValue);
 
             // Exported in other units on the layers the user names, and imported back the same way.
             Assert.True(mController.AddCircleBoundary(new Point3D(80, 5, 0), 4));

@@ -472,7 +472,8 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
          Member userLineSupport = control.LineSupport;
          mLineSupports.NamePrefix = userLineSupport.Name;
          // Orientation-based naming is turned off so imported line supports take the template
-         // prefix, then turned back on after the line supports loop.
+         // prefix, then set back as it was after the line supports loop.
+         bool lineSupportsByOrientation = NameLineSupportsByOrientation.BoolValue;
          NameLineSupportsByOrientation.BoolValue = false;
 
          foreach (var lineSupportLine in lineSupportLines)
@@ -504,12 +505,13 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                return;
             }
          }
-         NameLineSupportsByOrientation.BoolValue = true;
+         NameLineSupportsByOrientation.BoolValue = lineSupportsByOrientation;
 
          Member userBeam = control.Beam;
          mLineStiffeners.NamePrefix = userBeam.Name;
          // Beam naming by orientation is turned off the same way for the import and restored after
          // the arcs loop.
+         bool beamsByOrientation = NameBeamsByOrientation.BoolValue;
          NameBeamsByOrientation.BoolValue = false;
 
          foreach (var beamLine in beamLines)
@@ -540,7 +542,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                return;
             }
          }
-         NameBeamsByOrientation.BoolValue = true;
+         NameBeamsByOrientation.BoolValue = beamsByOrientation;
       }
       private string RenameObject<T>(IEnumerable<T> collection, Func<T, IPoint3D> loc, INameChange renamer, Change change, string typeName = null) where T : BaseData, new()
       {
