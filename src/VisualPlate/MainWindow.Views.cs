@@ -60,16 +60,18 @@ namespace IXRARIX.VisualPlate
 
         //--------------------------------------------------------------------------
         /// <summary>
-        /// The start screen gives way to the views once a project is open.
+        /// The start screen gives way to the views once a project is open; until then (a units or
+        /// preferences change on the start screen) the views, which read the project, are not told.
         /// </summary>
         partial void BroadcastToViews(Change change)
         {
+            if (!VP.Controller.IsProjectOpen)
+                return;
             if (change.Type == ChangeType.Project)
                 mViewHost.Content = TabbedWindowFrame;
             TabbedWindowFrame.OnChange(change);
             mProjectManager.OnChange(change);
-            if (VP.Controller.IsProjectOpen)
-                ProjectStatus.OnChange();
+            ProjectStatus.OnChange();
         }
 
         //--------------------------------------------------------------------------
