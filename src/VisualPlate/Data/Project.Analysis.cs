@@ -120,7 +120,7 @@ namespace IXRARIX.VisualPlate.Data
                 generator.SetProgress(progress);
                 generator.SetCancel(cancel);
                 var areaLoads = LoadManager.AllLoads.OfType<AreaLoad>().ToList();
-                var generated = Logged(progress, () => generator.Generate(new LoadGenerationInput(areaLoads, Model.AllMembers, Model.AllPlates, Criteria)));
+                var generated = generator.Generate(new LoadGenerationInput(areaLoads, Model.AllMembers, Model.AllPlates, Criteria));
                 AreaLoadInfo = generated.TaskInfo;
                 if (generated.TaskInfo.HasError)
                 {

@@ -115,8 +115,7 @@ namespace VisualPlate.Tests.Analysis
             AddCombination(project, "D", (dead, 1.0));
             Run(project);
             Assert.False(project.AnalysisInfo.HasError);
-            Assert.Contains("Area load Away falls on no plate.", project.AreaLoadInfo.Log.Lines);
-            Assert.DoesNotContain(project.AreaLoadInfo.Log.Lines, l => l.Contains("Area Load falls"));
+            Assert.Equal(new[] { "Area load Away falls on no plate." }, project.AreaLoadInfo.Log.Lines);
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using IXRARIX.Core.Pipeline;
 using IXRARIX.Core.Utility;
 using IXRARIX.FEA.LoadGeneration;
 using IXRARIX.VisualPlate.Data.Loads;
@@ -88,13 +89,14 @@ namespace IXRARIX.VisualPlate.Data.LoadGeneration
 
             // Keyed by load ID, so two loads sharing an ID throw here.
             var plateLoads = loadGenerators.ToImmutableDictionary(x => x.Load.ID, w => w.PlateLoads.ToImmutableList());
-            LogWarnings(loadGenerators.SelectMany(g => g.Warnings));
+            var warnings = loadGenerators.SelectMany(g => g.Warnings).ToList();
+            LogWarnings(warnings);
             SummaryLogMessage(plateLoads.Count);
 
             // Progress is reset only on success; the error return above leaves it showing the last
-            // reported fraction.
+            // reported fraction. The result's log holds the warnings, not the summary lines.
             CloseProgress();
-            return new LoadGenerationResult(plateLoads);
+            return (LoadGenerationResult)((IPipelineResult)new LoadGenerationResult(plateLoads)).WithLog(new PipelineLog(warnings));
         }
 
         /// <summary>

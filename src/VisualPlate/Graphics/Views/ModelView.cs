@@ -50,11 +50,11 @@ namespace IXRARIX.VisualPlate.Graphics.Views
         }
 
         /// <summary>
-        /// Another draw mode starts with no points.
+        /// Another draw mode, or another project, starts with no points.
         /// </summary>
         public override void OnChange(Change change)
         {
-            if (change is FilterChange filterChange && filterChange.ChangedProperty == "DrawMode")
+            if (change.Type == ChangeType.Project || change is FilterChange filterChange && filterChange.ChangedProperty == "DrawMode")
                 Escape();
         }
 
