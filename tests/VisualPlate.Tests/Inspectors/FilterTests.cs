@@ -232,7 +232,7 @@ namespace VisualPlate.Tests.Inspectors
         public void TheResultInspectorShowsOneResultAndTheEnvelopeOfSeveral()
         {
             // A shorter wall on the far side takes another share of the load.
-            Ok(c => Project.Model.AddLineSupport(P(20, 2), P(20, 8), null, c));
+            Assert.True(mController.AddLineSupport(P(20, 2), P(20, 8)));
             Analyse();
             var walls = Project.LineSupports;
             var forces = walls.Select(w => Results.VisibleResultCase.LineSupportResults.Single(r => r.DataObject == w).ForceZ).ToList();
