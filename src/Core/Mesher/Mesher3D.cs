@@ -164,8 +164,6 @@ namespace IXRARIX.Core.Mesher
             }
 
             mesh = MakeMesh(triangles);
-            if (ProgressReporter != null)
-                ProgressReporter.LogMessage = "Mesh: " + mesh.Elements.Count() + " elements, " + mesh.Nodes.Count() + " nodes";
             return mesh.Elements.Any();
         }
 
