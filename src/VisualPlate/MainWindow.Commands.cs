@@ -61,15 +61,19 @@ namespace IXRARIX.VisualPlate
             panel.Children.Add(new Label { Content = string.Format("Magnitude ({0}, negative down)", Unit.unitName(unit)) });
             panel.Children.Add(box);
             double magnitude = 0.0;
-            bool accept()
-            {
-                if (Unit.parse(unit, box.Text, out magnitude))
-                    return true;
-                MessageBoxLink.ShowWarning("Enter a number.", "Add Loads");
-                return false;
-            }
-            if (ProjectSettingsDialogs.Show("Add Loads", panel, accept))
+            if (ProjectSettingsDialogs.Show("Add Loads", panel, () => AcceptLoadMagnitude(unit, box, ref magnitude)))
                 VP.Controller.AddLoadsOnSelection(ModelFilter.Filter.VisibleServiceCase as ServiceCase, magnitude);
+        }
+
+        /// <summary>
+        /// Whether the text entered is a number in unit, which goes to magnitude.
+        /// </summary>
+        private static bool AcceptLoadMagnitude(ETUnit unit, TextBox box, ref double magnitude)
+        {
+            if (Unit.parse(unit, box.Text, out magnitude))
+                return true;
+            MessageBoxLink.ShowWarning("Enter a number.", "Add Loads");
+            return false;
         }
 
         //--------------------------------------------------------------------------

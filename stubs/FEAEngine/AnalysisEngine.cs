@@ -40,6 +40,15 @@ namespace IXRARIX.FEA.Engine
             public Spring Spring;
         }
 
+        /// <summary>
+        /// Self weight lumped at a point.
+        /// </summary>
+        private sealed class LumpedWeight
+        {
+            public IPoint3D At;
+            public double Weight;
+        }
+
         //--------------------------------------------------------------------------
         internal IReadOnlyList<ResultCase> Analyse(StructuralModel model, IReadOnlyList<StaticLoadCase> loadCases, AnalysisCriteria criteria, TaskProgress progress, Action checkCancel)
         {
@@ -70,18 +79,18 @@ namespace IXRARIX.FEA.Engine
                         stiffness[i, j] += axis.K * axis.G[i] * axis.G[j];
 
             // self weight of every plate (lumped to its corners) and member (half at each end)
-            var weights = new List<(IPoint3D At, double Weight)>();
+            var weights = new List<LumpedWeight>();
             foreach (var plate in model.Plates)
             {
                 AnalysisPlate.CalculateTributaryAreas(plate.Nodes, out double[] tributary, plate.ProductID);
                 for (int i = 0; i < tributary.Length; i++)
-                    weights.Add((plate.Nodes[i], tributary[i] * plate.Thickness * plate.Material.Gamma));
+                    weights.Add(new LumpedWeight { At = plate.Nodes[i], Weight = tributary[i] * plate.Thickness * plate.Material.Gamma });
             }
             foreach (var member in model.Members)
             {
                 double half = 0.5 * member.Shape.Area * member.Material.Gamma * member.Node1.DistanceTo(member.Node2);
-                weights.Add((member.Node1, half));
-                weights.Add((member.Node2, half));
+                weights.Add(new LumpedWeight { At = member.Node1, Weight = half });
+                weights.Add(new LumpedWeight { At = member.Node2, Weight = half });
             }
             double totalWeight = weights.Sum(w => w.Weight);
             var weightCentre = totalWeight > 0.0
@@ -105,39 +114,27 @@ namespace IXRARIX.FEA.Engine
                 var applied = new double[6];
                 var reaction = new double[6];
                 var shared = new double[6];
-                void Add(IPoint3D at, double[] force, double[] moment, bool direct)
-                {
-                    var action = Resultant(at, force, moment);
-                    for (int i = 0; i < 6; i++)
-                    {
-                        applied[i] += action[i];
-                        if (direct)
-                            reaction[i] -= action[i];
-                        else
-                            shared[i] += action[i];
-                    }
-                }
 
                 foreach (var load in loadCase.NodalLoads)
                 {
                     var v = Unit(load.Direction.Index() % 3, load.Magnitude);
                     bool moment = DegreesOfFreedom.IsRotation(load.Direction);
-                    Add(load.Node, moment ? null : v, moment ? v : null, load.Node.Support == SupportDOFs.Fixed && !used.Contains(load.Node));
+                    Add(applied, reaction, shared, load.Node, moment ? null : v, moment ? v : null, load.Node.Support == SupportDOFs.Fixed && !used.Contains(load.Node));
                 }
                 foreach (var load in loadCase.PlateLoads)
                 {
                     AnalysisPlate.CalculateTributaryAreas(load.Plate.Nodes, out double[] tributary, load.Plate.ProductID);
                     for (int i = 0; i < tributary.Length; i++)
-                        Add(load.Plate.Nodes[i], Unit(load.Direction.Index(), tributary[i] * load.CornerPressures[i]), null, false);
+                        Add(applied, reaction, shared, load.Plate.Nodes[i], Unit(load.Direction.Index(), tributary[i] * load.CornerPressures[i]), null, false);
                 }
                 foreach (var load in loadCase.MemberLoads)
                 {
-                    AddMemberLoad(load, Add);
+                    AddMemberLoad(load, (at, force, moment, direct) => Add(applied, reaction, shared, at, force, moment, direct));
                 }
                 if (loadCase.Gravity.Any(g => g != 0.0))
                 {
-                    foreach (var (at, weight) in weights)
-                        Add(at, loadCase.Gravity.Select(g => g * weight).ToArray(), null, false);
+                    foreach (var lumped in weights)
+                        Add(applied, reaction, shared, lumped.At, loadCase.Gravity.Select(g => g * lumped.Weight).ToArray(), null, false);
                 }
 
                 var displacement = Solve(stiffness, shared);
@@ -170,6 +167,23 @@ namespace IXRARIX.FEA.Engine
 
         //--------------------------------------------------------------------------
         /// <summary>
+        /// Adds the resultant of a force and moment at a point to the applied load, and to the
+        /// reaction (direct, on a fixed node outside the body) or to the load the body shares.
+        /// </summary>
+        private static void Add(double[] applied, double[] reaction, double[] shared, IPoint3D at, double[] force, double[] moment, bool direct)
+        {
+            var action = Resultant(at, force, moment);
+            for (int i = 0; i < 6; i++)
+            {
+                applied[i] += action[i];
+                if (direct)
+                    reaction[i] -= action[i];
+                else
+                    shared[i] += action[i];
+            }
+        }
+
+        /// <summary>
         /// The resultant force and moment about the origin of a member load.
         /// </summary>
         private static void AddMemberLoad(MemberLoad load, Action<IPoint3D, double[], double[], bool> add)
@@ -184,12 +198,10 @@ namespace IXRARIX.FEA.Engine
             int a = load.Direction.Index() % 3;
             var v = load.IsLocal ? new[] { axes[a, 0], axes[a, 1], axes[a, 2] } : Unit(a, 1.0);
             bool moment = DegreesOfFreedom.IsRotation(load.Direction);
-            IPoint3D At(double s) => new Point3D(member.Node1.X + s * e[0], member.Node1.Y + s * e[1], member.Node1.Z + s * e[2]);
-            double[] Scaled(double f) => v.Select(x => x * f).ToArray();
 
             if (load.Type == MemberLoadType.MEMBER_CONCENTRATED)
             {
-                add(At(load.StartOffset), moment ? null : Scaled(load.StartMagnitude), moment ? Scaled(load.StartMagnitude) : null, false);
+                add(At(member.Node1, e, load.StartOffset), moment ? null : Scaled(v, load.StartMagnitude), moment ? Scaled(v, load.StartMagnitude) : null, false);
                 return;
             }
             double w1 = load.StartMagnitude;
@@ -206,12 +218,19 @@ namespace IXRARIX.FEA.Engine
             double first = (s2 - s1) / 6.0 * (w1 * (2.0 * s1 + s2) + w2 * (s1 + 2.0 * s2));
             if (moment)
             {
-                add(member.Node1, null, Scaled(total), false);
+                add(member.Node1, null, Scaled(v, total), false);
                 return;
             }
             // total·v at Node1, plus the couple (e × v)·first that moves it to its centre
-            add(member.Node1, Scaled(total), Cross(e, v).Select(x => x * first).ToArray(), false);
+            add(member.Node1, Scaled(v, total), Cross(e, v).Select(x => x * first).ToArray(), false);
         }
+
+        /// <summary>
+        /// The point at s along the member from node1 in the direction e.
+        /// </summary>
+        private static IPoint3D At(IPoint3D node1, double[] e, double s) => new Point3D(node1.X + s * e[0], node1.Y + s * e[1], node1.Z + s * e[2]);
+
+        private static double[] Scaled(double[] v, double f) => v.Select(x => x * f).ToArray();
 
         //--------------------------------------------------------------------------
         /// <summary>

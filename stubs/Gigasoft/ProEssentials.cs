@@ -32,14 +32,46 @@ namespace Gigasoft.ProEssentials
         public double[] XData { get; set; } = Array.Empty<double>();
 
         /// <summary>
+        /// One subset: its values, its label and the label of its axis.
+        /// </summary>
+        public class Subset
+        {
+            public readonly double[] Values;
+            public readonly string Label;
+            public readonly string AxisLabel;
+
+            public Subset(double[] values, string label, string axisLabel)
+            {
+                Values = values;
+                Label = label;
+                AxisLabel = axisLabel;
+            }
+        }
+
+        /// <summary>
+        /// A label along the X axis at an X value.
+        /// </summary>
+        public class XAnnotation
+        {
+            public readonly double X;
+            public readonly string Text;
+
+            public XAnnotation(double x, string text)
+            {
+                X = x;
+                Text = text;
+            }
+        }
+
+        /// <summary>
         /// Per subset: its values, its label and the label of its axis.
         /// </summary>
-        public List<(double[] Values, string Label, string AxisLabel)> Subsets { get; } = new List<(double[], string, string)>();
+        public List<Subset> Subsets { get; } = new List<Subset>();
 
         /// <summary>
         /// Labels along the X axis at given X values.
         /// </summary>
-        public List<(double X, string Text)> XAnnotations { get; } = new List<(double, string)>();
+        public List<XAnnotation> XAnnotations { get; } = new List<XAnnotation>();
 
         public GridStyle GridLineControl { get; set; } = GridStyle.ThinSolid;
         public DataShadows DataShadows { get; set; } = DataShadows.None;
@@ -79,30 +111,30 @@ namespace Gigasoft.ProEssentials
             double xMin = XData.Min(), xMax = XData.Max();
             if (xMax <= xMin)
                 xMax = xMin + 1;
-            double X(double x) => left + (x - xMin) / (xMax - xMin) * (right - left);
             var gridPen = new Pen(Brushes.LightGray, GridLineControl == GridStyle.ThickSolid ? 2 : 1)
             {
                 DashStyle = GridLineControl == GridStyle.Dotted ? DashStyles.Dot : GridLineControl == GridStyle.Dashed ? DashStyles.Dash : DashStyles.Solid
             };
             for (int s = 0; s < count; ++s)
             {
-                (double[] values, string label, string axisLabel) = Subsets[s];
+                double[] values = Subsets[s].Values;
+                string label = Subsets[s].Label;
+                string axisLabel = Subsets[s].AxisLabel;
                 double bandTop = top + s * band + 5, bandBottom = top + (s + 1) * band - 5;
                 double yMin = Math.Min(0, values.DefaultIfEmpty(0).Min()), yMax = Math.Max(0, values.DefaultIfEmpty(0).Max());
                 if (yMax <= yMin)
                     yMax = yMin + 1;
-                double Y(double y) => bandBottom - (y - yMin) / (yMax - yMin) * (bandBottom - bandTop);
                 dc.DrawRectangle(null, new Pen(Brushes.Black, 1), new Rect(left, bandTop, right - left, bandBottom - bandTop));
                 for (int g = 1; g < 4; ++g)
                     dc.DrawLine(gridPen, new Point(left, bandTop + g * (bandBottom - bandTop) / 4), new Point(right, bandTop + g * (bandBottom - bandTop) / 4));
-                dc.DrawLine(new Pen(Brushes.Gray, 1), new Point(left, Y(0)), new Point(right, Y(0)));
+                dc.DrawLine(new Pen(Brushes.Gray, 1), new Point(left, Y(0, yMin, yMax, bandBottom, bandTop)), new Point(right, Y(0, yMin, yMax, bandBottom, bandTop)));
                 dc.DrawText(Text(axisLabel, DataFont, DataFontSize, Brushes.Black), new Point(2, bandTop));
                 dc.DrawText(Text(yMax.ToString("G4", CultureInfo.CurrentCulture), DataFont, DataFontSize, Brushes.Black), new Point(2, bandTop + DataFontSize + 4));
                 dc.DrawText(Text(yMin.ToString("G4", CultureInfo.CurrentCulture), DataFont, DataFontSize, Brushes.Black), new Point(2, bandBottom - DataFontSize - 4));
                 Brush brush = sSubsetBrushes[s % sSubsetBrushes.Length];
                 var pen = new Pen(brush, 2);
                 int n = Math.Min(values.Length, XData.Length);
-                var points = Enumerable.Range(0, n).Select(i => new Point(X(XData[i]), Y(values[i]))).ToList();
+                var points = Enumerable.Range(0, n).Select(i => new Point(X(XData[i], xMin, xMax, left, right), Y(values[i], yMin, yMax, bandBottom, bandTop))).ToList();
                 if (DataShadows != DataShadows.None)
                     for (int i = 1; i < points.Count; ++i)
                         dc.DrawLine(new Pen(Brushes.Silver, 3), points[i - 1] + new Vector(2, 2), points[i] + new Vector(2, 2));
@@ -118,10 +150,14 @@ namespace Gigasoft.ProEssentials
                 }
                 dc.DrawText(Text(label, DataFont, DataFontSize, brush), new Point(right - 150, bandTop + 2));
             }
-            foreach ((double x, string text) in XAnnotations)
-                dc.DrawText(Text(text, DataFont, DataFontSize, Brushes.Black), new Point(X(x), bottom + 2));
+            foreach (XAnnotation annotation in XAnnotations)
+                dc.DrawText(Text(annotation.Text, DataFont, DataFontSize, Brushes.Black), new Point(X(annotation.X, xMin, xMax, left, right), bottom + 2));
             dc.DrawText(Text(XAxisLabel, DataFont, DataFontSize, Brushes.Black), new Point((left + right) / 2, bottom + DataFontSize + 6));
         }
+
+        private static double X(double x, double xMin, double xMax, double left, double right) => left + (x - xMin) / (xMax - xMin) * (right - left);
+
+        private static double Y(double y, double yMin, double yMax, double bandBottom, double bandTop) => bandBottom - (y - yMin) / (yMax - yMin) * (bandBottom - bandTop);
 
         private FormattedText Text(string text, FontFamily font, double size, Brush brush)
         {

@@ -9,11 +9,30 @@ namespace IXRARIX.Core.Geometry
     /// </summary>
     public class Convex2DHull
     {
-        private readonly List<(double X, double Y)> mPoints = new List<(double X, double Y)>();
+        private readonly List<HullPoint> mPoints = new List<HullPoint>();
+
+        /// <summary>
+        /// A point of the plane; points of the same X and Y are equal.
+        /// </summary>
+        private class HullPoint
+        {
+            public readonly double X;
+            public readonly double Y;
+
+            public HullPoint(double x, double y)
+            {
+                X = x;
+                Y = y;
+            }
+
+            public override bool Equals(object obj) => obj is HullPoint p && X.Equals(p.X) && Y.Equals(p.Y);
+
+            public override int GetHashCode() => System.HashCode.Combine(X, Y);
+        }
 
         public void AddPoint(double x, double y)
         {
-            mPoints.Add((x, y));
+            mPoints.Add(new HullPoint(x, y));
         }
 
         /// <summary>
@@ -27,7 +46,7 @@ namespace IXRARIX.Core.Geometry
             {
                 return null;
             }
-            var hull = new List<(double X, double Y)>();
+            var hull = new List<HullPoint>();
             // Lower chain left to right, then upper chain right to left; each drops corners that
             // do not turn left.
             for (int pass = 0; pass < 2; pass++)
@@ -46,7 +65,7 @@ namespace IXRARIX.Core.Geometry
             return Polygon3D.TryConstructPolygon3D(hull.Select(p => (IPoint3D)new Point3D(p.X, p.Y)));
         }
 
-        private static double Turn((double X, double Y) o, (double X, double Y) a, (double X, double Y) b)
+        private static double Turn(HullPoint o, HullPoint a, HullPoint b)
         {
             return (a.X - o.X) * (b.Y - o.Y) - (a.Y - o.Y) * (b.X - o.X);
         }

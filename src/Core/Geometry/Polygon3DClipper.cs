@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Clipper2Lib;
@@ -50,7 +51,7 @@ namespace IXRARIX.Core.Geometry
         /// The area of the subjects outside every hole, as outlines each with the holes inside
         /// it; an island within a hole is an outline of its own. Null if the clipping fails.
         /// </summary>
-        public List<(Polygon3D, List<Polygon3D>)> Subtract(IEnumerable<IPolygon3D> subjects, IEnumerable<IPolygon3D> holes)
+        public List<Tuple<Polygon3D, List<Polygon3D>>> Subtract(IEnumerable<IPolygon3D> subjects, IEnumerable<IPolygon3D> holes)
         {
             var clipper = new ClipperD(Precision);
             clipper.AddSubject(ToPaths(subjects));
@@ -60,14 +61,14 @@ namespace IXRARIX.Core.Geometry
             {
                 return null;
             }
-            var result = new List<(Polygon3D, List<Polygon3D>)>();
+            var result = new List<Tuple<Polygon3D, List<Polygon3D>>>();
             CollectOutlines(tree, LevelOf(subjects.FirstOrDefault()), result);
             return result;
         }
 
         //----------------------------------------------------------------------------------------
 
-        private static void CollectOutlines(PolyPathD parent, double z, List<(Polygon3D, List<Polygon3D>)> result)
+        private static void CollectOutlines(PolyPathD parent, double z, List<Tuple<Polygon3D, List<Polygon3D>>> result)
         {
             for (int i = 0; i < parent.Count; i++)
             {
@@ -81,7 +82,7 @@ namespace IXRARIX.Core.Geometry
                 }
                 if (pieces.Count > 0)
                 {
-                    result.Add((pieces[0], holes));
+                    result.Add(Tuple.Create(pieces[0], holes));
                 }
             }
         }

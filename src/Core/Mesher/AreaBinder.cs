@@ -30,14 +30,14 @@ namespace IXRARIX.Core.Mesher
         {
             boundaries = new List<MeshArea>();
             var taken = new List<IPolygon3D>(holes);
-            var groups = shapes.GroupBy(s => (s.Item4, s.Item5));
+            var groups = shapes.GroupBy(s => Tuple.Create(s.Item4, s.Item5));
             foreach (var group in groups)
             {
                 var outlines = group.Select(s => s.Item1).Where(p => p.IsWellDefined).ToList();
-                foreach (var (outline, regionHoles) in Polygon3DClipper.Default.Subtract(outlines, taken) ?? new List<(Polygon3D, List<Polygon3D>)>())
+                foreach (var piece in Polygon3DClipper.Default.Subtract(outlines, taken) ?? new List<Tuple<Polygon3D, List<Polygon3D>>>())
                 {
-                    var region = new MeshArea(mKeepCollinearCorners ? outline : Simplify(outline), group.Key.Item1, group.Key.Item2);
-                    regionHoles.ForEach(region.AddTrustWorthyHole);
+                    var region = new MeshArea(mKeepCollinearCorners ? piece.Item1 : Simplify(piece.Item1), group.Key.Item1, group.Key.Item2);
+                    piece.Item2.ForEach(region.AddTrustWorthyHole);
                     boundaries.Add(region);
                 }
                 taken.AddRange(outlines);

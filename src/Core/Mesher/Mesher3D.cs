@@ -55,6 +55,12 @@ namespace IXRARIX.Core.Mesher
             public double Limit;
         }
 
+        private class Neighbours
+        {
+            public Region Owner;
+            public List<Coordinate> Around;
+        }
+
         private readonly GeometryFactory mFactory = new GeometryFactory();
         private readonly List<MeshArea> mAreas;
         private readonly List<IPoint3D> mPoints;
@@ -314,23 +320,23 @@ namespace IXRARIX.Core.Mesher
         /// </summary>
         private void Smooth(List<Triangle> triangles, List<Coordinate> free, int pass)
         {
-            var neighbours = new Dictionary<Coordinate, (Region owner, List<Coordinate> around)>();
+            var neighbours = new Dictionary<Coordinate, Neighbours>();
             foreach (var t in triangles)
             {
                 for (int i = 0; i < 3; i++)
                 {
                     if (!neighbours.TryGetValue(t.Corners[i], out var n))
-                        neighbours[t.Corners[i]] = n = (t.Owner, new List<Coordinate>());
-                    n.around.Add(t.Corners[(i + 1) % 3]);
-                    n.around.Add(t.Corners[(i + 2) % 3]);
+                        neighbours[t.Corners[i]] = n = new Neighbours { Owner = t.Owner, Around = new List<Coordinate>() };
+                    n.Around.Add(t.Corners[(i + 1) % 3]);
+                    n.Around.Add(t.Corners[(i + 2) % 3]);
                 }
             }
             for (int i = 0; i < free.Count; i++)
             {
-                if (!neighbours.TryGetValue(free[i], out var n) || n.owner.Area.Options.SmoothingPasses <= pass)
+                if (!neighbours.TryGetValue(free[i], out var n) || n.Owner.Area.Options.SmoothingPasses <= pass)
                     continue;
-                var mean = new Coordinate(n.around.Average(c => c.X), n.around.Average(c => c.Y));
-                if (n.owner.Contains(mean) && !IsNearLine(mean, 0.25 * Spacing(MaximumAreaAt(mean))))
+                var mean = new Coordinate(n.Around.Average(c => c.X), n.Around.Average(c => c.Y));
+                if (n.Owner.Contains(mean) && !IsNearLine(mean, 0.25 * Spacing(MaximumAreaAt(mean))))
                     free[i] = mean;
             }
         }

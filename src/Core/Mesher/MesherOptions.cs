@@ -53,7 +53,7 @@ namespace IXRARIX.Core.Mesher
 
         public override bool Equals(object obj) => obj is MesherOptions o && o.MinimumAngle == MinimumAngle && o.SmoothingPasses == SmoothingPasses;
 
-        public override int GetHashCode() => (MinimumAngle, SmoothingPasses).GetHashCode();
+        public override int GetHashCode() => System.HashCode.Combine(MinimumAngle, SmoothingPasses);
 
         public static bool operator ==(MesherOptions a, MesherOptions b) => Equals(a, b);
 

@@ -22,19 +22,34 @@ namespace IXRARIX.Data.PointBased
         /// </summary>
         public static IEnumerable<RefinedPoint> Work(IEnumerable<IRefine> points)
         {
-            var merged = new List<(IRefine point, double area)>();
+            var merged = new List<MergedPoint>();
             foreach (var p in points)
             {
                 double area = p.Refinement != null && p.Refinement.IsValid() == null ? p.Refinement.MaximumElementArea : double.PositiveInfinity;
-                int i = merged.FindIndex(m => m.point.IsSamePosition(p));
+                int i = merged.FindIndex(m => m.Point.IsSamePosition(p));
                 if (i < 0)
-                    merged.Add((p, area));
-                else if (area < merged[i].area)
-                    merged[i] = (p, area);
+                    merged.Add(new MergedPoint(p, area));
+                else if (area < merged[i].Area)
+                    merged[i] = new MergedPoint(p, area);
             }
-            return merged.Select(m => double.IsInfinity(m.area)
-                ? new RefinedPoint(m.point, null, 0.0)
-                : new RefinedPoint(m.point, m.point.OutlineWithOffset(2.0 * Math.Sqrt(4.0 * m.area / Math.Sqrt(3.0))), m.area));
+            return merged.Select(m => double.IsInfinity(m.Area)
+                ? new RefinedPoint(m.Point, null, 0.0)
+                : new RefinedPoint(m.Point, m.Point.OutlineWithOffset(2.0 * Math.Sqrt(4.0 * m.Area / Math.Sqrt(3.0))), m.Area));
+        }
+
+        /// <summary>
+        /// The point kept for one place, with the finest refinement area there (infinite for none).
+        /// </summary>
+        private class MergedPoint
+        {
+            public readonly IRefine Point;
+            public readonly double Area;
+
+            public MergedPoint(IRefine point, double area)
+            {
+                Point = point;
+                Area = area;
+            }
         }
     }
 }

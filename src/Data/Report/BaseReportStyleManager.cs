@@ -67,7 +67,8 @@ namespace IXRARIX.Data.Report
         {
             if (!mIsDirty)
                 return;
-            mUserPath ??= new FileInfo(Path.Combine(GetDirectory(true).FullName, FileName));
+            if (mUserPath == null)
+                mUserPath = new FileInfo(Path.Combine(GetDirectory(true).FullName, FileName));
             Directory.CreateDirectory(mUserPath.DirectoryName);
             new XElement("ReportStyles", mCustomerReports.Select(r => r.WriteStyle(ElementName))).Save(mUserPath.FullName);
             mIsDirty = false;

@@ -309,7 +309,7 @@ namespace IXRARIX.Data.Report
         public DataTable AsDataTable(bool forReportViewer, int maximumRowCount)
         {
             var table = new DataTable(Title);
-            var columns = mIncluded.Select(c => (Column: c, Index: mAvailable.IndexOf(c), IsNumber: !forReportViewer && c.ColumnType == ColumnType.Physical)).ToList();
+            var columns = mIncluded.Select(c => new OutputColumn { Column = c, Index = mAvailable.IndexOf(c), IsNumber = !forReportViewer && c.ColumnType == ColumnType.Physical }).ToList();
             foreach (var c in columns)
             {
                 table.Columns.Add(c.Column.Header, c.IsNumber ? typeof(double) : typeof(string)).Caption =
@@ -330,6 +330,17 @@ namespace IXRARIX.Data.Report
         }
 
         /// <summary>
+        /// An included column of AsDataTable: its index among the available columns, and whether
+        /// it holds numbers.
+        /// </summary>
+        private class OutputColumn
+        {
+            public ITableColumn Column;
+            public int Index;
+            public bool IsNumber;
+        }
+
+        /// <summary>
         /// The title, the headers (and a line of units when any column has one), the shown rows and
         /// the footnote, a line each. A cell holding the delimiter or a quote is quoted, as is a
         /// cell of several lines in a table of several columns; a single column keeps its lines.
@@ -342,19 +353,20 @@ namespace IXRARIX.Data.Report
 
             var text = new StringBuilder();
             text.AppendLine(Title);
-            string Line(IEnumerable<string> cells) => string.Join(delim.ToString(), cells.Select(s => Quote(s ?? string.Empty, delim, mIncluded.Count > 1)));
             if (ShowColumnHeaders)
             {
-                text.AppendLine(Line(mIncluded.Select(c => c.Header)));
+                text.AppendLine(Line(mIncluded.Select(c => c.Header), delim));
                 if (mIncluded.Any(c => !string.IsNullOrEmpty(c.SubHeader)))
-                    text.AppendLine(Line(mIncluded.Select(c => c.SubHeader)));
+                    text.AppendLine(Line(mIncluded.Select(c => c.SubHeader), delim));
             }
             foreach (var row in mRows)
-                text.AppendLine(Line(IncludedIndices.Select(c => row.Cell(c)?.Text)));
+                text.AppendLine(Line(IncludedIndices.Select(c => row.Cell(c)?.Text), delim));
             if (Footnote != null)
                 text.AppendLine(Footnote);
             return text.ToString();
         }
+
+        private string Line(IEnumerable<string> cells, char delim) => string.Join(delim.ToString(), cells.Select(s => Quote(s ?? string.Empty, delim, mIncluded.Count > 1)));
 
         private static string Quote(string s, char delim, bool quoteLines)
         {
@@ -391,22 +403,22 @@ namespace IXRARIX.Data.Report
         /// </summary>
         internal void ReadSettings(XElement e)
         {
-            T Read<T>(string name, T value) where T : struct => e.Attribute(name) is XAttribute a
-                ? (T)(typeof(T).IsEnum ? Enum.Parse(typeof(T), a.Value) : Convert.ChangeType(a.Value, typeof(T), CultureInfo.InvariantCulture))
-                : value;
-
             Title = e.Attribute("Title")?.Value ?? Title;
-            mWidthType = Read("Width", mWidthType);
-            PageBreakBefore = Read("PageBreak", PageBreakBefore);
-            MemberResultLocations = Read("Locations", MemberResultLocations);
-            EchoInput = Read("EchoInput", EchoInput);
-            PlatePlaneFilter = Read("Plane", PlatePlaneFilter);
-            mExtremeFilter = new ExtremeFilter(Read("Extremes", mExtremeFilter.Type), Read("Included", mExtremeFilter.Included), Read("Scope", mExtremeFilter.Scope));
-            mSortOrder = Read("Order", mSortOrder);
+            mWidthType = Read(e, "Width", mWidthType);
+            PageBreakBefore = Read(e, "PageBreak", PageBreakBefore);
+            MemberResultLocations = Read(e, "Locations", MemberResultLocations);
+            EchoInput = Read(e, "EchoInput", EchoInput);
+            PlatePlaneFilter = Read(e, "Plane", PlatePlaneFilter);
+            mExtremeFilter = new ExtremeFilter(Read(e, "Extremes", mExtremeFilter.Type), Read(e, "Included", mExtremeFilter.Included), Read(e, "Scope", mExtremeFilter.Scope));
+            mSortOrder = Read(e, "Order", mSortOrder);
             var columns = e.Elements("Column").Select(c => mAvailable.FirstOrDefault(a => a.Header == c.Value)).Where(c => c != null).ToList();
             if (columns.Count > 0)
                 mIncluded = columns.Distinct().ToList();
-            SortColumn = Read("Sort", mSortColumn);
+            SortColumn = Read(e, "Sort", mSortColumn);
         }
+
+        private static T Read<T>(XElement e, string name, T value) where T : struct => e.Attribute(name) is XAttribute a
+            ? (T)(typeof(T).IsEnum ? Enum.Parse(typeof(T), a.Value) : Convert.ChangeType(a.Value, typeof(T), CultureInfo.InvariantCulture))
+            : value;
     }
 }

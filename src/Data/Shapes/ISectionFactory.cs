@@ -60,8 +60,8 @@ namespace IXRARIX.Data.Shapes
                     break;
                 case Kind.IShape:
                     string path = stream.ReadString(), material = stream.ReadString();
-                    double R() => stream.ReadDouble();
-                    section = new DB_I_Shape(path, material, R(), R(), R(), R(), R(), R(), R(), R(), R(), R(), R());
+                    section = new DB_I_Shape(path, material, stream.ReadDouble(), stream.ReadDouble(), stream.ReadDouble(), stream.ReadDouble(),
+                        stream.ReadDouble(), stream.ReadDouble(), stream.ReadDouble(), stream.ReadDouble(), stream.ReadDouble(), stream.ReadDouble(), stream.ReadDouble());
                     break;
                 case Kind.Blob:
                     section = new ProjectBlob(stream);

@@ -23,8 +23,10 @@ namespace IXRARIX.Data.TwoD
             if (candidates.Count == 0)
                 candidates = areas.Where(a => !a.IsHole).ToList();
             bool merged = false;
-            foreach (var (outline, holes) in Polygon3DClipper.Default.Subtract(candidates.Select(a => a.OutsideBoundary), Enumerable.Empty<IPolygon3D>()))
+            foreach (var piece in Polygon3DClipper.Default.Subtract(candidates.Select(a => a.OutsideBoundary), Enumerable.Empty<IPolygon3D>()))
             {
+                var outline = piece.Item1;
+                var holes = piece.Item2;
                 var group = candidates.Where(a => Within(a.OutsideBoundary.Corner(0), outline, holes, tolerance)).ToList();
                 if (group.Count < 2)
                     continue;

@@ -106,7 +106,7 @@ namespace IXRARIX.FEA.LoadGeneration
             {
                 checkCancel();
                 var outline = new Polygon3D(plate.Plate.CornerPoints);
-                var pieces = new List<(IPolygon3D, IEnumerable<IPolygon3D>)>();
+                var pieces = new List<Tuple<Polygon3D, List<Polygon3D>>>();
                 foreach (var region in regions)
                 {
                     if (!Polygon3DClipper.Default.Intersect(outline, region.Boundary, out List<Polygon3D> common))
@@ -117,7 +117,7 @@ namespace IXRARIX.FEA.LoadGeneration
                         mErrors.Add(new PipelineError("Area load " + Load.Name + " could not be put on the plates.", "Its region could not be clipped against plate " + plate.Plate.Name + "."));
                         return false;
                     }
-                    pieces.AddRange(cut.Select(c => ((IPolygon3D)c.Item1, c.Item2.Cast<IPolygon3D>())));
+                    pieces.AddRange(cut);
                 }
                 if (pieces.Count > 0)
                     AddPlateLoad(plate, outline, pieces);
@@ -134,18 +134,13 @@ namespace IXRARIX.FEA.LoadGeneration
         /// pressure over the plate with the same three: a + b(x - xc) + c(y - yc) about the
         /// plate's centroid, where aA = F and the plate's second moments give b and c.
         /// </summary>
-        private void AddPlateLoad(TPlate plate, Polygon3D outline, List<(IPolygon3D Outline, IEnumerable<IPolygon3D> Holes)> pieces)
+        private void AddPlateLoad(TPlate plate, Polygon3D outline, List<Tuple<Polygon3D, List<Polygon3D>>> pieces)
         {
-            double[] Moments(double x, double y)
-            {
-                double p = mP0 + mPx * x + mPy * y;
-                return new[] { p, p * x, p * y };
-            }
             var sums = new double[3];
-            foreach (var (pieceOutline, holes) in pieces)
+            foreach (var piece in pieces)
             {
-                PolygonIntegrals.Accumulate(sums, pieceOutline, 1.0, Moments);
-                foreach (var hole in holes)
+                PolygonIntegrals.Accumulate(sums, piece.Item1, 1.0, Moments);
+                foreach (var hole in piece.Item2)
                     PolygonIntegrals.Accumulate(sums, hole, -1.0, Moments);
             }
             double force = sums[0], sx = sums[1], sy = sums[2];
@@ -171,6 +166,15 @@ namespace IXRARIX.FEA.LoadGeneration
             // a force along Z at (x, y) has the moment y·F about X and -x·F about Y
             mPlateLoads.Add(new AreaPlateLoad(plate.ID, corners, force, sy, -sx));
         }
+
+        /// <summary>
+        /// The pressure at (x, y) and its first moments p·x and p·y.
+        /// </summary>
+        private double[] Moments(double x, double y)
+        {
+            double p = mP0 + mPx * x + mPy * y;
+            return new[] { p, p * x, p * y };
+        }
     }
 
     /// <summary>
@@ -186,7 +190,8 @@ namespace IXRARIX.FEA.LoadGeneration
         public static void Accumulate(double[] sums, IPolygon3D polygon, double sign, Func<double, double, double[]> f)
         {
             var c = polygon.CornerPoints.ToList();
-            var parts = new List<(double Area, double[] Values)>();
+            var partAreas = new List<double>();
+            var partValues = new List<double[]>();
             double total = 0.0;
             for (int i = 1; i + 1 < c.Count; i++)
             {
@@ -195,13 +200,14 @@ namespace IXRARIX.FEA.LoadGeneration
                 var f01 = f((p0.X + p1.X) / 2, (p0.Y + p1.Y) / 2);
                 var f12 = f((p1.X + p2.X) / 2, (p1.Y + p2.Y) / 2);
                 var f20 = f((p2.X + p0.X) / 2, (p2.Y + p0.Y) / 2);
-                parts.Add((area, f01.Select((v, k) => (v + f12[k] + f20[k]) / 3.0).ToArray()));
+                partAreas.Add(area);
+                partValues.Add(f01.Select((v, k) => (v + f12[k] + f20[k]) / 3.0).ToArray());
                 total += area;
             }
             double orientation = total < 0.0 ? -sign : sign;
-            foreach (var (area, values) in parts)
+            for (int j = 0; j < partAreas.Count; j++)
                 for (int k = 0; k < sums.Length; k++)
-                    sums[k] += orientation * area * values[k];
+                    sums[k] += orientation * partAreas[j] * partValues[j][k];
         }
     }
 }

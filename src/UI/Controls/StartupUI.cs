@@ -30,7 +30,15 @@ namespace IXRARIX.UI.Controls
         /// <summary>
         /// The program's standard input, for a caller that pipes data to it at start.
         /// </summary>
-        public BinaryReader Reader => mReader ??= new BinaryReader(Console.OpenStandardInput());
+        public BinaryReader Reader
+        {
+            get
+            {
+                if (mReader == null)
+                    mReader = new BinaryReader(Console.OpenStandardInput());
+                return mReader;
+            }
+        }
 
         //--------------------------------------------------------------------------
         /// <summary>

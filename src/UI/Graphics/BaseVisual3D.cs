@@ -573,15 +573,19 @@ namespace IXRARIX.UI.Graphics
             const int segments = 12;
             double sweep = 1.5 * Math.PI * (negative ? -1 : 1);
             var mesh = new MeshGeometry3D();
-            Point3D At(double angle) => new Point3D() + (u * Math.Cos(angle) + v * Math.Sin(angle)) * radius;
             for (int i = 0; i < segments; ++i)
-                Append(mesh, Line(At(sweep * i / segments), At(sweep * (i + 1) / segments), thickness, 4, false));
-            Point3D end = At(sweep);
+                Append(mesh, Line(At(u, v, radius, sweep * i / segments), At(u, v, radius, sweep * (i + 1) / segments), thickness, 4, false));
+            Point3D end = At(u, v, radius, sweep);
             Vector3D tangent = (-u * Math.Sin(sweep) + v * Math.Cos(sweep)) * (negative ? -1 : 1);
             double head = Math.Min(length / 3, 4 * thickness);
             AddCone(mesh, end, tangent * head, 1.5 * head / 2, 8);
             return mesh;
         }
+
+        /// <summary>
+        /// The point at angle on the circle of radius about the origin in the plane of u and v.
+        /// </summary>
+        private static Point3D At(Vector3D u, Vector3D v, double radius, double angle) => new Point3D() + (u * Math.Cos(angle) + v * Math.Sin(angle)) * radius;
 
         //--------------------------------------------------------------------------
         private static void Perpendiculars(Vector3D axis, out Vector3D u, out Vector3D v)

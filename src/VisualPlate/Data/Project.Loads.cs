@@ -12,7 +12,15 @@ namespace IXRARIX.VisualPlate.Data
     {
         private LoadManager mLoadManager;
 
-        public LoadManager LoadManager => mLoadManager ??= new LoadManager(Model.AreaLoadGeometryGenerator);
+        public LoadManager LoadManager
+        {
+            get
+            {
+                if (mLoadManager == null)
+                    mLoadManager = new LoadManager(Model.AreaLoadGeometryGenerator);
+                return mLoadManager;
+            }
+        }
 
         public IReadOnlyList<ServiceCase> ServiceCases => LoadManager.ServiceCases;
 

@@ -21,7 +21,12 @@ namespace IXRARIX.VisualPlate.Data
         /// </summary>
         public TextReport Report
         {
-            get { return mReport ??= new TextReport(this, ReportStatus.ProjectReport); }
+            get
+            {
+                if (mReport == null)
+                    mReport = new TextReport(this, ReportStatus.ProjectReport);
+                return mReport;
+            }
             set { mReport = value; }
         }
 

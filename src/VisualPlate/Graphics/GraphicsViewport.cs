@@ -61,7 +61,31 @@ namespace IXRARIX.VisualPlate.Graphics
         private bool mPrinting;
         private double mTitleFontSize;
         private bool mRefreshPending;
-        private (Point3D, Vector3D, double, double, double) mAppliedCamera;
+        private CameraSetting mAppliedCamera = new CameraSetting(new Point3D(), new Vector3D(), 0.0, 0.0, 0.0);
+
+        /// <summary>
+        /// Where the camera looks, from how far off, how wide and from which direction.
+        /// </summary>
+        private class CameraSetting
+        {
+            public readonly Point3D TargetPosition;
+            public readonly Vector3D Offset;
+            public readonly double CameraWidth;
+            public readonly double Heading;
+            public readonly double Attitude;
+
+            public CameraSetting(Point3D targetPosition, Vector3D offset, double cameraWidth, double heading, double attitude)
+            {
+                TargetPosition = targetPosition;
+                Offset = offset;
+                CameraWidth = cameraWidth;
+                Heading = heading;
+                Attitude = attitude;
+            }
+
+            public bool IsSameAs(CameraSetting other) => TargetPosition == other.TargetPosition && Offset == other.Offset
+                && CameraWidth == other.CameraWidth && Heading == other.Heading && Attitude == other.Attitude;
+        }
 
         //--------------------------------------------------------------------------
         public GraphicsViewport()
@@ -107,7 +131,7 @@ namespace IXRARIX.VisualPlate.Graphics
             // it back); the view follows before it is drawn.
             CompositionTarget.Rendering += (s, e) =>
             {
-                if (CameraState != mAppliedCamera)
+                if (!CameraState.IsSameAs(mAppliedCamera))
                     ApplyCamera();
             };
         }
@@ -371,7 +395,7 @@ namespace IXRARIX.VisualPlate.Graphics
 
         private Point3D Center => mCamera.TargetPosition + mCamera.Offset;
 
-        private (Point3D, Vector3D, double, double, double) CameraState => (mCamera.TargetPosition, mCamera.Offset, mCamera.CameraWidth, mCamera.Heading, mCamera.Attitude);
+        private CameraSetting CameraState => new CameraSetting(mCamera.TargetPosition, mCamera.Offset, mCamera.CameraWidth, mCamera.Heading, mCamera.Attitude);
 
         private double ViewWidth => Math.Max(1.0, ActualWidth);
 

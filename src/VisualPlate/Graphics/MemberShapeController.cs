@@ -76,16 +76,10 @@ namespace IXRARIX.VisualPlate.Graphics
         public static IEnumerable<Point3D[]> Fill(IEnumerable<IPoint3D> outline, IEnumerable<IEnumerable<IPoint3D>> holes)
         {
             var factory = NetTopologySuite.NtsGeometryServices.Instance.CreateGeometryFactory();
-            LinearRing Ring(IEnumerable<IPoint3D> corners)
-            {
-                var points = corners.Select(c => new CoordinateZ(c.X, c.Y, c.Z)).ToList<Coordinate>();
-                points.Add(points[0].Copy());
-                return factory.CreateLinearRing(points.ToArray());
-            }
             Geometry triangles;
             try
             {
-                triangles = PolygonTriangulator.Triangulate(factory.CreatePolygon(Ring(outline), holes.Select(Ring).ToArray()));
+                triangles = PolygonTriangulator.Triangulate(factory.CreatePolygon(Ring(factory, outline), holes.Select(h => Ring(factory, h)).ToArray()));
             }
             catch (System.Exception)
             {
@@ -98,6 +92,13 @@ namespace IXRARIX.VisualPlate.Graphics
                 if (c.Length >= 3)
                     yield return c.Take(3).Select(p => new Point3D(p.X, p.Y, double.IsNaN(p.Z) ? 0.0 : p.Z)).ToArray();
             }
+        }
+
+        private static LinearRing Ring(GeometryFactory factory, IEnumerable<IPoint3D> corners)
+        {
+            var points = corners.Select(c => new CoordinateZ(c.X, c.Y, c.Z)).ToList<Coordinate>();
+            points.Add(points[0].Copy());
+            return factory.CreateLinearRing(points.ToArray());
         }
 
         //--------------------------------------------------------------------------

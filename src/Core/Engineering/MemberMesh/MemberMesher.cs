@@ -33,9 +33,8 @@ namespace IXRARIX.Core.Engineering.MemberMesh
                 {
                     points = points.Concat(all.Where(o => o != member)
                         .Select(o => new Line3D(o.Node1, o.Node2))
-                        .Select(o => (other: o, at: line.InfiniteIntersection(o, tolerance)))
-                        .Where(c => c.at != null && line.IsOnSegment(c.at, false, tolerance) && c.other.IsOnSegment(c.at, true, tolerance))
-                        .Select(c => c.at));
+                        .Select(o => Crossing(line, o, tolerance))
+                        .Where(at => at != null));
                 }
                 var distinct = new List<double>();
                 foreach (double r in points.Select(p => line.RatioFromStart(p, true)).OrderBy(r => r))
@@ -46,6 +45,15 @@ namespace IXRARIX.Core.Engineering.MemberMesh
                 ratios[member.ID] = distinct;
             }
             return new MemberMeshResult(TaskInfo.Default, ratios);
+        }
+
+        /// <summary>
+        /// Where other crosses line within both (the ends of line left out); null when it does not.
+        /// </summary>
+        private static IPoint3D Crossing(Line3D line, Line3D other, double tolerance)
+        {
+            IPoint3D at = line.InfiniteIntersection(other, tolerance);
+            return at != null && line.IsOnSegment(at, false, tolerance) && other.IsOnSegment(at, true, tolerance) ? at : null;
         }
     }
 }

@@ -11,20 +11,38 @@ namespace IXRARIX.Core.Engineering.Results
     public sealed class CombinedMemberResult : IMemberResult
     {
         private readonly IMemberResult[] mSegments;
-        private readonly List<(int Segment, int Location, double Offset)> mLocations;
+        private readonly List<SegmentLocation> mLocations;
+
+        /// <summary>
+        /// A location of the combined member: its segment, the location in it and its offset from
+        /// the start of the first segment.
+        /// </summary>
+        private class SegmentLocation
+        {
+            public readonly int Segment;
+            public readonly int Location;
+            public readonly double Offset;
+
+            public SegmentLocation(int segment, int location, double offset)
+            {
+                Segment = segment;
+                Location = location;
+                Offset = offset;
+            }
+        }
 
         public CombinedMemberResult(IEnumerable<IMemberResult> segments, ILine3D member, string name)
         {
             mSegments = segments.ToArray();
             MemberName = name;
             UndisplacedLocation = member;
-            mLocations = new List<(int, int, double)>();
+            mLocations = new List<SegmentLocation>();
             double start = 0.0;
             for (int s = 0; s < mSegments.Length; s++)
             {
                 for (int i = 0; i < mSegments[s].Locations; i++)
                 {
-                    mLocations.Add((s, i, start + mSegments[s].Offset(i)));
+                    mLocations.Add(new SegmentLocation(s, i, start + mSegments[s].Offset(i)));
                 }
                 start += mSegments[s].Length;
             }

@@ -65,21 +65,24 @@ namespace IXRARIX.Core.Engineering.Results
             }
             double total = weights.Sum();
             var locations = result.Corners().ToList();
-            double Weighted(Func<IPlateResultLocation, double> value) => Enumerable.Range(0, weights.Length).Sum(i => weights[i] * value(locations[i])) / total;
-            double[,] Stresses(Func<IPlateResultLocation, int, PlatePlane, double> value)
-            {
-                var s = new double[3, 3];
-                foreach (var plane in Enum.GetValues<PlatePlane>())
-                    for (int c = 0; c < 3; c++)
-                        s[(int)plane, c] = Weighted(l => value(l, c, plane));
-                return s;
-            }
             return new PlateResultLocation(
-                Enum.GetValues<PlateDisplacement>().Select(d => Weighted(l => l[d])).ToArray(),
-                Enum.GetValues<PlateGlobalForce>().Select(f => Weighted(l => l[f])).ToArray(),
-                Stresses((l, c, p) => l[(PlateGlobalStress)c, p]),
-                Stresses((l, c, p) => l[(PlateLocalStress)c, p]),
-                Weighted(l => l.BearingPressure));
+                Enum.GetValues<PlateDisplacement>().Select(d => Weighted(weights, locations, total, l => l[d])).ToArray(),
+                Enum.GetValues<PlateGlobalForce>().Select(f => Weighted(weights, locations, total, l => l[f])).ToArray(),
+                Stresses(weights, locations, total, (l, c, p) => l[(PlateGlobalStress)c, p]),
+                Stresses(weights, locations, total, (l, c, p) => l[(PlateLocalStress)c, p]),
+                Weighted(weights, locations, total, l => l.BearingPressure));
+        }
+
+        private static double Weighted(double[] weights, List<IPlateResultLocation> locations, double total, Func<IPlateResultLocation, double> value) =>
+            Enumerable.Range(0, weights.Length).Sum(i => weights[i] * value(locations[i])) / total;
+
+        private static double[,] Stresses(double[] weights, List<IPlateResultLocation> locations, double total, Func<IPlateResultLocation, int, PlatePlane, double> value)
+        {
+            var s = new double[3, 3];
+            foreach (var plane in Enum.GetValues<PlatePlane>())
+                for (int c = 0; c < 3; c++)
+                    s[(int)plane, c] = Weighted(weights, locations, total, l => value(l, c, plane));
+            return s;
         }
     }
 }

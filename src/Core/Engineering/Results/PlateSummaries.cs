@@ -17,12 +17,11 @@ namespace IXRARIX.Core.Engineering.Results
         public PlateGlobalForceSummary(IEnumerable<IPlateResult> results)
         {
             var list = results.ToList();
-            ResultRange Of(PlateGlobalForce f, ETUnit unit) => Summaries.Envelope(list.Select(r => PlateResultExtensions.Range(r, l => l[f], unit)), unit);
-            MomentX = Of(PlateGlobalForce.MomentX, ETUnit.LINEAR_MOMENT_UNIT);
-            MomentY = Of(PlateGlobalForce.MomentY, ETUnit.LINEAR_MOMENT_UNIT);
-            MomentXY = Of(PlateGlobalForce.MomentXY, ETUnit.LINEAR_MOMENT_UNIT);
-            ShearX = Of(PlateGlobalForce.ShearX, ETUnit.LINEAR_FORCE_UNIT);
-            ShearY = Of(PlateGlobalForce.ShearY, ETUnit.LINEAR_FORCE_UNIT);
+            MomentX = Of(list, PlateGlobalForce.MomentX, ETUnit.LINEAR_MOMENT_UNIT);
+            MomentY = Of(list, PlateGlobalForce.MomentY, ETUnit.LINEAR_MOMENT_UNIT);
+            MomentXY = Of(list, PlateGlobalForce.MomentXY, ETUnit.LINEAR_MOMENT_UNIT);
+            ShearX = Of(list, PlateGlobalForce.ShearX, ETUnit.LINEAR_FORCE_UNIT);
+            ShearY = Of(list, PlateGlobalForce.ShearY, ETUnit.LINEAR_FORCE_UNIT);
         }
 
         public PlateGlobalForceSummary(IEnumerable<PlateGlobalForceSummary> summaries)
@@ -34,6 +33,8 @@ namespace IXRARIX.Core.Engineering.Results
             ShearX = Summaries.Envelope(list.Select(s => s.ShearX), ETUnit.LINEAR_FORCE_UNIT);
             ShearY = Summaries.Envelope(list.Select(s => s.ShearY), ETUnit.LINEAR_FORCE_UNIT);
         }
+
+        private static ResultRange Of(List<IPlateResult> list, PlateGlobalForce f, ETUnit unit) => Summaries.Envelope(list.Select(r => PlateResultExtensions.Range(r, l => l[f], unit)), unit);
 
         public ResultRange MomentX { get; }
         public ResultRange MomentY { get; }
@@ -51,12 +52,13 @@ namespace IXRARIX.Core.Engineering.Results
         public PlateResultExtremes(IEnumerable<IPlateResult> results, PlatePlane plane, bool local)
         {
             var list = results.ToList();
-            ResultRange Of(System.Func<IPlateResultLocation, double> value) =>
-                Summaries.Envelope(list.Select(r => PlateResultExtensions.Range(r, value, ETUnit.STRESS_UNIT)), ETUnit.STRESS_UNIT);
-            Sigma_X = local ? Of(l => l[PlateLocalStress.SigmaX, plane]) : Of(l => l[PlateGlobalStress.SigmaX, plane]);
-            Sigma_Y = local ? Of(l => l[PlateLocalStress.SigmaY, plane]) : Of(l => l[PlateGlobalStress.SigmaY, plane]);
-            VonMises = Of(l => l[PlatePrincipalStress.VonMises, plane]);
+            Sigma_X = local ? Of(list, l => l[PlateLocalStress.SigmaX, plane]) : Of(list, l => l[PlateGlobalStress.SigmaX, plane]);
+            Sigma_Y = local ? Of(list, l => l[PlateLocalStress.SigmaY, plane]) : Of(list, l => l[PlateGlobalStress.SigmaY, plane]);
+            VonMises = Of(list, l => l[PlatePrincipalStress.VonMises, plane]);
         }
+
+        private static ResultRange Of(List<IPlateResult> list, System.Func<IPlateResultLocation, double> value) =>
+            Summaries.Envelope(list.Select(r => PlateResultExtensions.Range(r, value, ETUnit.STRESS_UNIT)), ETUnit.STRESS_UNIT);
 
         public ResultRange Sigma_X { get; }
         public ResultRange Sigma_Y { get; }
@@ -84,16 +86,17 @@ namespace IXRARIX.Core.Engineering.Results
         public PlateExtremes(IEnumerable<IPlateResult> results)
         {
             var list = results.ToList();
-            ResultRange Of(System.Func<IPlateResultLocation, double> value, ETUnit unit) =>
-                Summaries.Envelope(list.Select(r => PlateResultExtensions.Range(r, value, unit)), unit);
-            GlobalDisplacements = new PlateDisplacementExtremes(Of(l => l[PlateDisplacement.GlobalZ], ETUnit.LENGTH_SMALL_UNIT));
-            LocalDisplacements = Of(l => l[PlateDisplacement.LocalZ], ETUnit.LENGTH_SMALL_UNIT);
-            BearingPressure = Of(l => l.BearingPressure, ETUnit.PRESSURE_UNIT);
+            GlobalDisplacements = new PlateDisplacementExtremes(Of(list, l => l[PlateDisplacement.GlobalZ], ETUnit.LENGTH_SMALL_UNIT));
+            LocalDisplacements = Of(list, l => l[PlateDisplacement.LocalZ], ETUnit.LENGTH_SMALL_UNIT);
+            BearingPressure = Of(list, l => l.BearingPressure, ETUnit.PRESSURE_UNIT);
             GlobalForces = new PlateGlobalForceSummary(list);
             BottomGlobal = new PlateResultExtremes(list, PlatePlane.BottomPlane, false);
             MiddleGlobal = new PlateResultExtremes(list, PlatePlane.MiddlePlane, false);
             MiddleLocal = new PlateResultExtremes(list, PlatePlane.MiddlePlane, true);
         }
+
+        private static ResultRange Of(List<IPlateResult> list, System.Func<IPlateResultLocation, double> value, ETUnit unit) =>
+            Summaries.Envelope(list.Select(r => PlateResultExtensions.Range(r, value, unit)), unit);
 
         public PlateDisplacementExtremes GlobalDisplacements { get; }
         public ResultRange LocalDisplacements { get; }

@@ -70,12 +70,16 @@ namespace IXRARIX.Data.Shapes.Database
                 {
                     if (x.Name.LocalName != "IShape")
                         throw new IXRARIXException($"'{x.Name.LocalName}' is not a kind of shape.");
-                    double N(string name) => double.Parse((string)x.Attribute(name) ?? throw new IXRARIXException($"Shape '{(string)x.Attribute("Name")}' has no {name}."),
-                        NumberStyles.Float, CultureInfo.InvariantCulture);
-                    mShapes.Add(new DB_I_Shape($"{categoryPath}\\{(string)x.Attribute("Name")}", material, N("d"), N("bf"), N("tw"), N("tf"),
-                        N("A"), N("Ix"), N("Iy"), N("Sx"), N("Sy"), N("J"), N("Cw")));
+                    mShapes.Add(new DB_I_Shape($"{categoryPath}\\{(string)x.Attribute("Name")}", material, N(x, "d"), N(x, "bf"), N(x, "tw"), N(x, "tf"),
+                        N(x, "A"), N(x, "Ix"), N(x, "Iy"), N(x, "Sx"), N(x, "Sy"), N(x, "J"), N(x, "Cw")));
                 }
             }
         }
+
+        /// <summary>
+        /// The number in the attribute name of the shape x; a shape without it is refused.
+        /// </summary>
+        private static double N(XElement x, string name) => double.Parse((string)x.Attribute(name) ?? throw new IXRARIXException($"Shape '{(string)x.Attribute("Name")}' has no {name}."),
+            NumberStyles.Float, CultureInfo.InvariantCulture);
     }
 }

@@ -62,9 +62,10 @@ namespace IXRARIX.Design.Members.Concrete
         public string Text(bool isBottom)
         {
             var locations = isBottom
-                ? new[] { (BeamBarLocation.BottomContinuous, "BC"), (BeamBarLocation.BottomCenter, "B") }
-                : new[] { (BeamBarLocation.TopLeft, "TL"), (BeamBarLocation.TopContinuous, "TC"), (BeamBarLocation.TopRight, "TR") };
-            var parts = locations.Where(l => BarSet(l.Item1).Count > 0).Select(l => l.Item2 + ": " + BarSet(l.Item1).Text(isBottom)).ToList();
+                ? new[] { BeamBarLocation.BottomContinuous, BeamBarLocation.BottomCenter }
+                : new[] { BeamBarLocation.TopLeft, BeamBarLocation.TopContinuous, BeamBarLocation.TopRight };
+            var abbreviations = isBottom ? new[] { "BC", "B" } : new[] { "TL", "TC", "TR" };
+            var parts = Enumerable.Range(0, locations.Length).Where(i => BarSet(locations[i]).Count > 0).Select(i => abbreviations[i] + ": " + BarSet(locations[i]).Text(isBottom)).ToList();
             return parts.Any() ? string.Join(", ", parts) : "None";
         }
 

@@ -49,13 +49,30 @@ namespace IXRARIX.Design.Members.Concrete
                 .OrderBy(s => Math.Abs(RebarDiameter(s) - RebarDiameter(size))).First();
         }
 
-        private static (string Name, double Diameter, double Area) Imperial(string name, double diameter, double area)
-            => (name, diameter, area);
+        /// <summary>
+        /// A bar size's name, diameter and area, in inches.
+        /// </summary>
+        private class RebarData
+        {
+            public readonly string Name;
+            public readonly double Diameter;
+            public readonly double Area;
 
-        private static (string Name, double Diameter, double Area) Metric(string name, double diameterMM, double areaMM2)
-            => (name, diameterMM / 25.4, areaMM2 / (25.4 * 25.4));
+            public RebarData(string name, double diameter, double area)
+            {
+                Name = name;
+                Diameter = diameter;
+                Area = area;
+            }
+        }
 
-        private static readonly Dictionary<RebarSize, (string Name, double Diameter, double Area)> sTable = new Dictionary<RebarSize, (string, double, double)>
+        private static RebarData Imperial(string name, double diameter, double area)
+            => new RebarData(name, diameter, area);
+
+        private static RebarData Metric(string name, double diameterMM, double areaMM2)
+            => new RebarData(name, diameterMM / 25.4, areaMM2 / (25.4 * 25.4));
+
+        private static readonly Dictionary<RebarSize, RebarData> sTable = new Dictionary<RebarSize, RebarData>
         {
             { RebarSize.REBAR_3, Imperial("#3", 0.375, 0.11) },
             { RebarSize.REBAR_4, Imperial("#4", 0.500, 0.20) },

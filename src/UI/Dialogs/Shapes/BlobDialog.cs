@@ -26,18 +26,22 @@ namespace IXRARIX.UI.Dialogs.Shapes
                 S1Plus = blob.S1Plus, S1Minus = blob.S1Minus, S2Plus = blob.S2Plus, S2Minus = blob.S2Minus,
                 ShearArea1 = blob.ShearArea1, ShearArea2 = blob.ShearArea2, PrincipalAngle = blob.PrincipalAngle,
             };
-            bool Accept()
-            {
-                values.Name = values.Name?.Trim();
-                if (string.IsNullOrEmpty(values.Name))
-                    MessageBoxLink.ShowWarning("Please give the section a name.", "Custom Blob");
-                else if (validation != null && !validation(values.Name))
-                    MessageBoxLink.ShowWarning($"The name '{values.Name}' is already taken by another section.", "Custom Blob");
-                else
-                    return true;
-                return false;
-            }
-            return DialogWindow.Edit("Custom Blob", values, Accept) ? new ProjectBlob(values.Name, values) : null;
+            return DialogWindow.Edit("Custom Blob", values, () => Accept(values, validation)) ? new ProjectBlob(values.Name, values) : null;
+        }
+
+        /// <summary>
+        /// Whether the dialog may close: the section has a name that validation takes.
+        /// </summary>
+        private static bool Accept(UIBlob values, Func<string, bool> validation)
+        {
+            values.Name = values.Name?.Trim();
+            if (string.IsNullOrEmpty(values.Name))
+                MessageBoxLink.ShowWarning("Please give the section a name.", "Custom Blob");
+            else if (validation != null && !validation(values.Name))
+                MessageBoxLink.ShowWarning($"The name '{values.Name}' is already taken by another section.", "Custom Blob");
+            else
+                return true;
+            return false;
         }
 
         //--------------------------------------------------------------------------

@@ -142,7 +142,7 @@ namespace IXRARIX.UI.Graphics.Plotting
         /// </summary>
         protected void SetXAnnotations(int index, double x, string name)
         {
-            mChart.XAnnotations.Add((x, name));
+            mChart.XAnnotations.Add(new Pesgo.XAnnotation(x, name));
         }
 
         /// <summary>
@@ -159,7 +159,7 @@ namespace IXRARIX.UI.Graphics.Plotting
                 mChart.XAxisLabel = withUnit;
             }
             else if (series <= mTraceCount)
-                mChart.Subsets.Add((copy, label, withUnit));
+                mChart.Subsets.Add(new Pesgo.Subset(copy, label, withUnit));
         }
 
         /// <summary>

@@ -303,18 +303,23 @@ namespace IXRARIX.VisualPlate.Data.Structure
             if (mType == AreaType.Polygon || mCenter == null)
                 return mVertices.Select(v => (IPoint3D)new Point3D(v));
             double c = Math.Cos(mTheta), s = Math.Sin(mTheta);
-            Point3D At(double u, double v) => new Point3D(mCenter.X + u * c - v * s, mCenter.Y + u * s + v * c, 0);
             switch (mType)
             {
                 case AreaType.Rectangle:
                     double w = mWidth / 2, h = mHeight / 2;
-                    return new[] { At(-w, -h), At(w, -h), At(w, h), At(-w, h) };
+                    return new[] { At(c, s, -w, -h), At(c, s, w, -h), At(c, s, w, h), At(c, s, -w, h) };
                 case AreaType.Circle:
-                    return Enumerable.Range(0, 4).Select(i => At(mRadius * Math.Cos(i * Math.PI / 2), mRadius * Math.Sin(i * Math.PI / 2))).ToList();
+                    return Enumerable.Range(0, 4).Select(i => At(c, s, mRadius * Math.Cos(i * Math.PI / 2), mRadius * Math.Sin(i * Math.PI / 2))).ToList();
                 default:
-                    return Enumerable.Range(0, mSideCount).Select(i => At(mRadius * Math.Cos(2 * Math.PI * i / mSideCount), mRadius * Math.Sin(2 * Math.PI * i / mSideCount))).ToList();
+                    return Enumerable.Range(0, mSideCount).Select(i => At(c, s, mRadius * Math.Cos(2 * Math.PI * i / mSideCount), mRadius * Math.Sin(2 * Math.PI * i / mSideCount))).ToList();
             }
         }
+
+        /// <summary>
+        /// The point at u, v in the shape's axes (turned by the angle of cosine c and sine s) from
+        /// its center.
+        /// </summary>
+        private Point3D At(double c, double s, double u, double v) => new Point3D(mCenter.X + u * c - v * s, mCenter.Y + u * s + v * c, 0);
 
         /// <summary>
         /// Reads the shape's sizes from its vertices and rebuilds the outline; false when the

@@ -47,13 +47,28 @@ namespace IXRARIX.VisualPlate.Data.Structure
         }
 
         /// <summary>
+        /// One group code of an entity and its value.
+        /// </summary>
+        private class GroupCode
+        {
+            public readonly int Code;
+            public readonly string Value;
+
+            public GroupCode(int code, string value)
+            {
+                Code = code;
+                Value = value;
+            }
+        }
+
+        /// <summary>
         /// One entity: its type, its layer and its group codes in file order.
         /// </summary>
         private class Entity
         {
             public string Type;
             public string Layer = "0";
-            public readonly List<(int Code, string Value)> Codes = new List<(int, string)>();
+            public readonly List<GroupCode> Codes = new List<GroupCode>();
 
             public IEnumerable<double> All(int code) => Codes.Where(c => c.Code == code).Select(c => Number(c.Value));
 
@@ -107,27 +122,36 @@ namespace IXRARIX.VisualPlate.Data.Structure
         {
             var entities = ReadEntities(filePath);
             layers = layers ?? new LayerChoice();
-            List<Tuple<T, string>> Take<T>(bool wanted, string layer, Func<Entity, bool> kind, Func<Entity, IEnumerable<T>> make)
-                => !wanted ? new List<Tuple<T, string>>()
-                    : entities.Where(e => kind(e) && (layer == null || string.Equals(e.Layer, layer, StringComparison.OrdinalIgnoreCase)))
-                        .SelectMany(e => make(e).Select(o => Tuple.Create(o, e.Layer))).ToList();
-            Func<Entity, bool> Is(params string[] types) => e => types.Contains(e.Type);
-            IEnumerable<Point3D> PointOf(Entity e) => new[] { e.Point(10) };
-            IEnumerable<Line3D> LineOf(Entity e) => new[] { new Line3D(e.Point(10), e.Point(11)) };
-            IEnumerable<Polygon3D> Outline(Polygon3D p) => p.IsWellDefined ? new[] { p } : Array.Empty<Polygon3D>();
 
-            loadPoints = Take(importLoadPoints, layers.LoadPoints, Is("POINT"), PointOf);
-            pointSupports = Take(importPointSupports, layers.PointSupports, Is("POINT"), PointOf);
-            vertices = Take(importVertices, layers.Vertices, Is("POINT"), PointOf);
-            lineSupportLines = Take(importLineSupportLines, layers.LineSupports, Is("LINE"), LineOf);
-            beamLines = Take(importBeamLines, layers.Beams, Is("LINE"), LineOf);
-            lineSupportArcs = Take(importLineSupportArcs, layers.LineSupports, Is("ARC"), ArcLine);
-            beamArcs = Take(importBeamArcs, layers.Beams, Is("ARC"), ArcLine);
-            slabCircles = Take(importSlabCircles, layers.Slabs, Is("CIRCLE"), e => Outline(Ellipse(e.Point(10), new Point3D(e.Get(40), 0), 1.0, 0.0, 2 * Math.PI, arcSegments)));
-            slabEllipses = Take(importSlabEllipses, layers.Slabs, Is("ELLIPSE"), e => Outline(Ellipse(e.Point(10), e.Point(11), e.Get(40, 1.0), e.Get(41), e.Get(42, 2 * Math.PI), arcSegments)));
-            slabPolylines = Take(importSlabPolylines, layers.Slabs, e => Is("LWPOLYLINE", "POLYLINE")(e) && ((int)e.Get(70) & 1) != 0, e => Outline(Polyline(e.Codes, arcSegments)));
-            slabSolids = Take(importSlabSolids, layers.Slabs, Is("SOLID", "HATCH"), e => e.Type == "SOLID" ? Outline(Solid(e)) : Hatch(e, arcSegments).SelectMany(Outline));
+            loadPoints = Take(entities, importLoadPoints, layers.LoadPoints, Is("POINT"), PointOf);
+            pointSupports = Take(entities, importPointSupports, layers.PointSupports, Is("POINT"), PointOf);
+            vertices = Take(entities, importVertices, layers.Vertices, Is("POINT"), PointOf);
+            lineSupportLines = Take(entities, importLineSupportLines, layers.LineSupports, Is("LINE"), LineOf);
+            beamLines = Take(entities, importBeamLines, layers.Beams, Is("LINE"), LineOf);
+            lineSupportArcs = Take(entities, importLineSupportArcs, layers.LineSupports, Is("ARC"), ArcLine);
+            beamArcs = Take(entities, importBeamArcs, layers.Beams, Is("ARC"), ArcLine);
+            slabCircles = Take(entities, importSlabCircles, layers.Slabs, Is("CIRCLE"), e => Outline(Ellipse(e.Point(10), new Point3D(e.Get(40), 0), 1.0, 0.0, 2 * Math.PI, arcSegments)));
+            slabEllipses = Take(entities, importSlabEllipses, layers.Slabs, Is("ELLIPSE"), e => Outline(Ellipse(e.Point(10), e.Point(11), e.Get(40, 1.0), e.Get(41), e.Get(42, 2 * Math.PI), arcSegments)));
+            slabPolylines = Take(entities, importSlabPolylines, layers.Slabs, e => Is("LWPOLYLINE", "POLYLINE")(e) && ((int)e.Get(70) & 1) != 0, e => Outline(Polyline(e.Codes, arcSegments)));
+            slabSolids = Take(entities, importSlabSolids, layers.Slabs, Is("SOLID", "HATCH"), e => e.Type == "SOLID" ? Outline(Solid(e)) : Hatch(e, arcSegments).SelectMany(Outline));
         }
+
+        /// <summary>
+        /// Each object that make makes of the entities of kind on layer (null takes every layer),
+        /// with its entity's layer; none when it is not wanted.
+        /// </summary>
+        private static List<Tuple<T, string>> Take<T>(List<Entity> entities, bool wanted, string layer, Func<Entity, bool> kind, Func<Entity, IEnumerable<T>> make)
+            => !wanted ? new List<Tuple<T, string>>()
+                : entities.Where(e => kind(e) && (layer == null || string.Equals(e.Layer, layer, StringComparison.OrdinalIgnoreCase)))
+                    .SelectMany(e => make(e).Select(o => Tuple.Create(o, e.Layer))).ToList();
+
+        private static Func<Entity, bool> Is(params string[] types) => e => types.Contains(e.Type);
+
+        private static IEnumerable<Point3D> PointOf(Entity e) => new[] { e.Point(10) };
+
+        private static IEnumerable<Line3D> LineOf(Entity e) => new[] { new Line3D(e.Point(10), e.Point(11)) };
+
+        private static IEnumerable<Polygon3D> Outline(Polygon3D p) => p.IsWellDefined ? new[] { p } : Array.Empty<Polygon3D>();
 
         private static IEnumerable<Line3D> ArcLine(Entity e)
         {
@@ -156,12 +180,14 @@ namespace IXRARIX.VisualPlate.Data.Structure
         /// <summary>
         /// A closed outline from the vertices (10, 20) and bulges (42, after their vertex) of codes.
         /// </summary>
-        private static Polygon3D Polyline(IEnumerable<(int Code, string Value)> codes, int segments)
+        private static Polygon3D Polyline(IEnumerable<GroupCode> codes, int segments)
         {
             var corners = new List<Point3D>();
             var bulges = new List<double>();
-            foreach (var (code, value) in codes)
+            foreach (var groupCode in codes)
             {
+                int code = groupCode.Code;
+                string value = groupCode.Value;
                 if (code == 10)
                 {
                     corners.Add(new Point3D(Number(value), 0));
@@ -276,9 +302,9 @@ namespace IXRARIX.VisualPlate.Data.Structure
                 else if (current != null && code == 8)
                     current.Layer = value;
                 else if (current?.Type == "VERTEX" && (code == 10 || code == 20 || code == 42))
-                    polyline.Codes.Add((code, value));
+                    polyline.Codes.Add(new GroupCode(code, value));
                 else if (current != null && (current != polyline || code == 70))
-                    current.Codes.Add((code, value));
+                    current.Codes.Add(new GroupCode(code, value));
             }
             return entities;
         }
@@ -305,70 +331,75 @@ namespace IXRARIX.VisualPlate.Data.Structure
                 .Select(l => string.IsNullOrEmpty(l) ? "0" : l).ToList();
             using (var w = new StreamWriter(filePath))
             {
-                void Pair(int code, object value) => w.Write("{0}\n{1}\n", code, Convert.ToString(value, CultureInfo.InvariantCulture));
-                void At(int code, IPoint3D p)
-                {
-                    Pair(code, p.X);
-                    Pair(code + 10, p.Y);
-                    Pair(code + 20, p.Z);
-                }
-                void Start(string type, string layer)
-                {
-                    Pair(0, type);
-                    Pair(8, layer);
-                }
-                Pair(0, "SECTION");
-                Pair(2, "TABLES");
-                Pair(0, "TABLE");
-                Pair(2, "LAYER");
-                Pair(70, layers.Distinct().Count());
+                Pair(w, 0, "SECTION");
+                Pair(w, 2, "TABLES");
+                Pair(w, 0, "TABLE");
+                Pair(w, 2, "LAYER");
+                Pair(w, 70, layers.Distinct().Count());
                 foreach (var layer in layers.Distinct())
                 {
-                    Pair(0, "LAYER");
-                    Pair(2, layer);
-                    Pair(70, 0);
-                    Pair(62, 7);
-                    Pair(6, "CONTINUOUS");
+                    Pair(w, 0, "LAYER");
+                    Pair(w, 2, layer);
+                    Pair(w, 70, 0);
+                    Pair(w, 62, 7);
+                    Pair(w, 6, "CONTINUOUS");
                 }
-                Pair(0, "ENDTAB");
-                Pair(0, "ENDSEC");
-                Pair(0, "SECTION");
-                Pair(2, "ENTITIES");
-                foreach (var (points, layer) in new[] { (loadPoints, layers[0]), (pointSupports, layers[1]), (vertices, layers[2]) })
-                    foreach (var p in points)
+                Pair(w, 0, "ENDTAB");
+                Pair(w, 0, "ENDSEC");
+                Pair(w, 0, "SECTION");
+                Pair(w, 2, "ENTITIES");
+                var pointLists = new[] { loadPoints, pointSupports, vertices };
+                for (int k = 0; k < pointLists.Length; k++)
+                    foreach (var p in pointLists[k])
                     {
-                        Start("POINT", layer);
-                        At(10, p);
+                        Start(w, "POINT", layers[k]);
+                        At(w, 10, p);
                     }
-                foreach (var (lines, layer) in new[] { (beams, layers[3]), (lineSupports, layers[4]) })
-                    foreach (var l in lines)
+                var lineLists = new[] { beams, lineSupports };
+                for (int k = 0; k < lineLists.Length; k++)
+                    foreach (var l in lineLists[k])
                     {
-                        Start("LINE", layer);
-                        At(10, l.StartPoint);
-                        At(11, l.EndPoint);
+                        Start(w, "LINE", layers[3 + k]);
+                        At(w, 10, l.StartPoint);
+                        At(w, 11, l.EndPoint);
                     }
                 foreach (var area in areas)
                 {
-                    Start("POLYLINE", layers[5]);
-                    Pair(66, 1);
-                    At(10, new Point3D());
-                    Pair(70, 1);
+                    Start(w, "POLYLINE", layers[5]);
+                    Pair(w, 66, 1);
+                    At(w, 10, new Point3D());
+                    Pair(w, 70, 1);
                     foreach (var p in area.CornerPoints)
                     {
-                        Start("VERTEX", layers[5]);
-                        At(10, p);
+                        Start(w, "VERTEX", layers[5]);
+                        At(w, 10, p);
                     }
-                    Start("SEQEND", layers[5]);
+                    Start(w, "SEQEND", layers[5]);
                 }
-                foreach (var (radius, center) in circles)
+                foreach (var circle in circles)
                 {
-                    Start("CIRCLE", layers[5]);
-                    At(10, center);
-                    Pair(40, radius);
+                    Start(w, "CIRCLE", layers[5]);
+                    At(w, 10, circle.Item2);
+                    Pair(w, 40, circle.Item1);
                 }
-                Pair(0, "ENDSEC");
-                Pair(0, "EOF");
+                Pair(w, 0, "ENDSEC");
+                Pair(w, 0, "EOF");
             }
+        }
+
+        private static void Pair(StreamWriter w, int code, object value) => w.Write("{0}\n{1}\n", code, Convert.ToString(value, CultureInfo.InvariantCulture));
+
+        private static void At(StreamWriter w, int code, IPoint3D p)
+        {
+            Pair(w, code, p.X);
+            Pair(w, code + 10, p.Y);
+            Pair(w, code + 20, p.Z);
+        }
+
+        private static void Start(StreamWriter w, string type, string layer)
+        {
+            Pair(w, 0, type);
+            Pair(w, 8, layer);
         }
     }
 }

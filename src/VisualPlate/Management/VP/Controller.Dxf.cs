@@ -41,7 +41,8 @@ namespace IXRARIX.VisualPlate.Management
         {
             if (!IsProjectOpen)
                 return false;
-            path ??= DxfUI?.ChooseDxfFile(false, LastFolder);
+            if (path == null)
+                path = DxfUI?.ChooseDxfFile(false, LastFolder);
             if (path == null)
                 return false;
             var control = new DXFImportControl(Project.Model, o => EditDxfOptions("Import DXF", o));
@@ -56,7 +57,8 @@ namespace IXRARIX.VisualPlate.Management
         {
             if (!IsProjectOpen)
                 return false;
-            path ??= DxfUI?.ChooseDxfFile(true, Path.Combine(LastFolder, SmartProjectTitle + ".dxf"));
+            if (path == null)
+                path = DxfUI?.ChooseDxfFile(true, Path.Combine(LastFolder, SmartProjectTitle + ".dxf"));
             if (path == null)
                 return false;
             try

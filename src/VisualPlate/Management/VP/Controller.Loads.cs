@@ -41,16 +41,16 @@ namespace IXRARIX.VisualPlate.Management
         {
             if (!IsProjectOpen)
                 return false;
-            var loads = Project.AllSelectableModelObjects.Where(o => o.IsSelected).Select(o =>
+            var loads = new List<Load>();
+            foreach (var o in Project.AllSelectableModelObjects.Where(o => o.IsSelected))
             {
                 switch (o)
                 {
-                    case Area area: return new AreaLoad(area) { StartPressure = magnitude, EndPressure = magnitude };
-                    case Member member when member.Source == MemberSource.LineStiffener: return new MemberLoad(member, magnitude, 0.0, 0.0);
-                    case LoadPoint point: return new PointLoad(point, magnitude, 0.0, 0.0);
-                    default: return (Load)null;
+                    case Area area: loads.Add(new AreaLoad(area) { StartPressure = magnitude, EndPressure = magnitude }); break;
+                    case Member member when member.Source == MemberSource.LineStiffener: loads.Add(new MemberLoad(member, magnitude, 0.0, 0.0)); break;
+                    case LoadPoint point: loads.Add(new PointLoad(point, magnitude, 0.0, 0.0)); break;
                 }
-            }).Where(l => l != null).ToList();
+            }
             return Edit(ChangeType.Data, c =>
             {
                 if (loads.Count == 0)

@@ -117,7 +117,9 @@ namespace IXRARIX.VisualPlate.Management
             if (!CanCloseProject())
                 return;
             Project = new Project();
-            (mProjectPath, mIsExample, IsModified) = (null, false, false);
+            mProjectPath = null;
+            mIsExample = false;
+            IsModified = false;
             UI.OnChange(ProjectChange);
         }
 
@@ -131,18 +133,25 @@ namespace IXRARIX.VisualPlate.Management
         {
             if (!CanCloseProject())
                 return false;
-            path ??= FileUI?.ChooseProjectFile(false, mProjectPath ?? LastFolder);
+            if (path == null)
+                path = FileUI?.ChooseProjectFile(false, mProjectPath ?? LastFolder);
             if (path == null)
                 return false;
 
             // The UI reads the project's file and state when it is told that another project is
             // open, so they are set first and put back when the file cannot be opened. An empty
             // name has no full path: it is reported as a missing file.
-            var previous = (mProjectPath, mIsExample, IsModified);
-            (mProjectPath, mIsExample, IsModified) = (string.IsNullOrWhiteSpace(path) ? path : Path.GetFullPath(path), exampleFile, false);
+            string previousPath = mProjectPath;
+            bool previousIsExample = mIsExample;
+            bool previousIsModified = IsModified;
+            mProjectPath = string.IsNullOrWhiteSpace(path) ? path : Path.GetFullPath(path);
+            mIsExample = exampleFile;
+            IsModified = false;
             if (!base.OpenProject(path))
             {
-                (mProjectPath, mIsExample, IsModified) = previous;
+                mProjectPath = previousPath;
+                mIsExample = previousIsExample;
+                IsModified = previousIsModified;
                 return false;
             }
             if (!exampleFile)
@@ -165,7 +174,8 @@ namespace IXRARIX.VisualPlate.Management
         {
             if (!IsProjectOpen)
                 return false;
-            path ??= FileUI?.ChooseProjectFile(true, ProjectPath ?? Path.Combine(LastFolder, SmartProjectTitle + VP.FileExtension));
+            if (path == null)
+                path = FileUI?.ChooseProjectFile(true, ProjectPath ?? Path.Combine(LastFolder, SmartProjectTitle + VP.FileExtension));
             return path != null && WriteProject(path);
         }
 
@@ -185,7 +195,9 @@ namespace IXRARIX.VisualPlate.Management
                 UI.ShowError(string.Format("The project could not be saved to {0}: {1}", path, ex.Message));
                 return false;
             }
-            (mProjectPath, mIsExample, IsModified) = (path, false, false);
+            mProjectPath = path;
+            mIsExample = false;
+            IsModified = false;
             Remember(path);
             return true;
         }

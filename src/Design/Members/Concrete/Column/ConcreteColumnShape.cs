@@ -13,6 +13,21 @@ namespace IXRARIX.Design.Members.Concrete.Column
     public sealed class ConcreteColumnShape
     {
         /// <summary>
+        /// The centre of one bar.
+        /// </summary>
+        public sealed class BarLocation
+        {
+            public BarLocation(double y, double z)
+            {
+                Y = y;
+                Z = z;
+            }
+
+            public double Y { get; }
+            public double Z { get; }
+        }
+
+        /// <summary>
         /// A round column has depth = width = its diameter. cover is the clear distance from the
         /// face to the confinement steel.
         /// </summary>
@@ -45,20 +60,20 @@ namespace IXRARIX.Design.Members.Concrete.Column
         /// Example: 4 x 3 bars in a 16 x 24 column with offset 2.5 put bars at Z = -5.5, -1.83, 1.83,
         /// 5.5 on the faces Y = -9.5 and 9.5, and one more bar at Y = 0 on each of Z = -5.5 and 5.5.
         /// </summary>
-        public IReadOnlyList<(double Y, double Z)> BarLocations(int? circleCountOverride)
+        public IReadOnlyList<BarLocation> BarLocations(int? circleCountOverride)
         {
             if (Reinforcement.IsRectanglePattern())
             {
                 var reinf = (ColumnReinforcement)Reinforcement;
                 double y = 0.5 * Depth - BarOffset, z = 0.5 * Width - BarOffset;
-                var alongWidth = Spread(z, reinf.BarsAlongWidth).SelectMany(zi => new[] { (-y, zi), (y, zi) });
-                var alongDepth = Spread(y, reinf.BarsAlongDepth).Skip(1).SkipLast(1).SelectMany(yi => new[] { (yi, -z), (yi, z) });
+                var alongWidth = Spread(z, reinf.BarsAlongWidth).SelectMany(zi => new[] { new BarLocation(-y, zi), new BarLocation(y, zi) });
+                var alongDepth = Spread(y, reinf.BarsAlongDepth).Skip(1).SkipLast(1).SelectMany(yi => new[] { new BarLocation(yi, -z), new BarLocation(yi, z) });
                 return alongWidth.Concat(alongDepth).ToList();
             }
             int count = circleCountOverride ?? Reinforcement.TotalBarCount;
             return Enumerable.Range(0, count)
                 .Select(i => 2 * Math.PI * i / count)
-                .Select(angle => (CircleRadius * Math.Cos(angle), CircleRadius * Math.Sin(angle)))
+                .Select(angle => new BarLocation(CircleRadius * Math.Cos(angle), CircleRadius * Math.Sin(angle)))
                 .ToList();
         }
 

@@ -109,14 +109,6 @@ namespace IXRARIX.UI.Utility.Diagram.ContourBar
         private LinearGradientBrush Gradient(Point start, Point end)
         {
             Color[] colors = { Colors.Blue, Colors.Cyan, Colors.Lime, Colors.Yellow, mLastColor };
-            Color At(double t)
-            {
-                double x = Math.Max(0, Math.Min(1, t)) * (colors.Length - 1);
-                int i = Math.Min((int)x, colors.Length - 2);
-                double f = x - i;
-                Color a = colors[i], b = colors[i + 1];
-                return Color.FromRgb((byte)(a.R + (b.R - a.R) * f), (byte)(a.G + (b.G - a.G) * f), (byte)(a.B + (b.B - a.B) * f));
-            }
             var brush = new LinearGradientBrush { StartPoint = start, EndPoint = end };
             if (mBands == 0)
             {
@@ -128,13 +120,25 @@ namespace IXRARIX.UI.Utility.Diagram.ContourBar
                 // Each band is one colour, from its lower to its upper edge.
                 for (int i = 0; i < mBands; ++i)
                 {
-                    Color color = At(mBands == 1 ? 1.0 : (double)i / (mBands - 1));
+                    Color color = At(colors, mBands == 1 ? 1.0 : (double)i / (mBands - 1));
                     brush.GradientStops.Add(new GradientStop(color, (double)i / mBands));
                     brush.GradientStops.Add(new GradientStop(color, (double)(i + 1) / mBands));
                 }
             }
             brush.Freeze();
             return brush;
+        }
+
+        /// <summary>
+        /// The colour at t (0 to 1) along the colours, blended between the two nearest.
+        /// </summary>
+        private static Color At(Color[] colors, double t)
+        {
+            double x = Math.Max(0, Math.Min(1, t)) * (colors.Length - 1);
+            int i = Math.Min((int)x, colors.Length - 2);
+            double f = x - i;
+            Color a = colors[i], b = colors[i + 1];
+            return Color.FromRgb((byte)(a.R + (b.R - a.R) * f), (byte)(a.G + (b.G - a.G) * f), (byte)(a.B + (b.B - a.B) * f));
         }
     }
 

@@ -281,15 +281,13 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             }
             // Turns a plan point about aboutPoint by angle (radians, anticlockwise).
             double cos = Math.Cos(angle), sin = Math.Sin(angle);
-            Point3D Turn(IPoint3D p) => new Point3D(aboutPoint.X + (p.X - aboutPoint.X) * cos - (p.Y - aboutPoint.Y) * sin,
-                aboutPoint.Y + (p.X - aboutPoint.X) * sin + (p.Y - aboutPoint.Y) * cos);
 
             GetMoveablePoints(onlySelection, out List<Node> pointLocations, out List<Vertex> vertices, 
                 out List<LoadPoint> loadPoints, out List<PointSupport> pointSupports);
             foreach (var point in pointLocations)
             {
                 // Only plan (X,Y) positions are rotated.
-                var pt = Turn(point);
+                var pt = Turn(point, aboutPoint, cos, sin);
                 point.PrivateProjectSuppressIDCheck(true);
                 point.X = pt.X;
                 point.Y = pt.Y;
@@ -298,7 +296,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             }
             foreach (var point in loadPoints)
             {
-                var pt = Turn(point);
+                var pt = Turn(point, aboutPoint, cos, sin);
                 point.PrivateProjectSuppressIDCheck(true);
                 point.X = pt.X;
                 point.Y = pt.Y;
@@ -307,7 +305,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             }
             foreach (var point in pointSupports)
             {
-                var pt = Turn(point);
+                var pt = Turn(point, aboutPoint, cos, sin);
                 point.PrivateProjectSuppressIDCheck(true);
                 point.X = pt.X;
                 point.Y = pt.Y;
@@ -349,7 +347,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             }
             foreach (var vertex in vertices)
             {
-                var pt = Turn(vertex);
+                var pt = Turn(vertex, aboutPoint, cos, sin);
                 vertex.PrivateProjectSuppressIDCheck(true);
                 vertex.X = pt.X;
                 vertex.Y = pt.Y;
@@ -368,6 +366,13 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             // change.ErrorMsg.
             ValidateMove(change);
         }
+
+        /// <summary>
+        /// The plan point p turned about aboutPoint by the angle of cos and sin (anticlockwise).
+        /// </summary>
+        private static Point3D Turn(IPoint3D p, IPoint3D aboutPoint, double cos, double sin) =>
+            new Point3D(aboutPoint.X + (p.X - aboutPoint.X) * cos - (p.Y - aboutPoint.Y) * sin,
+                aboutPoint.Y + (p.X - aboutPoint.X) * sin + (p.Y - aboutPoint.Y) * cos);
 
 
         public void ValidateMove(Change change)
