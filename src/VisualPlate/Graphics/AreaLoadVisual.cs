@@ -20,6 +20,8 @@ namespace IXRARIX.VisualPlate.Graphics
     /// </summary>
     public class AreaLoadVisual : VPBaseVisual3D
     {
+        #region Preferences
+
         private static PreferenceData sPreferences;
         private static PreferenceData sFullPreferences;
 
@@ -38,6 +40,10 @@ namespace IXRARIX.VisualPlate.Graphics
         private static PreferenceData Make(Color color) => new PreferenceData(2, new SolidColorBrush(color), new SolidColorBrush(color),
             new SolidColorBrush(ColorUtility.ToMediaColor(ProgramColors.SelectedMaterialColorPreference.ColorValue)),
             new SolidColorBrush(ColorUtility.ToMediaColor(ProgramColors.HighlightedColorPreference.ColorValue)));
+
+        #endregion
+
+        #region Construction
 
         //--------------------------------------------------------------------------
         public AreaLoadVisual(AreaLoad load, GraphicObjectLayer layer) : base(load, VisualObjectType.MODEL_OBJECT, layer)
@@ -74,6 +80,10 @@ namespace IXRARIX.VisualPlate.Graphics
 
         private static List<Point3D> Corners(IPolygon3D outline) => outline.CornerPoints.Select(p => new Point3D(p.X, p.Y, 0.0)).ToList();
 
+        #endregion
+
+        #region Text
+
         //--------------------------------------------------------------------------
         public override List<GraphicText> Text
         {
@@ -108,5 +118,7 @@ namespace IXRARIX.VisualPlate.Graphics
         }
 
         private static string Show(ETUnit unit, double value) => Unit.show(unit, value, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.SHOW_UNIT);
+
+        #endregion
     }
 }

@@ -21,6 +21,8 @@ namespace IXRARIX.VisualPlate.Graphics
     /// </summary>
     public class AreaVisual : VPBaseVisual3D
     {
+        #region Preferences
+
         private static PreferenceData sAreaPreferences;
         private static PreferenceData sHolePreferences;
 
@@ -38,6 +40,10 @@ namespace IXRARIX.VisualPlate.Graphics
 
         private static PreferenceData Make(Color color) => new PreferenceData(GraphicSizes.AreaThickness, new SolidColorBrush(color), new SolidColorBrush(color), 0.4);
 
+        #endregion
+
+        #region Construction
+
         //--------------------------------------------------------------------------
         public AreaVisual(Area a, GraphicObjectLayer layer) : base(a, VisualObjectType.MODEL_OBJECT, layer)
         {
@@ -46,6 +52,10 @@ namespace IXRARIX.VisualPlate.Graphics
         private Area WrappedArea => (Area)dataObject;
 
         protected override PreferenceData Preferences => WrappedArea.IsHole ? sHolePreferences : sAreaPreferences;
+
+        #endregion
+
+        #region Geometry
 
         //--------------------------------------------------------------------------
         /// <summary>
@@ -86,6 +96,10 @@ namespace IXRARIX.VisualPlate.Graphics
             for (int i = 0; i < corners.Count; ++i)
                 group.Children.Add(new GeometryModel3D(Line(corners[i], corners[(i + 1) % corners.Count], Math.Max(width, 1e-9), 4), material));
         }
+
+        #endregion
+
+        #region Text
 
         //--------------------------------------------------------------------------
         public override List<GraphicText> Text
@@ -138,5 +152,7 @@ namespace IXRARIX.VisualPlate.Graphics
                     + "\n Area: " + Show(ETUnit.AREA_LARGE_UNIT, a.NetArea) + "\n Weight: " + Show(ETUnit.FORCE_UNIT, Weight);
             }
         }
+
+        #endregion
     }
 }

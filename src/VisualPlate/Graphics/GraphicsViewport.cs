@@ -35,6 +35,8 @@ namespace IXRARIX.VisualPlate.Graphics
     /// </summary>
     public class GraphicsViewport : UserControl
     {
+        #region Members
+
         /// <summary>
         /// Where the camera looks (TargetPosition + Offset), from which side (its LookDirection) and
         /// how wide a part of the model it shows (CameraWidth); ApplyCamera puts it to the view.
@@ -86,6 +88,10 @@ namespace IXRARIX.VisualPlate.Graphics
             public bool IsSameAs(CameraSetting other) => TargetPosition == other.TargetPosition && Offset == other.Offset
                 && CameraWidth == other.CameraWidth && Heading == other.Heading && Attitude == other.Attitude;
         }
+
+        #endregion
+
+        #region Constructor
 
         //--------------------------------------------------------------------------
         public GraphicsViewport()
@@ -148,6 +154,10 @@ namespace IXRARIX.VisualPlate.Graphics
             panel.Children.Add(button);
         }
 
+        #endregion
+
+        #region Properties
+
         //--------------------------------------------------------------------------
         public UIElement ViewCube { get; }
 
@@ -168,6 +178,10 @@ namespace IXRARIX.VisualPlate.Graphics
         private GraphicObjectLayer ActiveLayer => mMode == GraphicMode.Results ? (GraphicObjectLayer)mResultLayers : mModelLayers;
 
         private BaseFilter ActiveFilter => mMode == GraphicMode.Results ? (BaseFilter)ResultFilter.Filter : ModelFilter.Filter;
+
+        #endregion
+
+        #region Visuals
 
         //--------------------------------------------------------------------------
         // Visuals
@@ -390,6 +404,10 @@ namespace IXRARIX.VisualPlate.Graphics
                 }
         }
 
+        #endregion
+
+        #region Camera
+
         //--------------------------------------------------------------------------
         // Camera
 
@@ -548,6 +566,10 @@ namespace IXRARIX.VisualPlate.Graphics
             ApplyCamera();
         }
 
+        #endregion
+
+        #region Title Block
+
         //--------------------------------------------------------------------------
         // Title block
 
@@ -572,6 +594,10 @@ namespace IXRARIX.VisualPlate.Graphics
             mTitle.VerticalAlignment = VerticalAlignment.Top;
             Refresh();
         }
+
+        #endregion
+
+        #region Mouse
 
         //--------------------------------------------------------------------------
         // Mouse
@@ -680,5 +706,7 @@ namespace IXRARIX.VisualPlate.Graphics
             }
             base.OnMouseUp(e);
         }
+
+        #endregion
     }
 }

@@ -18,6 +18,8 @@ namespace IXRARIX.VisualPlate.Graphics
     /// </summary>
     public static class MemberShapeController
     {
+        #region Types
+
         public class ShapeOutlineData
         {
             public ShapeOutlineData(MeshGeometry3D withEnds, MeshGeometry3D withoutEnds)
@@ -33,6 +35,10 @@ namespace IXRARIX.VisualPlate.Graphics
             /// </summary>
             public MeshGeometry3D MeshGeometryWithoutEnds { get; }
         }
+
+        #endregion
+
+        #region Outline
 
         //--------------------------------------------------------------------------
         public static ShapeOutlineData GetOutlineInformation(Member member)
@@ -69,6 +75,10 @@ namespace IXRARIX.VisualPlate.Graphics
             return new ShapeOutlineData(withEnds, sides);
         }
 
+        #endregion
+
+        #region Fill
+
         //--------------------------------------------------------------------------
         /// <summary>
         /// The triangles that fill an outline (in its plane, Z of its corners) less its holes.
@@ -101,6 +111,10 @@ namespace IXRARIX.VisualPlate.Graphics
             return factory.CreateLinearRing(points.ToArray());
         }
 
+        #endregion
+
+        #region Mesh Helpers
+
         //--------------------------------------------------------------------------
         /// <summary>
         /// A triangle seen from both sides.
@@ -120,5 +134,7 @@ namespace IXRARIX.VisualPlate.Graphics
             AddTriangle(mesh, a, b, c);
             AddTriangle(mesh, a, c, d);
         }
+
+        #endregion
     }
 }

@@ -17,6 +17,8 @@ namespace IXRARIX.VisualPlate.Graphics
     /// </summary>
     public class PlateResultVisual : VPBaseVisual3D
     {
+        #region Members and Preferences
+
         private static PreferenceData sPreferences;
         private double[] mTextures;
 
@@ -32,6 +34,10 @@ namespace IXRARIX.VisualPlate.Graphics
             sPreferences = new PreferenceData(1, brush, brush);
         }
 
+        #endregion
+
+        #region Construction
+
         //--------------------------------------------------------------------------
         public PlateResultVisual(PlateResult result, GraphicObjectLayer layer) : base(result, VisualObjectType.RESULT_OBJECT, layer)
         {
@@ -43,6 +49,10 @@ namespace IXRARIX.VisualPlate.Graphics
         {
             dataObject = r;
         }
+
+        #endregion
+
+        #region Drawing
 
         //--------------------------------------------------------------------------
         /// <summary>
@@ -92,5 +102,7 @@ namespace IXRARIX.VisualPlate.Graphics
         }
 
         public override string FlyOverText => "Plate: " + ((PlateResult)dataObject).ModelObject.Name;
+
+        #endregion
     }
 }

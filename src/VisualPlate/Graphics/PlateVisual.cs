@@ -16,6 +16,8 @@ namespace IXRARIX.VisualPlate.Graphics
     /// </summary>
     public class PlateVisual : VPBaseVisual3D
     {
+        #region Preferences
+
         private static PreferenceData sPreferences;
 
         static PlateVisual()
@@ -29,6 +31,10 @@ namespace IXRARIX.VisualPlate.Graphics
             Color color = ProgramColors.MeshedPlateColorPreference.ColorValue.ToMediaColor();
             sPreferences = new PreferenceData(GraphicSizes.PlateThickness, new SolidColorBrush(Colors.DimGray), new SolidColorBrush(color), 0.5);
         }
+
+        #endregion
+
+        #region Construction and Drawing
 
         //--------------------------------------------------------------------------
         public PlateVisual(Plate p, GraphicObjectLayer layer) : base(p, VisualObjectType.MODEL_OBJECT, layer)
@@ -68,5 +74,7 @@ namespace IXRARIX.VisualPlate.Graphics
         }
 
         public override string FlyOverText => "Plate: " + dataObject.Name;
+
+        #endregion
     }
 }

@@ -18,6 +18,8 @@ namespace IXRARIX.VisualPlate.Graphics
     /// </summary>
     public class PointLoadVisual : VPBaseVisual3D
     {
+        #region Preferences
+
         private static readonly GlobalDOF[] sDirections = { GlobalDOF.DZ, GlobalDOF.RX, GlobalDOF.RY };
         private static PreferenceData sPreferences;
 
@@ -34,6 +36,10 @@ namespace IXRARIX.VisualPlate.Graphics
                 new SolidColorBrush(ColorUtility.ToMediaColor(ProgramColors.SelectedMaterialColorPreference.ColorValue)),
                 new SolidColorBrush(ColorUtility.ToMediaColor(ProgramColors.HighlightedColorPreference.ColorValue)));
         }
+
+        #endregion
+
+        #region Construction and Drawing
 
         //--------------------------------------------------------------------------
         public PointLoadVisual(PointLoad load, GraphicObjectLayer layer) : base(load, VisualObjectType.MODEL_OBJECT, layer)
@@ -70,6 +76,10 @@ namespace IXRARIX.VisualPlate.Graphics
             base.RefreshGeometry();
         }
 
+        #endregion
+
+        #region Text
+
         //--------------------------------------------------------------------------
         public override List<GraphicText> Text
         {
@@ -104,5 +114,7 @@ namespace IXRARIX.VisualPlate.Graphics
                 return s;
             }
         }
+
+        #endregion
     }
 }

@@ -17,6 +17,8 @@ namespace IXRARIX.VisualPlate.Graphics
     /// </summary>
     public class VertexVisual : VPBaseVisual3D
     {
+        #region Preferences
+
         private static PreferenceData sPreferences;
         private static MeshGeometry3D sBox;
 
@@ -34,6 +36,10 @@ namespace IXRARIX.VisualPlate.Graphics
             sBox = new Ab3d.Meshes.BoxMesh3D(new Point3D(), new Size3D(size, size, size), 1, 1, 1).Geometry;
             sBox.Freeze();
         }
+
+        #endregion
+
+        #region Construction and Drawing
 
         //--------------------------------------------------------------------------
         public VertexVisual(Vertex v, GraphicObjectLayer layer) : base(v, VisualObjectType.MODEL_OBJECT, layer)
@@ -62,6 +68,10 @@ namespace IXRARIX.VisualPlate.Graphics
             base.RefreshGeometry();
         }
 
+        #endregion
+
+        #region Text
+
         //--------------------------------------------------------------------------
         public override List<GraphicText> Text
         {
@@ -81,5 +91,7 @@ namespace IXRARIX.VisualPlate.Graphics
         }
 
         public override string FlyOverText => "Vertex: " + WrappedVertex.Name + "\n" + WrappedVertex.PrintXY();
+
+        #endregion
     }
 }

@@ -7,10 +7,16 @@ namespace IXRARIX.VisualPlate.Data.Reporting
     /// </summary>
     public abstract class BaseReportTable : ReportTable
     {
+        #region Constructor
+
         protected BaseReportTable(string title, TableGroup group, bool isPrimary)
             : base(title, group, isPrimary)
         {
         }
+
+        #endregion
+
+        #region Methods and Properties
 
         protected sealed override bool FillRows(ITextReport r, bool t) => GenerateTable((IProgramTextReport)r, t);
 
@@ -28,5 +34,7 @@ namespace IXRARIX.VisualPlate.Data.Reporting
         /// Whether the rows are taken at MemberResultLocations points along each member.
         /// </summary>
         public virtual bool UsesMemberResultLocations => false;
+
+        #endregion
     }
 }

@@ -4,6 +4,8 @@ namespace IXRARIX.VisualPlate.Data.Reporting
 {
     public partial class ClipboardGraphics
     {
+        #region Constructor
+
         /// <summary>
         /// A table without a picture, which CloneDefault gives its title and bitmap.
         /// </summary>
@@ -11,5 +13,7 @@ namespace IXRARIX.VisualPlate.Data.Reporting
             : base(mName, TableGroup.Graphic)
         {
         }
+
+        #endregion
     }
 }

@@ -13,6 +13,8 @@ namespace IXRARIX.VisualPlate.Data.Reporting
     /// </summary>
     public static class ReportExtensions
     {
+        #region Methods
+
         /// <summary>
         /// The point as "(x, y, z)" in the display length unit.
         /// </summary>
@@ -31,5 +33,7 @@ namespace IXRARIX.VisualPlate.Data.Reporting
         /// </summary>
         public static IEnumerable<PlanarLocation> ResultLocations(this Plate plate) =>
             Enumerable.Range(0, plate.IsATriangle ? 3 : 4).Select(i => (PlanarLocation)i).Append(PlanarLocation.Centroid);
+
+        #endregion
     }
 }

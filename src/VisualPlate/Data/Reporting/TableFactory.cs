@@ -11,13 +11,25 @@ namespace IXRARIX.VisualPlate.Data.Reporting
     /// </summary>
     public sealed class TableFactory
     {
+        #region Statics
+
         public static TableFactory Instance { get; } = new TableFactory();
+
+        #endregion
+
+        #region Constructor
 
         private TableFactory()
         {
             Tables = ReportTypeDefinitions.TableTypes.Select(t => (IReportTable)Activator.CreateInstance(t)).ToList();
         }
 
+        #endregion
+
+        #region Properties
+
         public IReadOnlyList<IReportTable> Tables { get; }
+
+        #endregion
     }
 }

@@ -18,6 +18,8 @@ namespace IXRARIX.VisualPlate.Data.Reporting
     /// </summary>
     public class TextReport : BaseTextReport, IProgramTextReport
     {
+        #region Constructors
+
         public TextReport(IReadOnlyProject project, ReportStatus status)
             : base(status)
         {
@@ -33,9 +35,17 @@ namespace IXRARIX.VisualPlate.Data.Reporting
             Project = project;
         }
 
+        #endregion
+
+        #region Properties
+
         public IReadOnlyProject Project { get; }
 
         public override IReadOnlyList<IReportTable> AvailableTables => TableFactory.Instance.Tables;
+
+        #endregion
+
+        #region Shown Objects
 
         //------------------------------------------------------------------------------------------
         private IReadOnlyList<T> Shown<T>(IEnumerable<T> objects, Type filterType) where T : BaseData =>
@@ -83,5 +93,7 @@ namespace IXRARIX.VisualPlate.Data.Reporting
         }
 
         public int GetResultCaseID(ResultCase rc) => rc.Tag;
+
+        #endregion
     }
 }

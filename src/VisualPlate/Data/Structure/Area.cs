@@ -22,6 +22,8 @@ namespace IXRARIX.VisualPlate.Data.Structure
     /// </summary>
     public class Area : StructureObject, IArea
     {
+        #region Members
+
         public enum AreaType
         {
             Polygon,
@@ -59,6 +61,10 @@ namespace IXRARIX.VisualPlate.Data.Structure
         private double mRadius;
         private int mSideCount;
         private Polygon3D mOutline = new Polygon3D();
+
+        #endregion
+
+        #region Constructors
 
         //--------------------------------------------------------------------------
         public Area()
@@ -134,6 +140,10 @@ namespace IXRARIX.VisualPlate.Data.Structure
             mSideCount = toCopy.mSideCount;
             SetBoundary(toCopy.mCenter, toCopy.mVertices);
         }
+
+        #endregion
+
+        #region Properties
 
         //--------------------------------------------------------------------------
         // Properties
@@ -291,6 +301,10 @@ namespace IXRARIX.VisualPlate.Data.Structure
             return mIsHole ? ETAreaHit.HOLE_HIT : ETAreaHit.AREA_HIT;
         }
 
+        #endregion
+
+        #region Outline
+
         //--------------------------------------------------------------------------
         // Outline
 
@@ -406,6 +420,10 @@ namespace IXRARIX.VisualPlate.Data.Structure
             SetupBoundary();
         }
 
+        #endregion
+
+        #region Project
+
         //--------------------------------------------------------------------------
         // Project
 
@@ -486,5 +504,7 @@ namespace IXRARIX.VisualPlate.Data.Structure
             SetBoundary(centerID == 0 ? null : project.FindObjectByID<Vertex>(centerID), vertices);
             stream.DoubleCheckVersion(version);
         }
+
+        #endregion
     }
 }

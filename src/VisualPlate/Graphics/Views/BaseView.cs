@@ -16,6 +16,8 @@ namespace IXRARIX.VisualPlate.Graphics.Views
     /// </summary>
     public abstract class BaseView : UserControl
     {
+        #region View
+
         protected GraphicsViewport mViewport;
 
         public void SetView(GraphicsViewport viewport)
@@ -46,6 +48,10 @@ namespace IXRARIX.VisualPlate.Graphics.Views
         {
         }
 
+        #endregion
+
+        #region Visuals and Zoom
+
         //--------------------------------------------------------------------------
         /// <summary>
         /// The visual of the object in this view.
@@ -63,6 +69,10 @@ namespace IXRARIX.VisualPlate.Graphics.Views
             new MenuItem { Command = UICommands.ZoomToFit },
             new MenuItem { Command = UICommands.ZoomArea },
         };
+
+        #endregion
+
+        #region Mouse
 
         //--------------------------------------------------------------------------
         /// <summary>
@@ -89,5 +99,7 @@ namespace IXRARIX.VisualPlate.Graphics.Views
         internal virtual void OnViewMouseMove(Point3D? planePoint)
         {
         }
+
+        #endregion
     }
 }

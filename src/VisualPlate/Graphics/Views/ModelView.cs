@@ -20,6 +20,8 @@ namespace IXRARIX.VisualPlate.Graphics.Views
     /// </summary>
     public class ModelView : BaseView
     {
+        #region Fields
+
         private ColumnLineXY.ETGridLineXYDir? mNewColumnLine;
 
         /// <summary>
@@ -27,10 +29,18 @@ namespace IXRARIX.VisualPlate.Graphics.Views
         /// </summary>
         private readonly List<IPoint3D> mDrawPoints = new List<IPoint3D>();
 
+        #endregion
+
+        #region Properties
+
         /// <summary>
         /// The column line whose label the pointer is over; null when none.
         /// </summary>
         public ColumnLineXY ColumnLineHit { get; private set; }
+
+        #endregion
+
+        #region Methods
 
         /// <summary>
         /// The next click places a column line along Y (vertical) or along X.
@@ -126,6 +136,10 @@ namespace IXRARIX.VisualPlate.Graphics.Views
             }
         }
 
+        #endregion
+
+        #region Mouse
+
         //--------------------------------------------------------------------------
         private ColumnLineVisual ColumnLineVisual => VP.Controller.IsProjectOpen ? VP.Controller.Project.ColumnLines.Visual as ColumnLineVisual : null;
 
@@ -164,5 +178,7 @@ namespace IXRARIX.VisualPlate.Graphics.Views
                 base.OnViewClick(hit, planePoint, toggle);
             }
         }
+
+        #endregion
     }
 }

@@ -10,8 +10,12 @@ namespace IXRARIX.VisualPlate.Graphics.Views
     /// </summary>
     public class ResultView : BaseView
     {
+        #region Methods
+
         protected override VPBaseVisual3D VisualOf(BaseData data) =>
             mViewport.ResultLayers.VisibleVisualObjects().OfType<VPBaseVisual3D>()
                      .FirstOrDefault(v => v.DataObject == data || (v.DataObject as Result)?.DataObject == data);
+
+        #endregion
     }
 }

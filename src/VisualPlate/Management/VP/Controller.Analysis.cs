@@ -10,6 +10,8 @@ namespace IXRARIX.VisualPlate.Management
     /// </summary>
     public partial class Controller
     {
+        #region Members
+
         private Task mAnalysis = Task.CompletedTask;
         private CancellationTokenSource mAnalysisCancel = new CancellationTokenSource();
 
@@ -17,6 +19,10 @@ namespace IXRARIX.VisualPlate.Management
         /// The progress of the last analysis started; null before the first.
         /// </summary>
         public DoublePipelineProgress AnalysisProgress { get; private set; }
+
+        #endregion
+
+        #region Analysis
 
         //--------------------------------------------------------------------------
         /// <summary>
@@ -53,5 +59,7 @@ namespace IXRARIX.VisualPlate.Management
         /// True while an analysis runs on the open project; edits wait for it to end.
         /// </summary>
         public bool IsAnalysisRunning => !mAnalysis.IsCompleted;
+
+        #endregion
     }
 }

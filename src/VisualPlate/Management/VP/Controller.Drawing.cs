@@ -15,6 +15,8 @@ namespace IXRARIX.VisualPlate.Management
     /// </summary>
     public partial class Controller
     {
+        #region Members
+
         private Project mTemplatesProject;
         private UIArea mAreaTemplate;
         private UITemplateBeam mLineStiffenerTemplate;
@@ -40,6 +42,10 @@ namespace IXRARIX.VisualPlate.Management
             mPointSupportTemplate = new UITemplatePointSupport(new PointSupport());
             mLoadPointTemplate = new UITemplateLoadPoint(new LoadPoint(), null);
         }
+
+        #endregion
+
+        #region Templates
 
         //--------------------------------------------------------------------------
         public UIArea AreaTemplate
@@ -87,6 +93,10 @@ namespace IXRARIX.VisualPlate.Management
             }
         }
 
+        #endregion
+
+        #region Drawing
+
         //--------------------------------------------------------------------------
         /// <summary>
         /// An area through the corners; one inside another area may become a hole.
@@ -114,6 +124,8 @@ namespace IXRARIX.VisualPlate.Management
 
         public bool AddLoadPoint(IPoint3D p) =>
             Edit(ChangeType.Data, c => Project.Model.AddLoadPoint(p, c, LoadPointTemplate.WrappedLoadPoint));
+
+        #endregion
 
     }
 }

@@ -11,6 +11,8 @@ namespace IXRARIX.VisualPlate.Management
     /// </summary>
     public partial class Controller
     {
+        #region Members
+
         /// <summary>
         /// What the controller asks the user about DXF files; the main window answers.
         /// </summary>
@@ -31,6 +33,10 @@ namespace IXRARIX.VisualPlate.Management
         private IDxfUI DxfUI => UI as IDxfUI;
 
         private bool EditDxfOptions(string title, UIObject options) => DxfUI != null && DxfUI.EditDxfOptions(title, options);
+
+        #endregion
+
+        #region DXF Files
 
         //--------------------------------------------------------------------------
         /// <summary>
@@ -71,5 +77,7 @@ namespace IXRARIX.VisualPlate.Management
                 return false;
             }
         }
+
+        #endregion
     }
 }

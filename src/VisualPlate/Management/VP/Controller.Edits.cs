@@ -16,6 +16,8 @@ namespace IXRARIX.VisualPlate.Management
     /// </summary>
     public partial class Controller
     {
+        #region Model Edits
+
         /// <summary>
         /// The selected areas that overlap or touch become one (all areas when none is selected).
         /// </summary>
@@ -117,5 +119,7 @@ namespace IXRARIX.VisualPlate.Management
                 }
                 c.Modify(columnLines);
             });
+
+        #endregion
     }
 }

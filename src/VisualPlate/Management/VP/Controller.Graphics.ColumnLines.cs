@@ -10,6 +10,8 @@ namespace IXRARIX.VisualPlate.Management
     /// </summary>
     public partial class Controller
     {
+        #region Column Lines
+
         /// <summary>
         /// A column line along the direction through the point, across the areas (or 120 long
         /// from the origin when there are none), named after the lines of its direction: X lines
@@ -48,5 +50,7 @@ namespace IXRARIX.VisualPlate.Management
             UI.OnChange(change);
             return true;
         }
+
+        #endregion
     }
 }

@@ -11,6 +11,8 @@ namespace IXRARIX.VisualPlate.Management
     /// </summary>
     public partial class Controller
     {
+        #region Graphics Selection
+
         public void ToggleSelection(BaseData item)
         {
             if (IsProjectOpen)
@@ -29,5 +31,7 @@ namespace IXRARIX.VisualPlate.Management
             change.Modify(Project.ColumnLines);
             UI.OnChange(change);
         }
+
+        #endregion
     }
 }

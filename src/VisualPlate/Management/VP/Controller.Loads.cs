@@ -14,6 +14,8 @@ namespace IXRARIX.VisualPlate.Management
     /// </summary>
     public partial class Controller
     {
+        #region Loads
+
         /// <summary>
         /// A null name takes the next free one.
         /// </summary>
@@ -78,5 +80,7 @@ namespace IXRARIX.VisualPlate.Management
                         c.Remove(item);
                 }
             });
+
+        #endregion
     }
 }

@@ -15,6 +15,8 @@ namespace IXRARIX.VisualPlate.Management
     /// </summary>
     public partial class Controller
     {
+        #region Model Objects
+
         public bool ModifyAreas(ModificationSet<Area> areas) =>
             Edit(ChangeType.Data, c => Project.Model.ModifyAreas(areas, c));
 
@@ -45,6 +47,10 @@ namespace IXRARIX.VisualPlate.Management
         public bool MoveMembers(IReadOnlyList<MemberMove> moves) =>
             Edit(ChangeType.Data, c => Project.Model.MoveMembers(moves, c));
 
+        #endregion
+
+        #region Column Lines
+
         //--------------------------------------------------------------------------
         /// <summary>
         /// Gives a column line the name and place of its edited copy; the model's objects on the
@@ -63,5 +69,7 @@ namespace IXRARIX.VisualPlate.Management
                 original.Label = modified.Label;
                 c.Modify(lines);
             });
+
+        #endregion
     }
 }

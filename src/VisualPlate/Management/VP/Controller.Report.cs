@@ -15,6 +15,8 @@ namespace IXRARIX.VisualPlate.Management
     /// </summary>
     public partial class Controller
     {
+        #region Report
+
         private static ReportStyleManager mReportStyles;
 
         /// <summary>
@@ -26,6 +28,10 @@ namespace IXRARIX.VisualPlate.Management
         /// Makes report the project's report.
         /// </summary>
         public void CreateReport(TextReport report) => Edit(ChangeType.ReportCreated, c => Project.Report = report);
+
+        #endregion
+
+        #region Report Tables
 
         //--------------------------------------------------------------------------
         // The report's tables
@@ -59,6 +65,10 @@ namespace IXRARIX.VisualPlate.Management
             UI.OnChange(new Change(ChangeType.ReportTableSelected));
         }
 
+        #endregion
+
+        #region Report Filters
+
         //--------------------------------------------------------------------------
         // The report's filters
 
@@ -69,6 +79,10 @@ namespace IXRARIX.VisualPlate.Management
         public void ActiveReportServiceCaseFilter(List<string> names) => EditReport(r => r.ServiceCaseNameFilter = names);
 
         public void ActiveReportResultCaseFilter(List<string> names) => EditReport(r => r.ResultCaseNameFilter = names);
+
+        #endregion
+
+        #region Selected Table
 
         //--------------------------------------------------------------------------
         // The settings of the selected table
@@ -92,6 +106,10 @@ namespace IXRARIX.VisualPlate.Management
         public void ActiveReportDesignShowInput(bool show) => EditSelectedTable(t => t.EchoInput = show);
 
         public void ActiveReportShowExtremes(ExtremeFilter filter) => EditSelectedTable(t => t.ExtremeFilter = filter);
+
+        #endregion
+
+        #region Report Styles
 
         //--------------------------------------------------------------------------
         // Saved report styles
@@ -136,6 +154,10 @@ namespace IXRARIX.VisualPlate.Management
             return error == null;
         }
 
+        #endregion
+
+        #region Helpers
+
         //--------------------------------------------------------------------------
         private void EditReport(Action<TextReport> edit) => Edit(ChangeType.ReportSourceChanged, c => edit(Project.Report));
 
@@ -144,5 +166,7 @@ namespace IXRARIX.VisualPlate.Management
             if (IsProjectOpen && Project.Report.SelectedTable is ReportTable table && (applies == null || applies(table)))
                 EditReport(r => edit(table));
         }
+
+        #endregion
     }
 }

@@ -22,6 +22,8 @@ namespace IXRARIX.VisualPlate.Management
     /// </summary>
     public partial class Controller
     {
+        #region Scripts
+
         /// <summary>
         /// The namespaces a script uses without naming them.
         /// </summary>
@@ -61,5 +63,7 @@ namespace IXRARIX.VisualPlate.Management
             UI.ShowError(string.Format("The script {0} failed:{1}{2}", path, Environment.NewLine, error));
             return false;
         }
+
+        #endregion
     }
 }

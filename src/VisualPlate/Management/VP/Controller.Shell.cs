@@ -17,6 +17,8 @@ namespace IXRARIX.VisualPlate.Management
     /// </summary>
     public partial class Controller
     {
+        #region Members
+
         /// <summary>
         /// The selection of the model's objects; a selection changes the view, not the project.
         /// </summary>
@@ -32,6 +34,10 @@ namespace IXRARIX.VisualPlate.Management
         }
 
         private readonly ModelSelection mSelection = new ModelSelection();
+
+        #endregion
+
+        #region User Interface
 
         //--------------------------------------------------------------------------
         /// <summary>
@@ -55,6 +61,10 @@ namespace IXRARIX.VisualPlate.Management
             UI.OnChange(new Change(ChangeType.Units));
         }
 
+        #endregion
+
+        #region Project Title
+
         //--------------------------------------------------------------------------
         /// <summary>
         /// The project's title: the one its criteria give, else its file's name.
@@ -75,6 +85,10 @@ namespace IXRARIX.VisualPlate.Management
         /// </summary>
         public void SetModificationWarning() => IsModified = true;
 
+        #endregion
+
+        #region Start Screen Boundaries
+
         //--------------------------------------------------------------------------
         // The boundaries of the start screen keep the default thickness of a new area.
 
@@ -86,6 +100,10 @@ namespace IXRARIX.VisualPlate.Management
 
         public bool AddEqualSidePolygon(Point3D center, double radius, int sides, double angle) =>
             Edit(ChangeType.Data, c => Project.Model.AddEqualSidePolygonBoundary(center, radius, sides, angle, 0.0, c));
+
+        #endregion
+
+        #region Criteria and Material
 
         //--------------------------------------------------------------------------
         /// <summary>
@@ -113,6 +131,10 @@ namespace IXRARIX.VisualPlate.Management
         /// </summary>
         public bool ChangeMaterial(Material material) => Edit(ChangeType.Data, c => Project.Model.ChangeMaterial(material, c));
 
+        #endregion
+
+        #region Selection
+
         //--------------------------------------------------------------------------
         /// <summary>
         /// Makes items (the model's objects and loads) the whole selection.
@@ -126,6 +148,10 @@ namespace IXRARIX.VisualPlate.Management
         private IEnumerable<BaseData> SelectableObjects => Project.AllSelectableModelObjects.Cast<BaseData>().Concat(Project.LoadManager.AllLoads);
 
         public void ChangeSelection(BaseData item) => ChangeSelection(new[] { item });
+
+        #endregion
+
+        #region Deletion
 
         //--------------------------------------------------------------------------
         /// <summary>
@@ -141,5 +167,7 @@ namespace IXRARIX.VisualPlate.Management
                 foreach (BaseData item in selected.Where(o => !c.Removed.Contains(o)))
                     c.Remove(item);
             });
+
+        #endregion
     }
 }

@@ -13,6 +13,8 @@ namespace IXRARIX.VisualPlate.Management
     /// </summary>
     public partial class Controller : IXRARIX.Data.Management.Controller<Project, Change>
     {
+        #region Members
+
         /// <summary>
         /// What the controller asks the user about project files; the main window answers.
         /// </summary>
@@ -32,6 +34,10 @@ namespace IXRARIX.VisualPlate.Management
         private string mProjectPath;
         private bool mIsExample;
         private Settings mSettings;
+
+        #endregion
+
+        #region Properties
 
         //--------------------------------------------------------------------------
         protected override Project ReadProject(BinaryReader reader) => Data.Project.Read(reader);
@@ -53,6 +59,10 @@ namespace IXRARIX.VisualPlate.Management
         /// The project has changes that are not saved.
         /// </summary>
         public bool IsModified { get; private set; }
+
+        #endregion
+
+        #region Settings
 
         //--------------------------------------------------------------------------
         /// <summary>
@@ -97,6 +107,10 @@ namespace IXRARIX.VisualPlate.Management
             HistoryFiles.Add(path);
             Settings.LastOpenProjectPath.Text = Path.GetDirectoryName(path);
         }
+
+        #endregion
+
+        #region Project Files
 
         //--------------------------------------------------------------------------
         /// <summary>
@@ -202,6 +216,10 @@ namespace IXRARIX.VisualPlate.Management
             return true;
         }
 
+        #endregion
+
+        #region Edits
+
         //--------------------------------------------------------------------------
         /// <summary>
         /// Makes one edit of the open project in change, where the edit records what it touched:
@@ -245,5 +263,7 @@ namespace IXRARIX.VisualPlate.Management
         /// An edit of the project's data changes what the analysis used.
         /// </summary>
         private bool Edit(ChangeType type, Action<Change> edit) => Edit(new Change(type) { DeleteAnalysisResults = type == ChangeType.Data }, edit);
+
+        #endregion
     }
 }

@@ -9,7 +9,13 @@ namespace IXRARIX.VisualPlate.Data.Reporting.ResultTables
     /// </summary>
     public class MemberMeshingErrorsTable : BaseReportTable
     {
+        #region Constants
+
         public const string TitleString = "Member Meshing Errors";
+
+        #endregion
+
+        #region Constructor
 
         public MemberMeshingErrorsTable() : base(TitleString, TableGroup.Project, false)
         {
@@ -17,6 +23,10 @@ namespace IXRARIX.VisualPlate.Data.Reporting.ResultTables
             ResetTableDefaults();
             ShowColumnHeaders = false;
         }
+
+        #endregion
+
+        #region Methods and Properties
 
         public override string Description => "Displays the error of the meshing of line supports and line stiffeners.";
 
@@ -35,5 +45,7 @@ namespace IXRARIX.VisualPlate.Data.Reporting.ResultTables
                 AddRow().AddCell(0, line);
             return true;
         }
+
+        #endregion
     }
 }

@@ -20,6 +20,8 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
     /// </summary>
     public class ModelLayers : GraphicObjectLayer
     {
+        #region Fields
+
         private readonly AreaLayer mAreaLayer;
         private readonly LineStiffenerLayer mLineStiffenerLayer;
         private readonly LineSupportLayer mLineSupportLayer;
@@ -29,6 +31,10 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
         private readonly GraphicObjectLayer mMeshedPlateLayer;
         private readonly Dictionary<int, ServiceCaseLayer> mServiceCaseLayers = new Dictionary<int, ServiceCaseLayer>();
         private MeshData mDrawnMesh;
+
+        #endregion
+
+        #region Constructor
 
         //--------------------------------------------------------------------------
         public ModelLayers() : base("Model", null, ModelFilter.Filter)
@@ -52,6 +58,10 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
             else
                 mLineStiffenerLayer.CreateVisual(m);
         }
+
+        #endregion
+
+        #region Visuals
 
         //--------------------------------------------------------------------------
         /// <summary>
@@ -147,5 +157,7 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Model
                 mServiceCaseLayers.Remove(sc.ID);
             }
         }
+
+        #endregion
     }
 }
