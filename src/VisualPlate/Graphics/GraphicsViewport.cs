@@ -35,6 +35,8 @@ namespace IXRARIX.VisualPlate.Graphics
     /// </summary>
     public class GraphicsViewport : UserControl
     {
+        #region Members
+
         /// <summary>
         /// Where the camera looks (TargetPosition + Offset), from which side (its LookDirection) and
         /// how wide a part of the model it shows (CameraWidth); ApplyCamera puts it to the view.
@@ -61,7 +63,35 @@ namespace IXRARIX.VisualPlate.Graphics
         private bool mPrinting;
         private double mTitleFontSize;
         private bool mRefreshPending;
-        private (Point3D, Vector3D, double, double, double) mAppliedCamera;
+        private CameraSetting mAppliedCamera = new CameraSetting(new Point3D(), new Vector3D(), 0.0, 0.0, 0.0);
+
+        /// <summary>
+        /// Where the camera looks, from how far off, how wide and from which direction.
+        /// </summary>
+        private class CameraSetting
+        {
+            public readonly Point3D TargetPosition;
+            public readonly Vector3D Offset;
+            public readonly double CameraWidth;
+            public readonly double Heading;
+            public readonly double Attitude;
+
+            public CameraSetting(Point3D targetPosition, Vector3D offset, double cameraWidth, double heading, double attitude)
+            {
+                TargetPosition = targetPosition;
+                Offset = offset;
+                CameraWidth = cameraWidth;
+                Heading = heading;
+                Attitude = attitude;
+            }
+
+            public bool IsSameAs(CameraSetting other) => TargetPosition == other.TargetPosition && Offset == other.Offset
+                && CameraWidth == other.CameraWidth && Heading == other.Heading && Attitude == other.Attitude;
+        }
+
+        #endregion
+
+        #region Constructor
 
         //--------------------------------------------------------------------------
         public GraphicsViewport()
@@ -107,7 +137,7 @@ namespace IXRARIX.VisualPlate.Graphics
             // it back); the view follows before it is drawn.
             CompositionTarget.Rendering += (s, e) =>
             {
-                if (CameraState != mAppliedCamera)
+                if (!CameraState.IsSameAs(mAppliedCamera))
                     ApplyCamera();
             };
         }
@@ -123,6 +153,10 @@ namespace IXRARIX.VisualPlate.Graphics
             };
             panel.Children.Add(button);
         }
+
+        #endregion
+
+        #region Properties
 
         //--------------------------------------------------------------------------
         public UIElement ViewCube { get; }
@@ -144,6 +178,10 @@ namespace IXRARIX.VisualPlate.Graphics
         private GraphicObjectLayer ActiveLayer => mMode == GraphicMode.Results ? (GraphicObjectLayer)mResultLayers : mModelLayers;
 
         private BaseFilter ActiveFilter => mMode == GraphicMode.Results ? (BaseFilter)ResultFilter.Filter : ModelFilter.Filter;
+
+        #endregion
+
+        #region Visuals
 
         //--------------------------------------------------------------------------
         // Visuals
@@ -366,12 +404,16 @@ namespace IXRARIX.VisualPlate.Graphics
                 }
         }
 
+        #endregion
+
+        #region Camera
+
         //--------------------------------------------------------------------------
         // Camera
 
         private Point3D Center => mCamera.TargetPosition + mCamera.Offset;
 
-        private (Point3D, Vector3D, double, double, double) CameraState => (mCamera.TargetPosition, mCamera.Offset, mCamera.CameraWidth, mCamera.Heading, mCamera.Attitude);
+        private CameraSetting CameraState => new CameraSetting(mCamera.TargetPosition, mCamera.Offset, mCamera.CameraWidth, mCamera.Heading, mCamera.Attitude);
 
         private double ViewWidth => Math.Max(1.0, ActualWidth);
 
@@ -524,6 +566,10 @@ namespace IXRARIX.VisualPlate.Graphics
             ApplyCamera();
         }
 
+        #endregion
+
+        #region Title Block
+
         //--------------------------------------------------------------------------
         // Title block
 
@@ -548,6 +594,10 @@ namespace IXRARIX.VisualPlate.Graphics
             mTitle.VerticalAlignment = VerticalAlignment.Top;
             Refresh();
         }
+
+        #endregion
+
+        #region Mouse
 
         //--------------------------------------------------------------------------
         // Mouse
@@ -656,5 +706,7 @@ namespace IXRARIX.VisualPlate.Graphics
             }
             base.OnMouseUp(e);
         }
+
+        #endregion
     }
 }

@@ -18,6 +18,8 @@ namespace IXRARIX.VisualPlate.Graphics
     /// </summary>
     public static class MemberShapeController
     {
+        #region Types
+
         public class ShapeOutlineData
         {
             public ShapeOutlineData(MeshGeometry3D withEnds, MeshGeometry3D withoutEnds)
@@ -33,6 +35,10 @@ namespace IXRARIX.VisualPlate.Graphics
             /// </summary>
             public MeshGeometry3D MeshGeometryWithoutEnds { get; }
         }
+
+        #endregion
+
+        #region Outline
 
         //--------------------------------------------------------------------------
         public static ShapeOutlineData GetOutlineInformation(Member member)
@@ -69,6 +75,10 @@ namespace IXRARIX.VisualPlate.Graphics
             return new ShapeOutlineData(withEnds, sides);
         }
 
+        #endregion
+
+        #region Fill
+
         //--------------------------------------------------------------------------
         /// <summary>
         /// The triangles that fill an outline (in its plane, Z of its corners) less its holes.
@@ -76,16 +86,10 @@ namespace IXRARIX.VisualPlate.Graphics
         public static IEnumerable<Point3D[]> Fill(IEnumerable<IPoint3D> outline, IEnumerable<IEnumerable<IPoint3D>> holes)
         {
             var factory = NetTopologySuite.NtsGeometryServices.Instance.CreateGeometryFactory();
-            LinearRing Ring(IEnumerable<IPoint3D> corners)
-            {
-                var points = corners.Select(c => new CoordinateZ(c.X, c.Y, c.Z)).ToList<Coordinate>();
-                points.Add(points[0].Copy());
-                return factory.CreateLinearRing(points.ToArray());
-            }
             Geometry triangles;
             try
             {
-                triangles = PolygonTriangulator.Triangulate(factory.CreatePolygon(Ring(outline), holes.Select(Ring).ToArray()));
+                triangles = PolygonTriangulator.Triangulate(factory.CreatePolygon(Ring(factory, outline), holes.Select(h => Ring(factory, h)).ToArray()));
             }
             catch (System.Exception)
             {
@@ -99,6 +103,17 @@ namespace IXRARIX.VisualPlate.Graphics
                     yield return c.Take(3).Select(p => new Point3D(p.X, p.Y, double.IsNaN(p.Z) ? 0.0 : p.Z)).ToArray();
             }
         }
+
+        private static LinearRing Ring(GeometryFactory factory, IEnumerable<IPoint3D> corners)
+        {
+            var points = corners.Select(c => new CoordinateZ(c.X, c.Y, c.Z)).ToList<Coordinate>();
+            points.Add(points[0].Copy());
+            return factory.CreateLinearRing(points.ToArray());
+        }
+
+        #endregion
+
+        #region Mesh Helpers
 
         //--------------------------------------------------------------------------
         /// <summary>
@@ -119,5 +134,7 @@ namespace IXRARIX.VisualPlate.Graphics
             AddTriangle(mesh, a, b, c);
             AddTriangle(mesh, a, c, d);
         }
+
+        #endregion
     }
 }

@@ -11,6 +11,8 @@ namespace IXRARIX.VisualPlate.Management
     /// </summary>
     public partial class Controller
     {
+        #region Members
+
         /// <summary>
         /// What the controller asks the user about DXF files; the main window answers.
         /// </summary>
@@ -32,6 +34,10 @@ namespace IXRARIX.VisualPlate.Management
 
         private bool EditDxfOptions(string title, UIObject options) => DxfUI != null && DxfUI.EditDxfOptions(title, options);
 
+        #endregion
+
+        #region DXF Files
+
         //--------------------------------------------------------------------------
         /// <summary>
         /// Imports the drawing at path, which the user chooses when it is null, as one edit: an
@@ -41,7 +47,8 @@ namespace IXRARIX.VisualPlate.Management
         {
             if (!IsProjectOpen)
                 return false;
-            path ??= DxfUI?.ChooseDxfFile(false, LastFolder);
+            if (path == null)
+                path = DxfUI?.ChooseDxfFile(false, LastFolder);
             if (path == null)
                 return false;
             var control = new DXFImportControl(Project.Model, o => EditDxfOptions("Import DXF", o));
@@ -56,7 +63,8 @@ namespace IXRARIX.VisualPlate.Management
         {
             if (!IsProjectOpen)
                 return false;
-            path ??= DxfUI?.ChooseDxfFile(true, Path.Combine(LastFolder, SmartProjectTitle + ".dxf"));
+            if (path == null)
+                path = DxfUI?.ChooseDxfFile(true, Path.Combine(LastFolder, SmartProjectTitle + ".dxf"));
             if (path == null)
                 return false;
             try
@@ -69,5 +77,7 @@ namespace IXRARIX.VisualPlate.Management
                 return false;
             }
         }
+
+        #endregion
     }
 }

@@ -13,6 +13,8 @@ namespace IXRARIX.VisualPlate.Management
     /// </summary>
     public partial class Controller : IXRARIX.Data.Management.Controller<Project, Change>
     {
+        #region Members
+
         /// <summary>
         /// What the controller asks the user about project files; the main window answers.
         /// </summary>
@@ -32,6 +34,10 @@ namespace IXRARIX.VisualPlate.Management
         private string mProjectPath;
         private bool mIsExample;
         private Settings mSettings;
+
+        #endregion
+
+        #region Properties
 
         //--------------------------------------------------------------------------
         protected override Project ReadProject(BinaryReader reader) => Data.Project.Read(reader);
@@ -53,6 +59,10 @@ namespace IXRARIX.VisualPlate.Management
         /// The project has changes that are not saved.
         /// </summary>
         public bool IsModified { get; private set; }
+
+        #endregion
+
+        #region Settings
 
         //--------------------------------------------------------------------------
         /// <summary>
@@ -98,6 +108,10 @@ namespace IXRARIX.VisualPlate.Management
             Settings.LastOpenProjectPath.Text = Path.GetDirectoryName(path);
         }
 
+        #endregion
+
+        #region Project Files
+
         //--------------------------------------------------------------------------
         /// <summary>
         /// Whether the open project may close: a modified one is first saved if the user wants.
@@ -117,7 +131,9 @@ namespace IXRARIX.VisualPlate.Management
             if (!CanCloseProject())
                 return;
             Project = new Project();
-            (mProjectPath, mIsExample, IsModified) = (null, false, false);
+            mProjectPath = null;
+            mIsExample = false;
+            IsModified = false;
             UI.OnChange(ProjectChange);
         }
 
@@ -131,18 +147,25 @@ namespace IXRARIX.VisualPlate.Management
         {
             if (!CanCloseProject())
                 return false;
-            path ??= FileUI?.ChooseProjectFile(false, mProjectPath ?? LastFolder);
+            if (path == null)
+                path = FileUI?.ChooseProjectFile(false, mProjectPath ?? LastFolder);
             if (path == null)
                 return false;
 
             // The UI reads the project's file and state when it is told that another project is
             // open, so they are set first and put back when the file cannot be opened. An empty
             // name has no full path: it is reported as a missing file.
-            var previous = (mProjectPath, mIsExample, IsModified);
-            (mProjectPath, mIsExample, IsModified) = (string.IsNullOrWhiteSpace(path) ? path : Path.GetFullPath(path), exampleFile, false);
+            string previousPath = mProjectPath;
+            bool previousIsExample = mIsExample;
+            bool previousIsModified = IsModified;
+            mProjectPath = string.IsNullOrWhiteSpace(path) ? path : Path.GetFullPath(path);
+            mIsExample = exampleFile;
+            IsModified = false;
             if (!base.OpenProject(path))
             {
-                (mProjectPath, mIsExample, IsModified) = previous;
+                mProjectPath = previousPath;
+                mIsExample = previousIsExample;
+                IsModified = previousIsModified;
                 return false;
             }
             if (!exampleFile)
@@ -165,7 +188,8 @@ namespace IXRARIX.VisualPlate.Management
         {
             if (!IsProjectOpen)
                 return false;
-            path ??= FileUI?.ChooseProjectFile(true, ProjectPath ?? Path.Combine(LastFolder, SmartProjectTitle + VP.FileExtension));
+            if (path == null)
+                path = FileUI?.ChooseProjectFile(true, ProjectPath ?? Path.Combine(LastFolder, SmartProjectTitle + VP.FileExtension));
             return path != null && WriteProject(path);
         }
 
@@ -185,10 +209,16 @@ namespace IXRARIX.VisualPlate.Management
                 UI.ShowError(string.Format("The project could not be saved to {0}: {1}", path, ex.Message));
                 return false;
             }
-            (mProjectPath, mIsExample, IsModified) = (path, false, false);
+            mProjectPath = path;
+            mIsExample = false;
+            IsModified = false;
             Remember(path);
             return true;
         }
+
+        #endregion
+
+        #region Edits
 
         //--------------------------------------------------------------------------
         /// <summary>
@@ -233,5 +263,7 @@ namespace IXRARIX.VisualPlate.Management
         /// An edit of the project's data changes what the analysis used.
         /// </summary>
         private bool Edit(ChangeType type, Action<Change> edit) => Edit(new Change(type) { DeleteAnalysisResults = type == ChangeType.Data }, edit);
+
+        #endregion
     }
 }
