@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Units;
@@ -52,11 +53,13 @@ namespace IXRARIX.Core.Interfaces
         public static bool IsUndefined(this IPoint3D p) => !double.IsFinite(p.X) || !double.IsFinite(p.Y) || !double.IsFinite(p.Z);
 
         /// <summary>
-        /// The point as "(x, y)" in the display length unit.
+        /// The point as "(x, y)" in the display length unit; the numbers of the pair carry no
+        /// thousands separator.
         /// </summary>
         public static string PrintXY(this IPoint3D p) => "(" + Length(p.X) + ", " + Length(p.Y) + ")";
 
-        private static string Length(double value) => Unit.show(ETUnit.LENGTH_LARGE_UNIT, value, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.NO_UNIT);
+        private static string Length(double value) =>
+            Unit.show(ETUnit.LENGTH_LARGE_UNIT, value, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.NO_UNIT).Replace(NumberFormatInfo.CurrentInfo.NumberGroupSeparator, string.Empty);
 
         public static ImmutablePoint3D ToImmutable(this IPoint3D p) => p as ImmutablePoint3D ?? new ImmutablePoint3D(p.X, p.Y, p.Z);
 

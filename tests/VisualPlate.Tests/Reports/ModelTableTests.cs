@@ -43,6 +43,9 @@ namespace VisualPlate.Tests.Reports
             var ps = Project.PointSupports.Single();
             // The location in the display length unit (ft), as the numeric columns print.
             Assert.Equal(new[] { ps.Name, "(1.667, 0.8333)", "Fixed", "Fixed", "Fixed", "-NA-" }, Rows<PointSupportTable>().Single());
+            // The numbers of a pair carry no thousands separator.
+            Assert.True(mController.AddPointSupport(Model.ModelFixture.P(14400, 60)));
+            Assert.Equal("(1200, 5)", Rows<PointSupportTable>().Last()[1]);
             var lp = Project.LoadPoints.Single();
             lp.Refinement = new IXRARIX.Data.TwoD.MeshRefinement(2.5);
             Assert.Equal(new[] { lp.Name, lp.PrintXY(), "Max Element Area " + Unit.show(AREA_LARGE_UNIT, 2.5, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.SHOW_UNIT) },
