@@ -281,7 +281,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
          {
             DXFSupport.Instance.GetCadFileCounts(filePath, out info, out overallBoundingBoxMin, out overallBoundingBoxMax);
          }
-         catch (FormatException)
+         catch (Exception e) when (e is FormatException || e is OverflowException)
          {
             change.ErrorMsg = "The requested file is not an ASCII dxf file.";
             return;
