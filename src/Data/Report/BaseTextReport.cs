@@ -191,6 +191,11 @@ namespace IXRARIX.Data.Report
         }
 
         /// <summary>
+        /// Takes an included table out; the other tables stay as they are.
+        /// </summary>
+        public void RemoveTable(IReportTable table) => mTables.Remove(table as ReportTable);
+
+        /// <summary>
         /// Null when it is not one of the included tables.
         /// </summary>
         public IReportTable SelectedTable

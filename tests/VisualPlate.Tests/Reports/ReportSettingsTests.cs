@@ -135,10 +135,13 @@ namespace VisualPlate.Tests.Reports
         public void TablesComeAndGoAndANewReportReplacesTheProjects()
         {
             var vertices = Use<VertexTable>();
-            Use<AreaTable>();
+            var slab = Use<AreaTable>();
             mController.ActiveReportRenameSelectedTable("Slab");
             mController.ActiveReportRemoveTable(vertices);
-            Assert.Equal(new[] { "Slab" }, Report.IncludedTables.Select(t => t.Title));
+            // The table taken out goes alone: the others stay as they were, the selected one too.
+            Assert.Same(slab, Report.IncludedTables.Single());
+            Assert.Same(slab, Report.SelectedTable);
+            Assert.Equal("Slab", slab.Title);
             Assert.True(mController.IsModified);
 
             mController.CreateReport(new TextReport(Project, ReportStatus.SystemReport));

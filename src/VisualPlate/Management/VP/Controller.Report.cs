@@ -37,15 +37,8 @@ namespace IXRARIX.VisualPlate.Management
         /// </summary>
         public void ActiveReportRemoveTable(IReportTable table)
         {
-            int index = IsProjectOpen ? Project.Report.IncludedTables.ToList().IndexOf(table) : -1;
-            if (index < 0)
-                return;
-            EditReport(r =>
-            {
-                var style = r.WriteStyle("Report");
-                style.Elements("Table").ElementAt(index).Remove();
-                r.ReadStyle(style);
-            });
+            if (IsProjectOpen && Project.Report.IncludedTables.Contains(table))
+                EditReport(r => r.RemoveTable(table));
         }
 
         /// <summary>
