@@ -187,8 +187,14 @@ namespace IXRARIX.Data.Preferences
             return category;
         }
 
+        /// <summary>
+        /// The file holds its values in US units whatever the display units; the display units
+        /// are put back after it is read.
+        /// </summary>
         public void Load()
         {
+            ETUnitSystem display = Unit.System;
+            Unit.System = ETUnitSystem.US;
             var storage = new XmlPreferenceStorage(FilePath);
             if (storage.Open(true))
             {
@@ -196,10 +202,16 @@ namespace IXRARIX.Data.Preferences
                     category.Load(storage);
             }
             storage.Close();
+            Unit.System = display;
         }
 
+        /// <summary>
+        /// Writes the values in US units whatever the display units (as Load reads them).
+        /// </summary>
         public void Save()
         {
+            ETUnitSystem display = Unit.System;
+            Unit.System = ETUnitSystem.US;
             var storage = new XmlPreferenceStorage(FilePath);
             try
             {
@@ -212,6 +224,7 @@ namespace IXRARIX.Data.Preferences
             {
                 Log.Warning($"Preferences '{FilePath}' could not be saved: {e.Message}");
             }
+            Unit.System = display;
         }
 
         public void ResetDefaults()

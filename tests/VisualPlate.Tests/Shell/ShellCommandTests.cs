@@ -120,9 +120,20 @@ namespace VisualPlate.Tests.Shell
                 preferences.ResetDefaults();
                 new Preferences("VisualPlate", "7").Load();
                 Assert.False(Preferences.ShowStartupScreen.BoolValue);
+
+                // Entered and saved in metric, a length is read back at the next start (in US units).
+                mController.ChangeUnitSystem(ETUnitSystem.METRIC);
+                edit.BrowsableProperties().Single(r => r.Category == "Reports" && r.DisplayName == BaseTextReport.HeaderHeight.Name).SetValue("38.1");
+                edit.Apply();
+                Assert.Equal("38.1", BaseTextReport.HeaderHeight.ValueText);
+                mController.ChangeUnitSystem(ETUnitSystem.US);
+                preferences.ResetDefaults();
+                new Preferences("VisualPlate", "7").Load();
+                Assert.Equal(1.5, BaseTextReport.HeaderHeight.DoubleValue, 9);
             }
             finally
             {
+                mController.ChangeUnitSystem(ETUnitSystem.US);
                 BaseGraphics.PreferencesChangedEvent -= count;
                 preferences.ResetDefaults();
             }
