@@ -40,6 +40,7 @@ namespace IXRARIX.VisualPlate
             TabbedWindowFrame.SetChangeDelegate(Broadcast);
             ModelFilter.Filter.SetChangeDelegate(Broadcast);
             ResultFilter.Filter.SetChangeDelegate(Broadcast);
+            mServiceCaseBar.DataContext = ModelFilter.Filter;
 
             SetupCommands();
             Scripting = new ScriptUI(this);

@@ -971,7 +971,7 @@ namespace IXRARIX.VisualPlate.Filters
         /// Rebuilds the list of selectable service cases on project or data changes: cases holding
         /// loads come first and empty cases after them, each group keeping the project's order. If
         /// the remembered visible case has gone, it falls back to the first entry, or to -2 when
-        /// the list is empty.
+        /// the list is empty. The main window's chooser binds to the list and the visible case.
         /// </summary>
         public void OnChange(Change change)
         {
@@ -1018,6 +1018,10 @@ namespace IXRARIX.VisualPlate.Filters
                             mVisibleServiceCase = current.ID;
                         }
                     }
+
+                    // The chooser bound to the refilled list shows the visible case again, and
+                    // the load layers follow a case that gave way.
+                    OnPropertyChanged("VisibleServiceCase");
                 }
             }
             else

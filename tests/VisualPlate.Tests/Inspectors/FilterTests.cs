@@ -146,6 +146,14 @@ namespace VisualPlate.Tests.Inspectors
             // The load options are offered for a case with loads, in the model view.
             Assert.True(Row(Model, nameof(ModelFilter.ShowLineStiffenerLoads)));
             Assert.False(Row(Model, nameof(ModelFilter.ShowLoadPointLoads)));
+            // Add Loads puts the load into the case chosen, which the chooser shows again after the change.
+            var told = new List<string>();
+            Model.PropertyChanged += (s, e) => told.Add(e.PropertyName);
+            mController.ChangeSelection(Project.LoadPoints[0]);
+            Assert.True(mController.AddLoadsOnSelection(Model.VisibleServiceCase as ServiceCase, -0.5));
+            Model.OnChange(mUI.Changes.Last());
+            Assert.Equal(new[] { "VisibleServiceCase" }, told);
+            Assert.True(Model.Visible(live.NodeLoads.Single()));
 
             // A case that has gone gives way to the first one left.
             Assert.True(mController.DeleteLoads(new BaseData[] { live }));
