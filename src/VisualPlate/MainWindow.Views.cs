@@ -63,6 +63,7 @@ namespace IXRARIX.VisualPlate
         /// <summary>
         /// The start screen gives way to the views once a project is open; until then (a units or
         /// preferences change on the start screen) the views, which read the project, are not told.
+        /// The model and result filters take a change before the views, which read their visible cases.
         /// </summary>
         partial void BroadcastToViews(Change change)
         {
@@ -70,6 +71,8 @@ namespace IXRARIX.VisualPlate
                 return;
             if (change.Type == ChangeType.Project)
                 mViewHost.Content = TabbedWindowFrame;
+            ModelFilter.Filter.OnChange(change);
+            ResultFilter.Filter.OnChange(change);
             TabbedWindowFrame.OnChange(change);
             mProjectManager.OnChange(change);
             ProjectStatus.OnChange();

@@ -119,15 +119,16 @@ namespace IXRARIX.VisualPlate.Controls
             }
         }
 
+        /// <summary>
+        /// The filter has taken the change already (MainWindow.BroadcastToViews); its panel shows it.
+        /// </summary>
         private void ModelFilterChange(Change change)
         {
-            ModelFilter.Filter.OnChange(change);
             mModelFilterInspector.Inspector.Refresh();
         }
 
         private void ResultFilterChange(Change change)
         {
-            ResultFilter.Filter.OnChange(change);
             mResultFilterInspector.Inspector.Refresh();
             // ModelFilterVis in results mode depends on ShowUnDisplaced, so toggling that filter
             // property has to re-raise it here.

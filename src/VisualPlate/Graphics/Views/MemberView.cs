@@ -101,8 +101,19 @@ namespace IXRARIX.VisualPlate.Graphics.Views
 					}
 				default:
 					// Unlisted change types return here, before the visibility and dirty checks,
-					// so they never trigger a redraw.
-					return;
+					// unless they drop the results (a new element count, say).
+					if (!change.DeleteAnalysisResults)
+						return;
+					mDirty = true;
+					break;
+			}
+
+			// With its results dropped the graph is cleared, whether it is seen or not.
+			if (ResultFilter.Filter.VisibleResultCase == null)
+			{
+				ClearGraphData();
+				SetTitles(VP.Controller.SmartProjectTitle, new string[0], 0);
+				ChangeGraph(null, 0, 0);
 			}
 
 			if (!isVisible || !IsEnabled)
