@@ -41,7 +41,7 @@ namespace IXRARIX.VisualPlate
         //--------------------------------------------------------------------------
         /// <summary>
         /// The preferences of each category in the inspector grid; OK saves them and the views
-        /// take them in.
+        /// draw everything again with them (colours, sizes, the report's font).
         /// </summary>
         private void PreferencesExecuted(object sender, ExecutedRoutedEventArgs e)
         {
@@ -49,7 +49,7 @@ namespace IXRARIX.VisualPlate
             if (!DialogWindow.Edit("Preferences", preferences, () => true))
                 return;
             preferences.Apply();
-            Broadcast(new Change(ChangeType.Window));
+            Broadcast(new Change(ChangeType.Everything));
         }
 
         //--------------------------------------------------------------------------

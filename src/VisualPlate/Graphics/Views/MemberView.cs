@@ -83,6 +83,7 @@ namespace IXRARIX.VisualPlate.Graphics.Views
 			switch (change.Type)
 			{
 				case ChangeType.Project:
+				case ChangeType.Everything:
 				case ChangeType.Data:
 				case ChangeType.Units:
 				case ChangeType.AnalysisDone:
