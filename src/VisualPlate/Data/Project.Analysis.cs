@@ -187,6 +187,33 @@ namespace IXRARIX.VisualPlate.Data
             MeshingInfo = MemberMeshInfo = AreaLoadInfo = AnalysisInfo = null;
         }
 
+        /// <summary>
+        /// Reads the project back from the bytes of Write taken before an edit that was refused, in
+        /// place of what it holds: what the analysis left stays, on the objects read.
+        /// </summary>
+        public void TakeBack(byte[] before)
+        {
+            MeshData mesh = Model.Mesh;
+            MemberMeshResult memberMesh = Model.MemberMeshResults;
+            IReadOnlyList<IStabilityItem> stability = mStability;
+            IReadOnlyList<ResultCase> results = mResults;
+            TaskInfo meshing = MeshingInfo, memberMeshing = MemberMeshInfo, areaLoads = AreaLoadInfo, analysis = AnalysisInfo;
+            ReadReference references;
+            using (BinaryReader reader = new BinaryReader(new MemoryStream(before)))
+            {
+                references = Restore(reader);
+            }
+            if (mesh != null)
+                Model.SetMesh(mesh.DeepClone(references));
+            Model.MemberMeshResults = memberMesh;
+            mStability = stability;
+            mResults = results.Select(r => r.DeepClone(references)).ToImmutableList();
+            MeshingInfo = meshing;
+            MemberMeshInfo = memberMeshing;
+            AreaLoadInfo = areaLoads;
+            AnalysisInfo = analysis;
+        }
+
         //--------------------------------------------------------------------------
         // The project file keeps no analysis, which runs again on the project as read; reading
         // the part drops what an earlier run left on this project.

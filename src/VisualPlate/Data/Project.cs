@@ -131,9 +131,10 @@ namespace IXRARIX.VisualPlate.Data
 
         //--------------------------------------------------------------------------
         /// <summary>
-        /// Reads a project file into this project, in place of what it holds.
+        /// Reads a project file into this project, in place of what it holds; returns the objects
+        /// read by their IDs.
         /// </summary>
-        public void Restore(BinaryReader reader)
+        public ReadReference Restore(BinaryReader reader)
         {
             if (reader.ReadString() != cFileStamp)
                 throw new InvalidDataException("it is not a VisualPlate project file.");
@@ -158,6 +159,7 @@ namespace IXRARIX.VisualPlate.Data
                         throw new InvalidDataException(string.Format("its {0} part does not read as it was written.", name));
                 }
             }
+            return references;
         }
     }
 }

@@ -252,15 +252,16 @@ namespace IXRARIX.VisualPlate.Filters
         }
 
         /// <summary>
-        /// Reacts to project changes. Analysis, data, result deletion, a None change or a window
-        /// change that is not a filter change rebuilds the case list. A name-filter change from
+        /// Reacts to project changes. Analysis, data, result deletion, the project read anew
+        /// (Everything), a None change or a window change that is not a filter change rebuilds the
+        /// case list. A name-filter change from
         /// another filter re-raises the matching Show property so views redraw with the new names.
         /// </summary>
         public void OnChange(Change change)
         {
             if (VP.Controller.IsProjectOpen)
             {
-                if (change.Type == ChangeType.AnalysisDone || change.DeleteAnalysisResults
+                if (change.Type == ChangeType.AnalysisDone || change.DeleteAnalysisResults || change.Type == ChangeType.Everything
                     || change.Type == ChangeType.None || change.Type == ChangeType.Data
                     || (change.Type == ChangeType.Window && change as FilterChange == null))
                 {

@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 using IXRARIX.Core.Geometry;
+using IXRARIX.Data.Load;
 using IXRARIX.VisualPlate.Data;
+using IXRARIX.VisualPlate.Data.Loads;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Inspectors.Model;
 using IXRARIX.VisualPlate.Management;
@@ -66,15 +69,25 @@ namespace VisualPlate.Tests.Model
         public void ARefusedBeamLeavesTheModelAsItWas()
         {
             Assert.True(mController.AddLineStiffener(P(0, 5), P(10, 5)));
+            Assert.True(mController.AddLineSupport(P(0, 0), P(0, 10)));
+            Assert.True(mController.AddPointSupport(P(20, 5)));
+            Assert.True(mController.AddServiceCase("Dead", LoadSource.Dead_Loads));
+            Assert.True(mController.AddFactoredCombination(new FactoredCombination("1.4D", CombinationType.Strength, new[] { new KeyValuePair<ServiceCase, double>(Project.ServiceCases[0], 1.4) })));
+            mController.RunAnalysis().Wait();
+            int plates = Project.Model.AllPlates.Count();
+            mController.ChangeSelection(Project.LineStiffeners[0]);
             byte[] before = Project.ToBytes();
             mUI.Changes.Clear();
 
-            // Its new end node at (14, 5) goes with it.
+            // Its new end node at (14, 5) goes with it; the results, meshes and selection stay.
             Assert.False(mController.AddLineStiffener(P(14, 5), P(2, 5)));
             Assert.Equal("Line stiffeners cannot overlap.", mUI.Errors.Single());
             Assert.Equal(before, Project.ToBytes());
-            Assert.Equal(2, Project.Model.Nodes.Count());
-            Assert.DoesNotContain(mUI.Changes, c => c.Type == ChangeType.Data);
+            Assert.Equal(4, Project.Model.Nodes.Count());
+            Assert.DoesNotContain(mUI.Changes, c => c.Type == ChangeType.Data || c.DeleteAnalysisResults);
+            Assert.Same(Project.LineStiffeners[0], Project.Results.Single().LineStiffenerResults.Single().ModelObject);
+            Assert.Equal(plates, Project.Model.AllPlates.Count());
+            Assert.True(Project.LineStiffeners[0].IsSelected);
         }
     }
 }

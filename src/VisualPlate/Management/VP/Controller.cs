@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using IXRARIX.Data;
 using IXRARIX.VisualPlate.Data;
 
 namespace IXRARIX.VisualPlate.Management
@@ -194,8 +196,9 @@ namespace IXRARIX.VisualPlate.Management
         /// <summary>
         /// Makes one edit of the open project in change, where the edit records what it touched:
         /// the change goes to the UI and the project is modified. An edit that the project refuses
-        /// (change.ErrorMsg) is taken back with whatever it had done, and reported. False when the
-        /// edit is refused or no project is open.
+        /// (change.ErrorMsg) is taken back with whatever it had done, and reported; the results,
+        /// meshes and selection stay as they were. False when the edit is refused or no project is
+        /// open.
         /// </summary>
         private bool Edit(Change change, Action<Change> edit)
         {
@@ -207,6 +210,7 @@ namespace IXRARIX.VisualPlate.Management
                 return false;
             }
             byte[] before = Project.ToBytes();
+            var selected = new HashSet<int>(SelectableObjects.Where(o => o.IsSelected).Select(o => o.ID));
             edit(change);
             if (change.ErrorMsg == null)
             {
@@ -218,12 +222,11 @@ namespace IXRARIX.VisualPlate.Management
             }
             if (!Project.ToBytes().AsSpan().SequenceEqual(before))
             {
-                using (BinaryReader reader = new BinaryReader(new MemoryStream(before)))
-                {
-                    Project.Restore(reader);
-                }
-                // The project's objects were read anew, so every view takes them again.
-                UI.OnChange(new Change(ChangeType.Everything) { DeleteAnalysisResults = true });
+                // The project's objects were read anew, with the results, meshes and selection of
+                // those before the edit, so every view takes them again.
+                Project.TakeBack(before);
+                mSelection.Select(SelectableObjects.Where(o => selected.Contains(o.ID)), BaseData.SelectAction.Select);
+                UI.OnChange(new Change(ChangeType.Everything));
             }
             UI.ShowError(change.ErrorMsg);
             return false;
