@@ -124,9 +124,15 @@ namespace VisualPlate.Tests.Model
             Assert.Equal(5, rectangle.Vertices.Count);
             Assert.Equal(100.0, rectangle.NetArea, 9);
 
-            // Two vertices of different areas are refused.
+            // Two vertices of different areas, or two corners of one that are not neighbours, are
+            // refused and change nothing.
             mController.ChangeSelection(new BaseData[] { drawn.Vertices[0], rectangle.Vertices[0] });
             Assert.False(mController.InsertVertex());
+            mUI.Changes.Clear();
+            mController.ChangeSelection(new BaseData[] { drawn.Vertices[0], drawn.Vertices[3] });
+            Assert.False(mController.InsertVertex());
+            Assert.Equal("Select two vertices of one area.", mUI.Errors.Last());
+            Assert.DoesNotContain(mUI.Changes, c => c.Type == ChangeType.Data);
         }
 
         [Fact]

@@ -22,7 +22,7 @@ namespace IXRARIX.VisualPlate.Management
         public bool MergeAreas() => Edit(ChangeType.Data, c => Project.Model.MergeAreas(c));
 
         /// <summary>
-        /// A vertex halfway between the two selected vertices of an area.
+        /// A vertex halfway between the two selected vertices of an area, neighbours on its outline.
         /// </summary>
         public bool InsertVertex()
         {
@@ -31,7 +31,8 @@ namespace IXRARIX.VisualPlate.Management
             var vertices = Project.Vertices.Where(v => v.IsSelected).ToList();
             return Edit(ChangeType.Data, c =>
             {
-                if (vertices.Count != 2 || !Project.Areas.Any(a => a.UsesVertex(vertices[0]) && a.UsesVertex(vertices[1])))
+                if (vertices.Count != 2 || !Project.Areas.Any(a => Enumerable.Range(0, a.Vertices.Count)
+                    .Any(i => vertices.Contains(a.Vertices[i]) && vertices.Contains(a.Vertices[(i + 1) % a.Vertices.Count]))))
                     c.ErrorMsg = "Select two vertices of one area.";
                 else
                     Project.Model.InsertVertex(vertices[0], vertices[1], c);
