@@ -167,9 +167,9 @@ namespace VisualPlate.Tests.Model
             mUI.ChosenFile = File("notes.dxf", "Notes on the slab", "0 SECTION 2 ENTITIES 0 POINT 8 SLAB 10 0 20 0 30 0");
             Assert.False(mController.ImportDxf(null));
             // The second support at the place of the first is refused (the user does not go on),
-            // and the slab imported before it is taken back with it.
+            // though a wall follows it, and the slab imported before it is taken back with it.
             mUI.ChosenFile = File("twice.dxf", "0 SECTION 2 ENTITIES", "0 LWPOLYLINE 8 SLAB 90 3 70 1 10 50 20 0 10 60 20 0 10 60 20 10",
-                "0 POINT 8 COL 10 55 20 2 30 0", "0 POINT 8 COL 10 55 20 2 30 0", "0 ENDSEC 0 EOF");
+                "0 POINT 8 COL 10 55 20 2 30 0", "0 POINT 8 COL 10 55 20 2 30 0", "0 LINE 8 WALL 10 50 20 0 30 0 11 60 21 0 31 0", "0 ENDSEC 0 EOF");
             Assert.False(mController.ImportDxf(null));
             Assert.Equal(new[] { "The requested dxf file could not be found.", "The requested file is not an ASCII dxf file.", "Point support locations must be unique." }, mUI.Errors);
             Assert.Empty(mController.Project.PointSupports);

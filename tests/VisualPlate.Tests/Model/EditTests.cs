@@ -145,6 +145,15 @@ namespace VisualPlate.Tests.Model
             Assert.Equal((-2.0, -12.0), (model.LineStiffeners[1].Node1.X, model.LineStiffeners[1].Node2.X));
             Assert.Equal(-22.0, model.PointSupports.Last().X);
 
+            // A beam whose copy overlaps a beam refuses the copy of the column with it.
+            copy = new CopyInformation { Method = CopyInformation.CopyMethod.LinearPattern };
+            copy.LinearPattern.Copies = 1;
+            copy.LinearPattern.SpacingX = -5;
+            byte[] before = mController.Project.ToBytes();
+            Assert.False(mController.CopySelection(copy));
+            Assert.Equal("Line stiffeners cannot overlap.", mUI.Errors.Last());
+            Assert.Equal(before, mController.Project.ToBytes());
+
             Select();
             Assert.False(mController.CopySelection(copy));
         }

@@ -398,7 +398,8 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
         /// <summary>
         /// Linear and rectangular patterns are offset lists applied by GenerateTranslatedObject.
         /// Circular and mirror patterns are dispatched by type. A Node is handled only by the
-        /// mirror branch, and other node copies come only through their members.
+        /// mirror branch, and other node copies come only through their members. The first copy
+        /// that the model refuses stops the copying, with its message in change.
         /// </summary>
         public void GenerateCopies(IEnumerable<StructureObject> objectsToCopy, CopyInformation modelData, Change change, ref CopyMap map)
         {
@@ -425,6 +426,8 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                      foreach (StructureObject item in objectsToCopy)
                      {
                         GenerateTranslatedObject(item, shift, modelData, change, ref map);
+                        if (change.ErrorMsg != null)
+                            return;
                      }
                 }
             }
@@ -475,6 +478,8 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                     foreach (StructureObject item in objectsToCopy)
                     {
                         GenerateTranslatedObject(item, point, modelData, change, ref map);
+                        if (change.ErrorMsg != null)
+                            return;
                     }
                 }
             }
@@ -507,6 +512,8 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                     {
                         spinArea(item as Area, modelData, change, ref map);
                     }
+                    if (change.ErrorMsg != null)
+                        return;
                 }
             }
             else if (modelData.Method == CopyInformation.CopyMethod.MirrorCopy)
@@ -542,6 +549,8 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                     {
                         mirrorArea(item as Area, modelData, change, ref map);
                     }
+                    if (change.ErrorMsg != null)
+                        return;
                 }
             }
         }
@@ -827,7 +836,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             // Copies are numbered from 1, so the original (i = 0) is never copied onto itself.
             // With 4 copies and an increment of PI/2, the angles are a+PI/2, a+PI, a+3PI/2 and
             // a+2PI. The last one falls back on the original, and the SameAs check then skips it.
-            for (int i = 1; i <= (int)copy.CircularPattern.Copies; i++)
+            for (int i = 1; i <= (int)copy.CircularPattern.Copies && change.ErrorMsg == null; i++)
             {
                 double angle2 = angle1 + (double)i * increment;
                 double compX = radius1 * Math.Cos(angle2);
@@ -842,8 +851,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                     AddPointSupport(newPoint1, change, pointSupport);
 
                     // The new item is taken as the last one in the list, so this depends on
-                    // AddPointSupport appending when no error is set. Any earlier ErrorMsg on the
-                    // same change also stops mapping for every later copy.
+                    // AddPointSupport appending when no error is set; an error ends the copies.
                     if (change.ErrorMsg == null)
                     {
                         PointSupport newSupport = mPointSupports.Last();
@@ -868,7 +876,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 
             Point3D newPoint1 = new Point3D(pNodalPlateElement);
             double increment = copy.CircularPattern.IncrementAngle;
-            for (int i = 1; i <= (int)copy.CircularPattern.Copies; i++)
+            for (int i = 1; i <= (int)copy.CircularPattern.Copies && change.ErrorMsg == null; i++)
             {
                 double angle2 = angle1 + (double)i * increment;
                 double compX = radius1 * Math.Cos(angle2);

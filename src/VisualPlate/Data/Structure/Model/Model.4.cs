@@ -38,7 +38,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 			double inc = copy.CircularPattern.IncrementAngle;
 			// The count starts at 1, so the original is never copied onto itself, and zero copies
 			// creates nothing.
-			for (int i = 1; i <= copy.CircularPattern.Copies; i++)
+			for (int i = 1; i <= copy.CircularPattern.Copies && change.ErrorMsg == null; i++)
 			{
 				// The angle is measured from the original node every time, so copy i sits at i
 				// increments from the source and rounding does not build up from copy to copy.
@@ -102,7 +102,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 			var newPoint2 = new Point3D(secondOrig);
 
 			double inc = copy.CircularPattern.IncrementAngle;
-			for (int i = 1; i <= copy.CircularPattern.Copies; i++)
+			for (int i = 1; i <= copy.CircularPattern.Copies && change.ErrorMsg == null; i++)
 			{
 				double incTotal = newAngle + i * inc;
 				double cx = newRadius * System.Math.Cos(incTotal);
@@ -142,7 +142,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 		private void spinArea(Area a, CopyInformation copy, Change change, ref CopyMap map)
 		{
 			double inc = copy.CircularPattern.IncrementAngle;
-			for (int i = 1; i <= copy.CircularPattern.Copies; i++)
+			for (int i = 1; i <= copy.CircularPattern.Copies && change.ErrorMsg == null; i++)
 			{
 				var area = new Area();
 				area = new Area(a);

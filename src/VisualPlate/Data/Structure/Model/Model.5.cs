@@ -423,17 +423,15 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             SetSmartNamePrefix( typeof( LoadPoint ), defaultPointLoadTemplate.Name );
          }
 
-         // The error check runs before each add, so an error from the last load point is only
-         // caught by the next loop's check.
          foreach (var loadPoint in loadPoints)
          {
+            Point3D pt = Point3DTodxf(loadPoint.Item1, unitFactor, swapYandZ, control.InsertionPoint);
+
+            AddLoadPoint( pt, change, defaultPointLoadTemplate );
             if (ReportErrorsAndExit(change.ErrorMsg))
             {
                return;
             }
-            Point3D pt = Point3DTodxf(loadPoint.Item1, unitFactor, swapYandZ, control.InsertionPoint);
-
-            AddLoadPoint( pt, change, defaultPointLoadTemplate );
          }
 
 
@@ -447,26 +445,26 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 
          foreach (var pointSupport in pointSupports)
          {
+            Point3D pt = Point3DTodxf(pointSupport.Item1, unitFactor, swapYandZ, control.InsertionPoint);
+
+            AddPointSupport( pt, change, defautPointSupport );
             if (ReportErrorsAndExit(change.ErrorMsg))
             {
                return;
             }
-            Point3D pt = Point3DTodxf(pointSupport.Item1, unitFactor, swapYandZ, control.InsertionPoint);
-
-            AddPointSupport( pt, change, defautPointSupport );
          }
 
 
          foreach (var vertex in vertices)
          {
-            if (ReportErrorsAndExit(change.ErrorMsg))
-            {
-               return;
-            }
             Point3D pt = Point3DTodxf(vertex.Item1, unitFactor, swapYandZ, control.InsertionPoint);
 
             // A vertex already within nodal tolerance is reused instead of added again.
             mAreaModel.FindOrCreateVertex(pt, change); // vertex gets added inside if it's not found
+            if (ReportErrorsAndExit(change.ErrorMsg))
+            {
+               return;
+            }
          }
 
          Member userLineSupport = control.LineSupport;
