@@ -141,7 +141,8 @@ namespace VisualPlate.Tests.Model
                 (again.LineStiffeners.Count, again.LineSupports.Count, again.PointSupports.Count, again.LoadPoints.Count));
             Assert.Empty(mUI.Errors);
 
-            // Placed at an insertion point, the drawing moves by it.
+            // Placed at an insertion point, the drawing moves by it. With layer names in the names
+            // each kind takes its own layer's; what is drawn after the import is named as before.
             mController.NewProject();
             mUI.ChosenFile = exported;
             mUI.Answer = o =>
@@ -149,11 +150,14 @@ namespace VisualPlate.Tests.Model
                 var import = (DXFImportControl)o;
                 import.InsertionX = 100;
                 import.InsertionY = 50;
+                import.UserLayerNames = true;
                 return ImportEverything(import, 1.0 / 12);
             };
             Assert.True(mController.ImportDxf(null));
             var moved = mController.Project.Model;
             Assert.Equal((118.0, 68.0), (Math.Round(moved.PointSupports.Single().X, 9), Math.Round(moved.PointSupports.Single().Y, 9)));
+            Assert.True(mController.AddLineStiffener(P(200, 0), P(210, 0)));
+            Assert.Equal("Vis-IWWALL1 Vis-BeamBEAM1 Vis-Beam1", string.Join(" ", moved.LineSupports.Concat(moved.LineStiffeners).Select(m => m.Name)));
         }
 
         [Fact]

@@ -265,7 +265,17 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
          }
       }
 
+      /// <summary>
+      /// Imports the drawing's objects, named from the import's templates (and layers); after it
+      /// each collection names as before, from its default prefix.
+      /// </summary>
       public void ImportDxf(string filePath, IDXFImportControl control, Change change )
+      {
+         ImportDxfObjects( filePath, control, change );
+         foreach( IModelCollection collection in mAllCollections ) { collection.NamePrefix = null; }
+      }
+
+      private void ImportDxfObjects(string filePath, IDXFImportControl control, Change change )
       {
          Debugging.AssertObject(control, "import dxf control is not defined");
 
@@ -478,7 +488,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
          {
             if( control.UserLayerNames)
             {
-               SetSmartNamePrefix( typeof( Member ), userLineSupport.Name + lineSupportLine.Item2 );
+               SetSmartNamePrefix( userLineSupport, userLineSupport.Name + lineSupportLine.Item2 );
             }
             AddLineSupport(Point3DTodxf(lineSupportLine.Item1.StartPoint, unitFactor, swapYandZ, control.InsertionPoint),
                Point3DTodxf(lineSupportLine.Item1.EndPoint, unitFactor, swapYandZ, control.InsertionPoint), userLineSupport, change);
@@ -492,7 +502,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
          {
             if (control.UserLayerNames)
             {
-               SetSmartNamePrefix( typeof( Member ), userLineSupport.Name + lineSupportArc.Item2 );
+               SetSmartNamePrefix( userLineSupport, userLineSupport.Name + lineSupportArc.Item2 );
             }
             // Arcs are imported as a straight member from start to end point only; their curve is
             // not kept.
@@ -516,7 +526,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
          {
             if( control.UserLayerNames )
             {
-               SetSmartNamePrefix( typeof( Member ), userBeam.Name + beamLine.Item2 );
+               SetSmartNamePrefix( userBeam, userBeam.Name + beamLine.Item2 );
             }
             AddLineStiffener(Point3DTodxf(beamLine.Item1.StartPoint, unitFactor, swapYandZ, control.InsertionPoint),
                Point3DTodxf(beamLine.Item1.EndPoint, unitFactor, swapYandZ, control.InsertionPoint), userBeam, change);
@@ -531,7 +541,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
          {
             if (control.UserLayerNames)
             {
-               SetSmartNamePrefix( typeof( Member ), userBeam.Name + beamArc.Item2 );
+               SetSmartNamePrefix( userBeam, userBeam.Name + beamArc.Item2 );
             }
             AddLineStiffener(Point3DTodxf(beamArc.Item1.StartPoint, unitFactor, swapYandZ, control.InsertionPoint),
                Point3DTodxf(beamArc.Item1.EndPoint, unitFactor, swapYandZ, control.InsertionPoint), userBeam, change);
@@ -601,6 +611,18 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
          IModelCollection col = GetCollection( objectType );
          // Types with no matching collection are ignored silently.
          if( col != null ) { col.NamePrefix = prefix; }
+      }
+
+      /// <summary>
+      /// Sets the prefix of the collection that takes objects like template, beams and walls each
+      /// their own; null puts back the collection's default.
+      /// </summary>
+      public void SetSmartNamePrefix( StructureObject template, string prefix )
+      {
+         Member member = template as Member;
+         if( member == null ) { SetSmartNamePrefix( template.GetType(), prefix ); }
+         else if( member.Source == MemberSource.LineSupport ) { mLineSupports.NamePrefix = prefix; }
+         else { mLineStiffeners.NamePrefix = prefix; }
       }
 
       public int MaxNameIndex( Type objectType, string prefix )
