@@ -50,10 +50,16 @@ namespace VisualPlate.Tests.Model
         [Fact]
         public void AWallIsDrawnFromItsTwoPointsWithTheTemplatesSupport()
         {
-            SetTemplate(new TemplateLineSupportInspector(mController.LineSupportTemplate), "SupportType", LineSupportType.Pinned);
+            var inspector = new TemplateLineSupportInspector(mController.LineSupportTemplate);
+            SetTemplate(inspector, "SupportType", LineSupportType.Pinned);
+            SetTemplate(inspector, "Name", "Wall-A");
             Assert.True(mController.AddLineSupport(P(0, 0), P(0, 10)));
-            Member wall = Project.LineSupports.Single();
+            Assert.True(mController.AddLineSupport(P(20, 0), P(20, 10)));
+            Member wall = Project.LineSupports[0];
             Assert.Equal((MemberSource.LineSupport, LineSupportType.Pinned, 10.0), (wall.Source, wall.LineSupportType, wall.Node2.Y));
+            // Named from the template's name; a template left as it is names as before.
+            Assert.True(mController.AddLineStiffener(P(0, 5), P(10, 5)));
+            Assert.Equal("Wall-A1 Wall-A2 Vis-Beam1", string.Join(" ", Project.LineSupports.Concat(Project.LineStiffeners).Select(m => m.Name)));
         }
 
         [Fact]
