@@ -13,7 +13,7 @@ namespace IXRARIX.VisualPlate.Inspectors
     /// <summary>
     /// The Modify panel: the inspector of the selected model objects, of the first kind selected in
     /// the order below, kept up to date with each change. While a draw mode is on it shows the
-    /// template of the objects that the mode draws.
+    /// template of the objects that the mode draws, whatever is selected.
     /// </summary>
     public class ModifyInspector : InspectorControl
     {
@@ -21,7 +21,7 @@ namespace IXRARIX.VisualPlate.Inspectors
 
         public void OnChange(Change change)
         {
-            if (mHandleChange != null && mHandleChange(change))
+            if (mHandleChange != null && ModelFilter.Filter.DrawMode == DrawMode.Select && mHandleChange(change))
                 return;
             mHandleChange = null;
             Inspector = TemplateInspector();
