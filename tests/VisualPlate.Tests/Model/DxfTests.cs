@@ -141,7 +141,8 @@ namespace VisualPlate.Tests.Model
                 (again.LineStiffeners.Count, again.LineSupports.Count, again.PointSupports.Count, again.LoadPoints.Count));
             Assert.Empty(mUI.Errors);
 
-            // Placed at an insertion point, the drawing moves by it.
+            // Placed at an insertion point, the drawing moves by it. With layer names in the names
+            // each kind takes its own layer's; what is drawn after the import is named as before.
             mController.NewProject();
             mUI.ChosenFile = exported;
             mUI.Answer = o =>
@@ -149,11 +150,14 @@ namespace VisualPlate.Tests.Model
                 var import = (DXFImportControl)o;
                 import.InsertionX = 100;
                 import.InsertionY = 50;
+                import.UserLayerNames = true;
                 return ImportEverything(import, 1.0 / 12);
             };
             Assert.True(mController.ImportDxf(null));
             var moved = mController.Project.Model;
             Assert.Equal((118.0, 68.0), (Math.Round(moved.PointSupports.Single().X, 9), Math.Round(moved.PointSupports.Single().Y, 9)));
+            Assert.True(mController.AddLineStiffener(P(200, 0), P(210, 0)));
+            Assert.Equal("Vis-IWWALL1 Vis-BeamBEAM1 Vis-Beam1", string.Join(" ", moved.LineSupports.Concat(moved.LineStiffeners).Select(m => m.Name)));
         }
 
         [Fact]
@@ -169,9 +173,9 @@ namespace VisualPlate.Tests.Model
             mUI.ChosenFile = File("export.csv", "20241231235959 Slab,12.5");
             Assert.False(mController.ImportDxf(null));
             // The second support at the place of the first is refused (the user does not go on),
-            // and the slab imported before it is taken back with it.
+            // though a wall follows it, and the slab imported before it is taken back with it.
             mUI.ChosenFile = File("twice.dxf", "0 SECTION 2 ENTITIES", "0 LWPOLYLINE 8 SLAB 90 3 70 1 10 50 20 0 10 60 20 0 10 60 20 10",
-                "0 POINT 8 COL 10 55 20 2 30 0", "0 POINT 8 COL 10 55 20 2 30 0", "0 ENDSEC 0 EOF");
+                "0 POINT 8 COL 10 55 20 2 30 0", "0 POINT 8 COL 10 55 20 2 30 0", "0 LINE 8 WALL 10 50 20 0 30 0 11 60 21 0 31 0", "0 ENDSEC 0 EOF");
             Assert.False(mController.ImportDxf(null));
             Assert.Equal(new[] { "The requested dxf file could not be found.", "The requested file is not an ASCII dxf file.", "The requested file is not an ASCII dxf file.", "Point support locations must be unique." }, mUI.Errors);
             Assert.Empty(mController.Project.PointSupports);
