@@ -177,7 +177,13 @@ namespace VisualPlate.Tests.Model
             mUI.ChosenFile = File("twice.dxf", "0 SECTION 2 ENTITIES", "0 LWPOLYLINE 8 SLAB 90 3 70 1 10 50 20 0 10 60 20 0 10 60 20 10",
                 "0 POINT 8 COL 10 55 20 2 30 0", "0 POINT 8 COL 10 55 20 2 30 0", "0 LINE 8 WALL 10 50 20 0 30 0 11 60 21 0 31 0", "0 ENDSEC 0 EOF");
             Assert.False(mController.ImportDxf(null));
-            Assert.Equal(new[] { "The requested dxf file could not be found.", "The requested file is not an ASCII dxf file.", "The requested file is not an ASCII dxf file.", "Point support locations must be unique." }, mUI.Errors);
+            // An import stopped at its beams leaves the naming by orientation as the user set it.
+            ModelType.NameBeamsByOrientation.BoolValue = true;
+            mUI.ChosenFile = File("beams.dxf", "0 SECTION 2 ENTITIES", "0 LINE 8 BEAM 10 0 20 0 30 0 11 8 21 0 31 0", "0 LINE 8 BEAM 10 2 20 0 30 0 11 6 21 0 31 0", "0 ENDSEC 0 EOF");
+            Assert.False(mController.ImportDxf(null));
+            Assert.True(ModelType.NameBeamsByOrientation.BoolValue);
+            ModelType.NameBeamsByOrientation.BoolValue = false;
+            Assert.Equal(new[] { "The requested dxf file could not be found.", "The requested file is not an ASCII dxf file.", "The requested file is not an ASCII dxf file.", "Point support locations must be unique.", "Line stiffeners cannot overlap." }, mUI.Errors);
             Assert.Empty(mController.Project.PointSupports);
             Assert.Equal(before, Outline(mController.Project.Model));
         }

@@ -267,12 +267,17 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 
       /// <summary>
       /// Imports the drawing's objects, named from the import's templates (and layers); after it
-      /// each collection names as before, from its default prefix.
+      /// each collection names as before, from its default prefix, and the naming by orientation
+      /// is as the user set it, also when the import stops early.
       /// </summary>
       public void ImportDxf(string filePath, IDXFImportControl control, Change change )
       {
+         bool lineSupportsByOrientation = NameLineSupportsByOrientation.BoolValue;
+         bool beamsByOrientation = NameBeamsByOrientation.BoolValue;
          ImportDxfObjects( filePath, control, change );
          foreach( IModelCollection collection in mAllCollections ) { collection.NamePrefix = null; }
+         NameLineSupportsByOrientation.BoolValue = lineSupportsByOrientation;
+         NameBeamsByOrientation.BoolValue = beamsByOrientation;
       }
 
       private void ImportDxfObjects(string filePath, IDXFImportControl control, Change change )
