@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 using IXRARIX.Core.Utility;
@@ -49,11 +48,6 @@ namespace IXRARIX.Data
         }
 
         public string Name { get; }
-
-        /// <summary>
-        /// Set when a reading error leaves the program unable to go on.
-        /// </summary>
-        public bool NeedToClose { get; private set; }
 
         /// <summary>
         /// The number of items held.
@@ -105,11 +99,10 @@ namespace IXRARIX.Data
         protected abstract void SetData(bool user, XElement xdata, FileInfo fileInfo);
 
         /// <summary>
-        /// By default any error means the program cannot go on.
+        /// Takes in the errors ReadDatabase met, for a database that must decide on them.
         /// </summary>
         protected virtual void SetNeedToClose(IEnumerable<BaseDataError> errors)
         {
-            NeedToClose = errors.Any();
         }
     }
 }

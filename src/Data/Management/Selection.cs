@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -49,15 +48,6 @@ namespace IXRARIX.Data.Management
             foreach (BaseData item in all)
                 Apply(change, item, chosen.Contains(item) ? BaseData.SelectAction.Select : BaseData.SelectAction.Unselect);
             return change;
-        }
-
-        /// <summary>
-        /// Applies action to the shown objects among all whose name starts with prefix.
-        /// </summary>
-        public TChange SelectByPrefix(IEnumerable<BaseData> all, string prefix, BaseData.SelectAction action)
-        {
-            return Select(all.Where(item => IsGraphicsVisible(item)
-                && (PrefixName(item) ?? string.Empty).StartsWith(prefix, StringComparison.OrdinalIgnoreCase)), action);
         }
 
         private void Apply(TChange change, BaseData item, BaseData.SelectAction action)

@@ -81,13 +81,11 @@ namespace IXRARIX.Design.Members
     /// </summary>
     public sealed class UIDeflectionLimit
     {
-        private readonly bool mIsWeak;
         private DeflectionLimit mOriginal;
         private DeflectionLimit mTemplate;
 
         public UIDeflectionLimit(DeflectionLimit limit, bool isWeak)
         {
-            mIsWeak = isWeak;
             ResetTemplate(limit);
         }
 
