@@ -27,7 +27,7 @@ namespace VisualPlate.Tests.Analysis
         public AnalysisFollowsModelTests()
         {
             mController.SetUI(mUI);
-            NewModel();
+            FixedSupports();
         }
 
         /// <summary>

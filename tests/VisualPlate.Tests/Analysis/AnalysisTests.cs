@@ -47,8 +47,8 @@ namespace VisualPlate.Tests.Analysis
             else
             {
                 var pinned = new TemplatePointSupportInspector(ControllerOf(model).PointSupportTemplate);
-                SetTemplate(pinned, "SupportRx", PointSupportType.Free);
-                SetTemplate(pinned, "SupportRy", PointSupportType.Free);
+                Set(pinned, "SupportRx", PointSupportType.Free);
+                Set(pinned, "SupportRy", PointSupportType.Free);
                 Assert.True(ControllerOf(model).AddPointSupport(P(2, 2)));
                 Assert.True(ControllerOf(model).AddPointSupport(P(18, 8)));
             }
@@ -123,7 +123,7 @@ namespace VisualPlate.Tests.Analysis
         {
             var project = Slab(true);
             var model = project.Model;
-            SetTemplate(new TemplateAreaInspector(ControllerOf(model).AreaTemplate), "IsHole", true);
+            Set(new TemplateAreaInspector(ControllerOf(model).AreaTemplate), "IsHole", true);
             Assert.True(ControllerOf(model).AddArea(Square(4, 3, 3)));
             Assert.True(ControllerOf(model).AddLineStiffener(P(2, 8), P(18, 8)));
             Assert.True(ControllerOf(model).AddPointSupport(P(15, 4)));
@@ -194,7 +194,7 @@ namespace VisualPlate.Tests.Analysis
         public void ARingLoadLeavesItsHoleAndALoadOnTheWholeSlabLeavesTheSlabsHole()
         {
             var project = Slab(true);
-            SetTemplate(new TemplateAreaInspector(ControllerOf(project.Model).AreaTemplate), "IsHole", true);
+            Set(new TemplateAreaInspector(ControllerOf(project.Model).AreaTemplate), "IsHole", true);
             Assert.True(ControllerOf(project.Model).AddArea(Square(4, 3, 3)));
             var dead = AddCase(project, "Dead", LoadSource.Dead_Loads);
             var ring = AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.Ring) { Center = new IXRARIX.Core.Geometry.Point3D(14, 5), Radius = 3, Thickness = 1, StartPressure = -1 });
@@ -217,7 +217,7 @@ namespace VisualPlate.Tests.Analysis
             var ui = new Shell.ShellTests.RecordingUI();
             var controller = new Controller();
             controller.SetUI(ui);
-            NewModel();
+            FixedSupports();
             controller.NewProject();
             var project = controller.Project;
             Assert.True(controller.AddRectangleBoundary(new Point3D(10, 5), 20, 10));
@@ -270,8 +270,8 @@ namespace VisualPlate.Tests.Analysis
         {
             var project = ControllerOf(NewModel()).Project;
             var soil = new TemplateAreaInspector(ControllerOf(project.Model).AreaTemplate);
-            SetTemplate(soil, "Support", Area.AreaSupport.Flexible);
-            SetTemplate(soil, "SupportSubgrade", 0.2);
+            Set(soil, "Support", Area.AreaSupport.Flexible);
+            Set(soil, "SupportSubgrade", 0.2);
             Assert.True(ControllerOf(project.Model).AddArea(Square(0, 0, 10)));
             var dead = AddCase(project, "Dead", LoadSource.Dead_Loads);
             AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.Rectangle) { Center = new IXRARIX.Core.Geometry.Point3D(7, 6), Width = 2, Height = 2, StartPressure = -1 });
@@ -295,7 +295,7 @@ namespace VisualPlate.Tests.Analysis
         {
             var project = ControllerOf(NewModel()).Project;
             Assert.True(ControllerOf(project.Model).AddArea(Square(0, 0, 10)));
-            SetTemplate(new TemplateAreaInspector(ControllerOf(project.Model).AreaTemplate), "MeshThickness", 20.0);
+            Set(new TemplateAreaInspector(ControllerOf(project.Model).AreaTemplate), "MeshThickness", 20.0);
             Assert.True(ControllerOf(project.Model).AddArea(Square(5, 0, 10)));
             Assert.True(ControllerOf(project.Model).AddLineSupport(P(0, 0), P(0, 10)));
 

@@ -68,7 +68,7 @@ namespace VisualPlate.Tests.Analysis
             var criteria = new Criteria { ApproximateElementCount = 300 };
             var model = NewModel(criteria);
             Assert.True(ControllerOf(model).AddRectangleBoundary(new Point3D(10, 5), 20, 10));
-            SetTemplate(new TemplatePointSupportInspector(ControllerOf(model).PointSupportTemplate), "MaximumElementArea", 0.25);
+            Set(new TemplatePointSupportInspector(ControllerOf(model).PointSupportTemplate), "MaximumElementArea", 0.25);
             Assert.True(ControllerOf(model).AddPointSupport(P(15, 4)));
             double maximumArea = model.Boundary.MeshAreas.Single().MeshElementMaximumArea;
 

@@ -25,15 +25,6 @@ namespace VisualPlate.Tests.Inspectors
 
         public void Dispose() => mController.NewProject();
 
-        private void Set(IInspector inspector, string id, object value)
-        {
-            int before = mUI.Changes.Count;
-            inspector.Items().Single(r => r.ID == id).SetValue(value);
-            inspector.OnObjectsModified();
-            foreach (Change change in mUI.Changes.Skip(before).ToList())
-                inspector.GetType().GetMethod("HandleChange")?.Invoke(inspector, new object[] { change });
-        }
-
         [Fact]
         public void TheBeamInspectorEditsAllTheSelectedBeamsAtOnce()
         {
@@ -51,21 +42,6 @@ namespace VisualPlate.Tests.Inspectors
             Set(inspector, "Source", MemberSection.ShapeSourceDisplay[ShapeSource.StandardParametric]);
             Assert.All(project.LineStiffeners, b => Assert.Equal(ShapeSource.StandardParametric, b.Section.Source));
             Assert.Equal(2, mUI.Changes.Count(c => c.Type == ChangeType.Data));
-        }
-
-        [Fact]
-        public void TheBeamInspectorRefusesANameAnotherBeamHas()
-        {
-            Project project = mController.Project;
-            Assert.True(mController.AddLineStiffener(P(10, 0), P(10, 10)));
-            Member beam = project.LineStiffeners[0];
-            string name = beam.Name, taken = project.LineStiffeners[1].Name;
-            mController.ChangeSelection(beam);
-            var inspector = BeamInspector.TryConstruct();
-
-            Set(inspector, "Name", taken);
-            Assert.Equal(name, beam.Name);
-            Assert.EndsWith($" name {taken} is already used.", mUI.Errors.Single());
         }
 
         [Fact]

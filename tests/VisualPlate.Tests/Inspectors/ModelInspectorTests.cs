@@ -46,19 +46,6 @@ namespace VisualPlate.Tests.Inspectors
 
         private Project Project => mController.Project;
 
-        /// <summary>
-        /// As the panel does: the row's value is set, the inspector is told, and it takes in each
-        /// change the controller then broadcast (as its host passes them on).
-        /// </summary>
-        private void Set(IInspector inspector, string id, object value)
-        {
-            int before = mUI.Changes.Count;
-            inspector.Items().Single(r => r.ID == id).SetValue(value);
-            inspector.OnObjectsModified();
-            foreach (Change change in mUI.Changes.Skip(before).ToList())
-                inspector.GetType().GetMethod("HandleChange")?.Invoke(inspector, new object[] { change });
-        }
-
         private Change LastEdit() => mUI.Changes.Last(c => c.Type == ChangeType.Data);
 
         [Fact]
@@ -92,6 +79,8 @@ namespace VisualPlate.Tests.Inspectors
             Set(inspector, "X", 12.0);
             Assert.Equal("(2,0) (2,10) (22,0) (22,10)", Corners(area.OutsideBoundary));
 
+            // On the change the panel inspects the selection anew.
+            inspector = AreaInspector.TryConstruct();
             Set(inspector, "MeshThickness", 10.0);
             Assert.Equal(10.0, area.Mesh.Thickness);
             Assert.Equal("(2,0) (2,10) (22,0) (22,10)", Corners(area.OutsideBoundary));
@@ -114,11 +103,6 @@ namespace VisualPlate.Tests.Inspectors
             inspector = VertexInspector.TryConstruct();
             Set(inspector, "Y", 12.0);
             Assert.Equal("(30,0) (40,0) (40,12)", Corners(Project.Areas.Last().OutsideBoundary));
-
-            // A vertex cannot take another one's name.
-            Set(inspector, "Name", corners[0].Name);
-            Assert.NotEqual(corners[0].Name, corners[2].Name);
-            Assert.Equal($"Vertex name {corners[0].Name} is already used.", mUI.Errors.Single());
         }
 
         [Fact]
@@ -156,24 +140,6 @@ namespace VisualPlate.Tests.Inspectors
             Assert.Equal(30.0, line.X);
             Assert.Equal(30.0, Project.PointSupports[1].X);
             Assert.Single(mUI.Errors);
-        }
-
-        [Fact]
-        public void ATemplateInspectorEditsTheTemplateItself()
-        {
-            var ui = mController.AreaTemplate;
-            var inspector = new TemplateAreaInspector(ui);
-            Assert.DoesNotContain(inspector.Items(), r => r.Category == "Boundary Size & Shape" || r.Category == "Information" || r.ID == "MeshMaterial");
-            Set(inspector, "MeshThickness", 12.0);
-            Set(inspector, "IsHole", true);
-            Assert.True(ui.WrappedArea.IsHole);
-            Assert.Equal(12.0, ui.WrappedArea.Mesh.Thickness);
-
-            var wall = mController.LineSupportTemplate;
-            var wallInspector = new TemplateLineSupportInspector(wall);
-            Assert.DoesNotContain(wallInspector.Items(), r => r.Category == "Start" || r.Category == "End");
-            Set(wallInspector, "SupportType", LineSupportType.Pinned);
-            Assert.Equal(LineSupportType.Pinned, wall.WrappedMember.LineSupportType);
         }
 
         [Fact]

@@ -15,8 +15,8 @@ using RecordingUI = VisualPlate.Tests.Shell.ShellTests.RecordingUI;
 namespace VisualPlate.Tests.Inspectors
 {
     /// <summary>
-    /// The inspectors of point supports, load points and area loads, and the templates of the
-    /// next point support and load point, as the inspector panel drives them.
+    /// The inspectors of point supports, load points and area loads, and the template of the next
+    /// point support, as the inspector panel drives them.
     /// </summary>
     [Collection("VP.Controller")]
     public class PointAndLoadInspectorTests : IDisposable
@@ -31,25 +31,12 @@ namespace VisualPlate.Tests.Inspectors
         public PointAndLoadInspectorTests()
         {
             Loads.ControllerLoadTests.Start(mController, mUI);
-            NewModel();
+            FixedSupports();
         }
 
         public void Dispose() => mController.NewProject();
 
         private Project Project => mController.Project;
-
-        /// <summary>
-        /// As the panel does: the row's value is set, the inspector is told, and it takes in each
-        /// change the controller then broadcast.
-        /// </summary>
-        private void Set(IInspector inspector, string id, object value)
-        {
-            int before = mUI.Changes.Count;
-            inspector.Items().Single(r => r.ID == id).SetValue(value);
-            inspector.OnObjectsModified();
-            foreach (Change change in mUI.Changes.Skip(before).ToList())
-                inspector.GetType().GetMethod("HandleChange")?.Invoke(inspector, new object[] { change });
-        }
 
         [Fact]
         public void ThePointSupportInspectorEditsTheSupportAndItsRefinementAndRefusesANegativeArea()
@@ -90,14 +77,15 @@ namespace VisualPlate.Tests.Inspectors
             Assert.Equal(("LP9", 12.0, 5.0), (point.Name, point.X, point.Y));
             Assert.True(mController.IsModified);
 
-            string taken = Project.LoadPoints[1].Name;
+            // Names are compared without regard to case.
+            string taken = Project.LoadPoints[1].Name.ToLowerInvariant();
             Set(inspector, "Name", taken);
             Assert.Equal("LP9", point.Name);
-            Assert.EndsWith($" name {taken} is already used.", mUI.Errors.Single());
+            Assert.Equal($"Load Point name {taken} is already used.", mUI.Errors.Single());
         }
 
         [Fact]
-        public void TheTemplateInspectorsEditTheTemplatesThatPlaceNewPoints()
+        public void TheTemplateInspectorEditsTheTemplateThatPlacesNewSupports()
         {
             var support = mController.PointSupportTemplate;
             var supportInspector = new TemplatePointSupportInspector(support);
@@ -107,14 +95,6 @@ namespace VisualPlate.Tests.Inspectors
             Assert.True(mController.AddPointSupport(P(5, 5)));
             PointSupport placed = Project.PointSupports.Last();
             Assert.Equal((PointSupportType.Free, 9.0), (placed.RX.Type, placed.Refinement.MaximumElementArea));
-
-            var loadPoint = mController.LoadPointTemplate;
-            var loadPointInspector = new TemplateLoadPointInspector(loadPoint);
-            var area = loadPointInspector.Items().Single(r => r.ID == "MaximumElementArea");
-            area.Parse("-1", out string error);
-            Assert.Equal("The value cannot be negative.", error);
-            Set(loadPointInspector, "MaximumElementArea", 2.0);
-            Assert.Equal(2.0, loadPoint.WrappedLoadPoint.Refinement.MaximumElementArea);
         }
 
         [Fact]
@@ -146,6 +126,9 @@ namespace VisualPlate.Tests.Inspectors
             var inspector = AreaLoadInspector.TryConstruct();
             mUI.Changes.Clear();
 
+            // The pressure the load has already is no edit.
+            Set(inspector, "InspectorW", -0.1);
+            Assert.Empty(mUI.Changes);
             Set(inspector, "InspectorW", -0.3);
             Assert.Equal((-0.3, -0.3), (load.StartPressure, load.EndPressure));
             Assert.Same(load, Assert.Single(mUI.Changes).Modified.Single());

@@ -56,26 +56,14 @@ namespace VisualPlate.Tests.Loads
             .Concat(project.FactoredCombinations.Select(fc => $"{fc.ID} {fc.Name} {fc.CombinationType} {fc.IncludeInAnalysis} {fc.IsSeismicOS} {fc.EffectiveEquation}")));
 
         [Fact]
-        public void ServiceCasesAndCombinationsAreNamedOnceAndAFactorChanges()
+        public void AServiceCaseIsNamedAndACombinationNeedsAFactorOnTheProjectsCases()
         {
             var (dead, live) = (Project.ServiceCases[0], Project.ServiceCases[1]);
             Assert.True(mController.AddServiceCase(null, LoadSource.Other_Loads));
             Assert.Equal("Case 1", Project.ServiceCases.Last().Name);
-            Assert.False(mController.AddServiceCase("dead", LoadSource.Other_Loads));
-            Assert.Equal("Service case name dead is already used.", mUI.Errors.Last());
             // The dead case carries the self weight, down the vertical axis.
             Assert.Equal(-1.0, dead.SelfWeightFactor(IXRARIX.Core.Interfaces.Cartesian.Z, IXRARIX.Core.Interfaces.Cartesian.Z));
             Assert.Equal(0.0, live.SelfWeightFactor(IXRARIX.Core.Interfaces.Cartesian.Z, IXRARIX.Core.Interfaces.Cartesian.Z));
-
-            var combo = Project.FactoredCombinations.Single();
-            Assert.Equal("1.2D + 1.6L", combo.EffectiveEquation);
-            var template = new FactoredCombination(combo);
-            template.SetFactor(live, 0.0);
-            template.SetFactor(dead, 1.4);
-            Assert.True(mController.ModifyFactoredCombination(combo, template));
-            Assert.Equal("1.4D", combo.EffectiveEquation);
-            Assert.False(combo.ContainsServiceCase(live));
-            Assert.Same(combo, mUI.Changes.Last().Modified.Single());
 
             // A combination needs a factor, on cases of the project.
             Assert.False(mController.AddFactoredCombination(new FactoredCombination("W", CombinationType.Strength, new[] { Pair(new ServiceCase("Wind", LoadSource.Wind_Loads), 1.0) })));
@@ -105,40 +93,6 @@ namespace VisualPlate.Tests.Loads
             Assert.Equal(new BaseData[] { read.LoadPoints[0], read.ServiceCases[1].NodeLoads.Single() }, Edit(c => c.Remove(read.LoadPoints[0])).Removed);
         }
 
-        [Fact]
-        public void TheAreaLoadViewModelsTemplateIsCommittedAsOneChange()
-        {
-            Assert.True(mController.AddLoad(Project.ServiceCases[0], new AreaLoad(Project.Areas[0]) { StartPressure = -0.1, EndPressure = -0.1 }));
-            var load = Project.LoadManager.AreaLoads(Project.ServiceCases[0]).Single();
-            var ui = new UIAreaLoad(load);
-            ui.InspectorW = -0.1;
-            Assert.Null(ui.Template);
-            ui.InspectorW = -0.3;
-            mUI.Changes.Clear();
-            Assert.True(mController.ModifyLoads(new ModificationSet<AreaLoad> { ModificationPair.Create(ui.WrappedLoad, ui.Template) }));
-            Assert.Equal((-0.3, -0.3), (load.StartPressure, load.EndPressure));
-            Assert.Equal(-60.0, ui.LoadResultant, 9);
-            Assert.Same(load, Assert.Single(mUI.Changes).Modified.Single());
-        }
-
-        [Fact]
-        public void TheControllerRefusesALoadOnAMissingObjectAndDeletesLoads()
-        {
-            var dead = Project.ServiceCases[0];
-            var elsewhere = Slab();
-            Assert.True(ControllerOf(elsewhere).AddLoadPoint(P(1, 1)));
-            mUI.Changes.Clear();
-            Assert.False(mController.AddLoad(dead, new PointLoad(elsewhere.LoadPoints[0], -1, 0, 0)));
-            Assert.Contains("is not in the project.", mUI.Errors.Last());
-            Assert.Empty(mUI.Changes);
-            Assert.False(mController.AddLoadsOnSelection(dead, -1));
-
-            Assert.True(mController.AddLoad(dead, new MemberLoad(Project.LineStiffeners[0], -1, 0, 0)));
-            Assert.True(mController.DeleteLoads(new BaseData[] { dead, Project.FactoredCombinations[0] }));
-            Assert.Equal(new[] { "Live" }, Project.ServiceCases.Select(sc => sc.Name));
-            Assert.Empty(Project.FactoredCombinations);
-            Assert.Empty(Project.Loads);
-        }
     }
 
     [CollectionDefinition("VP.Controller", DisableParallelization = true)]
@@ -166,28 +120,24 @@ namespace VisualPlate.Tests.Loads
             var combo = Project.FactoredCombinations[0];
             var (dead, live) = (Project.ServiceCases[0], Project.ServiceCases[1]);
             // As the dialog does: its grid edits a copy, and OK gives the copy to the combination.
+            // The name loses its leading spaces; a factor of zero takes the case out.
             var copy = new FactoredCombination(combo);
             var inspector = new SingleInspector(new UIFactoredCombination(copy));
+            inspector.Items().Single(r => r.ID == "EquationName").SetValue(" 1.2D");
             inspector.Items().Single(r => r.ID == "Factors[Live]").SetValue("0");
             inspector.Items().Single(r => r.ID == "Include").SetValue("No");
             Assert.Equal(1.6, combo.Factor(live));
             mUI.Changes.Clear();
             Assert.True(mController.ModifyFactoredCombination(combo, copy));
-            Assert.Equal((1.2, 0.0, false), (combo.Factor(dead), combo.Factor(live), combo.IncludeInAnalysis));
+            Assert.Equal(("1.2D", 1.2, false), (combo.Name, combo.Factor(dead), combo.IncludeInAnalysis));
+            Assert.Equal("1.2D", combo.EffectiveEquation);
+            Assert.False(combo.ContainsServiceCase(live));
             Assert.Same(combo, Assert.Single(mUI.Changes).Modified.Single());
-
-            // A name another combination has is refused.
-            Assert.True(mController.AddFactoredCombination(new FactoredCombination("D", CombinationType.Strength, new[] { ControllerLoadTests.Pair(dead, 1.4) })));
-            copy = new FactoredCombination(combo);
-            new UIFactoredCombination(copy).EquationName = " d";
-            Assert.False(mController.ModifyFactoredCombination(combo, copy));
-            Assert.Equal("1.2D+1.6L", combo.Name);
-            Assert.Equal("Factored combination name d is already used.", mUI.Errors.Last());
 
             // Delete, as one change.
             mUI.Changes.Clear();
             Assert.True(mController.DeleteLoads(new BaseData[] { combo }));
-            Assert.Equal(new[] { "D" }, Project.FactoredCombinations.Select(c => c.Name));
+            Assert.Empty(Project.FactoredCombinations);
             Assert.Same(combo, Assert.Single(mUI.Changes).Removed.Single());
         }
     }

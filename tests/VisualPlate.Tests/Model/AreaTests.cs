@@ -154,7 +154,7 @@ namespace VisualPlate.Tests.Model
         public void AHoleAreaCutsTheSlab()
         {
             var model = Slab();
-            SetTemplate(new TemplateAreaInspector(ControllerOf(model).AreaTemplate), "IsHole", true);
+            Set(new TemplateAreaInspector(ControllerOf(model).AreaTemplate), "IsHole", true);
             Assert.True(ControllerOf(model).AddArea(Square(4, 3, 3)));
 
             Assert.True(model.Areas[1].IsHole);

@@ -23,8 +23,8 @@ namespace VisualPlate.Tests.Model
 
             // Pinned columns hold the plate only when they do not stand on one line.
             var pinned = new TemplatePointSupportInspector(ControllerOf(model).PointSupportTemplate);
-            SetTemplate(pinned, "SupportRx", PointSupportType.Free);
-            SetTemplate(pinned, "SupportRy", PointSupportType.Free);
+            Set(pinned, "SupportRx", PointSupportType.Free);
+            Set(pinned, "SupportRy", PointSupportType.Free);
             Assert.True(ControllerOf(model).AddLoadPoint(P(30, 5)));
             Assert.True(ControllerOf(model).AddPointSupport(P(2, 2)));
             Assert.True(ControllerOf(model).AddPointSupport(P(18, 8)));
@@ -58,7 +58,7 @@ namespace VisualPlate.Tests.Model
             Assert.Contains(model.Warnings(ModelBoundary.OverlapThickness.UseLargest), w => w.Contains("the largest of all overlapping"));
 
             var thick = NewModel();
-            SetTemplate(new TemplateAreaInspector(ControllerOf(thick).AreaTemplate), "MeshThickness", 30.0);
+            Set(new TemplateAreaInspector(ControllerOf(thick).AreaTemplate), "MeshThickness", 30.0);
             Assert.True(ControllerOf(thick).AddArea(Square(0, 0, 10)));
             Assert.Contains("The plate is very thick. Analysis results may not be accurate.", thick.Warnings(ModelBoundary.OverlapThickness.UseSum));
         }
@@ -69,7 +69,7 @@ namespace VisualPlate.Tests.Model
             var model = NewModel();
             var criteria = ControllerOf(model).Project.Criteria;
             Assert.True(ControllerOf(model).AddArea(Square(0, 0, 10)));
-            SetTemplate(new TemplateAreaInspector(ControllerOf(model).AreaTemplate), "MeshThickness", 20.0);
+            Set(new TemplateAreaInspector(ControllerOf(model).AreaTemplate), "MeshThickness", 20.0);
             Assert.True(ControllerOf(model).AddArea(Square(5, 0, 10)));
             Assert.Equal(2, model.Boundary.MeshAreas.Count());
             Assert.Equal(150.0, model.Boundary.NetArea, 6);

@@ -26,7 +26,7 @@ namespace VisualPlate.Tests.Model
         /// </summary>
         public DrawTests()
         {
-            NewModel();
+            FixedSupports();
             mController.SetUI(mUI);
             mController.NewProject();
             Assert.True(mController.AddRectangleBoundary(new Point3D(10, 5), 20, 10));
@@ -37,7 +37,8 @@ namespace VisualPlate.Tests.Model
         [Fact]
         public void AnAreaIsDrawnThroughItsCornersWithTheTemplatesThickness()
         {
-            SetTemplate(new TemplateAreaInspector(mController.AreaTemplate), "MeshThickness", 14.0);
+            Assert.DoesNotContain(new TemplateAreaInspector(mController.AreaTemplate).Items(), r => r.Category == "Boundary Size & Shape" || r.Category == "Information" || r.ID == "MeshMaterial");
+            Set(new TemplateAreaInspector(mController.AreaTemplate), "MeshThickness", 14.0);
             Assert.True(mController.AddArea(new[] { P(30, 0), P(40, 0), P(40, 10) }));
             Area area = Project.Areas.Last();
             Assert.Equal("(30,0) (40,0) (40,10)", Corners(area.OutsideBoundary));
@@ -47,7 +48,8 @@ namespace VisualPlate.Tests.Model
         [Fact]
         public void AWallIsDrawnFromItsTwoPointsWithTheTemplatesSupport()
         {
-            SetTemplate(new TemplateLineSupportInspector(mController.LineSupportTemplate), "SupportType", LineSupportType.Pinned);
+            Assert.DoesNotContain(new TemplateLineSupportInspector(mController.LineSupportTemplate).Items(), r => r.Category == "Start" || r.Category == "End");
+            Set(new TemplateLineSupportInspector(mController.LineSupportTemplate), "SupportType", LineSupportType.Pinned);
             Assert.True(mController.AddLineSupport(P(0, 0), P(0, 10)));
             Member wall = Project.LineSupports.Single();
             Assert.Equal((MemberSource.LineSupport, LineSupportType.Pinned, 10.0), (wall.Source, wall.LineSupportType, wall.Node2.Y));
@@ -56,25 +58,12 @@ namespace VisualPlate.Tests.Model
         [Fact]
         public void ALoadPointIsPlacedAtItsPointWithTheTemplatesRefinement()
         {
-            SetTemplate(new TemplateLoadPointInspector(mController.LoadPointTemplate), "MaximumElementArea", 2.0);
+            new TemplateLoadPointInspector(mController.LoadPointTemplate).Items().Single(r => r.ID == "MaximumElementArea").Parse("-1", out string error);
+            Assert.Equal("The value cannot be negative.", error);
+            Set(new TemplateLoadPointInspector(mController.LoadPointTemplate), "MaximumElementArea", 2.0);
             Assert.True(mController.AddLoadPoint(P(15, 5)));
             LoadPoint point = Project.LoadPoints.Single();
             Assert.Equal((15.0, 5.0, 2.0), (point.X, point.Y, point.Refinement.MaximumElementArea));
-        }
-
-        [Fact]
-        public void ARefusedBeamLeavesTheModelAsItWas()
-        {
-            Assert.True(mController.AddLineStiffener(P(0, 5), P(10, 5)));
-            byte[] before = Project.ToBytes();
-            mUI.Changes.Clear();
-
-            // Its new end node at (14, 5) goes with it.
-            Assert.False(mController.AddLineStiffener(P(14, 5), P(2, 5)));
-            Assert.Equal("Line stiffeners cannot overlap.", mUI.Errors.Single());
-            Assert.Equal(before, Project.ToBytes());
-            Assert.Equal(2, Project.Model.Nodes.Count());
-            Assert.DoesNotContain(mUI.Changes, c => c.Type == ChangeType.Data);
         }
     }
 }

@@ -37,8 +37,7 @@ namespace VisualPlate.Tests.Model
         /// </summary>
         private IXRARIX.VisualPlate.Data.Structure.Model.Model StandingSlab()
         {
-            var fix = new PointSupport.Support(PointSupportType.Fixed, 0);
-            new PointSupport { DZ = fix, RX = fix, RY = fix };
+            FixedSupports();
             Assert.True(mController.AddArea(new[] { P(0, 0), P(20, 0), P(20, 10), P(0, 10) }));
             foreach (var p in new[] { P(2, 2), P(20, 5), P(2, 8) })
                 Assert.True(mController.AddPointSupport(p));

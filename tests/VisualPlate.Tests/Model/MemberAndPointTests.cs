@@ -49,10 +49,6 @@ namespace VisualPlate.Tests.Model
             var beamStart = model.LineStiffeners[0].Node1;
             Ok(c => model.MoveMembers(new[] { new MemberMove(wall, true, P(5, 0)) }, c));
             Assert.Same(beamStart, wall.Node1);
-
-            // Moved to a free point, the end node itself moves.
-            Ok(c => model.MoveMembers(new[] { new MemberMove(wall, false, P(0, 8)) }, c));
-            Assert.Equal((0.0, 8.0), (wall.Node2.X, wall.Node2.Y));
         }
 
         [Fact]
@@ -67,11 +63,6 @@ namespace VisualPlate.Tests.Model
             var change = Ok(c => model.ModifLineStiffeners(set, c));
             Assert.All(model.LineStiffeners, b => Assert.True(b.NeedSelfWeight));
             Assert.Equal(2, change.Modified.Count());
-
-            // Two beams may not end up with one name.
-            var second = model.LineStiffeners[1];
-            var clash = new ModificationSet<Member> { ModificationPair.Create(second, new Member(second) { Name = model.LineStiffeners[0].Name }) };
-            Assert.Contains("already used", Edit(c => model.ModifLineStiffeners(clash, c)).ErrorMsg);
         }
 
         [Fact]

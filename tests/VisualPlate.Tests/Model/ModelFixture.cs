@@ -25,14 +25,21 @@ namespace VisualPlate.Tests.Model
         private static readonly ConditionalWeakTable<ModelType, Controller> sControllers = new ConditionalWeakTable<ModelType, Controller>();
 
         /// <summary>
-        /// The model of a new project in a controller of its own (ControllerOf), with the criteria
-        /// given. A new support takes the last support settings given to any support: they start
-        /// fixed.
+        /// A new support takes the last support settings given to any support: they start fixed.
         /// </summary>
-        public static ModelType NewModel(Criteria criteria = null)
+        public static void FixedSupports()
         {
             var fix = new PointSupport.Support(PointSupportType.Fixed, 0);
             new PointSupport { DZ = fix, RX = fix, RY = fix };
+        }
+
+        /// <summary>
+        /// The model of a new project in a controller of its own (ControllerOf), with the criteria
+        /// given; new supports start fixed.
+        /// </summary>
+        public static ModelType NewModel(Criteria criteria = null)
+        {
+            FixedSupports();
             var controller = new Controller();
             controller.SetUI(new Shell.ShellTests.RecordingUI());
             controller.NewProject();
@@ -49,9 +56,11 @@ namespace VisualPlate.Tests.Model
         public static Controller ControllerOf(ModelType model) => sControllers.TryGetValue(model, out Controller controller) ? controller : throw new ArgumentException("Not a model of NewModel.");
 
         /// <summary>
-        /// Sets a row of a template's inspector, as the Modify tab does while a draw mode is on.
+        /// Sets a row of an inspector as the Modify tab does: the inspector then commits the edit,
+        /// an object's through the controller, a template's (while a draw mode is on) to the
+        /// template.
         /// </summary>
-        public static void SetTemplate(IInspector inspector, string id, object value)
+        public static void Set(IInspector inspector, string id, object value)
         {
             inspector.Items().Single(r => r.ID == id).SetValue(value);
             inspector.OnObjectsModified();

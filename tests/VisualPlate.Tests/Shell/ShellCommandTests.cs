@@ -65,7 +65,7 @@ namespace VisualPlate.Tests.Shell
                 var start = new RecordingUI();
                 var window = new RecordingUI();
                 program.SetUI(start);
-                Assert.Equal(LaunchAction.ShowProject, program.Startup(new[] { path }));
+                Assert.Equal(LaunchAction.ShowProject, program.Startup(new[] { path, "ignored" }));
                 program.JoinUI(window);
                 Change change = Assert.Single(window.Changes);
                 Assert.Equal(ChangeType.Project, change.Type);

@@ -290,8 +290,10 @@ namespace VisualPlate.Tests.Shell
             Assert.Empty(mController.Project.Loads);
             Assert.Same(kept, mController.Project.Areas.Single());
 
+            // Nothing selected: nothing to delete or to load.
             Assert.False(mController.DeleteSelection());
-            Assert.Equal("Select the objects or loads to delete.", mUI.Errors.Single());
+            Assert.False(mController.AddLoadsOnSelection(dead, -0.5));
+            Assert.Equal(new[] { "Select the objects or loads to delete.", "Select the areas, line stiffeners or load points to load." }, mUI.Errors);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using IXRARIX.Data.Management;
 using IXRARIX.UI.Validation.Validator;
@@ -7,6 +6,7 @@ using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Management;
 using IXRARIX.VisualPlate.Validation;
 using Xunit;
+using RecordingUI = VisualPlate.Tests.Shell.ShellTests.RecordingUI;
 
 namespace VisualPlate.Tests.Start
 {
@@ -16,14 +16,6 @@ namespace VisualPlate.Tests.Start
     /// </summary>
     public class StartTests : IDisposable
     {
-        private sealed class RecordingUI : IControllerUI<Change>
-        {
-            public readonly List<Change> Changes = new List<Change>();
-            public readonly List<string> Errors = new List<string>();
-            public void OnChange(Change change) => Changes.Add(change);
-            public void ShowError(string message) => Errors.Add(message);
-        }
-
         private readonly string mFolder = Directory.CreateTempSubdirectory("vp-start-").FullName;
         private readonly RecordingUI mUI = new RecordingUI();
         private readonly Controller mController = new Controller();
@@ -50,14 +42,6 @@ namespace VisualPlate.Tests.Start
             Assert.Equal(LaunchAction.ShowStart, mController.Startup(null));
             Assert.Null(mController.Project);
             Assert.Empty(mUI.Errors);
-        }
-
-        [Fact]
-        public void TheProjectFileNamedFirstIsOpened()
-        {
-            Assert.Equal(LaunchAction.ShowProject, mController.Startup(new[] { ProjectFile("a" + VP.FileExtension), "ignored" }));
-            Assert.NotNull(mController.Project);
-            Assert.Equal(ChangeType.Project, Assert.Single(mUI.Changes).Type);
         }
 
         [Fact]
