@@ -83,26 +83,26 @@ namespace VisualPlate.Tests.Analysis
         [Fact]
         public void TheStabilityCheckReportsAModelWithTooFewSupportsAndPassesASupportedOne()
         {
-            var loose = Slab(false);
-            AddCombination(loose, "D", (AddCase(loose, "Dead", LoadSource.Dead_Loads), 1.0));
-            Run(loose);
-            Assert.False(loose.MeshingInfo.HasError);
-            var failed = loose.Stability.Last();
+            var project = Slab(false);
+            var dead = AddCase(project, "Dead", LoadSource.Dead_Loads);
+            AddCombination(project, "D", (dead, 1.0));
+            Run(project);
+            Assert.False(project.MeshingInfo.HasError);
+            var failed = project.Stability.Last();
             Assert.Equal(("Model Errors", "Inadequate Supports", CurrentStatus.FAILED), (failed.Text, failed.FlyOverText, failed.Status));
             Assert.Contains(failed.Tables, t => t is WarningsTable);
-            Assert.Equal("Model Errors", loose.AnalysisInfo.Error.Heading);
-            Assert.Empty(loose.Results);
+            Assert.Equal("Model Errors", project.AnalysisInfo.Error.Heading);
+            Assert.Empty(project.Results);
 
-            var supported = Slab(true);
-            var dead = AddCase(supported, "Dead", LoadSource.Dead_Loads);
-            AddLoad(supported, dead, new AreaLoad(AreaLoad.AreaLoadType.AllBoundariesLoad) { StartPressure = -1 });
-            AddCombination(supported, "D", (dead, 1.0));
-            Run(supported);
-            Assert.Equal(new[] { "Boundary Exists", "Model OK", "Load Status (1 cases)" }, supported.Stability.Select(s => s.Text));
-            Assert.All(supported.Stability, s => Assert.Equal(CurrentStatus.COMPLETED, s.Status));
-            Assert.Contains(supported.Stability.Last().Tables, t => t is UniformAreaLoadTable);
-            Assert.False(supported.AnalysisInfo.HasError);
-            Assert.Single(supported.Results);
+            // Pinned columns hold the plate once they do not stand on one line.
+            Assert.True(ControllerOf(project.Model).AddPointSupport(P(2, 8)));
+            AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.AllBoundariesLoad) { StartPressure = -1 });
+            Run(project);
+            Assert.Equal(new[] { "Boundary Exists", "Model OK", "Load Status (1 cases)" }, project.Stability.Select(s => s.Text));
+            Assert.All(project.Stability, s => Assert.Equal(CurrentStatus.COMPLETED, s.Status));
+            Assert.Contains(project.Stability.Last().Tables, t => t is UniformAreaLoadTable);
+            Assert.False(project.AnalysisInfo.HasError);
+            Assert.Single(project.Results);
         }
 
         [Fact]

@@ -59,7 +59,12 @@ namespace VisualPlate.Tests.Inspectors
             Set(inspector, "Width", 30.0);
             Assert.Equal(30.0, area.Width, 9);
             Assert.Equal("(-5,0) (-5,10) (25,0) (25,10)", Corners(area.OutsideBoundary));
-            Assert.Contains(area, Assert.Single(mUI.Changes, c => c.Type == ChangeType.Data).Modified);
+            Change change = Assert.Single(mUI.Changes, c => c.Type == ChangeType.Data);
+            Assert.Contains(area, change.Modified);
+            // The shape's vertices are made anew, and the model's boundary with them.
+            Assert.Equal(4, change.Removed.OfType<Vertex>().Count());
+            Assert.Equal(5, Project.Vertices.Count);
+            Assert.Equal(300.0, Project.Model.Boundary.NetArea, 9);
             Assert.True(mController.IsModified);
             Assert.True(area.IsSelected);
 
@@ -131,15 +136,15 @@ namespace VisualPlate.Tests.Inspectors
             Assert.Equal("(24,0) (24,10) (4,0) (4,10)", Corners(Project.Areas[0].OutsideBoundary));
             Assert.Equal(24.0, Project.PointSupports[0].X);
 
-            // The support would be off the slab if the line moved alone.
-            Assert.True(mController.AddPointSupport(P(30, 5)));
-            line = new ColumnLineXY(new Point3D(30, -5), 20, ColumnLineXY.ETGridLineXYDir.Y, "2", Project.ColumnLines);
+            // A line across x moves along y; a support it would take off the slab refuses the move.
+            Assert.True(mController.AddPointSupport(P(10, 2)));
+            line = new ColumnLineXY(new Point3D(-5, 2), 30, ColumnLineXY.ETGridLineXYDir.X, "A", Project.ColumnLines);
             Project.ColumnLines.SelectedGridLine = line;
             inspector = ColumnLineInspector.TryConstruct();
-            Set(inspector, "X", 35.0);
-            Assert.Equal(30.0, line.X);
-            Assert.Equal(30.0, Project.PointSupports[1].X);
-            Assert.Single(mUI.Errors);
+            Set(inspector, "Y", -3.0);
+            Assert.Equal(2.0, line.Y);
+            Assert.Equal(2.0, Project.PointSupports[1].Y);
+            Assert.Equal("Can not move point support off boundary", mUI.Errors.Single());
         }
 
         [Fact]

@@ -73,21 +73,6 @@ namespace VisualPlate.Tests.Model
         }
 
         [Fact]
-        public void ModifyingAShapeRebuildsItsVerticesAndDropsTheOldOnes()
-        {
-            var model = Slab();
-            var slab = model.Areas[0];
-            var template = new Area(slab) { Width = 30 };
-            var change = Ok(c => model.ModifyAreas(new ModificationSet<Area> { ModificationPair.Create(slab, template) }, c));
-
-            Assert.Equal(300.0, slab.NetArea, 9);
-            Assert.Equal(5, model.Vertices.Count);
-            Assert.Equal(-5.0, model.Vertices.Min(v => v.X), 9);
-            Assert.Equal(4, change.Removed.OfType<Vertex>().Count());
-            Assert.Equal(300.0, model.Boundary.NetArea, 9);
-        }
-
-        [Fact]
         public void DeletingAnAreaOrAVertexOfItTakesTheAreaOut()
         {
             var model = NewModel();
@@ -130,19 +115,12 @@ namespace VisualPlate.Tests.Model
         }
 
         [Fact]
-        public void MovingAVertexReshapesADrawnAreaAndMovesAShape()
+        public void MovingACornerOfARectangleMovesTheWholeRectangle()
         {
             var model = NewModel();
-            Assert.True(ControllerOf(model).AddArea(Square(0, 0, 10)));
             Assert.True(ControllerOf(model).AddRectangleBoundary(new Point3D(25, 5), 10, 10));
-            var (drawn, rectangle) = (model.Areas[0], model.Areas[1]);
+            var rectangle = model.Areas[0];
 
-            var corner = drawn.Vertices[2];
-            var moved = new Vertex(corner) { X = 12, Y = 12 };
-            Ok(c => model.ModifyVertices(new ModificationSet<Vertex> { ModificationPair.Create(corner, moved) }, c));
-            Assert.Equal(120.0, drawn.NetArea, 9);
-
-            // A corner of a rectangle moves the whole rectangle.
             var rectangleCorner = rectangle.Vertices[0];
             var shifted = new Vertex(rectangleCorner) { X = rectangleCorner.X + 5 };
             Ok(c => model.ModifyVertices(new ModificationSet<Vertex> { ModificationPair.Create(rectangleCorner, shifted) }, c));

@@ -21,18 +21,9 @@ namespace VisualPlate.Tests.Model
             var model = Slab();
             Assert.Equal(new[] { "No Supports" }, model.Problems());
 
-            // Pinned columns hold the plate only when they do not stand on one line.
-            var pinned = new TemplatePointSupportInspector(ControllerOf(model).PointSupportTemplate);
-            Set(pinned, "SupportRx", PointSupportType.Free);
-            Set(pinned, "SupportRy", PointSupportType.Free);
+            // A fixed column holds the plate on its own.
             Assert.True(ControllerOf(model).AddLoadPoint(P(30, 5)));
             Assert.True(ControllerOf(model).AddPointSupport(P(2, 2)));
-            Assert.True(ControllerOf(model).AddPointSupport(P(18, 8)));
-            var problems = model.Problems().ToList();
-            Assert.Contains("Load point LP1 does not lie on the plate model.", problems);
-            Assert.Contains("Inadequate Supports", problems);
-
-            Assert.True(ControllerOf(model).AddPointSupport(P(2, 8)));
             Assert.Equal(new[] { "Load point LP1 does not lie on the plate model." }, model.Problems());
 
             // A wall carries on its own.

@@ -47,21 +47,6 @@ namespace VisualPlate.Tests.Model
         private void Select(params BaseData[] items) => mController.ChangeSelection(items);
 
         [Fact]
-        public void MovingAGridLineMovesWhatLiesOnIt()
-        {
-            var model = StandingSlab();
-            var line = new ColumnLineXY(new Point3D(20, -5), 20, ColumnLineXY.ETGridLineXYDir.Y, "B", null);
-            Ok(c => model.MoveGridLine(line, P(25, 0), c));
-            Assert.Equal(250.0, model.Areas[0].NetArea, 9);
-            Assert.Equal(25.0, model.PointSupports[1].X);
-            Assert.Equal(25.0, line.X);
-
-            // A column may not leave the plate.
-            var lower = new ColumnLineXY(new Point3D(-5, 2), 30, ColumnLineXY.ETGridLineXYDir.X, "1", null);
-            Assert.Equal("Can not move point support off boundary", Edit(c => model.MoveGridLine(lower, P(0, -3), c)).ErrorMsg);
-        }
-
-        [Fact]
         public void MovesTheModelOrTheSelection()
         {
             var model = StandingSlab();

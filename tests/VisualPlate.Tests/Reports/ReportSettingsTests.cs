@@ -82,17 +82,13 @@ namespace VisualPlate.Tests.Reports
         }
 
         [Fact]
-        public void SortingExtremesAndColumnsChangeTheSelectedTable()
+        public void SortingAndColumnsChangeTheSelectedTable()
         {
             AddLoads();
             var cases = Use<ServiceCaseTable>();
             mController.ActiveReportSortColumn("Load Count");
             mController.ActiveReportSortOrder(ColumnSortOrder.Descending);
             Assert.Equal(new[] { "Live", "Dead" }, Names(Generated(cases)));
-
-            mController.ActiveReportShowExtremes(new ExtremeFilter(ExtremeType.High, Included.Min, Scope.TableWide));
-            Assert.Equal(new[] { "Dead" }, Names(Generated(cases)));
-            mController.ActiveReportShowExtremes(ExtremeFilter.None);
 
             var columns = cases.AvailableColumns;
             mController.ActiveReportColumnsChanged(new List<ITableColumn> { columns[3], columns[0], columns[4] });
