@@ -222,7 +222,9 @@ namespace VisualPlate.Tests.Analysis
             var project = controller.Project;
             Assert.True(controller.AddRectangleBoundary(new Point3D(10, 5), 20, 10));
             Assert.True(controller.AddLineSupport(P(0, 0), P(0, 10)));
+            Assert.True(controller.AddLineSupport(P(10, 10), P(20, 10)));
             Assert.True(controller.AddPointSupport(P(20, 5)));
+            Assert.True(controller.AddPointSupport(P(20, 0)));
             Assert.True(controller.AddLineStiffener(P(2, 5), P(18, 5)));
             var dead = AddCase(project, "Dead", LoadSource.Dead_Loads);
             var live = AddCase(project, "Live", LoadSource.Live_Loads);
@@ -252,16 +254,19 @@ namespace VisualPlate.Tests.Analysis
                 Assert.Equal(5 * applied, rc.StaticsCheck.Applied(GlobalDOF.RX), 0.01 * Math.Abs(5 * applied));
                 Assert.Equal(-10 * applied - 5 * liveLoad, rc.StaticsCheck.Applied(GlobalDOF.RY), 0.01 * Math.Abs(10 * applied));
                 Assert.Equal(project.Model.AllPlates.Count(), rc.PlateResults.Count);
-                Assert.Single(rc.LineSupportResults);
-                Assert.Single(rc.PointSupportResults);
-                // The wall and the column carry the load.
-                Assert.Equal(-rc.StaticsCheck.Applied(GlobalDOF.DZ), rc.LineSupportResults[0].ForceZ + rc.PointSupportResults[0].ForceZ, 3);
+                // The walls and the columns carry the load.
+                var walls = rc.LineSupportResults.Select(r => r.ForceZ).ToList();
+                var columns = rc.PointSupportResults.Select(r => r.ForceZ).ToList();
+                Assert.Equal((2, 2), (walls.Count, columns.Count));
+                Assert.Equal(-rc.StaticsCheck.Applied(GlobalDOF.DZ), walls.Sum() + columns.Sum(), 3);
                 Assert.Same(rc, project.FindCase(rc.PlateResults[0]));
                 // The beam's segments between plate nodes make one result.
                 Assert.Equal(project.Model.LineStiffeners[0].Name, rc.LineStiffenerResults.Single().StiffenerName);
                 Assert.Equal(16, rc.LineStiffenerResults[0].Length, 6);
-                Assert.Equal(rc.PointSupportResults[0].ForceZ, rc.Extremes.PointSupportFZ.Max);
-                Assert.Equal(rc.LineSupportResults[0].ForceZ, rc.Extremes.LineSupportFz.Min);
+                // The extremes of two reactions that differ.
+                Assert.True(walls.Max() > walls.Min() && columns.Max() > columns.Min());
+                Assert.Equal((columns.Max(), columns.Min()), (rc.Extremes.PointSupportFZ.Max, rc.Extremes.PointSupportFZ.Min));
+                Assert.Equal((walls.Max(), walls.Min()), (rc.Extremes.LineSupportFz.Max, rc.Extremes.LineSupportFz.Min));
             }
         }
 

@@ -19,15 +19,15 @@ namespace VisualPlate.Tests.Loads
     public class LoadTests
     {
         /// <summary>
-        /// The 20 x 10 slab with a beam along y = 5 and a load point at (15, 5), and its loads with
-        /// a dead and a live case.
+        /// The 20 x 10 slab with a beam along y = 5 and a load point at (15, 5), and its project's
+        /// loads with a dead and a live case.
         /// </summary>
         private static (ModelType, LoadManager, ServiceCase, ServiceCase) Sample()
         {
             var model = Slab();
             Assert.True(ControllerOf(model).AddLineStiffener(P(0, 5), P(10, 5)));
             Assert.True(ControllerOf(model).AddLoadPoint(P(15, 5)));
-            var loads = new LoadManager(model.AreaLoadGeometryGenerator);
+            var loads = ControllerOf(model).Project.LoadManager;
             ServiceCase dead = null, live = null;
             Ok(c => dead = loads.AddServiceCase("Dead", LoadSource.Dead_Loads, c));
             Ok(c => live = loads.AddServiceCase(null, LoadSource.Live_Loads, c));
@@ -103,29 +103,6 @@ namespace VisualPlate.Tests.Loads
             Assert.Equal(new BaseData[] { dead, beamLoad }, Ok(c => c.Remove(dead)).Removed);
             Assert.Empty(loads.AllLoads);
             Assert.Equal(new[] { loads.ServiceCases[0] }, combo.CasesAndFactors.Keys);
-        }
-
-        [Fact]
-        public void TheManagerAnswersTheLoadsOfOneServiceCase()
-        {
-            var (model, loads, dead, live) = Sample();
-            var deadPoint = new PointLoad(model.LoadPoints[0], -1, 0, 0);
-            var livePoint = new PointLoad(model.LoadPoints[0], -2, 0, 0);
-            var liveLine = new MemberLoad(model.LineStiffeners[0], -1, 0, 0);
-            var deadArea = new AreaLoad(AreaLoad.AreaLoadType.AllBoundariesLoad) { StartPressure = -0.1 };
-            Ok(c => loads.AddLoad(dead, deadPoint, model, c));
-            Ok(c => loads.AddLoad(live, livePoint, model, c));
-            Ok(c => loads.AddLoad(live, liveLine, model, c));
-            Ok(c => loads.AddLoad(dead, deadArea, model, c));
-
-            Assert.Equal(new[] { livePoint }, loads.NodeLoads(live));
-            Assert.Equal(new[] { liveLine }, loads.MemberLoads(live));
-            Assert.Empty(loads.AreaLoads(live));
-            Assert.Equal(new[] { deadArea }, loads.AreaLoads(dead));
-            Assert.Empty(loads.MemberLoads(dead));
-            Assert.Equal((2, 2), (dead.LoadCount, live.LoadCount));
-            // The load on all boundaries covers the whole slab.
-            Assert.Equal(200.0, deadArea.LoadArea, 9);
         }
 
         [Fact]

@@ -7,6 +7,7 @@ using IXRARIX.Data.Load;
 using IXRARIX.Data.Report;
 using IXRARIX.VisualPlate.Data.Pipeline.DoublePipeline;
 using IXRARIX.VisualPlate.Data.Reporting;
+using IXRARIX.VisualPlate.Data.Loads;
 using IXRARIX.VisualPlate.Data.Reporting.ResultTables;
 using IXRARIX.VisualPlate.Data.Results;
 using IXRARIX.VisualPlate.Data.Structure;
@@ -34,10 +35,17 @@ namespace VisualPlate.Tests.Reports
         public void ResultCasesAndTheirStaticsCheck()
         {
             Assert.Equal(new[] { "1.2D+1.6L", Case.Tag.ToString(), LoadUtilities.CombinationTypeName(CombinationType.Strength), "Static", "N.A." }, Rows<ResultCaseTable>().Single());
+            // The force applied: 1.2 times the dead circular load, 1.6 times the live loads of -0.5
+            // on the 200 slab, the 10 long beam and the load point, and the factored weight. The
+            // stand-in's reactions balance the loads, so the status, balance and error cells hold
+            // nothing of the program's; the loads and reactions, distinct in each axis, do.
             var s = Case.StaticsCheck;
-            Assert.Equal(new[] { "1.2D+1.6L", "OK", Show(s.Applied(GlobalDOF.DZ), FORCE_UNIT), Show(s.Reaction(GlobalDOF.DZ), FORCE_UNIT), Show(s.PercentError(GlobalDOF.DZ), UNITLESS_UNIT) }
-                .Concat(new[] { GlobalDOF.RX, GlobalDOF.RY }.SelectMany(d => new[] { s.Applied(d), s.Reaction(d), s.Balance(d) }.Select(v => Show(v, MOMENT_UNIT)))),
-                Rows<StaticsCheckTable>().Single());
+            var circle = Project.Loads.OfType<AreaLoad>().Single(l => l.Parent.Name == "Dead");
+            double applied = 1.2 * circle.CalculateResultant() + 1.6 * -0.5 * (200 + 10 + 1) + Case.SelfWeight.Z;
+            string[] row = Rows<StaticsCheckTable>().Single();
+            Assert.Equal(new[] { "1.2D+1.6L", Show(applied, FORCE_UNIT), Show(s.Reaction(GlobalDOF.DZ), FORCE_UNIT) }
+                .Concat(new[] { GlobalDOF.RX, GlobalDOF.RY }.SelectMany(d => new[] { Show(s.Applied(d), MOMENT_UNIT), Show(s.Reaction(d), MOMENT_UNIT) })),
+                new[] { 0, 2, 3, 5, 6, 8, 9 }.Select(i => row[i]));
         }
 
         [Fact]
