@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using IXRARIX.Data.Shapes;
-using IXRARIX.UI.Inspector;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Inspectors.Model;

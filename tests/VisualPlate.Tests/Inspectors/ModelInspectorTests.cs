@@ -5,7 +5,6 @@ using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
 using IXRARIX.Data;
 using IXRARIX.Data.UI;
-using IXRARIX.UI.Inspector;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Filters;

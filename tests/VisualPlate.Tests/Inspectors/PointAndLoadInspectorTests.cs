@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using IXRARIX.Data;
-using IXRARIX.UI.Inspector;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Loads;
 using IXRARIX.VisualPlate.Data.Structure;

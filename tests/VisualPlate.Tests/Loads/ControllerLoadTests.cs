@@ -92,7 +92,6 @@ namespace VisualPlate.Tests.Loads
             // The loads read follow their objects, and place their area loads on the model read.
             Assert.Equal(new BaseData[] { read.LoadPoints[0], read.ServiceCases[1].NodeLoads.Single() }, Edit(c => c.Remove(read.LoadPoints[0])).Removed);
         }
-
     }
 
     [CollectionDefinition("VP.Controller", DisableParallelization = true)]
