@@ -27,7 +27,7 @@ namespace VisualPlate.Tests.Analysis
         public AnalysisFollowsModelTests()
         {
             mController.SetUI(mUI);
-            NewModel();
+            FixedSupports();
         }
 
         /// <summary>
@@ -58,6 +58,18 @@ namespace VisualPlate.Tests.Analysis
             var plates = project.Model.AllPlates.ToList();
             Assert.NotEmpty(plates);
             var column = project.PointSupports.Single();
+
+            // A refused wall over the other, whose new end node goes with it, leaves the results,
+            // meshes and selection on the objects taken back.
+            mController.ChangeSelection(column);
+            mUI.Changes.Clear();
+            Assert.False(mController.AddLineSupport(P(0, 12), P(0, 2)));
+            Assert.DoesNotContain(mUI.Changes, c => c.DeleteAnalysisResults);
+            column = project.PointSupports.Single();
+            Assert.Same(column, project.Results.Single().PointSupportResults.Single().ModelObject);
+            Assert.Equal(plates.Count, project.Model.AllPlates.Count());
+            Assert.True(column.IsSelected);
+            plates = project.Model.AllPlates.ToList();
 
             // The column moves where the old mesh has no node.
             var moved = new PointSupport(column) { X = 17.3, Y = 6.1 };

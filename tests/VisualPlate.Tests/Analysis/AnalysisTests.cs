@@ -47,8 +47,8 @@ namespace VisualPlate.Tests.Analysis
             else
             {
                 var pinned = new TemplatePointSupportInspector(ControllerOf(model).PointSupportTemplate);
-                SetTemplate(pinned, "SupportRx", PointSupportType.Free);
-                SetTemplate(pinned, "SupportRy", PointSupportType.Free);
+                Set(pinned, "SupportRx", PointSupportType.Free);
+                Set(pinned, "SupportRy", PointSupportType.Free);
                 Assert.True(ControllerOf(model).AddPointSupport(P(2, 2)));
                 Assert.True(ControllerOf(model).AddPointSupport(P(18, 8)));
             }
@@ -83,26 +83,26 @@ namespace VisualPlate.Tests.Analysis
         [Fact]
         public void TheStabilityCheckReportsAModelWithTooFewSupportsAndPassesASupportedOne()
         {
-            var loose = Slab(false);
-            AddCombination(loose, "D", (AddCase(loose, "Dead", LoadSource.Dead_Loads), 1.0));
-            Run(loose);
-            Assert.False(loose.MeshingInfo.HasError);
-            var failed = loose.Stability.Last();
+            var project = Slab(false);
+            var dead = AddCase(project, "Dead", LoadSource.Dead_Loads);
+            AddCombination(project, "D", (dead, 1.0));
+            Run(project);
+            Assert.False(project.MeshingInfo.HasError);
+            var failed = project.Stability.Last();
             Assert.Equal(("Model Errors", "Inadequate Supports", CurrentStatus.FAILED), (failed.Text, failed.FlyOverText, failed.Status));
             Assert.Contains(failed.Tables, t => t is WarningsTable);
-            Assert.Equal("Model Errors", loose.AnalysisInfo.Error.Heading);
-            Assert.Empty(loose.Results);
+            Assert.Equal("Model Errors", project.AnalysisInfo.Error.Heading);
+            Assert.Empty(project.Results);
 
-            var supported = Slab(true);
-            var dead = AddCase(supported, "Dead", LoadSource.Dead_Loads);
-            AddLoad(supported, dead, new AreaLoad(AreaLoad.AreaLoadType.AllBoundariesLoad) { StartPressure = -1 });
-            AddCombination(supported, "D", (dead, 1.0));
-            Run(supported);
-            Assert.Equal(new[] { "Boundary Exists", "Model OK", "Load Status (1 cases)" }, supported.Stability.Select(s => s.Text));
-            Assert.All(supported.Stability, s => Assert.Equal(CurrentStatus.COMPLETED, s.Status));
-            Assert.Contains(supported.Stability.Last().Tables, t => t is UniformAreaLoadTable);
-            Assert.False(supported.AnalysisInfo.HasError);
-            Assert.Single(supported.Results);
+            // Pinned columns hold the plate once they do not stand on one line.
+            Assert.True(ControllerOf(project.Model).AddPointSupport(P(2, 8)));
+            AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.AllBoundariesLoad) { StartPressure = -1 });
+            Run(project);
+            Assert.Equal(new[] { "Boundary Exists", "Model OK", "Load Status (1 cases)" }, project.Stability.Select(s => s.Text));
+            Assert.All(project.Stability, s => Assert.Equal(CurrentStatus.COMPLETED, s.Status));
+            Assert.Contains(project.Stability.Last().Tables, t => t is UniformAreaLoadTable);
+            Assert.False(project.AnalysisInfo.HasError);
+            Assert.Single(project.Results);
         }
 
         [Fact]
@@ -123,7 +123,7 @@ namespace VisualPlate.Tests.Analysis
         {
             var project = Slab(true);
             var model = project.Model;
-            SetTemplate(new TemplateAreaInspector(ControllerOf(model).AreaTemplate), "IsHole", true);
+            Set(new TemplateAreaInspector(ControllerOf(model).AreaTemplate), "IsHole", true);
             Assert.True(ControllerOf(model).AddArea(Square(4, 3, 3)));
             Assert.True(ControllerOf(model).AddLineStiffener(P(2, 8), P(18, 8)));
             Assert.True(ControllerOf(model).AddPointSupport(P(15, 4)));
@@ -194,7 +194,7 @@ namespace VisualPlate.Tests.Analysis
         public void ARingLoadLeavesItsHoleAndALoadOnTheWholeSlabLeavesTheSlabsHole()
         {
             var project = Slab(true);
-            SetTemplate(new TemplateAreaInspector(ControllerOf(project.Model).AreaTemplate), "IsHole", true);
+            Set(new TemplateAreaInspector(ControllerOf(project.Model).AreaTemplate), "IsHole", true);
             Assert.True(ControllerOf(project.Model).AddArea(Square(4, 3, 3)));
             var dead = AddCase(project, "Dead", LoadSource.Dead_Loads);
             var ring = AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.Ring) { Center = new IXRARIX.Core.Geometry.Point3D(14, 5), Radius = 3, Thickness = 1, StartPressure = -1 });
@@ -217,12 +217,14 @@ namespace VisualPlate.Tests.Analysis
             var ui = new Shell.ShellTests.RecordingUI();
             var controller = new Controller();
             controller.SetUI(ui);
-            NewModel();
+            FixedSupports();
             controller.NewProject();
             var project = controller.Project;
             Assert.True(controller.AddRectangleBoundary(new Point3D(10, 5), 20, 10));
             Assert.True(controller.AddLineSupport(P(0, 0), P(0, 10)));
+            Assert.True(controller.AddLineSupport(P(10, 10), P(20, 10)));
             Assert.True(controller.AddPointSupport(P(20, 5)));
+            Assert.True(controller.AddPointSupport(P(20, 0)));
             Assert.True(controller.AddLineStiffener(P(2, 5), P(18, 5)));
             var dead = AddCase(project, "Dead", LoadSource.Dead_Loads);
             var live = AddCase(project, "Live", LoadSource.Live_Loads);
@@ -252,16 +254,19 @@ namespace VisualPlate.Tests.Analysis
                 Assert.Equal(5 * applied, rc.StaticsCheck.Applied(GlobalDOF.RX), 0.01 * Math.Abs(5 * applied));
                 Assert.Equal(-10 * applied - 5 * liveLoad, rc.StaticsCheck.Applied(GlobalDOF.RY), 0.01 * Math.Abs(10 * applied));
                 Assert.Equal(project.Model.AllPlates.Count(), rc.PlateResults.Count);
-                Assert.Single(rc.LineSupportResults);
-                Assert.Single(rc.PointSupportResults);
-                // The wall and the column carry the load.
-                Assert.Equal(-rc.StaticsCheck.Applied(GlobalDOF.DZ), rc.LineSupportResults[0].ForceZ + rc.PointSupportResults[0].ForceZ, 3);
+                // The walls and the columns carry the load.
+                var walls = rc.LineSupportResults.Select(r => r.ForceZ).ToList();
+                var columns = rc.PointSupportResults.Select(r => r.ForceZ).ToList();
+                Assert.Equal((2, 2), (walls.Count, columns.Count));
+                Assert.Equal(-rc.StaticsCheck.Applied(GlobalDOF.DZ), walls.Sum() + columns.Sum(), 3);
                 Assert.Same(rc, project.FindCase(rc.PlateResults[0]));
                 // The beam's segments between plate nodes make one result.
                 Assert.Equal(project.Model.LineStiffeners[0].Name, rc.LineStiffenerResults.Single().StiffenerName);
                 Assert.Equal(16, rc.LineStiffenerResults[0].Length, 6);
-                Assert.Equal(rc.PointSupportResults[0].ForceZ, rc.Extremes.PointSupportFZ.Max);
-                Assert.Equal(rc.LineSupportResults[0].ForceZ, rc.Extremes.LineSupportFz.Min);
+                // The extremes of two reactions that differ.
+                Assert.True(walls.Max() > walls.Min() && columns.Max() > columns.Min());
+                Assert.Equal((columns.Max(), columns.Min()), (rc.Extremes.PointSupportFZ.Max, rc.Extremes.PointSupportFZ.Min));
+                Assert.Equal((walls.Max(), walls.Min()), (rc.Extremes.LineSupportFz.Max, rc.Extremes.LineSupportFz.Min));
             }
         }
 
@@ -270,8 +275,8 @@ namespace VisualPlate.Tests.Analysis
         {
             var project = ControllerOf(NewModel()).Project;
             var soil = new TemplateAreaInspector(ControllerOf(project.Model).AreaTemplate);
-            SetTemplate(soil, "Support", Area.AreaSupport.Flexible);
-            SetTemplate(soil, "SupportSubgrade", 0.2);
+            Set(soil, "Support", Area.AreaSupport.Flexible);
+            Set(soil, "SupportSubgrade", 0.2);
             Assert.True(ControllerOf(project.Model).AddArea(Square(0, 0, 10)));
             var dead = AddCase(project, "Dead", LoadSource.Dead_Loads);
             AddLoad(project, dead, new AreaLoad(AreaLoad.AreaLoadType.Rectangle) { Center = new IXRARIX.Core.Geometry.Point3D(7, 6), Width = 2, Height = 2, StartPressure = -1 });
@@ -295,7 +300,7 @@ namespace VisualPlate.Tests.Analysis
         {
             var project = ControllerOf(NewModel()).Project;
             Assert.True(ControllerOf(project.Model).AddArea(Square(0, 0, 10)));
-            SetTemplate(new TemplateAreaInspector(ControllerOf(project.Model).AreaTemplate), "MeshThickness", 20.0);
+            Set(new TemplateAreaInspector(ControllerOf(project.Model).AreaTemplate), "MeshThickness", 20.0);
             Assert.True(ControllerOf(project.Model).AddArea(Square(5, 0, 10)));
             Assert.True(ControllerOf(project.Model).AddLineSupport(P(0, 0), P(0, 10)));
 

@@ -5,7 +5,6 @@ using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
 using IXRARIX.Data;
 using IXRARIX.Data.UI;
-using IXRARIX.UI.Inspector;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Filters;
@@ -46,19 +45,6 @@ namespace VisualPlate.Tests.Inspectors
 
         private Project Project => mController.Project;
 
-        /// <summary>
-        /// As the panel does: the row's value is set, the inspector is told, and it takes in each
-        /// change the controller then broadcast (as its host passes them on).
-        /// </summary>
-        private void Set(IInspector inspector, string id, object value)
-        {
-            int before = mUI.Changes.Count;
-            inspector.Items().Single(r => r.ID == id).SetValue(value);
-            inspector.OnObjectsModified();
-            foreach (Change change in mUI.Changes.Skip(before).ToList())
-                inspector.GetType().GetMethod("HandleChange")?.Invoke(inspector, new object[] { change });
-        }
-
         private Change LastEdit() => mUI.Changes.Last(c => c.Type == ChangeType.Data);
 
         [Fact]
@@ -72,7 +58,12 @@ namespace VisualPlate.Tests.Inspectors
             Set(inspector, "Width", 30.0);
             Assert.Equal(30.0, area.Width, 9);
             Assert.Equal("(-5,0) (-5,10) (25,0) (25,10)", Corners(area.OutsideBoundary));
-            Assert.Contains(area, Assert.Single(mUI.Changes, c => c.Type == ChangeType.Data).Modified);
+            Change change = Assert.Single(mUI.Changes, c => c.Type == ChangeType.Data);
+            Assert.Contains(area, change.Modified);
+            // The shape's vertices are made anew, and the model's boundary with them.
+            Assert.Equal(4, change.Removed.OfType<Vertex>().Count());
+            Assert.Equal(5, Project.Vertices.Count);
+            Assert.Equal(300.0, Project.Model.Boundary.NetArea, 9);
             Assert.True(mController.IsModified);
             Assert.True(area.IsSelected);
 
@@ -92,6 +83,8 @@ namespace VisualPlate.Tests.Inspectors
             Set(inspector, "X", 12.0);
             Assert.Equal("(2,0) (2,10) (22,0) (22,10)", Corners(area.OutsideBoundary));
 
+            // On the change the panel inspects the selection anew.
+            inspector = AreaInspector.TryConstruct();
             Set(inspector, "MeshThickness", 10.0);
             Assert.Equal(10.0, area.Mesh.Thickness);
             Assert.Equal("(2,0) (2,10) (22,0) (22,10)", Corners(area.OutsideBoundary));
@@ -114,11 +107,6 @@ namespace VisualPlate.Tests.Inspectors
             inspector = VertexInspector.TryConstruct();
             Set(inspector, "Y", 12.0);
             Assert.Equal("(30,0) (40,0) (40,12)", Corners(Project.Areas.Last().OutsideBoundary));
-
-            // A vertex cannot take another one's name.
-            Set(inspector, "Name", corners[0].Name);
-            Assert.NotEqual(corners[0].Name, corners[2].Name);
-            Assert.Equal($"Vertex name {corners[0].Name} is already used.", mUI.Errors.Single());
         }
 
         [Fact]
@@ -147,33 +135,15 @@ namespace VisualPlate.Tests.Inspectors
             Assert.Equal("(24,0) (24,10) (4,0) (4,10)", Corners(Project.Areas[0].OutsideBoundary));
             Assert.Equal(24.0, Project.PointSupports[0].X);
 
-            // The support would be off the slab if the line moved alone.
-            Assert.True(mController.AddPointSupport(P(30, 5)));
-            line = new ColumnLineXY(new Point3D(30, -5), 20, ColumnLineXY.ETGridLineXYDir.Y, "2", Project.ColumnLines);
+            // A line across x moves along y; a support it would take off the slab refuses the move.
+            Assert.True(mController.AddPointSupport(P(10, 2)));
+            line = new ColumnLineXY(new Point3D(-5, 2), 30, ColumnLineXY.ETGridLineXYDir.X, "A", Project.ColumnLines);
             Project.ColumnLines.SelectedGridLine = line;
             inspector = ColumnLineInspector.TryConstruct();
-            Set(inspector, "X", 35.0);
-            Assert.Equal(30.0, line.X);
-            Assert.Equal(30.0, Project.PointSupports[1].X);
-            Assert.Single(mUI.Errors);
-        }
-
-        [Fact]
-        public void ATemplateInspectorEditsTheTemplateItself()
-        {
-            var ui = mController.AreaTemplate;
-            var inspector = new TemplateAreaInspector(ui);
-            Assert.DoesNotContain(inspector.Items(), r => r.Category == "Boundary Size & Shape" || r.Category == "Information" || r.ID == "MeshMaterial");
-            Set(inspector, "MeshThickness", 12.0);
-            Set(inspector, "IsHole", true);
-            Assert.True(ui.WrappedArea.IsHole);
-            Assert.Equal(12.0, ui.WrappedArea.Mesh.Thickness);
-
-            var wall = mController.LineSupportTemplate;
-            var wallInspector = new TemplateLineSupportInspector(wall);
-            Assert.DoesNotContain(wallInspector.Items(), r => r.Category == "Start" || r.Category == "End");
-            Set(wallInspector, "SupportType", LineSupportType.Pinned);
-            Assert.Equal(LineSupportType.Pinned, wall.WrappedMember.LineSupportType);
+            Set(inspector, "Y", -3.0);
+            Assert.Equal(2.0, line.Y);
+            Assert.Equal(2.0, Project.PointSupports[1].Y);
+            Assert.Equal("Can not move point support off boundary", mUI.Errors.Single());
         }
 
         [Fact]

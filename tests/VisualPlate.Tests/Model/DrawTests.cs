@@ -29,7 +29,7 @@ namespace VisualPlate.Tests.Model
         /// </summary>
         public DrawTests()
         {
-            NewModel();
+            FixedSupports();
             mController.SetUI(mUI);
             mController.NewProject();
             Assert.True(mController.AddRectangleBoundary(new Point3D(10, 5), 20, 10));
@@ -40,7 +40,8 @@ namespace VisualPlate.Tests.Model
         [Fact]
         public void AnAreaIsDrawnThroughItsCornersWithTheTemplatesThickness()
         {
-            SetTemplate(new TemplateAreaInspector(mController.AreaTemplate), "MeshThickness", 14.0);
+            Assert.DoesNotContain(new TemplateAreaInspector(mController.AreaTemplate).Items(), r => r.Category == "Boundary Size & Shape" || r.Category == "Information" || r.ID == "MeshMaterial");
+            Set(new TemplateAreaInspector(mController.AreaTemplate), "MeshThickness", 14.0);
             Assert.True(mController.AddArea(new[] { P(30, 0), P(40, 0), P(40, 10) }));
             Area area = Project.Areas.Last();
             Assert.Equal("(30,0) (40,0) (40,10)", Corners(area.OutsideBoundary));
@@ -51,8 +52,9 @@ namespace VisualPlate.Tests.Model
         public void AWallIsDrawnFromItsTwoPointsWithTheTemplatesSupport()
         {
             var inspector = new TemplateLineSupportInspector(mController.LineSupportTemplate);
-            SetTemplate(inspector, "SupportType", LineSupportType.Pinned);
-            SetTemplate(inspector, "Name", "Wall-A");
+            Assert.DoesNotContain(inspector.Items(), r => r.Category == "Start" || r.Category == "End");
+            Set(inspector, "SupportType", LineSupportType.Pinned);
+            Set(inspector, "Name", "Wall-A");
             Assert.True(mController.AddLineSupport(P(0, 0), P(0, 10)));
             Assert.True(mController.AddLineSupport(P(20, 0), P(20, 10)));
             Member wall = Project.LineSupports[0];
@@ -65,35 +67,12 @@ namespace VisualPlate.Tests.Model
         [Fact]
         public void ALoadPointIsPlacedAtItsPointWithTheTemplatesRefinement()
         {
-            SetTemplate(new TemplateLoadPointInspector(mController.LoadPointTemplate), "MaximumElementArea", 2.0);
+            new TemplateLoadPointInspector(mController.LoadPointTemplate).Items().Single(r => r.ID == "MaximumElementArea").Parse("-1", out string error);
+            Assert.Equal("The value cannot be negative.", error);
+            Set(new TemplateLoadPointInspector(mController.LoadPointTemplate), "MaximumElementArea", 2.0);
             Assert.True(mController.AddLoadPoint(P(15, 5)));
             LoadPoint point = Project.LoadPoints.Single();
             Assert.Equal((15.0, 5.0, 2.0), (point.X, point.Y, point.Refinement.MaximumElementArea));
-        }
-
-        [Fact]
-        public void ARefusedBeamLeavesTheModelAsItWas()
-        {
-            Assert.True(mController.AddLineStiffener(P(0, 5), P(10, 5)));
-            Assert.True(mController.AddLineSupport(P(0, 0), P(0, 10)));
-            Assert.True(mController.AddPointSupport(P(20, 5)));
-            Assert.True(mController.AddServiceCase("Dead", LoadSource.Dead_Loads));
-            Assert.True(mController.AddFactoredCombination(new FactoredCombination("1.4D", CombinationType.Strength, new[] { new KeyValuePair<ServiceCase, double>(Project.ServiceCases[0], 1.4) })));
-            mController.RunAnalysis().Wait();
-            int plates = Project.Model.AllPlates.Count();
-            mController.ChangeSelection(Project.LineStiffeners[0]);
-            byte[] before = Project.ToBytes();
-            mUI.Changes.Clear();
-
-            // Its new end node at (14, 5) goes with it; the results, meshes and selection stay.
-            Assert.False(mController.AddLineStiffener(P(14, 5), P(2, 5)));
-            Assert.Equal("Line stiffeners cannot overlap.", mUI.Errors.Single());
-            Assert.Equal(before, Project.ToBytes());
-            Assert.Equal(4, Project.Model.Nodes.Count());
-            Assert.DoesNotContain(mUI.Changes, c => c.Type == ChangeType.Data || c.DeleteAnalysisResults);
-            Assert.Same(Project.LineStiffeners[0], Project.Results.Single().LineStiffenerResults.Single().ModelObject);
-            Assert.Equal(plates, Project.Model.AllPlates.Count());
-            Assert.True(Project.LineStiffeners[0].IsSelected);
         }
     }
 }
