@@ -1,13 +1,11 @@
 using System;
 using System.Linq;
-using IXRARIX.Data;
 using IXRARIX.Data.Shapes;
 using IXRARIX.UI.Inspector;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Inspectors;
 using IXRARIX.VisualPlate.Management;
-using IXRARIX.VisualPlate.Management.ViewModels;
 using IXRARIX.VisualPlate.Management.ViewModels.Model;
 using Xunit;
 using static VisualPlate.Tests.Model.ModelFixture;

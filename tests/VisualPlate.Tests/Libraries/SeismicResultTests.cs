@@ -1,7 +1,5 @@
-using System;
 using System.Data;
 using System.Linq;
-using IXRARIX.Core.Units;
 using IXRARIX.Data.Load;
 using IXRARIX.Data.Load.ASCE7;
 using Xunit;

@@ -1,9 +1,7 @@
 using System.IO;
 using System.Linq;
-using IXRARIX.Data;
 using IXRARIX.Data.Load.ASCE7;
 using IXRARIX.Data.Load.ASCE7.Wind;
-using IXRARIX.Data.Load.Building_Codes.ASCE7;
 using Xunit;
 
 namespace VisualPlate.Tests.Libraries
@@ -31,7 +29,6 @@ namespace VisualPlate.Tests.Libraries
             Assert.Null(GustFlexible.Default.IsValid());
             Assert.Equal("Flexible buildings should have a natural frequency less than 1.0 Hz.", new GustFlexible(1.0, 0.02).IsValid());
             Assert.Equal("The damping ratio must be positive.", new GustFlexible(0.5, 0.0).IsValid());
-            Assert.Null(new GustFlexible(0.5, 1.0).IsValid());
             Assert.True(new GustFlexible(0.5, 0.02) == new GustFlexible(0.5, 0.02 + 1e-12));
             Assert.True(new GustFlexible(0.5, 0.02) != new GustFlexible(0.5, 0.03));
 

@@ -3,7 +3,6 @@ using IXRARIX.Core.Engineering;
 using IXRARIX.Data;
 using IXRARIX.Data.Load;
 using IXRARIX.VisualPlate.Data.Loads;
-using IXRARIX.VisualPlate.Data.Structure;
 using Xunit;
 using static VisualPlate.Tests.Loads.ControllerLoadTests;
 using static VisualPlate.Tests.Model.ModelFixture;

@@ -1,6 +1,5 @@
 using System.Linq;
 using IXRARIX.Core.Mesher;
-using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Inspectors.Model;
 using Xunit;

@@ -1,9 +1,6 @@
-using System.Collections.Generic;
 using System.Linq;
 using IXRARIX.Core.Geometry;
-using IXRARIX.Data.Load;
 using IXRARIX.VisualPlate.Data;
-using IXRARIX.VisualPlate.Data.Loads;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Inspectors.Model;
 using IXRARIX.VisualPlate.Management;

@@ -1,12 +1,10 @@
 using System;
 using System.Linq;
 using IXRARIX.Core.Geometry;
-using IXRARIX.Core.Interfaces;
 using IXRARIX.Data;
 using IXRARIX.Data.Management;
 using IXRARIX.Data.Shapes;
 using IXRARIX.Data.UI;
-using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Management;
 using Xunit;

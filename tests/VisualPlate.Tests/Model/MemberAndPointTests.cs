@@ -2,7 +2,6 @@ using System.Linq;
 using IXRARIX.Core.Engineering;
 using IXRARIX.Data;
 using IXRARIX.Data.Materials;
-using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Structure;
 using IXRARIX.VisualPlate.Data.Structure.Model;
 using Xunit;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using IXRARIX.Core.Engineering;
 using IXRARIX.Core.Engineering.Plate;
-using IXRARIX.Core.Engineering.Results;
 using IXRARIX.Data.Load;
 using IXRARIX.Data.Report;
 using IXRARIX.VisualPlate.Data.Pipeline.DoublePipeline;

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using IXRARIX.Design.Members.Concrete;
 using IXRARIX.Design.Plates.Concrete;

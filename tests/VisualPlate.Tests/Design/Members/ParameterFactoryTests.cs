@@ -1,6 +1,5 @@
 using System.IO;
 using IXRARIX.Design.Members;
-using IXRARIX.Design.Members.Aluminum;
 using IXRARIX.Design.Members.CFS;
 using IXRARIX.Design.Members.Model;
 using IXRARIX.Design.Members.Steel;
