@@ -485,8 +485,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
          Member userLineSupport = control.LineSupport;
          mLineSupports.NamePrefix = userLineSupport.Name;
          // Orientation-based naming is turned off so imported line supports take the template
-         // prefix, then set back as it was after the line supports loop.
-         bool lineSupportsByOrientation = NameLineSupportsByOrientation.BoolValue;
+         // prefix; ImportDxf sets it back as it was.
          NameLineSupportsByOrientation.BoolValue = false;
 
          foreach (var lineSupportLine in lineSupportLines)
@@ -518,13 +517,10 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                return;
             }
          }
-         NameLineSupportsByOrientation.BoolValue = lineSupportsByOrientation;
 
          Member userBeam = control.Beam;
          mLineStiffeners.NamePrefix = userBeam.Name;
-         // Beam naming by orientation is turned off the same way for the import and restored after
-         // the arcs loop.
-         bool beamsByOrientation = NameBeamsByOrientation.BoolValue;
+         // Beam naming by orientation is turned off the same way for the import.
          NameBeamsByOrientation.BoolValue = false;
 
          foreach (var beamLine in beamLines)
@@ -555,7 +551,6 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                return;
             }
          }
-         NameBeamsByOrientation.BoolValue = beamsByOrientation;
       }
       private string RenameObject<T>(IEnumerable<T> collection, Func<T, IPoint3D> loc, INameChange renamer, Change change, string typeName = null) where T : BaseData, new()
       {
