@@ -16,6 +16,7 @@ using IXRARIX.VisualPlate.Data.LoadGeneration;
 using IXRARIX.VisualPlate.Data.Loads;
 using IXRARIX.VisualPlate.Data.Meshing;
 using IXRARIX.VisualPlate.Data.Pipeline.DoublePipeline;
+using IXRARIX.VisualPlate.Data.Reporting;
 using IXRARIX.VisualPlate.Data.Results;
 using IXRARIX.VisualPlate.Data.Stability;
 using IXRARIX.VisualPlate.Data.Structure.Model;
@@ -189,7 +190,8 @@ namespace IXRARIX.VisualPlate.Data
 
         /// <summary>
         /// Reads the project back from the bytes of Write taken before an edit that was refused, in
-        /// place of what it holds: what the analysis left stays, on the objects read.
+        /// place of what it holds: what the analysis left stays, on the objects read, and the report,
+        /// which no edit of the model touches, stays as it is.
         /// </summary>
         public void TakeBack(byte[] before)
         {
@@ -198,6 +200,7 @@ namespace IXRARIX.VisualPlate.Data
             IReadOnlyList<IStabilityItem> stability = mStability;
             IReadOnlyList<ResultCase> results = mResults;
             TaskInfo meshing = MeshingInfo, memberMeshing = MemberMeshInfo, areaLoads = AreaLoadInfo, analysis = AnalysisInfo;
+            TextReport report = mReport;
             ReadReference references;
             using (BinaryReader reader = new BinaryReader(new MemoryStream(before)))
             {
@@ -212,6 +215,7 @@ namespace IXRARIX.VisualPlate.Data
             MemberMeshInfo = memberMeshing;
             AreaLoadInfo = areaLoads;
             AnalysisInfo = analysis;
+            mReport = report;
         }
 
         //--------------------------------------------------------------------------

@@ -968,7 +968,8 @@ namespace IXRARIX.VisualPlate.Filters
         private int mVisibleServiceCase;
 
         /// <summary>
-        /// Rebuilds the list of selectable service cases on project or data changes: cases holding
+        /// Rebuilds the list of selectable service cases on project or data changes, and when the
+        /// project is read anew (Everything, after a refused edit): cases holding
         /// loads come first and empty cases after them, each group keeping the project's order. If
         /// the remembered visible case has gone, it falls back to the first entry, or to -2 when
         /// the list is empty. The main window's chooser binds to the list and the visible case.
@@ -977,7 +978,7 @@ namespace IXRARIX.VisualPlate.Filters
         {
             if (VP.Controller.IsProjectOpen)
             {
-                if (change.Type == ChangeType.Data || change.Type == ChangeType.Project)
+                if (change.Type == ChangeType.Data || change.Type == ChangeType.Project || change.Type == ChangeType.Everything)
                 {
                     // The list is cleared and refilled in place rather than replaced, because
                     // VisibleLoadCaseOptions hands out this same collection instance to bindings.

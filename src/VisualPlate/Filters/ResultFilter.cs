@@ -254,7 +254,8 @@ namespace IXRARIX.VisualPlate.Filters
         /// <summary>
         /// Reacts to project changes. Analysis, data, result deletion, the project read anew
         /// (Everything), a None change or a window change that is not a filter change rebuilds the
-        /// case list. A name-filter change from
+        /// case list; the project read anew holds copies of the same results in the same order, so
+        /// the case shown stays. A name-filter change from
         /// another filter re-raises the matching Show property so views redraw with the new names.
         /// </summary>
         public void OnChange(Change change)
@@ -265,7 +266,10 @@ namespace IXRARIX.VisualPlate.Filters
                     || change.Type == ChangeType.None || change.Type == ChangeType.Data
                     || (change.Type == ChangeType.Window && change as FilterChange == null))
                 {
+                    int shown = mResultCases.IndexOf(VisibleDisplayRC);
                     InitializeResultCases();
+                    if (change.Type == ChangeType.Everything && shown >= 0 && shown < mResultCases.Count)
+                        mVisibleResultCase = mResultCases[shown].Case;
                     return;
                 }
 

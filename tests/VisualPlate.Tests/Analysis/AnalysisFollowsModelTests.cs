@@ -1,12 +1,16 @@
 using System.Collections.Generic;
 using System.Linq;
 using IXRARIX.Core.Geometry;
+using IXRARIX.Data.UI;
 using IXRARIX.Data;
 using IXRARIX.Data.Load;
 using IXRARIX.UI.Utilities;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Loads;
+using IXRARIX.VisualPlate.Data.Reporting;
+using IXRARIX.VisualPlate.Data.Reporting.ModelTables;
 using IXRARIX.VisualPlate.Data.Structure;
+using IXRARIX.VisualPlate.Filters;
 using IXRARIX.VisualPlate.Management;
 using Xunit;
 using static VisualPlate.Tests.Model.ModelFixture;
@@ -21,8 +25,8 @@ namespace VisualPlate.Tests.Analysis
     [Collection("Model")]
     public class AnalysisFollowsModelTests
     {
-        private readonly Shell.ShellTests.RecordingUI mUI = new Shell.ShellTests.RecordingUI();
-        private readonly Controller mController = new Controller();
+        private readonly Shell.ShellTests.RecordingUI mUI = new Shell.ShellTests.RecordingUI { SaveAnswer = false };
+        private readonly Controller mController = VP.Controller;
 
         public AnalysisFollowsModelTests()
         {
@@ -55,18 +59,36 @@ namespace VisualPlate.Tests.Analysis
         public void AnEditAfterTheAnalysisLeavesNoResultsOrMeshesBehind()
         {
             var project = AnalysedSlab();
+            Assert.True(mController.AddFactoredCombination(new FactoredCombination("1.2D", CombinationType.Strength, new[] { new KeyValuePair<ServiceCase, double>(project.ServiceCases[0], 1.2) })));
+            mController.RunAnalysis().Wait();
             var plates = project.Model.AllPlates.ToList();
             Assert.NotEmpty(plates);
             var column = project.PointSupports.Single();
 
             // A refused wall over the other, whose new end node goes with it, leaves the results,
-            // meshes and selection on the objects taken back.
+            // meshes and selection on the objects taken back, the service case, result case and
+            // column line shown, and the report with its selected table.
+            ModelFilter.ResetInstance();
+            ResultFilter.ResetInstance();
+            ResultFilter.Filter.InitializeResultCases();
+            ResultFilter.Filter.VisibleResultCase = project.Results[1];
+            Assert.True(mController.AddColumnLine(ColumnLineXY.ETGridLineXYDir.X, new Point3D(0, 5, 0)));
+            mController.SelectColumnLine(project.ColumnLines.GridLines[0]);
             mController.ChangeSelection(column);
+            var report = project.Report;
+            mController.ActiveReportAddTable(TableFactory.Instance.Tables.OfType<VertexTable>().Single());
+            mController.ActiveReportSelectTable(report.IncludedTables[0]);
             mUI.Changes.Clear();
             Assert.False(mController.AddLineSupport(P(0, 12), P(0, 2)));
             Assert.DoesNotContain(mUI.Changes, c => c.DeleteAnalysisResults);
+            mUI.Changes.ForEach(c => { ModelFilter.Filter.OnChange(c); ResultFilter.Filter.OnChange(c); });
+            Assert.Same(project.ServiceCases[0], ModelFilter.Filter.VisibleServiceCase);
+            Assert.Same(project.Results[1], ResultFilter.Filter.VisibleResultCase);
+            Assert.Same(project.ColumnLines.GridLines[0], project.ColumnLines.SelectedGridLine);
+            Assert.Same(report, project.Report);
+            Assert.Same(report.IncludedTables[0], report.SelectedTable);
             column = project.PointSupports.Single();
-            Assert.Same(column, project.Results.Single().PointSupportResults.Single().ModelObject);
+            Assert.Same(column, project.Results[0].PointSupportResults.Single().ModelObject);
             Assert.Equal(plates.Count, project.Model.AllPlates.Count());
             Assert.True(column.IsSelected);
             plates = project.Model.AllPlates.ToList();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using IXRARIX.Core.Geometry;
+using IXRARIX.Core.Utility;
 using IXRARIX.Data;
 using IXRARIX.Data.Management;
 using IXRARIX.Data.Preferences;
@@ -174,8 +175,8 @@ namespace VisualPlate.Tests.Model
             Assert.False(mController.ImportDxf(null));
             // The second support at the place of the first is refused (the user does not go on),
             // though a wall follows it, and the slab imported before it is taken back with it.
-            mUI.ChosenFile = File("twice.dxf", "0 SECTION 2 ENTITIES", "0 LWPOLYLINE 8 SLAB 90 3 70 1 10 50 20 0 10 60 20 0 10 60 20 10",
-                "0 POINT 8 COL 10 55 20 2 30 0", "0 POINT 8 COL 10 55 20 2 30 0", "0 LINE 8 WALL 10 50 20 0 30 0 11 60 21 0 31 0", "0 ENDSEC 0 EOF");
+            string slab = "0 LWPOLYLINE 8 SLAB 90 3 70 1 10 50 20 0 10 60 20 0 10 60 20 10", column = "0 POINT 8 COL 10 55 20 2 30 0";
+            mUI.ChosenFile = File("twice.dxf", "0 SECTION 2 ENTITIES", slab, column, column, "0 LINE 8 WALL 10 50 20 0 30 0 11 60 21 0 31 0", "0 ENDSEC 0 EOF");
             Assert.False(mController.ImportDxf(null));
             // An import stopped at its beams leaves the naming by orientation as the user set it.
             ModelType.NameBeamsByOrientation.BoolValue = true;
@@ -186,6 +187,19 @@ namespace VisualPlate.Tests.Model
             Assert.Equal(new[] { "The requested dxf file could not be found.", "The requested file is not an ASCII dxf file.", "The requested file is not an ASCII dxf file.", "Point support locations must be unique.", "Line stiffeners cannot overlap." }, mUI.Errors);
             Assert.Empty(mController.Project.PointSupports);
             Assert.Equal(before, Outline(mController.Project.Model));
+
+            // The user goes on at the repeated column, the last item: the slab and the first
+            // column come in. A missing file is still reported after it.
+            MessageBoxLink.AskYesOrNoLink = (question, caption) => true;
+            mUI.ChosenFile = File("last.dxf", "0 SECTION 2 ENTITIES", slab, column, column, "0 ENDSEC 0 EOF");
+            bool imported = mController.ImportDxf(null);
+            mUI.ChosenFile = Path.Combine(mFolder, "none.dxf");
+            bool missing = mController.ImportDxf(null);
+            MessageBoxLink.AskYesOrNoLink = (question, caption) => false;
+            Assert.True(imported);
+            Assert.False(missing);
+            Assert.Single(mController.Project.PointSupports);
+            Assert.Equal(2, mController.Project.Areas.Count);
         }
     }
 }

@@ -1,8 +1,11 @@
 using System.Linq;
+using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
+using IXRARIX.VisualPlate.Data.Reporting;
 using IXRARIX.VisualPlate.Data.Reporting.ModelTables;
+using IXRARIX.VisualPlate.Management.ViewModels.Model;
 using Xunit;
 using static IXRARIX.Core.Units.ETUnit;
 
@@ -43,9 +46,12 @@ namespace VisualPlate.Tests.Reports
             var ps = Project.PointSupports.Single();
             // The location in the display length unit (ft), as the numeric columns print.
             Assert.Equal(new[] { ps.Name, "(1.667, 0.8333)", "Fixed", "Fixed", "Fixed", "-NA-" }, Rows<PointSupportTable>().Single());
-            // The numbers of a pair carry no thousands separator.
+            // The numbers of a pair or triple carry no thousands separator.
             Assert.True(mController.AddPointSupport(Model.ModelFixture.P(14400, 60)));
             Assert.Equal("(1200, 5)", Rows<PointSupportTable>().Last()[1]);
+            Assert.Equal("(1200, 5, 0)", Project.PointSupports.Last().Print());
+            Assert.True(mController.AddRectangleBoundary(new Point3D(14400, 60, 0), 24, 24));
+            Assert.Equal("(1200, 5, 0 ft)", new UIArea(Project.Areas.Last()).Centroid);
             var lp = Project.LoadPoints.Single();
             lp.Refinement = new IXRARIX.Data.TwoD.MeshRefinement(2.5);
             Assert.Equal(new[] { lp.Name, lp.PrintXY(), "Max Element Area " + Unit.show(AREA_LARGE_UNIT, 2.5, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.SHOW_UNIT) },

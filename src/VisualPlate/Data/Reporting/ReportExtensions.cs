@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using IXRARIX.Core.Engineering.Plate;
 using IXRARIX.Core.Interfaces;
@@ -16,11 +17,13 @@ namespace IXRARIX.VisualPlate.Data.Reporting
         #region Methods
 
         /// <summary>
-        /// The point as "(x, y, z)" in the display length unit.
+        /// The point as "(x, y, z)" in the display length unit; the numbers carry no thousands
+        /// separator.
         /// </summary>
         public static string Print(this IPoint3D p) => "(" + Length(p.X) + ", " + Length(p.Y) + ", " + Length(p.Z) + ")";
 
-        private static string Length(double value) => Unit.show(ETUnit.LENGTH_LARGE_UNIT, value, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.NO_UNIT);
+        private static string Length(double value) =>
+            Unit.show(ETUnit.LENGTH_LARGE_UNIT, value, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.NO_UNIT).Replace(NumberFormatInfo.CurrentInfo.NumberGroupSeparator, string.Empty);
 
         /// <summary>
         /// The largest element area of the refinement, with its unit.

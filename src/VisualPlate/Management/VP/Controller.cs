@@ -227,8 +227,8 @@ namespace IXRARIX.VisualPlate.Management
         /// Makes one edit of the open project in change, where the edit records what it touched:
         /// the change goes to the UI and the project is modified. An edit that the project refuses
         /// (change.ErrorMsg) is taken back with whatever it had done, and reported; the results,
-        /// meshes and selection stay as they were. False when the edit is refused or no project is
-        /// open.
+        /// meshes, selection and selected column line stay as they were. False when the edit is
+        /// refused or no project is open.
         /// </summary>
         private bool Edit(Change change, Action<Change> edit)
         {
@@ -241,6 +241,7 @@ namespace IXRARIX.VisualPlate.Management
             }
             byte[] before = Project.ToBytes();
             var selected = new HashSet<int>(SelectableObjects.Where(o => o.IsSelected).Select(o => o.ID));
+            int selectedLine = Project.ColumnLines.GridLines.IndexOf(Project.ColumnLines.SelectedGridLine);
             edit(change);
             if (change.ErrorMsg == null)
             {
@@ -256,6 +257,8 @@ namespace IXRARIX.VisualPlate.Management
                 // those before the edit, so every view takes them again.
                 Project.TakeBack(before);
                 mSelection.Select(SelectableObjects.Where(o => selected.Contains(o.ID)), BaseData.SelectAction.Select);
+                if (selectedLine >= 0)
+                    Project.ColumnLines.SelectedGridLine = Project.ColumnLines.GridLines[selectedLine];
                 UI.OnChange(new Change(ChangeType.Everything));
             }
             UI.ShowError(change.ErrorMsg);

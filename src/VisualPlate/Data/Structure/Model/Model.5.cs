@@ -268,13 +268,16 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
       /// <summary>
       /// Imports the drawing's objects, named from the import's templates (and layers); after it
       /// each collection names as before, from its default prefix, and the naming by orientation
-      /// is as the user set it, also when the import stops early.
+      /// is as the user set it, also when the import stops early. When the user continues after an
+      /// item's error, the items refused are left out and the others stay.
       /// </summary>
       public void ImportDxf(string filePath, IDXFImportControl control, Change change )
       {
          bool lineSupportsByOrientation = NameLineSupportsByOrientation.BoolValue;
          bool beamsByOrientation = NameBeamsByOrientation.BoolValue;
+         mShowImportMessages = true;
          ImportDxfObjects( filePath, control, change );
+         if( !mShowImportMessages ) { change.ErrorMsg = null; }
          foreach( IModelCollection collection in mAllCollections ) { collection.NamePrefix = null; }
          NameLineSupportsByOrientation.BoolValue = lineSupportsByOrientation;
          NameBeamsByOrientation.BoolValue = beamsByOrientation;
