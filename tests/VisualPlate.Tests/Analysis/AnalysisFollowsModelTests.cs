@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using IXRARIX.Core.Geometry;
-using IXRARIX.Data.UI;
 using IXRARIX.Data;
 using IXRARIX.Data.Load;
+using IXRARIX.Data.UI;
 using IXRARIX.UI.Utilities;
 using IXRARIX.VisualPlate.Data;
 using IXRARIX.VisualPlate.Data.Loads;

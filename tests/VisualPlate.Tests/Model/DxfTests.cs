@@ -188,8 +188,8 @@ namespace VisualPlate.Tests.Model
             Assert.Empty(mController.Project.PointSupports);
             Assert.Equal(before, Outline(mController.Project.Model));
 
-            // The user goes on at the repeated column, the last item: the slab and the first
-            // column come in. A missing file is still reported after it.
+            // Going on at the repeated column, the last item, the rest comes in; a missing file is
+            // still reported after it.
             MessageBoxLink.AskYesOrNoLink = (question, caption) => true;
             mUI.ChosenFile = File("last.dxf", "0 SECTION 2 ENTITIES", slab, column, column, "0 ENDSEC 0 EOF");
             bool imported = mController.ImportDxf(null);
