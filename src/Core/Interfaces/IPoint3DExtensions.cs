@@ -56,10 +56,13 @@ namespace IXRARIX.Core.Interfaces
         /// The point as "(x, y)" in the display length unit; the numbers of the pair carry no
         /// thousands separator.
         /// </summary>
-        public static string PrintXY(this IPoint3D p) => "(" + Length(p.X) + ", " + Length(p.Y) + ")";
+        public static string PrintXY(this IPoint3D p) => "(" + PrintLength(p.X) + ", " + PrintLength(p.Y) + ")";
 
-        private static string Length(double value) =>
-            Unit.show(ETUnit.LENGTH_LARGE_UNIT, value, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.NO_UNIT).Replace(NumberFormatInfo.CurrentInfo.NumberGroupSeparator, string.Empty);
+        /// <summary>
+        /// A coordinate in the display length unit, as the points print it: no thousands separator.
+        /// </summary>
+        public static string PrintLength(double value, ETShowUnit showUnit = ETShowUnit.NO_UNIT) =>
+            Unit.show(ETUnit.LENGTH_LARGE_UNIT, value, ETUnitFormat.NICE_UNIT, -1, showUnit).Replace(NumberFormatInfo.CurrentInfo.NumberGroupSeparator, string.Empty);
 
         public static ImmutablePoint3D ToImmutable(this IPoint3D p) => p as ImmutablePoint3D ?? new ImmutablePoint3D(p.X, p.Y, p.Z);
 

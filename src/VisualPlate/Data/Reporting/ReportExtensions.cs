@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using IXRARIX.Core.Engineering.Plate;
 using IXRARIX.Core.Interfaces;
@@ -20,10 +19,8 @@ namespace IXRARIX.VisualPlate.Data.Reporting
         /// The point as "(x, y, z)" in the display length unit; the numbers carry no thousands
         /// separator.
         /// </summary>
-        public static string Print(this IPoint3D p) => "(" + Length(p.X) + ", " + Length(p.Y) + ", " + Length(p.Z) + ")";
-
-        private static string Length(double value) =>
-            Unit.show(ETUnit.LENGTH_LARGE_UNIT, value, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.NO_UNIT).Replace(NumberFormatInfo.CurrentInfo.NumberGroupSeparator, string.Empty);
+        public static string Print(this IPoint3D p) =>
+            "(" + IPoint3DExtensions.PrintLength(p.X) + ", " + IPoint3DExtensions.PrintLength(p.Y) + ", " + IPoint3DExtensions.PrintLength(p.Z) + ")";
 
         /// <summary>
         /// The largest element area of the refinement, with its unit.

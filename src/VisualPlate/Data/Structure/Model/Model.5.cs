@@ -275,6 +275,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
       {
          bool lineSupportsByOrientation = NameLineSupportsByOrientation.BoolValue;
          bool beamsByOrientation = NameBeamsByOrientation.BoolValue;
+         // Each item's error is shown to the user until the user chooses to continue.
          mShowImportMessages = true;
          ImportDxfObjects( filePath, control, change );
          if( !mShowImportMessages ) { change.ErrorMsg = null; }
@@ -339,9 +340,6 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             control.ImportSlabPolylines, out slabPolyline,
             control.ImportSlabSolids, out slabSolidHatch,
             control.ImportLayers, control.ArcCircleSegments);
-
-         // Lets per-item messages from the add calls below be shown to the user during the import.
-         mShowImportMessages = true; // so the import messages show up
 
          bool swapYandZ = control.SwapYandZ;
          double unitFactor = control.UnitFactor;

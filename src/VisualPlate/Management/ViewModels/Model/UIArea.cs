@@ -281,12 +281,10 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Model
             get 
             { 
                 IPoint3D centroid = mOriginal.Centroid;
-                string separator = System.Globalization.NumberFormatInfo.CurrentInfo.NumberGroupSeparator;
                 // Only the Z value carries the unit label, so the text reads as one coordinate
                 // triple with a single unit at the end; the numbers carry no thousands separator.
-                return $"({IXRARIX.Core.Units.Unit.show(ETUnit.LENGTH_LARGE_UNIT, centroid.X, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.NO_UNIT).Replace(separator, string.Empty)}"
-                    + $", {IXRARIX.Core.Units.Unit.show(Core.Units.ETUnit.LENGTH_LARGE_UNIT, centroid.Y, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.NO_UNIT).Replace(separator, string.Empty)}" 
-                    + $", {IXRARIX.Core.Units.Unit.show(ETUnit.LENGTH_LARGE_UNIT, centroid.Z, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.SHOW_UNIT).Replace(separator, string.Empty)})"; 
+                return $"({IPoint3DExtensions.PrintLength(centroid.X)}, {IPoint3DExtensions.PrintLength(centroid.Y)}"
+                    + $", {IPoint3DExtensions.PrintLength(centroid.Z, ETShowUnit.SHOW_UNIT)})"; 
             } 
         }
 
