@@ -102,6 +102,7 @@ namespace IXRARIX.Design.Plates.Concrete
         {
             mOriginal = original;
             mTemplate = null;
+            mXDirectionType = SetRebarXDirection(mOriginal.RebarXVector);
             EnviroParameters.ResetTemplate(mOriginal.EnviroParameters, mOriginal.CodeType);
             var prevBars = Bars.Bars;
             Bars.Bars = GetSlabBars();
