@@ -39,6 +39,7 @@ namespace IXRARIX.VisualPlate.Controls
         private List<FrameworkElement> mContextMenuItems;
         public static string ClippedImageName = "";
         private bool MyOwnChangeMessage = false;
+        private double? mReportZoomFactor;
         public static Point ContextMenuLocation;
 
         public TabbedWindowFrame()
@@ -155,6 +156,10 @@ namespace IXRARIX.VisualPlate.Controls
                 mGraphicController.ViewCube.Visibility = Visibility.Hidden;
 
                 mGraphicController.ZoomToVisibleExtents();
+                if (mReportZoomFactor.HasValue)
+                {
+                    mGraphicController.ZoomBy(mReportZoomFactor.Value);
+                }
                 // Flushing the dispatcher down to ContextIdle lets the tab switch, the hidden view
                 // cube and the zoom lay out and render before the viewport is captured; without it
                 // the bitmap can show the previous tab or camera.
@@ -543,12 +548,12 @@ namespace IXRARIX.VisualPlate.Controls
 
         public Dictionary<Type, IEnumerable<BitmapSource>> GetFullReportImages()
         {
-            // The view is zoomed to all and then by the preferred zoom factor before the title
-            // block is moved, so the report image uses a fixed framing.
-            ZoomWindowToAll();
-            ZoomWindow(Data.Preferences.GraphicZoomFactor.DoubleValue);
+            // The preferred zoom factor is applied inside the capture after zooming to all, so the
+            // report image uses a fixed framing and the user's camera is put back afterwards.
+            mReportZoomFactor = Data.Preferences.GraphicZoomFactor.DoubleValue;
             GraphicController.MoveTitleBlockForPrinting(null, 16d);
             BitmapSource image = GetFullModelImage();
+            mReportZoomFactor = null;
             // The title block is restored only after the capture, so it stays in its printing
             // position while the image is taken.
             GraphicController.RestoreTitleBlock();
