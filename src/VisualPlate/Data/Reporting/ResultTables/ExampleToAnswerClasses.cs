@@ -575,9 +575,9 @@ namespace IXRARIX.VisualPlate.Data.Reporting.ProjectTables
                 row.AddCell(at++, fc.CombinationType.ToString().SplitCamelCase());
                 row.AddCell(at++, DisplayCasesAndFactors(fc));
                 row.AddCell(at++, fc.IncludeInAnalysis ? "Yes" : "No");
-                // The Seismic column reports the over-strength flag, not ContainsSeismic. A
-                // seismic combination that is not over-strength therefore shows "No".
-                row.AddCell(at++, fc.IsSeismicOS ? "Yes" : "No");
+                // The Seismic column reports ContainsSeismic, so any combination with seismic
+                // load shows "Yes", whether or not it is over-strength.
+                row.AddCell(at++, fc.ContainsSeismic ? "Yes" : "No");
                 anythingPrinted = true;
             }
 
