@@ -58,14 +58,14 @@ namespace VisualPlate.Tests.Reports
         }
 
         [Fact]
-        public void PlateTablesGiveARowForEachCornerAndTheStressTableOneAtTheCentroidToo()
+        public void PlateTablesGiveARowForEachCornerAndOneAtTheCentroid()
         {
             // The stand-in solver reports plate forces as zero: the rows are what the tables make.
             Plate plate = Case.PlateResults[0].ModelObject;
             List<string[]> Of(IEnumerable<string[]> rows) => rows.Where(r => r[0] == plate.Name).Select(r => r.Take(3).ToArray()).OrderBy(r => r[2], System.StringComparer.Ordinal).ToList();
             var corners = plate.ResultLocations().Where(l => l != PlanarLocation.Centroid).ToList();
 
-            Assert.Equal(Of(corners.Select(l => new[] { plate.Name, "1.2D+1.6L", plate.ReferencedNode(l.NodeIndex()).Print() })), Of(Rows<PlateGlobalForcesTable>()));
+            Assert.Equal(Of(corners.Select(l => plate.ReferencedNode(l.NodeIndex()).Print()).Append(plate.Centroid.Print()).Select(p => new[] { plate.Name, "1.2D+1.6L", p })), Of(Rows<PlateGlobalForcesTable>()));
             Assert.Equal(Of(corners.Select(l => plate.ReferencedNode(l.NodeIndex()).Name).Append("Centroid").Select(n => new[] { plate.Name, "1.2D+1.6L", n })), Of(Rows<PlateGlobalStressTable>()));
             Assert.Single(Rows<PlateLocalDisplacementsTable>(), r => r[0] == plate.Name);
         }

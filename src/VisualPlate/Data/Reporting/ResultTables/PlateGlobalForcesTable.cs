@@ -60,20 +60,17 @@ namespace IXRARIX.VisualPlate.Data.Reporting.ResultTables
 		{
 			foreach (var location in plate.ResultLocations())
 			{
-				if (location != PlanarLocation.Centroid)
-				{
-					var row = AddRow(plate);
-					int col = 0;
+				var row = AddRow(plate);
+				int col = 0;
 
-					row.AddCell(col++, plate.Name);
-					row.AddCell(col++, rcname);
-					row.AddCell(col++, location == PlanarLocation.Centroid ? plate.Centroid.Print() : plate.ReferencedNode(location.NodeIndex()).Print());
-					row.AddCell(col++, result[location][PlateGlobalForce.MomentX]);
-					row.AddCell(col++, result[location][PlateGlobalForce.MomentY]);
-					row.AddCell(col++, result[location][PlateGlobalForce.MomentXY]);
-					row.AddCell(col++, result[location][PlateGlobalForce.ShearX]);
-					row.AddCell(col++, result[location][PlateGlobalForce.ShearY]);
-				}
+				row.AddCell(col++, plate.Name);
+				row.AddCell(col++, rcname);
+				row.AddCell(col++, location == PlanarLocation.Centroid ? plate.Centroid.Print() : plate.ReferencedNode(location.NodeIndex()).Print());
+				row.AddCell(col++, result[location][PlateGlobalForce.MomentX]);
+				row.AddCell(col++, result[location][PlateGlobalForce.MomentY]);
+				row.AddCell(col++, result[location][PlateGlobalForce.MomentXY]);
+				row.AddCell(col++, result[location][PlateGlobalForce.ShearX]);
+				row.AddCell(col++, result[location][PlateGlobalForce.ShearY]);
 			}
 		}
 	}
