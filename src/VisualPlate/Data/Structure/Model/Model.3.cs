@@ -153,14 +153,18 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
         /// </summary>
         public Box3D BoundingBox(bool selectedItems)
         {
-            // Without nodes or vertices, the min and max searches would return the double.MaxValue
-            // and double.MinValue seeds, so an empty box is returned instead.
+            // Without nodes or vertices, or with nothing selected when only the selection counts,
+            // the min and max searches would return the double.MaxValue and double.MinValue seeds,
+            // so an empty box is returned instead.
             if (mNodes.Any() || Vertices.Any())
             {
                 Point3D min = selectedItems ? MinimumSelectedCoordinates : MinimumCoordinates;
                 Point3D max = selectedItems ? MaximumSelectedCoordinates : MaximumCoordinates;
 
-                return new Box3D(min, max);
+                if (!selectedItems || min.X <= max.X)
+                {
+                    return new Box3D(min, max);
+                }
             }
 
             return new Box3D();
