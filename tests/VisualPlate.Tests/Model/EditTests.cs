@@ -109,7 +109,8 @@ namespace VisualPlate.Tests.Model
 
             // A rectangle turned about the origin stays a rectangle.
             Assert.True(mController.AddRectangleBoundary(new Point3D(10, 40), 4, 2));
-            Select(model.Areas.Last());
+            var rectangle = model.Areas.Last();
+            Select(rectangle);
             copy = new CopyInformation { Method = CopyInformation.CopyMethod.CircularPattern };
             copy.CircularPattern.Copies = 1;
             copy.CircularPattern.IncrementAngle = Math.PI / 2;
@@ -118,11 +119,15 @@ namespace VisualPlate.Tests.Model
             Assert.Equal(Area.AreaType.Rectangle, turned.Type);
             Assert.Equal((-40.0, 10.0), (Math.Round(turned.Center.X, 6), Math.Round(turned.Center.Y, 6)));
 
-            // Mirrored in x = -1: a beam and a column.
-            Assert.True(mController.AddLineStiffener(P(0, 5), P(10, 5)));
-            Select(model.LineStiffeners[0], model.PointSupports[1]);
+            // Mirrored in x = -1: a rectangle, whose centre is mirrored with its corners, then a
+            // beam and a column.
             copy = new CopyInformation { Method = CopyInformation.CopyMethod.MirrorCopy };
             copy.MirrorPattern.Plane = new CopyInformation.MirrorPlane(P(-1, 0), Vector3D.GlobalX);
+            Select(rectangle);
+            Assert.True(mController.CopySelection(copy));
+            Assert.Equal((-12.0, 40.0), (Math.Round(model.Areas.Last().Center.X, 6), Math.Round(model.Areas.Last().Center.Y, 6)));
+            Assert.True(mController.AddLineStiffener(P(0, 5), P(10, 5)));
+            Select(model.LineStiffeners[0], model.PointSupports[1]);
             Assert.True(mController.CopySelection(copy));
             Assert.Equal((-2.0, -12.0), (model.LineStiffeners[1].Node1.X, model.LineStiffeners[1].Node2.X));
             Assert.Equal(-22.0, model.PointSupports.Last().X);

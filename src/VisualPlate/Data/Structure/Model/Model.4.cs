@@ -413,9 +413,29 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 				}
 			}
 
+			var area = new Area(a);
+			if (a.Type != Area.AreaType.Polygon)
+			{
+				// if mirroring a circle or rectangle, mirror the center point and orientation
+				Point3D mirroredCentre = copy.MirrorPattern.Plane.Mirror(a.Centroid);
+				Vertex center = mAreaModel.FindOrCreateVertex(mirroredCentre, change);
+				area.Center = center;
+				if (a.Type == Area.AreaType.Rectangle)
+				{
+					var tip = new Point3D(a.Centroid.X + System.Math.Cos(a.Theta),
+						a.Centroid.Y + System.Math.Sin(a.Theta), a.Centroid.Z);
+					Point3D mirroredTip = copy.MirrorPattern.Plane.Mirror(tip);
+					area.Theta = System.Math.Atan2(mirroredTip.Y - center.Y, mirroredTip.X - center.X);
+				}
+				else if (a.Type == Area.AreaType.EqualSidedPolygon)
+				{
+					area.Theta = System.Math.Atan2(newLine[0].Y - center.Y, newLine[0].X - center.X);
+				}
+			}
+
 			// Mirroring reverses the winding direction of the boundary, because the corners are
 			// passed on in their original order.
-			mAreaModel.AddArea(newLine, a, change);
+			mAreaModel.AddArea(newLine, area, change);
 			if (change.ErrorMsg == null)
 			{
 				Area newlyAdded = mAreaModel.Areas.Last<Area>();
