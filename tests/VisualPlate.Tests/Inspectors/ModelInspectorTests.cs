@@ -91,8 +91,13 @@ namespace VisualPlate.Tests.Inspectors
         }
 
         [Fact]
-        public void TheVertexInspectorMovesAVertexAndShowsTheDistanceOfTwo()
+        public void TheVertexInspectorRenamesAndMovesAVertexAndShowsTheDistanceOfTwo()
         {
+            // A corner of the slab, which moves as a whole, is renamed without moving.
+            mController.ChangeSelection(Project.Vertices[0]);
+            Set(VertexInspector.TryConstruct(), "Name", "Corner");
+            Assert.Equal("Corner", Project.Vertices[0].Name);
+
             // A user drawn area, so that its vertices move on their own.
             Assert.True(mController.AddArea(new[] { P(30, 0), P(40, 0), P(40, 10) }));
             Vertex[] corners = Project.Vertices.Where(v => v.X >= 30).OrderBy(v => v.X).ThenBy(v => v.Y).ToArray();

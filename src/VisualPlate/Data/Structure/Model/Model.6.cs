@@ -168,7 +168,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 
                     foreach (var a in cmptVertAreas)
                     {
-                        if (!areasToMove.Any(tup => tup.Item1 == a))
+                        if (!orig.IsSameLocation(template) && !areasToMove.Any(tup => tup.Item1 == a))
                         {
                             areasToMove.Add(new Tuple<Area, IPoint3D>(a, moveAmt));
                         }
