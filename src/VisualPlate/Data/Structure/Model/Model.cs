@@ -275,6 +275,8 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             foreach (var pt in pts)
             {
                 Node newNode = FindOrCreateNode(pt, change);
+                if (newNode == null || change.ErrorMsg != null)
+                    return new List<Node>();
                 ret.Add(newNode);
             }
 
@@ -764,7 +766,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                         var memberResults = mMemberMeshingResults.Results(member.ID);
                         if (memberResults != null && memberResults.Count > 0)
                         {
-                            if (memberResults.Any(x => mRatio.IsLessEqualToWithZeros(x)))
+                            if (memberResults.Any(x => DoubleUtility.Equals(mRatio, x)))
                             {
                                 addVal += 2;
                                 hasScissor = true;
@@ -792,8 +794,8 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                                 }
                             }
                         }
+                        parallels.Add(v);
                     }
-                    parallels.Add(v);
                 }
                 // The search stops once three in-plane members end at the node and a parallel pair
                 // has been found.
