@@ -32,6 +32,10 @@ namespace IXRARIX.VisualPlate.Filters
     {
         // A no-op broadcaster lets property setters run before SetChangeDelegate is called.
         mBroadCaster = x => { };
+    }
+
+    static BaseFilter()
+    {
         mShowProjectTitle = false;
         mShowAxes = true;
         mFlyByTips = false;
