@@ -125,6 +125,7 @@ namespace IXRARIX.VisualPlate.Filters
                     if (BaseGraphics.ActiveViewType == GraphicMode.MemberGraph)
                     {
                         Reset();
+                        SetupGraph();
                     }
                     break;
 
@@ -317,10 +318,10 @@ namespace IXRARIX.VisualPlate.Filters
                 if (mMemberName != value)
                 {
                     mMemberName = value;
-                    OnPropertyChanged("MemberName");
                     // Reloads the default plot list, so choosing another member discards custom
                     // Plot 1 to Plot 4 choices.
                     SetupMemberPlotFilter();
+                    OnPropertyChanged("MemberName");
                 }
             }
         }
