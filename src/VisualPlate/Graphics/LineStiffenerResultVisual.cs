@@ -305,9 +305,9 @@ namespace IXRARIX.VisualPlate.Graphics
               normals.Add(normal);
               normals.Add(normal);
 
-              triangles.Add(shift + 0);
-              triangles.Add(shift + 1);
-              triangles.Add(shift + 2);
+              triangles.Add(points.Count - 3);
+              triangles.Add(points.Count - 2);
+              triangles.Add(points.Count - 1);
             }
           }
 
