@@ -253,7 +253,7 @@ namespace IXRARIX.VisualPlate.Graphics
                 case ETGraphicChangeType.Shape:
                     // The refreshing flag stops the cross-section from being rebuilt again while
                     // RefreshGeometry is already running.
-                    if (DrawingQuality == GraphicObjectLayer.DrawingQualityType.LINE_VIEW_QUALITY && !refreshing)
+                    if (!refreshing)
                     {
                         SetupCrossSection();
                     }
