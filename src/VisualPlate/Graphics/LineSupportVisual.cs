@@ -234,7 +234,8 @@ namespace IXRARIX.VisualPlate.Graphics
                         }
                         break;
                     case ETGraphicChangeType.Shape:
-                        if (DrawingQuality == GraphicObjectLayer.DrawingQualityType.LINE_VIEW_QUALITY &&  !refreshing)
+                        if (DrawingQuality != GraphicObjectLayer.DrawingQualityType.LINE_VIEW_QUALITY &&
+                            DrawingQuality != GraphicObjectLayer.DrawingQualityType.TRANSPARENT_LINE_VIEW_QUALITY && !refreshing)
                             SetupCrossSection();
                         break;
                 }
