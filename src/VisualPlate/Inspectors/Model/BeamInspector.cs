@@ -221,8 +221,11 @@ namespace IXRARIX.VisualPlate.Inspectors.Model
 
 				var blob_holder = BlobDialog.ShowDialog( blob, validation );
 
-				// Unlike the other shape dialogs, the result is passed on without a null check.
-				VP.Controller.ModifyLineStiffeners( mObjects.Select( m => m.WrappedMember ), blob_holder );
+				// As with the other shape dialogs, the result is passed on only when the dialog returns one.
+				if ( blob_holder != null )
+				{
+					VP.Controller.ModifyLineStiffeners( mObjects.Select( m => m.WrappedMember ), blob_holder );
+				}
 			}
 			else if ( propertyName == "DatabaseShape" )
 			{
