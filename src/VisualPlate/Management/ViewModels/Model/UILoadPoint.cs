@@ -117,6 +117,7 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Model
         public void Update(LoadPoint m)
         {
             mWrappedLoadPoint = m;
+            mUILocation.Wrapped = m;
             MeshRefinement.Assign(m.Refinement);
             ClearTemplates();
         }
