@@ -121,6 +121,13 @@ namespace VisualPlate.Tests.Inspectors
             system.SetValue("Polar Z");
             Assert.Equal(DefaultCoordinateSystem.PolarZ, Project.Criteria.CoordinateSystem);
             Assert.Equal(new[] { "Name", "CoordinateSystem", "R", "Theta" }, inspector.Items().Select(r => r.ID));
+
+            // In Polar X, R is the distance from the X axis: a corner given another R keeps its X,
+            // and the slab moves along Y only.
+            system.SetValue("Polar X");
+            mController.ChangeSelection(Project.Vertices.Single(v => v.X == 20 && v.Y == 10));
+            Set(VertexInspector.TryConstruct(), "R", 8.0);
+            Assert.Equal("(0,-2) (0,8) (20,-2) (20,8)", Corners(Project.Areas[0].OutsideBoundary));
         }
 
         [Fact]

@@ -146,10 +146,10 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Model
                 {
                     mTemplate = mWrappedNode.Clone();
                     // The new point is built from the new radius and the current Theta read from
-                    // the wrapped point, with the third argument 0; only its X and Y are kept. The
-                    // equality check above compares against R as displayed, which is rho in
-                    // spherical mode.
-                    IPoint3D result = CylindricalAxis.SetCylindrical(value, Theta, 0);
+                    // the wrapped point, with the current axial coordinate as the third argument;
+                    // only its X and Y are kept. The equality check above compares against R as
+                    // displayed, which is rho in spherical mode.
+                    IPoint3D result = CylindricalAxis.SetCylindrical(value, Theta, CylindricalAxis == Cartesian.X ? mWrappedNode.X : (CylindricalAxis == Cartesian.Y ? mWrappedNode.Y : 0));
                     mTemplate.X = result.X;
                     mTemplate.Y = result.Y;
                 }
@@ -181,7 +181,7 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Model
                     mTemplate = mWrappedNode.Clone();
                     // This mirrors the R setter: the current radius with the new angle, and only X
                     // and Y copied into the template.
-                    IPoint3D result = CylindricalAxis.SetCylindrical(R, value, 0);
+                    IPoint3D result = CylindricalAxis.SetCylindrical(R, value, CylindricalAxis == Cartesian.X ? mWrappedNode.X : (CylindricalAxis == Cartesian.Y ? mWrappedNode.Y : 0));
                     mTemplate.X = result.X;
                     mTemplate.Y = result.Y;
                 }
