@@ -32,10 +32,10 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Results
         {
             AssertObject(result, "result passed to UIMemberResult");
 
-            this.mDisplacement = new UILineStiffenerDisplacement(result);
-            this.mForce = new UILineStiffenerForce(result);
-            this.mStress = new UILineStiffenerStress(result);
             this.mBeamExtremes = new BeamExtremes(new List<LineStiffenerResult>() { result });
+            this.mDisplacement = new UILineStiffenerDisplacement(new MemberDisplacementSummary(result), this.mBeamExtremes);
+            this.mForce = new UILineStiffenerForce(new MemberForceSummary(result), this.mBeamExtremes);
+            this.mStress = new UILineStiffenerStress(result);
 
             this.mName = result.StiffenerName;
         }
