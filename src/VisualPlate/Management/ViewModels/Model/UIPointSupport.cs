@@ -290,6 +290,7 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Model
         public void Update(PointSupport m)
         {
             mWrappedPointSupport = m;
+            mUILocation.Wrapped = m;
             MeshRefinement.Assign(m.Refinement);
             ClearTemplates();
         }
