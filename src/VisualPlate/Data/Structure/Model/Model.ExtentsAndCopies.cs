@@ -110,13 +110,13 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                 return;
             }
 
-            nodes = mNodes.Where(à => à.IsSelected).ToList();
-            pointSupports = PointSupports.Where(à => à.IsSelected).ToList();
-            loadPoints = LoadPoints.Where(à => à.IsSelected).ToList();
-            vertices = Vertices.Where(à => à.IsSelected).ToList();
+            nodes = mNodes.Where(n => n.IsSelected).ToList();
+            pointSupports = PointSupports.Where(p => p.IsSelected).ToList();
+            loadPoints = LoadPoints.Where(p => p.IsSelected).ToList();
+            vertices = Vertices.Where(v => v.IsSelected).ToList();
 
-            List<Member> members = LineStiffeners.Where(à => à.IsSelected).ToList();
-            members.AddRange(LineSupports.Where(à => à.IsSelected));
+            List<Member> members = LineStiffeners.Where(m => m.IsSelected).ToList();
+            members.AddRange(LineSupports.Where(m => m.IsSelected));
 
             foreach (Member member in members)
             {
@@ -130,7 +130,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                 }
             }
 
-            foreach (Area area in Areas.Where(à => à.IsSelected))
+            foreach (Area area in Areas.Where(a => a.IsSelected))
             {
                 foreach (Vertex vertex in area.Vertices)
                 {
@@ -574,7 +574,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 
                 // A copy that would land on an existing support is skipped and does not go into
                 // the map.
-                PointSupport result = mPointSupports.FirstOrDefault(à => à.SameAs(newPoint1));
+                PointSupport result = mPointSupports.FirstOrDefault(p => p.SameAs(newPoint1));
                 if (result == null)
                 {
                     PointSupport ps = AddPointSupport(newPoint1, change, nPlateElement);
@@ -595,7 +595,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                 Point3D newPoint1 = new Point3D(nPlateElement);
                 newPoint1.MoveBy(moveBy.X, moveBy.Y, moveBy.Z);
 
-                LoadPoint result = mLoadPoints.FirstOrDefault(à => à.SameAs(newPoint1));
+                LoadPoint result = mLoadPoints.FirstOrDefault(p => p.SameAs(newPoint1));
                 if (result == null)
                 {
                     LoadPoint lp = AddLoadPoint(newPoint1, change, nPlateElement);
@@ -850,7 +850,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                                   compX, compY, ref newPoint1);
                 // A position already holding a support is skipped, so overlapping patterns never
                 // create duplicate supports.
-                if (mPointSupports.FirstOrDefault(àà => àà.SameAs(newPoint1)) == null)
+                if (mPointSupports.FirstOrDefault(p => p.SameAs(newPoint1)) == null)
                 {
                     AddPointSupport(newPoint1, change, pointSupport);
 
@@ -890,7 +890,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
                                   compX, compY, ref newPoint1);
                 // Load points follow the same rules as supports: skip occupied positions, then map
                 // the appended item.
-                if (mLoadPoints.FirstOrDefault(àà => àà.SameAs(newPoint1)) == null)
+                if (mLoadPoints.FirstOrDefault(p => p.SameAs(newPoint1)) == null)
                 {
                     AddLoadPoint(newPoint1, change, loadPoint);
 
