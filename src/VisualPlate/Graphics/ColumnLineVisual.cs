@@ -160,9 +160,10 @@ namespace IXRARIX.VisualPlate.Graphics
 								{
 									// A side matches an already dimensioned side only if it has
 									// the same length and is parallel. The checks below then treat
-									// same ends, reversed ends, or equal distance sums from each
-									// end as the same line, so an edge shared by two areas is
-									// dimensioned once.
+									// same ends or reversed ends as the same line, so an edge
+									// shared by two areas is dimensioned once, and equal distance
+									// sums from each end as the equal side directly across, such
+									// as a rectangle's opposite side, whose length is shown already.
 									if (DoubleUtility.Equals(c.Length, l.Length) && l.IsParallel(c))
 									{
 										if (l.StartPoint.IsSameLocation(c.StartPoint) && l.EndPoint.IsSameLocation(c.EndPoint))
