@@ -93,7 +93,7 @@ public class ScriptUI : IScriptUI
     {
         try
         {
-            BitmapSource image = (BitmapSource)mParent.TabbedWindowFrame.getDXViewBitmap();
+            BitmapSource image = mParent.TabbedWindowFrame.getDXViewBitmap();
             return new GraphicTable(title, image);
         }
         catch

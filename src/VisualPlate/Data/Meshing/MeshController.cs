@@ -135,7 +135,7 @@ namespace IXRARIX.VisualPlate.Data.Meshing
 				// A mesh node within the tolerance of an existing model node reuses that node, so
 				// supports and loads already attached stay connected. Only unmatched mesh nodes
 				// become new MeshedNodes.
-				var node = (Node) model.Nodes.FirstOrDefault(existing => existing.IsClose(n, tol));
+				var node = model.Nodes.FirstOrDefault(existing => existing.IsClose(n, tol));
 				if (node == null)
 				{
 					// Numbering continues from the highest existing MeshedNode index, so new names

@@ -19,7 +19,7 @@ namespace IXRARIX.VisualPlate.Data.Results
 		protected Result(string name, ModelType modelObject)
 			: base(name)
 		{
-			Debugging.AssertObject((object)modelObject, "modelObject sent to Result of T");
+			Debugging.AssertObject(modelObject, "modelObject sent to Result of T");
 			this.mModelObject = modelObject;
 		}
 
@@ -72,7 +72,7 @@ namespace IXRARIX.VisualPlate.Data.Results
 		/// </summary>
 		public override BaseData DataObject
 		{
-			get { return (BaseData)ModelObject; }
+			get { return ModelObject; }
 		}
 	}
 }

@@ -104,7 +104,7 @@ namespace IXRARIX.VisualPlate.Data.Structure
         public override void PrivateProjectAssignment(IBaseData idata)
         {
             DataPoint dataPoint = idata as DataPoint;
-            base.PrivateProjectAssignment((StructureObject)dataPoint);
+            base.PrivateProjectAssignment(dataPoint);
             mLocation = new Point3D(dataPoint.mLocation);
             mRefineMesh = dataPoint.mRefineMesh;
         }

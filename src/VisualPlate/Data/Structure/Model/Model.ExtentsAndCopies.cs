@@ -840,7 +840,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             // Copies are numbered from 1, so the original (i = 0) is never copied onto itself.
             // With 4 copies and an increment of PI/2, the angles are a+PI/2, a+PI, a+3PI/2 and
             // a+2PI. The last one falls back on the original, and the SameAs check then skips it.
-            for (int i = 1; i <= (int)copy.CircularPattern.Copies && change.ErrorMsg == null; i++)
+            for (int i = 1; i <= copy.CircularPattern.Copies && change.ErrorMsg == null; i++)
             {
                 double angle2 = angle1 + (double)i * increment;
                 double compX = radius1 * Math.Cos(angle2);
@@ -880,7 +880,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 
             Point3D newPoint1 = new Point3D(pNodalPlateElement);
             double increment = copy.CircularPattern.IncrementAngle;
-            for (int i = 1; i <= (int)copy.CircularPattern.Copies && change.ErrorMsg == null; i++)
+            for (int i = 1; i <= copy.CircularPattern.Copies && change.ErrorMsg == null; i++)
             {
                 double angle2 = angle1 + (double)i * increment;
                 double compX = radius1 * Math.Cos(angle2);

@@ -630,12 +630,12 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             //sort the points by distance from the beam nodes
             backwardPoints.Sort((p1, p2) =>
             {
-                return ((double)member.Node1.DistanceSquaredTo(p1)).CompareTo(member.Node1.DistanceSquaredTo(p2));
+                return member.Node1.DistanceSquaredTo(p1).CompareTo(member.Node1.DistanceSquaredTo(p2));
             });
 
             forwardPoints.Sort((p1, p2) =>
             {
-                return ((double)member.Node2.DistanceSquaredTo(p1)).CompareTo(member.Node2.DistanceSquaredTo(p2));
+                return member.Node2.DistanceSquaredTo(p1).CompareTo(member.Node2.DistanceSquaredTo(p2));
             });
         }
 

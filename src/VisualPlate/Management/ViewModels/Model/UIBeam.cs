@@ -137,7 +137,7 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Model
                         ShapeSource src = MemberSection.ShapeSourceMap[newSource];
                         MemberSection section = MemberSection.CreateDefault(src);
                         Debugging.CheckCondition(src != ShapeSource.CustomBlob);
-                        mSectionTemplate = (ISection)section.CloneOfBaseShape();
+                        mSectionTemplate = section.CloneOfBaseShape();
                     }
                     else if (newSource == ("<Add Custom Blob...>"))
                     {
@@ -163,7 +163,7 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Model
                         Debugging.CheckCondition(m != null);
                         if (m != null)
                         {
-                            mSectionTemplate = (ISection)m.Section.CloneOfBaseShape();
+                            mSectionTemplate = m.Section.CloneOfBaseShape();
                         }
                     }
                 }
