@@ -104,9 +104,7 @@ namespace IXRARIX.VisualPlate.Filters
             var products = chains.CartesianProduct();
             var chainList = products.Select(members => ChainUtilities.GetOpenChain(members));
             // Returns the first combination that forms an open chain, or null if none does.
-            var returnValue = chainList.FirstOrDefault(chain => chain != null);
-
-            return returnValue;
+            return chainList.FirstOrDefault(chain => chain != null);
         }
         
 

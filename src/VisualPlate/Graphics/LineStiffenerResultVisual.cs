@@ -222,8 +222,7 @@ namespace IXRARIX.VisualPlate.Graphics
       IPolygon3D op = mMember.Section.BaseShape.DrawingGeometry.OutlinePolygon();
 
       IBox3D box = op.CornerPoints.Bounds();
-      double maxDim = Math.Max(box.Max.X - box.Min.X, box.Max.Y - box.Min.Y);
-      return maxDim;
+      return Math.Max(box.Max.X - box.Min.X, box.Max.Y - box.Min.Y);
     }
 
     protected override void RefreshGeometry()

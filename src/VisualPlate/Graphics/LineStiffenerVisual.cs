@@ -463,8 +463,7 @@ namespace IXRARIX.VisualPlate.Graphics
             double theta = member.Theta - Math.PI;
             Double[,] matrix = new double[3, 3];
             IXRARIX.FEA.Model.Member.MemberTransformationMatrix(p1, p2, theta, matrix);
-            IVector3D localy = new IXRARIX.Core.Geometry.Vector3D(matrix[1, 0], matrix[1, 1], matrix[1, 2]);
-            return localy;
+            return new IXRARIX.Core.Geometry.Vector3D(matrix[1, 0], matrix[1, 1], matrix[1, 2]);
         }
 
         public override string FlyOverText

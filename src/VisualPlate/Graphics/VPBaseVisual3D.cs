@@ -332,8 +332,7 @@ namespace IXRARIX.VisualPlate.Graphics
         protected Line3D MemberCenterLine(Member m)
         {
             Func<Int32, IPoint3D> ph = (zeroBasedNode) => GeometryUtility.ToIXRARIXPoint3D(MemberCenterLineLocation(m, zeroBasedNode));
-            Line3D line = new Line3D(ph(0), ph(1));
-            return line;
+            return new Line3D(ph(0), ph(1));
         }
 
         /// <summary>

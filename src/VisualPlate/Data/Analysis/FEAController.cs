@@ -79,8 +79,7 @@ namespace IXRARIX.VisualPlate.Data.Analysis
 
 				//exit gracefully
 				mProgress.Reset();
-				var analysisResult = new AnalysisResult(results);
-				return analysisResult;
+				return new AnalysisResult(results);
 			}
 			catch (FEAStopException fse)
 			{
