@@ -221,7 +221,7 @@ namespace IXRARIX.VisualPlate.Controls
 
             // The status is a warning when the worst error is above 5.0, and okay when it is 5.0
             // or less. For example, 5.2 gives a warning and 5.0 gives okay.
-            StatusType status = StaticsCheckTable.GetMaxError(staticsCheck).Item1 > 5.0 ? StatusType.Warning : StatusType.Okay;
+            StatusType status = StaticsCheckTable.GetMaxError(staticsCheck).Item1 > StaticsCheckTable.ERRORLIMIT ? StatusType.Warning : StatusType.Okay;
             return new AnalysisItem(status, "Statics Check " + StaticsCheckTable.Status(staticsCheck),
                                     null, 
                                     "Click for more information",

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
+using IXRARIX.Core.Utility;
 
 namespace IXRARIX.VisualPlate.Data.Structure
 {
@@ -156,7 +157,7 @@ namespace IXRARIX.VisualPlate.Data.Structure
         private static IEnumerable<Line3D> ArcLine(Entity e)
         {
             Point3D c = e.Point(10);
-            double r = e.Get(40), a0 = e.Get(50) * Math.PI / 180, a1 = e.Get(51) * Math.PI / 180;
+            double r = e.Get(40), a0 = e.Get(50).ToRadians(), a1 = e.Get(51).ToRadians();
             yield return new Line3D(new Point3D(c.X + r * Math.Cos(a0), c.Y + r * Math.Sin(a0), c.Z), new Point3D(c.X + r * Math.Cos(a1), c.Y + r * Math.Sin(a1), c.Z));
         }
 
@@ -252,7 +253,7 @@ namespace IXRARIX.VisualPlate.Data.Structure
                         // A clockwise arc is the anticlockwise one of the mirrored angles, drawn
                         // mirrored back (ratio -1).
                         bool clockwise = edge.Get(73, 1) == 0;
-                        double a0 = edge.Get(50) * Math.PI / 180, a1 = edge.Get(51) * Math.PI / 180;
+                        double a0 = edge.Get(50).ToRadians(), a1 = edge.Get(51).ToRadians();
                         var arc = Ellipse(edge.Point(10), new Point3D(edge.Get(40), 0), clockwise ? -1.0 : 1.0, clockwise ? -a0 : a0, clockwise ? -a1 : a1, segments);
                         corners.AddRange(arc.CornerPoints);
                     }

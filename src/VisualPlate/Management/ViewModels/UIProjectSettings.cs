@@ -509,7 +509,7 @@ namespace IXRARIX.VisualPlate.Management.ViewModels
       }
 
       [Category("Miscellaneous"), DisplayName("Point Tolerance"), Description("A setting specifying how close points (e.g. support points, load points, ends of beams) \r\nmay be placed before they are combined."),
-      Units(ETUnit.LENGTH_SMALL_UNIT, ETUnitRange.SPECIFIED_RANGE, 0.001, 36.0)]
+      Units(ETUnit.LENGTH_SMALL_UNIT, ETUnitRange.SPECIFIED_RANGE, Criteria.LOW_NODE_TOLERANCE, Criteria.HIGH_NODE_TOLERANCE)]
       public double NodalTolerance
       {
          get

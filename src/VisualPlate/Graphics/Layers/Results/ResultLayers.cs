@@ -588,7 +588,7 @@ namespace IXRARIX.VisualPlate.Graphics.Layers.Results
 
                 // A near-zero displacement would make the division blow up, so for very small
                 // results the factor stays at double.MaxValue and is cleared below.
-                if (displacementResult > 1.0e-8)
+                if (displacementResult > DoubleUtility.Tolerance)
                 {
                     // For a flat structure (Z under 1% of the largest extent), the largest extent
                     // is used as the reference instead of the thickness. Example: size 10 x 8 x
