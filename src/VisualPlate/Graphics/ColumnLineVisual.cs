@@ -222,7 +222,7 @@ namespace IXRARIX.VisualPlate.Graphics
 					var currents = DimensionLine.CurrentLines.ToList();
 					foreach (var l in newOutsideBoundaryLines)
 					{
-						var ol = 0.0;
+						var overlapOffset = 0.0;
 						var thisLine = new Line3D(l.Start, l.End);
 						foreach (var c in currents)
 						{
@@ -232,13 +232,13 @@ namespace IXRARIX.VisualPlate.Graphics
 								var r = thisLine.SegmentCompare(cLine);
 								if (r == SegmentRelation.Overlap)
 								{
-									ol = 0.75;
+									overlapOffset = 0.75;
 									break;
 								}
 							}
 						}
 						ColumnLineDrawing.DrawDimensionLine(l, pictureViewVisuals, columnSize, columnColor, this,
-					ol, ETUnit.LENGTH_LARGE_UNIT);
+					overlapOffset, ETUnit.LENGTH_LARGE_UNIT);
 					}
 				}
 			}

@@ -132,10 +132,10 @@ namespace IXRARIX.VisualPlate.Graphics
 			var pt = new System.Windows.Media.Media3D.Point3D();
 			// A cube with an edge of loadPointSize, centred on the origin, with one segment per
 			// side.
-			var tmp = new Ab3d.Meshes.BoxMesh3D(pt, new System.Windows.Media.Media3D.Size3D(size, size, size), 1, 1, 1);
+			var box = new Ab3d.Meshes.BoxMesh3D(pt, new System.Windows.Media.Media3D.Size3D(size, size, size), 1, 1, 1);
 
 			loadPointAdorner = new GeometryModel3D();
-			loadPointAdorner.Geometry = tmp.Geometry;
+			loadPointAdorner.Geometry = box.Geometry;
 			loadPointAdorner.Geometry.Freeze();
 			// 0.75 opacity, so the model stays visible through the box.
 			DiffuseMaterial mat = new DiffuseMaterial(new SolidColorBrush(loadPointColor) { Opacity = 0.75 });

@@ -128,7 +128,7 @@ namespace IXRARIX.VisualPlate.Data.Meshing
 
 			var nodeMap = new Dictionary<MeshNode, Node>();
 			var newNodes = new List<MeshedNode>();
-			var dats = new List<MeshedPlate>();
+			var newPlates = new List<MeshedPlate>();
 			var maxNumber = model.MaxNameIndex(typeof(MeshedNode), "MeshedNode");
 
 			Action<MeshNode> meshNodeInserter = n => {
@@ -181,19 +181,19 @@ namespace IXRARIX.VisualPlate.Data.Meshing
 						.Map(ns => boundary.HasClockwiseOrdering ? ns.Reverse() : ns)
 						.ToList();
 					
-					var dat = MakePlate(
+					var plate = MakePlate(
 						template, 
 						++plateCount, 
 						nodes, 
 						NeedsBearingPressures(boundarySet.Key));
 					
 					progUpdate();
-					dats.Add(dat);
+					newPlates.Add(plate);
 				}
 			}
 
 			datNodes = newNodes;
-			dataPlates = dats;
+			dataPlates = newPlates;
 		}
 
 		private static IEnumerable<IGrouping<HashSet<Area>, MeshElement>> GroupElementsByBoundary(

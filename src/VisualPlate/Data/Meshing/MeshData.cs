@@ -62,12 +62,12 @@ namespace IXRARIX.VisualPlate.Data.Meshing
         private void Write(BinaryWriter stream)
         {
             stream.Write(mNodes.Count);
-            foreach (MeshedNode mind in mNodes)
-                mind.Write(stream);
+            foreach (MeshedNode node in mNodes)
+                node.Write(stream);
 
             stream.Write(mPlates.Count);
-            foreach(MeshedPlate mpd in mPlates)
-                mpd.Write(stream);
+            foreach(MeshedPlate plate in mPlates)
+                plate.Write(stream);
         }
 
         private static void Read(BinaryReader stream, IReadReference project, out List<MeshedNode> nodes, out List<MeshedPlate> plates)
@@ -76,22 +76,22 @@ namespace IXRARIX.VisualPlate.Data.Meshing
             int numNodes = stream.ReadInt32();
             for (int i = 0; i < numNodes; ++i)
             {
-                MeshedNode mind = new MeshedNode();
-                mind.Read(stream, project);
-                nodes.Add(mind);
+                MeshedNode node = new MeshedNode();
+                node.Read(stream, project);
+                nodes.Add(node);
                 // Each node is registered with the project as it is read.
-                project.SetObject(mind);
+                project.SetObject(node);
             }
             plates = new List<MeshedPlate>();
             int numPlates = stream.ReadInt32();
             for (int i = 0; i < numPlates; ++i)
             {
-                MeshedPlate mpd = new MeshedPlate();
-                mpd.Read(stream, project);
-                plates.Add(mpd);
+                MeshedPlate plate = new MeshedPlate();
+                plate.Read(stream, project);
+                plates.Add(plate);
  
                 // Plates are registered too; their nodes were read and registered first.
-                project.SetObject(mpd);
+                project.SetObject(plate);
             }
         }
     }

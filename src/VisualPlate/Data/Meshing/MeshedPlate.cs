@@ -63,8 +63,8 @@ namespace IXRARIX.VisualPlate.Data.Meshing
             base.Read(stream, project);
             // Streams older than the version check hold exactly one area ID with no count before
             // it.
-            int numk = version < 20160707 ? 1 : stream.ReadInt32();
-            mAreaIDs = Enumerable.Range(0, numk)
+            int areaCount = version < 20160707 ? 1 : stream.ReadInt32();
+            mAreaIDs = Enumerable.Range(0, areaCount)
                 .Aggregate(ImmutableList<int>.Empty, (set, i) => set.Add(stream.ReadInt32()));
             ReadFile.DoubleCheckVersion(stream, version);
         }

@@ -69,8 +69,8 @@ namespace IXRARIX.VisualPlate.Data.Reporting
             // yields null and no plot is added.
             if (projectImages != null)
             {
-                GraphicTable gtn = new GraphicTable(@"Entire Project Plot", projectImages.First());
-                AddTable(gtn);
+                GraphicTable projectPlot = new GraphicTable(@"Entire Project Plot", projectImages.First());
+                AddTable(projectPlot);
             }
         }
 

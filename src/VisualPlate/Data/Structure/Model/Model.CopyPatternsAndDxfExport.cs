@@ -27,9 +27,9 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 
 			// COPY node 2
 			Node secondOrig = m.Node2;
-			double newRadiusOig;
+			double newRadiusOrig;
 			double newAngleOrig;
-			circularGeometry(axis, secondOrig, origOrigin, out newRadiusOig, out newAngleOrig);
+			circularGeometry(axis, secondOrig, origOrigin, out newRadiusOrig, out newAngleOrig);
 
 			bool createdNewNode = false;
 			var newPoint1 = new Point3D(firstOrig);
@@ -49,8 +49,8 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 
 
 				double incTotalOrig = newAngleOrig + i * inc;
-				double cxOrig = newRadiusOig * System.Math.Cos(incTotalOrig);
-				double cyOrig = newRadiusOig * System.Math.Sin(incTotalOrig);
+				double cxOrig = newRadiusOrig * System.Math.Cos(incTotalOrig);
+				double cyOrig = newRadiusOrig * System.Math.Sin(incTotalOrig);
 				nextCircularPoint(origOrigin, axis, cxOrig, cyOrig, ref newPoint2);
 
 				// A node is recorded in the map only when FindOrCreateNode made a new one. A copy
@@ -93,9 +93,9 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 
 			// COPY node 2
 			Node secondOrig = m.Node2;
-			double newRadiusOig;
+			double newRadiusOrig;
 			double newAngleOrig;
-			circularGeometry(axis, secondOrig, origOrigin, out newRadiusOig, out newAngleOrig);
+			circularGeometry(axis, secondOrig, origOrigin, out newRadiusOrig, out newAngleOrig);
 
 			bool createdNewNode = false;
 			var newPoint1 = new Point3D(firstOrig);
@@ -111,8 +111,8 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 
 
 				double incTotalOrig = newAngleOrig + i * inc;
-				double cxOrig = newRadiusOig * System.Math.Cos(incTotalOrig);
-				double cyOrig = newRadiusOig * System.Math.Sin(incTotalOrig);
+				double cxOrig = newRadiusOrig * System.Math.Cos(incTotalOrig);
+				double cyOrig = newRadiusOrig * System.Math.Sin(incTotalOrig);
 				nextCircularPoint(origOrigin, axis, cxOrig, cyOrig, ref newPoint2);
 
 				Node newNode1 = FindOrCreateNode(newPoint1, firstOrig, change, out createdNewNode);

@@ -35,9 +35,9 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Loads
             {
                 // Only leading spaces are removed. A name that is empty or all spaces is ignored,
                 // and the old name stays.
-                var etch = value.TrimStart(' ');
-                if (etch.Length > 0)
-                    mWrappedCombination.Name = etch;
+                var trimmed = value.TrimStart(' ');
+                if (trimmed.Length > 0)
+                    mWrappedCombination.Name = trimmed;
                 // Raised even when the name is rejected, so the grid reloads and shows the kept
                 // name again.
                 OnPropertyChanged("EquationName");
