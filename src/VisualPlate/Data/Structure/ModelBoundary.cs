@@ -64,8 +64,8 @@ namespace IXRARIX.VisualPlate.Data.Structure
 						{
 							if (item.OutsideBoundary.Overlaps(area.OutsideBoundary))
 							{
-								Tuple<Area, Area> item2 = new Tuple<Area, Area>(area, item);
-								list.Add(item2);
+								Tuple<Area, Area> pair = new Tuple<Area, Area>(area, item);
+								list.Add(pair);
 							}
 						}
 					}
@@ -82,13 +82,13 @@ namespace IXRARIX.VisualPlate.Data.Structure
 		{
 			mProjectAreas = areas;
 			mHaveOverlaps = false;
-			double val = 0.0;
+			double totalNetArea = 0.0;
 			mOutsideBoundary = null;
 			if (areas.Count() > 0)
 			{
 				AreaBinder areaBinder = new AreaBinder(true);
 				List<Tuple<IPolygon3D, int, string, double, IMeshMaterial>> shapes = new List<Tuple<IPolygon3D, int, string, double, IMeshMaterial>>();
-				List<Tuple<IPolygon3D, int, string, double, IMeshMaterial>> shapes2 = new List<Tuple<IPolygon3D, int, string, double, IMeshMaterial>>();
+				List<Tuple<IPolygon3D, int, string, double, IMeshMaterial>> unitThicknessShapes = new List<Tuple<IPolygon3D, int, string, double, IMeshMaterial>>();
 				List<IPolygon3D> holes = new List<IPolygon3D>();
 				foreach (Area area in areas)
 				{
@@ -97,8 +97,8 @@ namespace IXRARIX.VisualPlate.Data.Structure
 						shapes.Add(new Tuple<IPolygon3D, int, string, double, IMeshMaterial>(area.OutsideBoundary, area.ID, area.Name, area.Mesh.Thickness, material));
 						// The same shapes with a uniform thickness of 1.0, so a second bind can
 						// merge regions that differ only in thickness into one outline.
-						shapes2.Add(new Tuple<IPolygon3D, int, string, double, IMeshMaterial>(area.OutsideBoundary, area.ID, area.Name, 1.0, material));
-						val += area.NetArea;
+						unitThicknessShapes.Add(new Tuple<IPolygon3D, int, string, double, IMeshMaterial>(area.OutsideBoundary, area.ID, area.Name, 1.0, material));
+						totalNetArea += area.NetArea;
 					}
 					else
 					{
@@ -119,7 +119,7 @@ namespace IXRARIX.VisualPlate.Data.Structure
 				{
 					// Element size target: with a net area of 300 and 100 elements, each region
 					// may hold up to 300 / 100 * 1.5 = 4.5 per element.
-					item.MeshElementMaximumArea = val / (double)meshElementCount * 1.5;
+					item.MeshElementMaximumArea = totalNetArea / (double)meshElementCount * 1.5;
 				}
 				// Only the first region's corner order is normalised to counter-clockwise.
 				if (boundaries[0].Boundary.HasClockwiseOrdering)
@@ -128,23 +128,23 @@ namespace IXRARIX.VisualPlate.Data.Structure
 				}
 				if (boundaries.Count() > 1)
 				{
-					List<MeshArea> boundaries2 = new List<MeshArea>();
+					List<MeshArea> outlineRegions = new List<MeshArea>();
 					// Used only when the uniform-thickness bind yields exactly one region;
 					// otherwise only the first region is kept and no outside outline is set.
-					if (areaBinder.Bind(shapes2, holes, out boundaries2) && boundaries2.Count() == 1)
+					if (areaBinder.Bind(unitThicknessShapes, holes, out outlineRegions) && outlineRegions.Count() == 1)
 					{
-						if (boundaries2[0].Boundary.HasClockwiseOrdering)
+						if (outlineRegions[0].Boundary.HasClockwiseOrdering)
 						{
-							((Polygon3D)boundaries2[0].Boundary).ReverseCorners();
+							((Polygon3D)outlineRegions[0].Boundary).ReverseCorners();
 						}
-						mOutsideBoundary = boundaries2[0].Boundary.CornerPoints;
+						mOutsideBoundary = outlineRegions[0].Boundary.CornerPoints;
 					}
 					else
 					{
 						mBoundary = new List<MeshArea>(new MeshArea[1] { boundaries[0] });
 						return;
 					}
-					mConstantMaterialAndThicknessBoundary = boundaries2;
+					mConstantMaterialAndThicknessBoundary = outlineRegions;
 				}
 				else
 				{
@@ -171,37 +171,37 @@ namespace IXRARIX.VisualPlate.Data.Structure
 		/// </summary>
 		public double Thickness(IPoint3D pt, OverlapThickness overlapType = OverlapThickness.UseSum)
 		{
-			double num = 0.0;
+			double thickness = 0.0;
 			if (mProjectAreas == null)
 			{
-				return num;
+				return thickness;
 			}
-			foreach (Area mProjectArea in mProjectAreas)
+			foreach (Area area in mProjectAreas)
 			{
-				if (!mProjectArea.IsHole && mProjectArea.HitTest(pt) == ETAreaHit.AREA_HIT)
+				if (!area.IsHole && area.HitTest(pt) == ETAreaHit.AREA_HIT)
 				{
 					switch (overlapType)
 					{
 					case OverlapThickness.UseSum:
-						num += mProjectArea.Mesh.Thickness;
+						thickness += area.Mesh.Thickness;
 						break;
 					case OverlapThickness.UseLargest:
-						num = Math.Max(num, mProjectArea.Mesh.Thickness);
+						thickness = Math.Max(thickness, area.Mesh.Thickness);
 						break;
 					case OverlapThickness.UseSmallest:
-						if (num == 0.0)
+						if (thickness == 0.0)
 						{
-							num = mProjectArea.Mesh.Thickness;
+							thickness = area.Mesh.Thickness;
 						}
 						else
 						{
-							num = Math.Min(num, mProjectArea.Mesh.Thickness);
+							thickness = Math.Min(thickness, area.Mesh.Thickness);
 						}
 						break;
 					}
 				}
 			}
-			return num;
+			return thickness;
 		}
 
 		public Area AreaAt(IPoint3D pt)
@@ -229,13 +229,13 @@ namespace IXRARIX.VisualPlate.Data.Structure
 			{
 				return false;
 			}
-			foreach (MeshArea mBoundary in this.mBoundary)
+			foreach (MeshArea region in this.mBoundary)
 			{
-				if (mBoundary.IsPointInArea(pt, includeOnBoundary, DoubleUtility.Tolerance, out var _))
+				if (region.IsPointInArea(pt, includeOnBoundary, DoubleUtility.Tolerance, out var _))
 				{
 					// A point inside a hole is rejected at the first containing region; later
 					// regions are not tried.
-					if (mBoundary.IsPointInHole(pt, false))
+					if (region.IsPointInHole(pt, false))
 					{
 						return false;
 					}
@@ -267,11 +267,11 @@ namespace IXRARIX.VisualPlate.Data.Structure
 			{
 				return ETAreaHit.NO_HIT;
 			}
-			foreach (MeshArea mBoundary in this.mBoundary)
+			foreach (MeshArea region in this.mBoundary)
 			{
-				if (mBoundary.IsPointInArea(pt, true, DoubleUtility.Tolerance, out var _))
+				if (region.IsPointInArea(pt, true, DoubleUtility.Tolerance, out var _))
 				{
-					return mBoundary.HitTest(pt);
+					return region.HitTest(pt);
 				}
 			}
 			return ETAreaHit.NO_HIT;
@@ -283,12 +283,12 @@ namespace IXRARIX.VisualPlate.Data.Structure
 			{
 				return ETAreaHit.NO_HIT;
 			}
-			foreach (MeshArea mBoundary in this.mBoundary)
+			foreach (MeshArea region in this.mBoundary)
 			{
 				// Unlike HitTest, points lying on an edge are excluded here.
-				if (mBoundary.IsPointInArea(pt, false, DoubleUtility.Tolerance, out var _))
+				if (region.IsPointInArea(pt, false, DoubleUtility.Tolerance, out var _))
 				{
-					return mBoundary.HitTest(pt);
+					return region.HitTest(pt);
 				}
 			}
 			return ETAreaHit.NO_HIT;
@@ -322,12 +322,12 @@ namespace IXRARIX.VisualPlate.Data.Structure
 				}
 				// With a boundary present, at least one mesh area exists, so the starting value is
 				// always replaced.
-				double num = double.MinValue;
-				foreach (MeshArea mBoundary in this.mBoundary)
+				double maxThickness = double.MinValue;
+				foreach (MeshArea region in this.mBoundary)
 				{
-					num = Math.Max(num, mBoundary.Thickness);
+					maxThickness = Math.Max(maxThickness, region.Thickness);
 				}
-				return num;
+				return maxThickness;
 			}
 		}
 
@@ -339,12 +339,12 @@ namespace IXRARIX.VisualPlate.Data.Structure
 				{
 					return 0.0;
 				}
-				double num = double.MaxValue;
-				foreach (MeshArea mBoundary in this.mBoundary)
+				double minThickness = double.MaxValue;
+				foreach (MeshArea region in this.mBoundary)
 				{
-					num = Math.Min(num, mBoundary.Thickness);
+					minThickness = Math.Min(minThickness, region.Thickness);
 				}
-				return num;
+				return minThickness;
 			}
 		}
 
@@ -356,12 +356,12 @@ namespace IXRARIX.VisualPlate.Data.Structure
 				{
 					return 0.0;
 				}
-				double num = 0.0;
-				foreach (MeshArea mBoundary in this.mBoundary)
+				double netArea = 0.0;
+				foreach (MeshArea region in this.mBoundary)
 				{
-					num += mBoundary.NetArea;
+					netArea += region.NetArea;
 				}
-				return num;
+				return netArea;
 			}
 		}
 
@@ -373,14 +373,14 @@ namespace IXRARIX.VisualPlate.Data.Structure
 				{
 					return 0.0;
 				}
-				double num = double.MaxValue;
-				double num2 = double.MinValue;
-				foreach (IPoint3D mOutsideBoundary in this.mOutsideBoundary)
+				double minX = double.MaxValue;
+				double maxX = double.MinValue;
+				foreach (IPoint3D corner in this.mOutsideBoundary)
 				{
-					num = Math.Min(num, mOutsideBoundary.X);
-					num2 = Math.Max(num2, mOutsideBoundary.X);
+					minX = Math.Min(minX, corner.X);
+					maxX = Math.Max(maxX, corner.X);
 				}
-				return num2 - num;
+				return maxX - minX;
 			}
 		}
 
@@ -392,14 +392,14 @@ namespace IXRARIX.VisualPlate.Data.Structure
 				{
 					return 0.0;
 				}
-				double num = double.MaxValue;
-				double num2 = double.MinValue;
-				foreach (IPoint3D mOutsideBoundary in this.mOutsideBoundary)
+				double minY = double.MaxValue;
+				double maxY = double.MinValue;
+				foreach (IPoint3D corner in this.mOutsideBoundary)
 				{
-					num = Math.Min(num, mOutsideBoundary.Y);
-					num2 = Math.Max(num2, mOutsideBoundary.Y);
+					minY = Math.Min(minY, corner.Y);
+					maxY = Math.Max(maxY, corner.Y);
 				}
-				return num2 - num;
+				return maxY - minY;
 			}
 		}
 
@@ -410,12 +410,12 @@ namespace IXRARIX.VisualPlate.Data.Structure
 		{
 			get
 			{
-				double num = 0.0;
-				foreach (MeshArea mBoundary in this.mBoundary)
+				double volume = 0.0;
+				foreach (MeshArea region in this.mBoundary)
 				{
-					num += mBoundary.NetArea * mBoundary.Thickness;
+					volume += region.NetArea * region.Thickness;
 				}
-				return num;
+				return volume;
 			}
 		}
 	}
