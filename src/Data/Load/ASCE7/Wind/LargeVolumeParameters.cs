@@ -88,24 +88,24 @@ namespace IXRARIX.Data.Load.ASCE7.Wind
         }
         else
         {
-          double? nullable1 = this.Aog;
-          if (!nullable1.HasValue)
+          double? aog = this.Aog;
+          if (!aog.HasValue)
           {
             result = null;
           }
           else
           {
-            nullable1 = this.Aog;
-            double num1 = 0.0;
-            if (nullable1.GetValueOrDefault() < num1)
+            aog = this.Aog;
+            double zero = 0.0;
+            if (aog.GetValueOrDefault() < zero)
             {
               result = "Aog cannot be negative";
             }
             else
             {
               double vi = this.Vi;
-              nullable1 = this.Aog;
-              result = vi <= nullable1.GetValueOrDefault() ? "Volume must be greater than area of openings." : (string)null;
+              aog = this.Aog;
+              result = vi <= aog.GetValueOrDefault() ? "Volume must be greater than area of openings." : (string)null;
             }
           }
         }
@@ -125,26 +125,26 @@ namespace IXRARIX.Data.Load.ASCE7.Wind
     }
     public bool Equals(LargeVolumeParameters other)
     {
-      bool flag1;
+      bool equal;
       if ((object) other != null)
       {
-        FactorInfo option1 = this.Option;
-        FactorInfo option2 = other.Option;
+        FactorInfo thisOption = this.Option;
+        FactorInfo otherOption = other.Option;
         // This compares FactorInfo through its == operator or by reference, depending on how
         // FactorInfo defines it. This class does not show which.
-        if (option1 == option2)
+        if (thisOption == otherOption)
         {
           // Aog is compared as a nullable, so a null Aog and a numeric Aog never compare equal
           // under any ordinary tolerance comparison.
           if (DoubleUtility.Equals(this.Aog, other.Aog) && DoubleUtility.Equals(this.Vi, other.Vi))
           {
-            flag1 = true;
-            return flag1;
+            equal = true;
+            return equal;
           }
         }
       }
-      flag1 = false;
-      return flag1;
+      equal = false;
+      return equal;
     }
 
     public static bool operator ==(LargeVolumeParameters a, LargeVolumeParameters b)
