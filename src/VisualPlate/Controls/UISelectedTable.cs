@@ -185,13 +185,13 @@ public class UISelectedTable : UIObject
     {
         if (VP.Controller.IsProjectOpen)
         {
-            bool flag = Table != null;
+            bool hasTable = Table != null;
             switch (propertyName)
             {
                 case "Title":
                     return true;
                 case "MemberLocations":
-                    if (!flag)
+                    if (!hasTable)
                     {
                         return false;
                     }
@@ -203,20 +203,20 @@ public class UISelectedTable : UIObject
                     }
                     return baseReportTable.UsesMemberResultLocations;
                 case "Extremes":
-                    if (!flag)
+                    if (!hasTable)
                     {
                         return false;
                     }
                     return Table.CouldShowExtremesOnly;
                 case "EchoInput":
-                    if (!flag)
+                    if (!hasTable)
                     {
                         return false;
                     }
                     return Table.HasSubTables;
                 case "SortColumn":
                 case "SortOrder":
-                    if (flag)
+                    if (hasTable)
                     {
                         // Graphic tables have no sortable rows, so both sort properties are hidden
                         // for them.
@@ -224,7 +224,7 @@ public class UISelectedTable : UIObject
                     }
                     return false;
                 default:
-                    return flag;
+                    return hasTable;
             }
         }
         return false;

@@ -142,9 +142,9 @@ namespace IXRARIX.Data.Load.ASCE7.Wind
       {
         // CheckVersion returns the leading stamp. DoubleCheckVersion then compares it with the
         // trailing stamp after the payload has been read.
-        int num = ReadFile.CheckVersion(stream, "Builder", 20210216);
+        int version = ReadFile.CheckVersion(stream, "Builder", 20210216);
         this.UsePoint85 = stream.ReadBoolean();
-        ReadFile.DoubleCheckVersion(stream, num);
+        ReadFile.DoubleCheckVersion(stream, version);
       }
     }
   }

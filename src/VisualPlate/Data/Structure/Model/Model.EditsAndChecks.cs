@@ -702,21 +702,21 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             }
             else if (mMemberMeshingResults!=null)
             {
-                var list2 = new List<Tuple<StructureObject, IPoint3D, string>>();
+                var pointsToCheck = new List<Tuple<StructureObject, IPoint3D, string>>();
                 foreach (PointSupport p in PointSupports)
                 {
-                    list2.Add(new Tuple<StructureObject, IPoint3D, string>(p, p, "Point Support"));
+                    pointsToCheck.Add(new Tuple<StructureObject, IPoint3D, string>(p, p, "Point Support"));
                 }
                 foreach (var p in LoadPoints)
                 {
-                    list2.Add(new Tuple<StructureObject, IPoint3D, string>(p, p, "Load Point"));
+                    pointsToCheck.Add(new Tuple<StructureObject, IPoint3D, string>(p, p, "Load Point"));
                 }
                 foreach (var m in LineStiffeners)
                 {
-                    list2.Add(new Tuple<StructureObject, IPoint3D, string>(m, m.StartPoint, "Beam"));
-                    list2.Add(new Tuple<StructureObject, IPoint3D, string>(m, m.EndPoint, "Beam"));
+                    pointsToCheck.Add(new Tuple<StructureObject, IPoint3D, string>(m, m.StartPoint, "Beam"));
+                    pointsToCheck.Add(new Tuple<StructureObject, IPoint3D, string>(m, m.EndPoint, "Beam"));
                 }
-                foreach (var item in list2)
+                foreach (var item in pointsToCheck)
                 {
                     // Compares squared distances and takes the square root once, on the smallest
                     // only. Min throws if there are no nodes.
