@@ -153,7 +153,7 @@ namespace IXRARIX.VisualPlate.Graphics
 			Node startNode = mLoad.Member.Node1;
 			Node endNode = mLoad.Member.Node2;
 
-			var zPlane = VP.Controller.Project.Model.PateThicknessAt( mLoad.Member.MidPoint().X, mLoad.Member.MidPoint().Y );
+			var zPlane = VP.Controller.Project.Model.PlateThicknessAt( mLoad.Member.MidPoint().X, mLoad.Member.MidPoint().Y );
 
 			double xOffset = 0;
 			double yOffset = 0;

@@ -53,7 +53,7 @@ namespace VisualPlate.Tests.Model
         /// </summary>
         private static bool ImportEverything(DXFImportControl import, double unitFactor)
         {
-            import.ImportBeamLines = import.ImportBeamArcs = import.ImporLineSupportLines = import.ImporLineSupportArcs = true;
+            import.ImportBeamLines = import.ImportBeamArcs = import.ImportLineSupportLines = import.ImportLineSupportArcs = true;
             import.ImportPointSupportsPoints = import.ImportLoadPoints = import.ImportVertices = true;
             import.SlabLayer = "SLAB";
             import.BeamLayer = "BEAM";
@@ -125,8 +125,8 @@ namespace VisualPlate.Tests.Model
             {
                 var export = (DXFExportControl)o;
                 export.UnitFactor = 12;
-                export.LineSUpportLayer = "WALL";
-                export.PointSupporsLayer = "COL";
+                export.LineSupportLayer = "WALL";
+                export.PointSupportLayer = "COL";
                 export.LoadPointLayer = "LOAD";
                 return true;
             };

@@ -59,7 +59,7 @@ namespace VisualPlate.Tests.Model
             var set = new ModificationSet<Member>();
             foreach (var beam in model.LineStiffeners)
                 set.Add(ModificationPair.Create(beam, new Member(beam) { NeedSelfWeight = true, Name = beam.Name + "x" }));
-            var change = Ok(c => model.ModifLineStiffeners(set, c));
+            var change = Ok(c => model.ModifyLineStiffeners(set, c));
             Assert.All(model.LineStiffeners, b => Assert.True(b.NeedSelfWeight));
             Assert.Equal(2, change.Modified.Count());
         }

@@ -21,9 +21,9 @@ namespace IXRARIX.VisualPlate.Data.Structure
         bool ImportLoadPoints { get; }
         bool ImportPointSupportsPoints { get; }
         bool ImportVertices { get; }
-        bool ImporLineSupportLines { get; }
+        bool ImportLineSupportLines { get; }
         bool ImportBeamLines { get; }
-        bool ImporLineSupportArcs { get; }
+        bool ImportLineSupportArcs { get; }
         bool ImportBeamArcs { get; }
         bool ImportSlabCircles { get; }
         bool ImportSlabEllipse { get; }
@@ -78,10 +78,10 @@ namespace IXRARIX.VisualPlate.Data.Structure
         bool ExportLineSupports { get; }
         bool ExportAreas { get; }
         string LoadPointLayer { get; }
-        string PointSupporsLayer { get; }
+        string PointSupportLayer { get; }
         string VertexLayer { get; }
         string BeamLayer { get; }
-        string LineSUpportLayer { get; }
+        string LineSupportLayer { get; }
         string AreaLayer { get; }
     }
 }

@@ -91,10 +91,10 @@ namespace IXRARIX.VisualPlate.Data.Structure
         public string BeamLayer { get; set; } = "BEAM";
 
         [Category("Layers"), DisplayName("Line supports")]
-        public string LineSUpportLayer { get; set; } = "LINE_SUPPORT";
+        public string LineSupportLayer { get; set; } = "LINE_SUPPORT";
 
         [Category("Layers"), DisplayName("Point supports")]
-        public string PointSupporsLayer { get; set; } = "POINT_SUPPORT";
+        public string PointSupportLayer { get; set; } = "POINT_SUPPORT";
 
         [Category("Layers"), DisplayName("Load points")]
         public string LoadPointLayer { get; set; } = "LOAD_POINT";

@@ -110,10 +110,10 @@ namespace IXRARIX.VisualPlate.Data.Structure
         public bool ImportBeamArcs { get; set; }
 
         [Category("Import"), DisplayName("Line supports from lines")]
-        public bool ImporLineSupportLines { get; set; }
+        public bool ImportLineSupportLines { get; set; }
 
         [Category("Import"), DisplayName("Line supports from arcs"), Description("An arc becomes a straight line support from its start to its end.")]
-        public bool ImporLineSupportArcs { get; set; }
+        public bool ImportLineSupportArcs { get; set; }
 
         [Category("Import"), DisplayName("Point supports from points")]
         public bool ImportPointSupportsPoints { get; set; }

@@ -24,7 +24,7 @@ namespace IXRARIX.VisualPlate.Management
             Edit(ChangeType.Data, c => Project.Model.ModifyVertices(vertices, c));
 
         public bool ModifyLineStiffeners(ModificationSet<Member> members) =>
-            Edit(ChangeType.Data, c => Project.Model.ModifLineStiffeners(members, c));
+            Edit(ChangeType.Data, c => Project.Model.ModifyLineStiffeners(members, c));
 
         /// <summary>
         /// Gives the members a new section (a parametric, database or blob shape).

@@ -590,10 +590,10 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 			DXFSupport.Instance.WriteCADFile(
 				filePath,
 				dxfLoadPoints, control.LoadPointLayer,
-				dxfPointSupports, control.PointSupporsLayer,
+				dxfPointSupports, control.PointSupportLayer,
 				dxfVertices, control.VertexLayer,
 				lines, control.BeamLayer,
-				linesplt, control.LineSUpportLayer,
+				linesplt, control.LineSupportLayer,
 				areas, control.AreaLayer,
 				circles
 			);

@@ -416,7 +416,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             }
         }
 
-        public void ModifLineStiffeners(ModificationSet<Member> members, Change change)
+        public void ModifyLineStiffeners(ModificationSet<Member> members, Change change)
         {
             mLineStiffeners.Modify(members, change);
         }
@@ -1103,7 +1103,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
             mAreaModel.ResetBoundary();
         }
 
-        public double PateThicknessAt(double x, double y)
+        public double PlateThicknessAt(double x, double y)
         {
             return PlateThicknessAt(new Point3D(x, y, 0));
         }
