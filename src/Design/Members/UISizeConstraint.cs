@@ -8,7 +8,7 @@ namespace IXRARIX.Design.Members
     // A UI class for size constraints.
     public class UISizeConstraint : IXRARIX.Data.UIObject
     {
-        #region Bacground
+        #region Background
         // Fields...
         SizeConstraint mWrapped;
         

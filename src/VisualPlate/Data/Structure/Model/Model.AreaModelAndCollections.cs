@@ -336,7 +336,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 
             #endregion
 
-            #region Boundary Ingerface Methods
+            #region Boundary Interface Methods
 
             public void ResetBoundary() { mOverallBoundary.UpdateBoundary(mCriteria.ApproximateElementCount, Areas, Material); }
 
@@ -533,7 +533,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 
         private class VertexCollection : ModelCollection<Vertex>
         {
-            #region Ass. Data
+            #region Associated Data
             private IModelCriteria mCriteria;
             #endregion
 
@@ -616,7 +616,7 @@ namespace IXRARIX.VisualPlate.Data.Structure.Model
 
         private class NodeCollection : ModelCollection<Node>
         {
-            #region Ass. Data
+            #region Associated Data
             private IModelCriteria mCriteria;
             #endregion
 
