@@ -39,7 +39,6 @@ namespace IXRARIX.VisualPlate.Controls
         private List<FrameworkElement> mContextMenuItems;
         public static string ClippedImageName = "";
         private bool MyOwnChangeMessage = false;
-        private double? mReportZoomFactor;
         public static Point ContextMenuLocation;
 
         public TabbedWindowFrame()
@@ -137,7 +136,7 @@ namespace IXRARIX.VisualPlate.Controls
 
         public void ReportPasteClipboard() => mReportView.PasteClipboard();
 
-        public BitmapSource GetFullModelImage(double? dpiOverride = null)
+        public BitmapSource GetFullModelImage(double? dpiOverride = null, double? zoomFactor = null)
         {
             BitmapSource image = null;
             var selected = mTabControl.SelectedIndex;
@@ -156,9 +155,9 @@ namespace IXRARIX.VisualPlate.Controls
                 mGraphicController.ViewCube.Visibility = Visibility.Hidden;
 
                 mGraphicController.ZoomToVisibleExtents();
-                if (mReportZoomFactor.HasValue)
+                if (zoomFactor.HasValue)
                 {
-                    mGraphicController.ZoomBy(mReportZoomFactor.Value);
+                    mGraphicController.ZoomBy(zoomFactor.Value);
                 }
                 // Flushing the dispatcher down to ContextIdle lets the tab switch, the hidden view
                 // cube and the zoom lay out and render before the viewport is captured; without it
@@ -550,10 +549,8 @@ namespace IXRARIX.VisualPlate.Controls
         {
             // The preferred zoom factor is applied inside the capture after zooming to all, so the
             // report image uses a fixed framing and the user's camera is put back afterwards.
-            mReportZoomFactor = Data.Preferences.GraphicZoomFactor.DoubleValue;
             GraphicController.MoveTitleBlockForPrinting(null, 16d);
-            BitmapSource image = GetFullModelImage();
-            mReportZoomFactor = null;
+            BitmapSource image = GetFullModelImage(null, Data.Preferences.GraphicZoomFactor.DoubleValue);
             // The title block is restored only after the capture, so it stays in its printing
             // position while the image is taken.
             GraphicController.RestoreTitleBlock();
