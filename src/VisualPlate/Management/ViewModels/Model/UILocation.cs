@@ -149,7 +149,7 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Model
                     // the wrapped point, with the current axial coordinate as the third argument;
                     // only its X and Y are kept. The equality check above compares against R as
                     // displayed, which is rho in spherical mode.
-                    IPoint3D result = CylindricalAxis.SetCylindrical(value, Theta, CylindricalAxis == Cartesian.X ? mWrappedNode.X : (CylindricalAxis == Cartesian.Y ? mWrappedNode.Y : 0));
+                    IPoint3D result = CylindricalAxis.SetCylindrical(value, Theta, Axial);
                     mTemplate.X = result.X;
                     mTemplate.Y = result.Y;
                 }
@@ -181,7 +181,7 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Model
                     mTemplate = mWrappedNode.Clone();
                     // This mirrors the R setter: the current radius with the new angle, and only X
                     // and Y copied into the template.
-                    IPoint3D result = CylindricalAxis.SetCylindrical(R, value, CylindricalAxis == Cartesian.X ? mWrappedNode.X : (CylindricalAxis == Cartesian.Y ? mWrappedNode.Y : 0));
+                    IPoint3D result = CylindricalAxis.SetCylindrical(R, value, Axial);
                     mTemplate.X = result.X;
                     mTemplate.Y = result.Y;
                 }
@@ -223,6 +223,15 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Model
                 }
                 return Cartesian.X;
             }
+        }
+
+        /// <summary>
+        /// The wrapped point's coordinate along the cylindrical axis, which R and Theta keep; 0 for
+        /// the Z axis, which the point does not hold.
+        /// </summary>
+        private double Axial
+        {
+            get { return CylindricalAxis == Cartesian.X ? mWrappedNode.X : (CylindricalAxis == Cartesian.Y ? mWrappedNode.Y : 0); }
         }
 
         /// <summary>
