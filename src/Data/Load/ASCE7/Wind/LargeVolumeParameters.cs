@@ -95,17 +95,13 @@ namespace IXRARIX.Data.Load.ASCE7.Wind
           }
           else
           {
-            aog = this.Aog;
-            double zero = 0.0;
-            if (aog.GetValueOrDefault() < zero)
+            if (aog.GetValueOrDefault() < 0.0)
             {
               result = "Aog cannot be negative";
             }
             else
             {
-              double vi = this.Vi;
-              aog = this.Aog;
-              result = vi <= aog.GetValueOrDefault() ? "Volume must be greater than area of openings." : (string)null;
+              result = this.Vi <= aog.GetValueOrDefault() ? "Volume must be greater than area of openings." : (string)null;
             }
           }
         }
@@ -125,26 +121,21 @@ namespace IXRARIX.Data.Load.ASCE7.Wind
     }
     public bool Equals(LargeVolumeParameters other)
     {
-      bool equal;
       if ((object) other != null)
       {
-        FactorInfo thisOption = this.Option;
-        FactorInfo otherOption = other.Option;
         // This compares FactorInfo through its == operator or by reference, depending on how
         // FactorInfo defines it. This class does not show which.
-        if (thisOption == otherOption)
+        if (this.Option == other.Option)
         {
           // Aog is compared as a nullable, so a null Aog and a numeric Aog never compare equal
           // under any ordinary tolerance comparison.
           if (DoubleUtility.Equals(this.Aog, other.Aog) && DoubleUtility.Equals(this.Vi, other.Vi))
           {
-            equal = true;
-            return equal;
+            return true;
           }
         }
       }
-      equal = false;
-      return equal;
+      return false;
     }
 
     public static bool operator ==(LargeVolumeParameters a, LargeVolumeParameters b)
