@@ -41,13 +41,12 @@ namespace IXRARIX.Data.Shapes {
     [Description( "HSS torsional constant, relating to pure torsional shear stress (See AISC 360, section H3), length^3 units." )]
     double C { get; }
     /// <summary>
-    /// D/t is a ratio of two lengths, e.g. 6.0 / 0.5 = 12, even though it is tagged with section
-    /// modulus units.
+    /// D/t is a ratio of two lengths, e.g. 6.0 / 0.5 = 12.
     /// </summary>
     [Category( "Cross-Section Properties" )]
     [DisplayName( "D/t" )]
     [Description( "Slenderness ratio, diameter / thickness" )]
-    [Units( ETUnit.SECTION_MODULUS_UNIT )]
+    [Units( ETUnit.UNITLESS_UNIT )]
     double D_t { get; }
 
     #endregion

@@ -21,13 +21,13 @@ namespace IXRARIX.VisualPlate.Controls
         public ReportTableColumns() 
         { 
             InitializeComponent();
+            // Created once here, before the list binds to it, and then cleared and refilled in
+            // place, so the list's binding keeps pointing at the same collection.
+            Columns = new ObservableCollection<UITableColumn>(); 
+
             // Only the list binds to this control, so its Columns binding resolves here while the
             // title label keeps the inherited context.
             mTableColumnsList.DataContext = this; 
-
-            // Created once here and then cleared and refilled in place, so the list's binding
-            // keeps pointing at the same collection.
-            Columns = new ObservableCollection<UITableColumn>(); 
 
             // Initialize drag drop handling. 
             mIncludedDragDropManager = new ListViewDragDropManager<UITableColumn>( 

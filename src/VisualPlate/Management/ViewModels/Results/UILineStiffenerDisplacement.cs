@@ -5,6 +5,7 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Results
     using static Core.Utility.Debugging;
     using Core.Utility.Reflection;
     using Data.Results;
+    using System.Collections.Generic;
     using System.ComponentModel;
 
     /// <summary>
@@ -37,13 +38,14 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Results
             this.mCategoryOverride = null;
         }
         /// <summary>
-        /// This overload builds the summary from a single stiffener result and sets no extremes.
+        /// This overload builds the summary and the extremes from a single stiffener result.
         /// </summary>
         public UILineStiffenerDisplacement(LineStiffenerResult result)
         {
             AssertObject(result, "result passed to UIMemberDisplacement");
 
             this.DisplacementResults = new MemberDisplacementSummary(result);
+            this.Extremes = new BeamExtremes(new List<LineStiffenerResult>() { result });
             this.mCategoryOverride = null;
         }
         #endregion

@@ -5,6 +5,7 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Results
     using static Core.Utility.Debugging;
     using Core.Utility.Reflection;
     using Data.Results;
+    using System.Collections.Generic;
     using System.ComponentModel;
 
     /// <summary>
@@ -38,13 +39,14 @@ namespace IXRARIX.VisualPlate.Management.ViewModels.Results
         }
 
         /// <summary>
-        /// Builds the summary from one stiffener result and sets no extremes.
+        /// Builds the summary and the extremes from one stiffener result.
         /// </summary>
         public UILineStiffenerForce(LineStiffenerResult result)
         {
             AssertObject(result, "result passed to UIMemberForce");
 
             this.Results = new MemberForceSummary(result);
+            this.Extremes = new BeamExtremes(new List<LineStiffenerResult>() { result });
             this.mCategoryOverride = null;
         }
         #endregion
